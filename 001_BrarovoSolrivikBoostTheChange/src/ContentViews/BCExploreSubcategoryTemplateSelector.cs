@@ -1,0 +1,40 @@
+using Xamarin.Forms;
+using Brarovo.Solrivik.BoostTheChange.Model;
+
+namespace Brarovo.Solrivik.BoostTheChange.ContentViews
+{
+    public class BCExploreSubcategoryTemplateSelector : DataTemplateSelector
+    {
+        public static readonly string FILTER_ITEM = "FILTER_ITEM";
+        public static readonly string VIEW_ALL_ITEM = "VIEW_ALL_ITEM";
+
+        /// <summary>
+        /// Built once so every call returns the same instances, because Xamarin.Forms expects a
+        /// selector to reuse its templates rather than create new ones.
+        /// </summary>
+        readonly DataTemplate filterTemplate = new DataTemplate(typeof(BCFilterSmallView));
+        readonly DataTemplate viewAllTemplate = new DataTemplate(typeof(BCViewAllSmallView));
+        readonly DataTemplate defaultTemplate = new DataTemplate(typeof(BCSubcategorySmallView));
+
+        public BCExploreSubcategoryTemplateSelector()
+        {
+
+        }
+
+        protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+        {
+            SubCategoryItem subCategoryItem = item as SubCategoryItem;
+            // Marker entries are recognised only by Name, so a real subcategory with either marker
+            // name gets the special tile.
+            if (subCategoryItem.Name == FILTER_ITEM)
+            {
+                return filterTemplate;
+            }
+            if (subCategoryItem.Name == VIEW_ALL_ITEM)
+            {
+                return viewAllTemplate;
+            }
+            return defaultTemplate;
+        }
+    }
+}

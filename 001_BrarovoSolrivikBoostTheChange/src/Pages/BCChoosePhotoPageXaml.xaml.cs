@@ -1,0 +1,21 @@
+using Brarovo.Solrivik.BoostTheChange.ViewModels;
+using Xamarin.Forms;
+using Brarovo.Solrivik.Components;
+
+namespace Brarovo.Solrivik.BoostTheChange.Pages
+{
+    /// <summary>
+    /// Page logic and data come from BCChoosePhotoViewModel through the generic base.
+    /// </summary>
+    public class BCChoosePhotoPageXaml : ModelBoundContentPage<BCChoosePhotoViewModel>
+    {
+        /// <summary>
+        /// Constructor adds nothing; any setup happens in the base class.
+        /// </summary>
+        public BCChoosePhotoPageXaml()
+        {
+
+
+        }
+    }
+}

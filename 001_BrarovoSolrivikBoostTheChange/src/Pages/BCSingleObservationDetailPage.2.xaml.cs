@@ -1,0 +1,27 @@
+using Brarovo.Solrivik.BoostTheChange.Model;
+using Brarovo.Solrivik.BoostTheChange.ViewModel;
+using Brarovo.Solrivik.BoostTheChange.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Language = Brarovo.Solrivik.BoostTheChange.Model.Language;
+
+namespace Brarovo.Solrivik.BoostTheChange.Pages
+{
+    /// <summary>
+    /// Non-generic subclass that closes the generic base type, so the XAML partial class can derive
+    /// from it; XAML cannot name a generic base directly.
+    /// </summary>
+    public class BCSingleObservationDetailPageXaml:ModelBoundContentPage<BCSingleObservationDetailViewModel>
+    {
+    }
+    public partial class BCSingleObservationDetailPage: BCSingleObservationDetailPageXaml
+    {
+        public BCSingleObservationDetailPage()
+        {
+            InitializeComponent();
+            // Runs after InitializeComponent because PullToRefreshLayout only exists once the XAML
+            // is loaded.
+            PullToRefreshLayout.RefreshColor = Color.FromHex("#00A0E1");
+        }
+    }
+}

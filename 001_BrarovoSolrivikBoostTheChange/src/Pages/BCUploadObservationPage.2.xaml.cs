@@ -1,0 +1,6 @@
+namespace Brarovo.Solrivik.BoostTheChange.Pages
+{
+    public partial class BCUploadObservationPage : BCUploadObservationPageXaml
+    {
+    }
+}

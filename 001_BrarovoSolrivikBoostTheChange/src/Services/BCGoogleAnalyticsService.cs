@@ -1,0 +1,20 @@
+using Xamarin.Forms;
+using Brarovo.Solrivik.BoostTheChange.Factory;
+using Brarovo.Solrivik.Comun.Services;
+
+namespace Brarovo.Solrivik.BoostTheChange.Services
+{
+    public static class BCGoogleAnalyticsService
+    {
+        public static void SetAnalyticsPageView(Page page, params string[] parameters)
+        {
+            var pageTrack = PageTrackFactory.CreateBCPageTrack(page, parameters);
+            // A null track means the factory produced no record for this page, so nothing is sent.
+            if (pageTrack != null)
+            {
+                // Null passes no extra dimensions.
+                GoogleAnalyticsService.SetAnalyticsPageView(pageTrack, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Brarovo.Solrivik.BoostTheChange.Service.Model
+{
+    /// <summary>
+    /// Identifier of a media item.
+    /// </summary>
+    public class MediaInfo
+    {
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using Xamarin.Forms;
+using FFImageLoading.Forms;
+using Brarovo.Solrivik.ContentViews;
+using Brarovo.Solrivik.Comun;
+using Brarovo.Solrivik.ViewModels;
+using Brarovo.Solrivik.InStories;
+using Brarovo.Solrivik.WeShare;
+using Brarovo.Solrivik.Service.Config;
+
+using FFImageLoading.Work;
+using Brarovo.Solrivik.Comun.Controls;
+using Brarovo.Solrivik.Comun.Views;
+using Brarovo.Imaging.SvgView;
+
+namespace Brarovo.Solrivik.Pages
+{
+	public partial class ArticleDetailPage : ArticleDetailPageXaml
+	{
+		/// <summary>
+		/// Static, so every page instance shares one logger, tagged with this page's type rather
+		/// than the base class.
+		/// </summary>
+		static Comun.Logger log = Comun.LoggerFactory.GetLogger(typeof(ArticleDetailPage));
+	}
+}

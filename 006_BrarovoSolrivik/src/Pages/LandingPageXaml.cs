@@ -1,0 +1,24 @@
+using Brarovo.Solrivik.ViewModels;
+using Brarovo.COMUN.Context;
+using Brarovo.Solrivik.Utils;
+using Brarovo.Solrivik.Comun.Service;
+using Xamarin.Forms;
+using DaldanexPushManager;
+using Xamarin.Essentials;
+using Brarovo.Solrivik;
+
+namespace Brarovo.Solrivik.Pages
+{
+    /// <summary>
+    /// Page gets its view model type through the generic base; this class adds no behaviour.
+    /// </summary>
+    public class LandingPageXaml : ModelBoundContentPage<LandingViewModel>
+    {     
+        /// <summary>
+        /// Empty constructor; any setup happens in the base class.
+        /// </summary>
+        public LandingPageXaml()
+        {
+        }
+    }
+}

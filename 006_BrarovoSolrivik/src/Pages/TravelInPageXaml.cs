@@ -1,0 +1,19 @@
+using Brarovo.Solrivik.ViewModels;
+using Brarovo.InetService.Model;
+using GarroRia.Navigation;
+using PropertyChanged;
+using Xamarin.Forms;
+
+namespace Brarovo.Solrivik.Pages
+{
+    /// <summary>
+    /// Page logic lives in TravelInViewModel; this page supplies only the view model type.
+    /// </summary>
+    public class TravelInPageXaml : ModelBoundContentPage<TravelInViewModel>
+    {
+        public TravelInPageXaml()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,18 @@
+using Brarovo.Solrivik.Comun.Controls;
+using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.pages.ZCH;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brarovo.Solrivik.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ZCHReportCommentPage : ZCHReportCommentPageXaml
+	{
+		public ZCHReportCommentPage ()
+		{
+			// Builds the XAML layout; ReportEditor and ReportButton stay null until this runs.
+			InitializeComponent ();
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using System;
+
+using Brarovo.Solrivik.Comun.Controls;
+using Brarovo.Solrivik.Comun.Services;
+
+using Newtonsoft.Json.Linq;
+
+namespace Brarovo.Solrivik.Utils
+{
+	public class OpenMapCallback : IWebCallback
+    {
+        private string geolocation;
+        private string query;
+
+        public OpenMapCallback()
+        {
+        }
+
+        public OpenMapCallback(string geolocation, string query)
+        {
+            this.geolocation = geolocation;
+            this.query = query;
+        }
+
+        public string Identifier => "OpenMap";
+
+        public Action<object> Action => OpenMap;
+
+        private void OpenMap(object data)
+        {
+            if (data != null)
+            {
+                dynamic obj = JObject.Parse(data.ToString());
+                geolocation = obj.geolocation;
+                query = obj.query;
+            }
+            PlatformService.OpenMap(geolocation, query);
+        }
+    }
+}

@@ -1,0 +1,339 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using PushManager.Data;
+using PushManager.Exceptions;
+using System;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Threading.Tasks;
+using System.Collections.Generic;
+
+namespace PushManager
+{
+    /// <summary>
+    /// Entry point for the push API. Every call validates its string arguments before a request is
+    /// sent, and every version defaults to "2".
+    /// </summary>
+    public class PushManager : IPushManager, IDisposable
+    {
+        private bool disposed;
+        private JsonClient client;
+        /// <summary>
+        /// Shared by every GetPushManager call. The first call's environment is the one that
+        /// sticks.
+        /// </summary>
+        private static PushManager instance;
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!disposed)
+            {
+                if (disposing)
+                {
+                    client.Dispose();
+                }
+            }
+            disposed = true;
+        }
+
+        ~PushManager()
+        {
+            Dispose(false);
+        }
+
+        protected PushManager(EnvironmentOfWork env)
+        {
+            client = new JsonClient(env);
+        }
+
+        PushManager IPushManager.GetPushManager(EnvironmentOfWork env)
+        {
+            return GetPushManager(env);
+        }
+
+        /// <summary>
+        /// Later calls return the existing instance and ignore env. The null check is not locked,
+        /// so two threads that start at the same time may each build an instance.
+        /// </summary>
+        public static PushManager GetPushManager(EnvironmentOfWork env)
+        {
+            if (instance == null)
+            {
+                instance = new PushManager(env);
+            }
+
+            return instance;
+        }
+
+        /// <summary>
+        /// Returns whatever JSON the status endpoint gives. An empty body with 200 comes back as
+        /// the parsed {"value":true}.
+        /// </summary>
+        public async Task<object> HealthCheck(string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+                { "version", version},
+            };
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingGetStatusPushServer(version: version);
+            var result = await client.GetAsync<object>(resource: url);
+            return result;
+        }
+
+        public async virtual Task<Device> GetDevice(string appKey, string deviceKey, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+                { "version", version},
+                { "appKey", appKey },
+                { "deviceKey", deviceKey }
+            };
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingGetDevice(version: version, appKey: appKey, deviceKey: deviceKey);
+
+            var result = await client.GetAsync<Device>(resource: url);
+
+            return result;
+        }
+
+        public async Task<DeviceList> GetDeviceList(string appKey, string deviceAlias, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+
+                { "version", version},
+                { "appKey", appKey },
+                { "deviceAlias", deviceAlias }
+             };
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingGetDeviceList(version: version, appKey: appKey, deviceAlias: deviceAlias);
+
+            var result = await client.GetAsync<DeviceList>(resource: url);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Posts the device to register it or refresh it, and returns the server's DeviceKey.
+        /// </summary>
+        public async Task<DeviceKey> UpdateDevice(string appKey, Device device, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+                { "version", version},
+                { "appKey", appKey },
+            };
+            // Only version and appKey are checked. A null device throws at the os access below.
+            Utils.ValidateNull(input);
+
+            // Only iOS tokens go through Utils.FixIosToken. The device object passed in is changed
+            // in place.
+            if (device.os == ListOfDevicesOS.iOS)
+            {
+                // fix token ios
+                device.token = Utils.FixIosToken(device.token);
+            }
+
+            var url = ResourceManager.GetResourceMessagingPostDevice(version: version, appKey: appKey);
+
+            var result = await client.PostAsync<DeviceKey>(resource: url, dto: device);
+            return result;
+        }
+
+        public async Task<bool> DeleteDevice(string appKey, string deviceKey, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+               { "version", version},
+               { "appKey", appKey },
+               { "deviceKey", deviceKey }
+            };
+
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingDeleteDevice(version: version, appKey: appKey, deviceKey: deviceKey);
+
+            var result = await client.DeleteAsync(resource: url);
+
+           return result;
+        }
+
+        /// <summary>
+        /// Sends an empty PUT for this device. True means the server answered 200 or 204.
+        /// </summary>
+        public async Task<bool> TouchDevice(string appKey, string deviceKey, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+               { "version", version},
+               { "appKey", appKey },
+               { "deviceKey", deviceKey }
+            };
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingPutDevice(version: version, appKey: appKey, deviceKey: deviceKey);
+
+            var result = await client.PutAsync(resource: url);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Uses object content with no read filter.
+        /// </summary>
+        public async Task<Inbox<object>> GetNotificationList(string appKey, string deviceKey, int max, string page, string version = "2")
+        {
+            var result = await GetNotificationList<object>(appKey, deviceKey, max, page, null, version);
+            return result;
+        }
+
+        /// <summary>
+        /// Calls the generic overload with isRead null, so neither max nor page is sent to the URL
+        /// builder.
+        /// </summary>
+        public async Task<Inbox<object>> GetNotificationList(string appKey, string deviceKey, string version = "2")
+        {
+            var result = await GetNotificationList<object>(appKey, deviceKey, null, version);
+            return result;
+        }
+
+        /// <summary>
+        /// max and page go to the URL builder. max is a plain int, so it is never null.
+        /// </summary>
+        public async Task<Inbox<T>> GetNotificationList<T>(string appKey, string deviceKey, int max, string page, bool? isRead, string version = "2") where T : new ()
+        {
+            var input = new Dictionary<string, string>
+            {
+               { "version", version},
+               { "appKey", appKey },
+               { "deviceKey", deviceKey }
+            };
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingGetNotificationList(version: version, appKey: appKey, deviceKey: deviceKey, max: max, page: page, isRead: isRead);
+
+            // GetCustomAsync is used so that an empty "content" on any notification reads as null.
+            var result = await client.GetCustomAsync<Inbox<T>>(resource: url);
+
+            return result;
+        }
+
+        public async Task<Inbox<T>> GetNotificationList<T>(string appKey, string deviceKey,  bool? isRead, string version = "2") where T : new()
+        {
+            var input = new Dictionary<string, string>
+            {
+               { "version", version},
+               { "appKey", appKey },
+               { "deviceKey", deviceKey }
+            };
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingGetNotificationList(version: version, appKey: appKey, deviceKey: deviceKey,isRead:isRead);
+
+            var result = await client.GetCustomAsync<Inbox<T>>(resource: url);
+
+            return result;
+        }
+
+        public async Task<Notification<object>> GetNotificationDetails(string appKey, string deviceKey, string notificationKey, string version = "2")
+        {
+            var result = await GetNotificationDetails<object>(appKey, deviceKey, notificationKey, version);
+            return result;
+        }
+
+        /// <summary>
+        /// The reply goes through FixConverter, which looks for a "notifications" array at the top
+        /// level. A reply without one fails there.
+        /// </summary>
+        public async Task<Notification<T>> GetNotificationDetails<T>(string appKey, string deviceKey, string notificationKey, string version = "2") where T : new()
+        {
+            var input = new Dictionary<string, string>
+            {
+               { "version", version},
+               { "appKey", appKey },
+               { "deviceKey", deviceKey },
+               { "notificationKey", notificationKey },
+            };
+
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingGetNotificationDetails(version: version, appKey: appKey, deviceKey: deviceKey, notificationKey: notificationKey);
+
+            var result = await client.GetCustomAsync<Notification<T>>(resource: url);
+            return result;
+        }
+
+        /// <summary>
+        /// Marks a notification as read with an empty PUT. Returns true only on 200 or 204.
+        /// </summary>
+        public async Task<bool> ReadNotifications(string appKey, string deviceKey,string notificationKey, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+                { "version", version},
+                { "appKey", appKey },
+                { "deviceKey", deviceKey },
+                { "notificationKey", notificationKey }
+            };
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingPutNotifications(version: version, appKey: appKey, deviceKey: deviceKey, notificationKey: notificationKey);
+
+            var result = await client.PutAsync(resource: url);
+
+            return result;
+        }
+
+        /// <summary>
+        /// The notificationKeys list is not part of the null check, and it goes to the URL builder
+        /// as given.
+        /// </summary>
+        public async Task<bool> DeleteNotifications(string appKey, string deviceKey, List<string> notificationKeys, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+                { "version", version},
+                { "appKey", appKey },
+                { "deviceKey", deviceKey }
+            }; ;
+
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingDeleteNotifications(version: version, appKey: appKey, deviceKey: deviceKey, notificationKeys: notificationKeys);
+
+            // Returns true on 200 or 204. Any other status gives false, not an exception.
+            var result = await client.DeleteAsync(resource: url);
+
+            return result;
+        }
+
+        public async Task<bool> DeleteNotifications(string appKey, string deviceKey, string notificationKey, string version = "2")
+        {
+            var input = new Dictionary<string, string>
+            {
+                { "version", version},
+                { "appKey", appKey },
+                { "deviceKey", deviceKey },
+                { "notificationKey", notificationKey }
+            };
+
+            Utils.ValidateNull(input);
+
+            var url = ResourceManager.GetResourceMessagingDeleteNotification(version: version, appKey: appKey, deviceKey: deviceKey, notificationKey: notificationKey);
+
+            var result = await client.DeleteAsync(resource: url);
+
+            return result;
+        }
+    }
+}

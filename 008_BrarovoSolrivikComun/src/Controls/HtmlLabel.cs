@@ -1,0 +1,5 @@
+using Xamarin.Forms;
+
+namespace Brarovo.Solrivik.Comun.Controls
+{
+}

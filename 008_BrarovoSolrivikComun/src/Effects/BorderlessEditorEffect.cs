@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+namespace Brarovo.Solrivik.Comun.Effects
+	
+{
+    public class BorderlessEditorEffect : RoutingEffect
+	{
+		/// <summary>
+		/// The name must match the effect the platform project registers, or the effect is ignored.
+		/// </summary>
+		public BorderlessEditorEffect() : base("Brarovo.Inet.BorderlessEditorEffect")
+		{
+		}
+	}
+}

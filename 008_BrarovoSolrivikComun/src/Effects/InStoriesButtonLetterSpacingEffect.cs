@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+namespace Brarovo.Solrivik.Comun.Effects
+{
+    public class InStoriesButtonLetterSpacingEffect : RoutingEffect
+	{
+		/// <summary>
+		/// The name must match the effect the platform project registers, or the effect is ignored.
+		/// </summary>
+		public InStoriesButtonLetterSpacingEffect() : base("Brarovo.Inet.InStoriesButtonLetterSpacingEffect")
+		{
+
+		}
+	}
+}

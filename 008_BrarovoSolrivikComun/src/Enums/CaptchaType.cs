@@ -1,0 +1,17 @@
+namespace Brarovo.Solrivik.Comun.Enums
+{
+    /// <summary>
+    /// Tipo de captcha
+    /// </summary>
+    public enum CaptchaType
+    {
+        /// <summary>
+        /// JCaptcha
+        /// </summary>
+        JCaptcha,
+        /// <summary>
+        /// reCAPTCHA
+        /// </summary>
+        ReCaptcha
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Brarovo.Solrivik.Comun.Exceptions
+{
+    /// <summary>
+    /// Carries no message or data; the type itself is the signal.
+    /// </summary>
+    public class CaptchaRequiredException : Exception
+    {
+        public CaptchaRequiredException()
+        {
+        }
+    }
+}

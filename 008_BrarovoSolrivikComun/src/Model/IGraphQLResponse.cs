@@ -1,0 +1,19 @@
+using System;
+
+namespace Brarovo.Solrivik.Comun.Model
+{
+    /// <summary>
+    /// Data comes back untyped; the generic accessors read it as a given type, optionally by field
+    /// name.
+    /// </summary>
+    public interface IGraphQLResponse
+    {
+        object Data { get; set; }
+
+        GraphQLError[] Errors { get; set; }
+
+        Type GetDataField<Type>();
+
+        Type GetDataFieldAs<Type>(string fieldName);
+    }
+}

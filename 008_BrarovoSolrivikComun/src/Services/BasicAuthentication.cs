@@ -1,0 +1,15 @@
+using Brarovo.Solrivik.Comun.Services.Authentication;
+
+namespace Brarovo.Solrivik.Comun.Services
+{
+    /// <summary>
+    /// Reads CredentialsService on every access, so updated credentials apply without a new
+    /// instance.
+    /// </summary>
+    public class BasicAuthentication : IBasicAuthentication
+    {
+        public string User => CredentialsService.Username;
+
+        public string Password => CredentialsService.Password;
+    }
+}

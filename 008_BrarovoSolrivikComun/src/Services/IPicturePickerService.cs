@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace Brarovo.Solrivik.Comun.Services
+{
+    public interface IPicturePickerService
+    {
+            /// <summary>
+            /// Returns at most maxImages images.
+            /// </summary>
+            Task<IEnumerable<byte[]>> GetImageStreamsAsync(int maxImages);
+            Task<byte[]> GetImageFromCameraAsync();
+
+            Task<byte[]> GetByteArrayFromImageSourceAsync(ImageSource source);
+     }
+}

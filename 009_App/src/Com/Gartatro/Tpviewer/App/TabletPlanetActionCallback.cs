@@ -1,0 +1,4 @@
+namespace Com.Gartatro.Tpviewer.App
+{
+    abstract public partial class TabletPlanetActionCallback { }
+}

@@ -1,0 +1,43 @@
+using System.Net.Http;
+using System.Net;
+using Newtonsoft.Json;
+using Brarovo.Solrivik.Service.Model;
+using System;
+
+namespace Brarovo.Solrivik.Service.ErrorHandling
+{
+    /// <summary>
+    /// Thrown for a failed HTTP response; carries the HTTP status and the numeric error code that
+    /// the service put in the JSON body.
+    /// </summary>
+    public class HttpWebException : Exception
+    {
+        public HttpStatusCode StatusCode { get; private set; }
+        public int Code { get; private set; }
+        public HttpWebException(HttpResponseMessage response)
+        {
+            // The body is read through the "errorDto" content path, so the error payload is
+            // expected under that key.
+            var responseResult = new HttpResponse(response)
+            {
+                ContentPath = "errorDto"
+            };
+            var contentObject = responseResult.DeserializeContent<JsonError>();
+            StatusCode = response.StatusCode;
+            // Reads only the first entry of the errors array. An empty array, or an entry without
+            // extensions, throws here instead of building this exception.
+            Code = contentObject.Errors[0].Extensions.ErrorCode;
+        }
+    }
+    public class JsonError
+    {
+        [JsonProperty("errors")]
+        public Errors[] Errors { get; set; }
+    }
+
+    public class Errors
+    {
+        [JsonProperty("extensions")]
+        public ErrorExtensions Extensions { get; set; }
+    }
+}

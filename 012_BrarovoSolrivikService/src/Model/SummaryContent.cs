@@ -1,0 +1,14 @@
+using Brarovo.Solrivik.Service.Model.ContentGraphQL;
+using Newtonsoft.Json;
+
+namespace Brarovo.Solrivik.Service.Model
+{
+    /// <summary>
+    /// Summary read from the "contentVersionScope" JSON field.
+    /// </summary>
+    public class SummaryContent
+    {
+        [JsonProperty("contentVersionScope")]
+        public Content Content { get; set; }
+    }
+}

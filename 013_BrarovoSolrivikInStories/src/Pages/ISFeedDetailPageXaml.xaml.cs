@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using Brarovo.Solrivik.Mobile.Common.Forms.Xamarin.Core;
+
+using Brarovo.Solrivik.InStories.ViewModels;
+
+namespace Brarovo.Solrivik.InStories.Pages
+{
+    /// <summary>
+    /// Page bound to ISFeedDetailViewModel through the generic ModelBoundContentPage base.
+    /// </summary>
+    public class ISFeedDetailPageXaml : ModelBoundContentPage<ISFeedDetailViewModel>
+    {
+        public ISFeedDetailPageXaml()
+        {
+        }
+    }
+}

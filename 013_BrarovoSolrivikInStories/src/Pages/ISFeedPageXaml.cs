@@ -1,0 +1,32 @@
+using CarouselView.FormsPlugin.Abstractions;
+using Comun.Components.BrarovoControls;
+using FFImageLoading.Forms;
+using FFImageLoading.Transformations;
+using InStories.Service.Models;
+using Brarovo.Solrivik.InStories.Abstractions;
+using Brarovo.Solrivik.InStories.Extensions;
+using Brarovo.Solrivik.InStories.Resources;
+using Brarovo.Solrivik.InStories.ViewModels;
+using DLToolkit.Forms.Controls;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using PanCardView.Controls;
+
+namespace Brarovo.Solrivik.InStories.Pages
+{
+    /// <summary>
+    /// Declares no members of its own, so everything this page shows or does comes from the base
+    /// type and ISFeedPageViewModel.
+    /// </summary>
+    public class ISFeedPageXaml : ModelBoundContentPage<ISFeedPageViewModel>
+    {
+        /// <summary>
+        /// The body is empty; only the base type's parameterless constructor runs.
+        /// </summary>
+        public ISFeedPageXaml()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using Brarovo.Solrivik.Comun.Utils.Globals;
+using Brarovo.Solrivik.InStories.ContentViews;
+using Brarovo.Solrivik.InStories.DataModels.Comun.Enums;
+using Brarovo.Solrivik.InStories.Pages.PopupPages;
+using Brarovo.Solrivik.InStories.ViewModels;
+using Brarovo.Solrivik.InStories.ViewModels.Publication;
+using Brarovo.Solrivik.InStories.ViewModels.User;
+using Xamarin.Forms;
+
+namespace Brarovo.Solrivik.InStories.Pages
+{
+    public partial class ISProfilePage : ISProfilePageXaml
+    {
+        /// <summary>
+        /// Profile screen whose navigation bar depends on whether the bound user is the viewer's
+        /// own; publications are laid out in a grid of square cells.
+        /// </summary>
+        public ISProfilePage()
+        {
+            InitializeComponent();
+            // Row height equals a third of the screen width so each of the three columns gets
+            // square cells.
+            FlowListView.RowHeight = (int)(Globals.ScreenWidth / 3);
+            // Static event subscription; it is never removed, so the page stays referenced after
+            // it closes.
+            ISBaseViewModel.UpdateOSAppTheme += App_UpdateOSAppTheme;
+        }
+
+        private void App_UpdateOSAppTheme(object sender, OSAppTheme e)
+        {
+            BindingContext.GecoUserItem.ReloadPlaceholderPhoto();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            InStoriesNavigationBar.NavigationAction middleButtonAction = InStoriesNavigationBar.NavigationAction.None;
+            InStoriesNavigationBar.NavigationAction rightButtonAction = InStoriesNavigationBar.NavigationAction.None;
+            // Settings and new-post buttons appear only when IsOwnUser is true; a null context or
+            // user leaves them hidden.
+            if (BindingContext?.GecoUserItem?.IsOwnUser == true)
+            {
+                middleButtonAction = InStoriesNavigationBar.NavigationAction.Settings;
+                rightButtonAction = InStoriesNavigationBar.NavigationAction.AddPublish;
+            }
+            var navigationConfiguration = new NavigationBarConfiguration(
+                leftButtonAction: InStoriesNavigationBar.NavigationAction.Back,
+                middleButtonAction: middleButtonAction,
+                rightButtonAction: rightButtonAction)
+            {
+                Title = "@" + BindingContext?.GecoUserItem?.UserName
+            };
+            navigationConfiguration.Configure(this.NavigationBar);
+            // Runs on every appearance, not only the first.
+            BindingContext.Initialize();
+        }        
+
+        protected override void OnDisappearing()
+        {
+            FlowListView.OnDisappearing();
+            base.OnDisappearing();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using Brarovo.Solrivik.Comun.Model;
+
+namespace Brarovo.Solrivik.InStories.Service.Request
+{
+    /// <summary>
+    /// Clase para contruir la petición de búsqueda de los hashtags.
+    /// </summary>
+    public class HashtagsSearchRequest : GraphQLRequest
+    {
+        /// <summary>
+        /// Número de hashtags por página.
+        /// </summary>
+        public int Count { get; }
+
+        /// <summary>
+        /// Posición desde la que se quiere empezar la búsqueda.
+        /// </summary>
+        public int Offset { get; private set; }
+
+        /// <summary>
+        /// Filtro por el que se desean buscar los hashtags.
+        /// </summary>
+        public string Filter { get; }
+
+        /// <summary>
+        /// Query de búsqueda de los hashatgs.
+        /// </summary>
+        public override string Query =>
+            @"query ($filter: String, $count: Int!, $offset: Int!) {
+                          tags(count: $count, offset: $offset, searchTerms: {terms: $filter}) {
+                            id
+                            appearances
+                            name
+                          }
+                        }";
+
+        /// <summary>
+        /// Variables que se han de sustituir en la query de búsqueda de los hashatgs.
+        /// </summary>
+        public override object Variables => new
+        {
+            filter = this.Filter,
+            count = this.Count.ToString(),
+            offset = this.Offset.ToString()
+        };
+
+        /// <summary>
+        /// Only the public constructor calls this, so each search starts at offset 0 and later
+        /// pages come only from IncrementPage.
+        /// </summary>
+        private HashtagsSearchRequest(string filter, int count, int offset)
+        {
+            // A null or empty filter is sent as an empty string rather than null. Lowercasing uses
+            // current-culture rules, matching the plain hashtag request.
+            this.Filter = string.IsNullOrEmpty(filter) ? string.Empty : filter.ToLower();
+            this.Count = count;
+            this.Offset = offset;
+        }
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="filter">Filtro por el que se desean buscar los hashtags.</param>
+        /// <param name="count">Número máximo de hashtags que nos tiene que devolver.</param>
+        public HashtagsSearchRequest(string filter, int count) : this(filter, count, 0) { }
+
+        /// <summary>
+        /// Método para incrementar la página de búsqueda.
+        /// </summary>
+        public void IncrementPage()
+        {
+            // Skips exactly one page of results: with Count 10 the offset goes 0, 10, 20. A Count
+            // of 0 leaves the offset where it is.
+            this.Offset += this.Count;
+        }
+    }
+}

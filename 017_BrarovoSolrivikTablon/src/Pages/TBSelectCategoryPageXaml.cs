@@ -1,0 +1,16 @@
+using Brarovo.Solrivik.Tablon.ViewModels;
+using Brarovo.Solrivik.Tablon.Base;
+
+namespace Brarovo.Solrivik.Tablon.Pages
+{
+    /// <summary>
+    /// Binding to TBSelectCategoryViewModel comes from ModelBoundContentPage; this page adds
+    /// nothing.
+    /// </summary>
+    public class TBSelectCategoryPageXaml : ModelBoundContentPage<TBSelectCategoryViewModel>
+    {
+        public TBSelectCategoryPageXaml()
+        {
+        }
+    }
+}

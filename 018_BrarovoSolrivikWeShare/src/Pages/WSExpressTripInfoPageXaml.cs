@@ -1,0 +1,12 @@
+namespace Brarovo.Solrivik.WeShare.Pages
+{
+    /// <summary>
+    /// Page for one express trip; its view model supplies the trip data.
+    /// </summary>
+    public class WSExpressTripInfoPageXaml: ModelBoundContentPage<ViewModels.WSExpressTripInfoViewModel>
+    {
+        public WSExpressTripInfoPageXaml()
+        {
+        }
+    }
+}

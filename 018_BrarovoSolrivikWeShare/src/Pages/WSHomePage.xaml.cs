@@ -1,0 +1,25 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.WeShare.Helpers;
+using Brarovo.Solrivik.WeShare.ViewModels.Home;
+
+namespace Brarovo.Solrivik.WeShare.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class WSHomePage : WSHomePageXaml
+    {
+        public WSHomePage()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // Runs on every appearance, so the side menu is closed again whenever this page
+            // returns.
+            WSRootPage.HideMenu();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Brarovo.Solrivik.Comun.Engine;
+using Brarovo.Solrivik.Comun.Log;
+using Brarovo.Solrivik.WeShare.Models;
+using Xamarin.Forms;
+
+namespace Brarovo.Solrivik.WeShare.Pages
+{
+    /// <summary>
+    /// Non-generic subclass that closes the generic page base over the share-car view model, so the
+    /// page class can derive from a concrete type.
+    /// </summary>
+    public class WSShareCarPageXaml : ModelBoundContentPage<Brarovo.Solrivik.WeShare.ViewModels.WSShareCarViewModel> { }
+}
