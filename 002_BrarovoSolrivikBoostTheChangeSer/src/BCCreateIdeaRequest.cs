@@ -3,7 +3,6 @@
   using Brarovo.Solrivik.BoostTheChange.Service.Model;
   using Brarovo.Solrivik.Comun.Model;
   using Brarovo.Solrivik.Comun.Services;
-  using Brarovo.Solrivik.Service.Utils;
   
   namespace Brarovo.Solrivik.BoostTheChange.Service
   {

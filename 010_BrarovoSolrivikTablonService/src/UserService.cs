@@ -1,7 +1,6 @@
 using Brarovo.Solrivik.Comun.Services;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Tablon.Service.Model;
-using Brarovo.Solrivik.Comun.Translations;
 using Brarovo.Solrivik.Comun.Utils;
 using System.Net.Http;
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.Service.Utils;
 using Brarovo.Solrivik.Services;
 using Xamarin.Forms;

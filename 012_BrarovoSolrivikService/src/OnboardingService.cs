@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using static Brarovo.Solrivik.Comun.Utils.Facades;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Request;
 using Brarovo.Solrivik.Services;

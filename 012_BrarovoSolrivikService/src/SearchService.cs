@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Utils.Current;
 using Brarovo.Solrivik.Comun.Utils;
 
 namespace Brarovo.Solrivik.Service

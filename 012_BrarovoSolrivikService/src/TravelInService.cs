@@ -11,7 +11,6 @@ using Brarovo.Solrivik.Services;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Request;
 using static Brarovo.Solrivik.Comun.Utils.IEnumerableExtensions;
-using Brarovo.Solrivik.Comun.Utils.Current;
 using Brarovo.Solrivik.Service.Model.ContentGraphQL;
 
 namespace Brarovo.Solrivik.Service

@@ -3,7 +3,6 @@ using Brarovo.Solrivik.BoostTheChange.Service;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Util;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

@@ -4,8 +4,6 @@ using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Tracking;
-using Brarovo.Solrivik.Comun.Tracking.TrackingEventsModels;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

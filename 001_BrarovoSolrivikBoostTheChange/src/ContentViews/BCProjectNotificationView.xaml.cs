@@ -5,7 +5,6 @@ using Brarovo.Solrivik.BoostTheChange.Service.Services;
 using Brarovo.Solrivik.Comun.Services;
 using System.Linq;
 using System.Threading.Tasks;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.BoostTheChange.ContentViews

@@ -5,7 +5,6 @@ using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
 using Brarovo.Solrivik.BoostTheChange.Service.Services;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;

@@ -2,7 +2,6 @@ using System.Linq;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Navigation;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 

@@ -1,5 +1,3 @@
-using Comun;
-using Brarovo.Solrivik.BoostTheChange.Controles.PopUp;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Xaml;

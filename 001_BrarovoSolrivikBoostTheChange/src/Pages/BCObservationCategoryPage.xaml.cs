@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

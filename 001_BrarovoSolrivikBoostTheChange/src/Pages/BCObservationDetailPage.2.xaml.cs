@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Brarovo.Solrivik.BoostTheChange.Layout;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;

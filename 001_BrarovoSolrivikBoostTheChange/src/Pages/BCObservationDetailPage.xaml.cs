@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
-using Brarovo.Solrivik.BoostTheChange.Enums;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Brarovo.Solrivik.BoostTheChange.Model;
-using Brarovo.Solrivik.BoostTheChange.Model.Participation;
-using Brarovo.Solrivik.BoostTheChange.Pages.ViewModels;
 using Brarovo.Solrivik.BoostTheChange.Services;
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;

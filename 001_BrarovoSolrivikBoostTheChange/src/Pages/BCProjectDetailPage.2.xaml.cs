@@ -1,9 +1,6 @@
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Utils.Analytics.Constants;
-using Brarovo.Solrivik.Comun.Utils.Analytics.Tracing;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

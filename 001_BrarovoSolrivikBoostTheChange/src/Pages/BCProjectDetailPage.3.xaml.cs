@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using Brarovo.Solrivik.BoostTheChange.Helpers;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Services;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 
 using Xamarin.CommunityToolkit.Effects;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;

@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
-using Brarovo.Solrivik.BoostTheChange.Converters;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

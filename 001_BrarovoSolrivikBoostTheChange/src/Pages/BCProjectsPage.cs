@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using Brarovo.Solrivik.BoostTheChange.Behaviors;
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;

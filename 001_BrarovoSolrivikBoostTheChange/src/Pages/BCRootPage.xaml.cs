@@ -8,8 +8,6 @@ using Brarovo.Solrivik.BoostTheChange.ContentViews;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.Service;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
-using Brarovo.Solrivik.BoostTheChange.Service.Model.ResponseDto;
-using Brarovo.Solrivik.Comun.Bridge;
 using Brarovo.Solrivik.Comun.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

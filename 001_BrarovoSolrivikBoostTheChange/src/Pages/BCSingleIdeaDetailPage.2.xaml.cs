@@ -1,9 +1,5 @@
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
-using Brarovo.Solrivik.BoostTheChange.Converters;
-using Brarovo.Solrivik.BoostTheChange.Models.Catalog;
 using Brarovo.Solrivik.BoostTheChange.Services;
-using Brarovo.Solrivik.BoostTheChange.ViewModels.Views.Idea;
-using Brarovo.Solrivik.Comun.Base;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;

@@ -1,7 +1,6 @@
 namespace Brarovo.Solrivik.BoostTheChange.Pages {
     using FFImageLoading.Forms;
     using Brarovo.Solrivik.BoostTheChange.ContentViews;
-    using Brarovo.Solrivik.BoostTheChange.Converters;
     using Brarovo.Solrivik.Comun.Controls;
     using Brarovo.Solrivik.Comun.Converter;
     using Brarovo.Solrivik.Comun.Localization;

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Brarovo.Solrivik.BoostTheChange.Factory;
 using Brarovo.Solrivik.Comun.Services;
 
 namespace Brarovo.Solrivik.BoostTheChange.Services

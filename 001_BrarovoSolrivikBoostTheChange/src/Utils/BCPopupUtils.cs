@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Brarovo.Solrivik.BoostTheChange.Pages;
-using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 
 namespace Brarovo.Solrivik.BoostTheChange.Utils

@@ -1,6 +1,5 @@
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.Comun.Model;
-using Brarovo.Solrivik.Service.Utils;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

@@ -1,10 +1,8 @@
 using System.Threading.Tasks;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
-using Brarovo.Solrivik.Comun.Ioc;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Configuration.Definitions;
 
 namespace Brarovo.Solrivik.BoostTheChange.Service.Services
 {

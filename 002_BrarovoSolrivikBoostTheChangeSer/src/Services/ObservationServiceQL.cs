@@ -3,7 +3,6 @@ using Brarovo.Solrivik.BoostTheChange.Service.Request;
 using Brarovo.Solrivik.Comun.Utils;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.BoostTheChange.Service.Util;
 using Brarovo.Solrivik.Services;
 using System.Runtime.CompilerServices;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
-using Brarovo.Solrivik.BoostTheChange.Service.Util;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using ServiceConfiguration = Brarovo.Solrivik.Comun.Services.ServiceConfiguration;

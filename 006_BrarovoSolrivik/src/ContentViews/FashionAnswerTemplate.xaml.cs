@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.Comun.Converter;
-using Brarovo.Solrivik.Comun.ExtensionMethods;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;

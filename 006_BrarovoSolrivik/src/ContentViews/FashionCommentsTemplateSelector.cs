@@ -1,20 +1,11 @@
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Helper;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Model;
-using Brarovo.Solrivik.Comun.Config;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.Model.Virtual;
-using Brarovo.Solrivik.Manager;
-using Brarovo.Solrivik.VirtualGate;
 using DLToolkit.Forms.Controls;
 using Brarovo.Solrivik.Comun.Model;
-using Brarovo.Solrivik.VirtualGate.Manager;
-using Brarovo.Solrivik.ContentViews.Cells;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Comun;
-using Brarovo.Solrivik.VirtualGate.UI;
-using Brarovo.Solrivik.VirtualGate.UI.Converter;
 using Brarovo.Solrivik.Comun.Localization;
 
 namespace Brarovo.Solrivik.ContentViews

@@ -1,6 +1,5 @@
 using DLToolkit.Forms.Controls;
 using Brarovo.Solrivik.Model;
-using Brarovo.Solrivik.ViewModels;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.ContentViews

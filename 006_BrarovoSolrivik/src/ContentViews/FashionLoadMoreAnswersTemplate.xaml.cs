@@ -1,13 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.VirtualGate.UI;
 using Brarovo.Solrivik.Comun;
-using Brarovo.Solrivik.Manager;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Model;
-using Brarovo.Solrivik.VirtualGate.Manager;
-using Brarovo.Solrivik.VirtualGate;
-using Brarovo.Solrivik.Model.Virtual;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Controls;
 

@@ -1,6 +1,5 @@
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Body.Style;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Model;
-using Plugin.DeviceInfo;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

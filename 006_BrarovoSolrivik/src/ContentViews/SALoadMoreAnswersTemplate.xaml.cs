@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 
-using Brarovo.Solrivik.ViewModel;
 
 namespace Brarovo.Solrivik.ContentViews
 {

@@ -1,5 +1,4 @@
 #pragma warning disable RECS0165 // Asynchronous methods should return a Task instead of void
-using SOLRIVIK.Model;
 using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.Converter;
 using Xamarin.Forms;

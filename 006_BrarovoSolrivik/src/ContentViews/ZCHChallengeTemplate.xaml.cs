@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Extension;
 using FFImageLoading.Work;
 using Brarovo.Solrivik.Comun;
 using FFImageLoading.Transformations;

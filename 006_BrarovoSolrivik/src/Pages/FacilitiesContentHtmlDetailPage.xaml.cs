@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Service.Dto;
 using Brarovo.Solrivik.Comun.Controls;
 using Xamarin;
 using Xamarin.Forms;

@@ -1,7 +1,4 @@
 using System.Runtime.CompilerServices;
-using Brarovo.Solrivik.Comun.Services.ServicioNavegacion;
-using Brarovo.Solrivik.Pages.Interfaces;
-using Brarovo.Solrivik.Services.Implementations;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Pages

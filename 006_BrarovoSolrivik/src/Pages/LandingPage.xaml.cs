@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Model.Entities;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Service;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Base.Pages;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -2,16 +2,10 @@ using System;
 using System.Linq;
 using System.Reactive.Linq;
 using DLToolkit.Forms.Controls;
-using Brarovo.CarouselView.FormsPlugin.Abstractions;
-using Brarovo.Solrivik.Comun.BaseElements.BaseViews;
-using Brarovo.Solrivik.Comun.Constantes;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Nucleo;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.ViewModels;
-using ReactiveUI;
-using ReactiveUI.XamForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using System;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms.Xaml;
 

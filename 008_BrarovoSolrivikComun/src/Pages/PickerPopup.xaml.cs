@@ -5,7 +5,6 @@ using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

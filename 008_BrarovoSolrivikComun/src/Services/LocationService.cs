@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Model;
-using Brarovo.Solrivik.Comun.Utils.Preferences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

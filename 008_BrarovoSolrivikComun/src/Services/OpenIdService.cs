@@ -6,7 +6,6 @@ using Akavache;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Extensions;
-using Brarovo.Solrivik.Comun.Utils.Preferences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;

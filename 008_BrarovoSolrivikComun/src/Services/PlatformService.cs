@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Model.OIM.Login;
 
 namespace Brarovo.Solrivik.Comun.Services
 {

@@ -5,7 +5,6 @@ using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.Comun.Enums;
 using System.IO;
 using FFImageLoading.Forms;

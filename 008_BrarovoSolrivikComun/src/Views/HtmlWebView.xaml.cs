@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using FFImageLoading.Forms.Args;
 
 namespace Brarovo.Solrivik.Comun.Views
 {

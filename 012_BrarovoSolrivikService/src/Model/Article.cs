@@ -1,5 +1,3 @@
-using Brarovo.Solrivik.Service.Extensions;
-using Brarovo.Solrivik.Service.Utils;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

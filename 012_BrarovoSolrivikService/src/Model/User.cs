@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Model;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using System;
 
 namespace Brarovo.Solrivik.Service.Request

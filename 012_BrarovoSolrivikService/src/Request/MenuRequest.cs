@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.Comun.Model;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.Comun.Services;
 using System.Collections.Generic;
 

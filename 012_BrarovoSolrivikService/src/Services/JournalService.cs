@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Services.CacheServices;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Model.ContentGraphQL;

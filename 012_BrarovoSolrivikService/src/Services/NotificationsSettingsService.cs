@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Services.CacheServices;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Request;

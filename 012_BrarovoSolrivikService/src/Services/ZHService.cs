@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using Brarovo.Solrivik.Service.Model.ContentGraphQL;
 using System.Linq;
 using Brarovo.Solrivik.Comun;
-using Brarovo.Solrivik.Service.Constants;
 
 namespace Brarovo.Solrivik.Service.Services
 {

@@ -1,6 +1,5 @@
 using DLToolkit.Forms.Controls;
 using Xamarin.Forms;
-using Brarovo.Solrivik.InStories.Model;
 
 namespace Brarovo.Solrivik.InStories.ContentViews
 {

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.InStories.Enums;
 
 namespace Brarovo.Solrivik.InStories.ContentViews
 {

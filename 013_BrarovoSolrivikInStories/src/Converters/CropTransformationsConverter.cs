@@ -1,6 +1,5 @@
 using FFImageLoading.Transformations;
 using FFImageLoading.Work;
-using Brarovo.Solrivik.InStories.Model;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,4 @@
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Globals;
-using Brarovo.Solrivik.InStories.Model;
 using System;
 using System.Globalization;
 using Xamarin.Essentials;

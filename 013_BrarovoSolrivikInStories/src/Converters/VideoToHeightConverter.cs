@@ -1,7 +1,5 @@
 using System;
 using System.Globalization;
-using Brarovo.Solrivik.Comun.Utils.Globals;
-using Brarovo.Solrivik.InStories.Model;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.InStories.Converters

@@ -1,7 +1,6 @@
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.InStories.Behaviors;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

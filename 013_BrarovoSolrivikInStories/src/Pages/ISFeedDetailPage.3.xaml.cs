@@ -3,11 +3,7 @@ namespace Brarovo.Solrivik.InStories.Pages
     using FFImageLoading.Forms;
     using FFImageLoading.Transformations;
     using Brarovo.Solrivik.Comun.Controls;
-    using Brarovo.Solrivik.Comun.Enumerations;
     using Brarovo.Solrivik.Comun.Exceptions;
-    using Brarovo.Solrivik.Comun.Tracking;
-    using Brarovo.Solrivik.InStories.Dto;
-    using Brarovo.Solrivik.InStories.Utils;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 

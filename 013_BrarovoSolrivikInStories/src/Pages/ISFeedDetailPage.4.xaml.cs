@@ -1,6 +1,4 @@
-using Brarovo.Solrivik.InStories.Models;
 using Brarovo.Solrivik.InStories.Services;
-using Brarovo.Solrivik.InStories.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.InStories.Models;
 using Brarovo.Solrivik.InStories.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;

@@ -5,7 +5,6 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.ContentViews;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Brarovo.Solrivik.InStories.Model;
 

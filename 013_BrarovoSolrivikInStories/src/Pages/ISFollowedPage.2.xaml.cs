@@ -2,7 +2,6 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Effects;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.InStories.Behaviors;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

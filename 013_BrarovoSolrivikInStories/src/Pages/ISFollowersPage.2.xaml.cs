@@ -1,15 +1,8 @@
-using Brarovo.Solrivik.Comun.Architecture;
-using Brarovo.Solrivik.Comun.Architecture.DeviceExecution;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Effects;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.ViewModel;
-using Brarovo.Solrivik.InStories.Architecture;
-using Brarovo.Solrivik.InStories.Behaviors;
 using Brarovo.Solrivik.InStories.ContentViews;
-using Brarovo.Solrivik.InStories.Pages.Follow;
-using Brarovo.Solrivik.InStories.ViewModel.Follow;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

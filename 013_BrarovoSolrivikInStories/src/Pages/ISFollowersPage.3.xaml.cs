@@ -5,8 +5,6 @@ using FFImageLoading.Transformations;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.InStories.ViewModels;
-using Brarovo.Solrivik.InStories.Helpers;
-using Brarovo.Solrivik.Service.Entity;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

@@ -1,7 +1,6 @@
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Util;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

@@ -1,12 +1,8 @@
 using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.InStories.Service.Class;
 using Brarovo.Solrivik.Comun;
-using Brarovo.Solrivik.InStories.Service.Holder;
-using Brarovo.Solrivik.InStories.Service.Dto.Bff.Response;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.InStories.Cells;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.InStories.Base;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.InStories.Pages

@@ -7,17 +7,9 @@ using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.InStories.Services;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.InStories.Models;
 using Brarovo.Solrivik.InStories.Services;
-using Brarovo.Solrivik.InStories.Models.Response;
 using FFImageLoading.Forms;
-using Brarovo.Solrivik.InStories.Utils;
-using Brarovo.Solrivik.InStories.Models.Request;
 using Brarovo.Solrivik.InStories.ContentViews;
-using Brarovo.Solrivik.InStories.Utils.Helpers;
-using Brarovo.Solrivik.Comun.Helpers;
-using INET.Service;
-using Brarovo.Solrivik.Comun.Models;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

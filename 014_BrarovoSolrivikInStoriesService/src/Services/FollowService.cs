@@ -1,8 +1,6 @@
-using Brarovo.Solrivik.Comun.Configuration.ProtocolDAO.Segurity;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.InStories.Service.Interfaces;
 using Brarovo.Solrivik.InStories.Service.Model;
 using Brarovo.Solrivik.InStories.Service.Request;
 using Brarovo.Solrivik.Service.Model;

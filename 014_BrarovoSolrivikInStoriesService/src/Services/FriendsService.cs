@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.InStories.Service.Interfaces;
 using Brarovo.Solrivik.InStories.Service.Model;
 using Brarovo.Solrivik.InStories.Service.Request;
 using System.Collections.Generic;

@@ -1,12 +1,8 @@
-using Brarovo.Solrivik.Comun.Configuration.ProtocolDAO.Segurity;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.InStories.Service.Interfaces;
 using Brarovo.Solrivik.InStories.Service.Model;
 using Brarovo.Solrivik.InStories.Service.Request;
 using Brarovo.Solrivik.InStories.Service.Request.GecoUser;
 using Brarovo.Solrivik.InStories.Service.Utils;
-using Brarovo.Solrivik.Service.Data.Auth;
-using Brarovo.Solrivik.Service.Interfaces;
 using Brarovo.Solrivik.Service.Model;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using DLToolkit.Forms.Controls;
-using Brarovo.Solrivik.WeShare.Model;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.WeShare.ContentViews

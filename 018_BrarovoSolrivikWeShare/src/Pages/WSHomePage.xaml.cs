@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.WeShare.Helpers;
-using Brarovo.Solrivik.WeShare.ViewModels.Home;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {

@@ -1,5 +1,3 @@
-using Brarovo.Solrivik.Comun.Services.Interfaces;
-using Brarovo.Solrivik.WeShare.View_Models.Carpooling.NextTrips;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,10 +1,5 @@
 using Xamarin.Forms;
 
-using Brarovo.Solrivik.WeShare.Localization;
-using Brarovo.Solrivik.WeShare.Model.Model;
-using Brarovo.Solrivik.WeShare.Rest.ManagementServices;
-using Brarovo.Solrivik.WeShare.Rest;
-using Brarovo.Solrivik.Comun.Model.Contract;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {

@@ -1,13 +1,8 @@
 using FFImageLoading.Forms;
-using Brarovo.Framework.Mobile.Core.XamarinForms.Controls;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Controls.Picker;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Service;
-using Brarovo.Solrivik.Comun.Util;
 using Brarovo.Solrivik.WeShare.ContentViews;
-using Brarovo.Solrivik.WeShare.Service.DTO;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,15 +1,9 @@
 using System;
 using Xamarin.Forms;
-using Brarovo.Solrivik.WeShare.Cells;
-using Brarovo.Solrivik.WeShare.Enumerados;
 using Brarovo.Solrivik.WeShare.Service.Model;
 using Brarovo.Solrivik.WeShare.Service;
-using Brarovo.Solrivik.WeShare.Utils;
-using Brarovo.Solrivik.WeShare.Constants;
 using Brarovo.Solrivik.WeShare.Pages;
-using Brarovo.Solrivik.WeShare.Service.Offline.Model;
 using Brarovo.Solrivik.WeShare.ContentViews;
-using Brarovo.Solrivik.WeShare.Themes;
 using FFImageLoading.Forms;
 using Xamarin.RangeSlider.Common;
 

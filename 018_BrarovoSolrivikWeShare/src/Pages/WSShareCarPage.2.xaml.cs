@@ -6,18 +6,7 @@ using Xamarin.Forms.Xaml;
 using DLToolkit.Forms.Controls;
 
 using Brarovo.Solrivik.Comun.Converter;
-using Brarovo.Solrivik.Comun.Handler;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Constants;
-using Brarovo.Solrivik.Comun.Model.User;
-using Brarovo.Solrivik.Comun.Handler.MessageCenter;
-using Brarovo.Solrivik.Comun.Model.Autocomplete;
-using Brarovo.Solrivik.Comun.Model.COU;
-using Brarovo.Solrivik.Comun.Model.Exceptions;
-using Brarovo.Solrivik.Comun.Model.GoogleMapsApi;
-using Brarovo.Solrivik.Comun.Model.Exceptions.HTTP;
-using Brarovo.Solrivik.Comun.Model.Login;
-using Brarovo.Solrivik.Comun.Service;
 using Brarovo.Solrivik.Comun.Localization;
 
 namespace Brarovo.Solrivik.WeShare.Pages

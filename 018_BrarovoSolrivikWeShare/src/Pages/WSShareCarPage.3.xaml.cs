@@ -1,22 +1,9 @@
-using Brarovo.Solrivik.Comun.Log;
-using Brarovo.Solrivik.WeShare.Helpers;
 using PanCardView.EventArgs;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.WeShare.Models;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Images;
-using Brarovo.Solrivik.WeShare.Controls;
-using Brarovo.Solrivik.Comun.Engine;
-using Brarovo.Solrivik.Comun.Helpers;
 using Xamarin.Forms.Maps;
-using Brarovo.Solrivik.WeShare.Areas.Carpooling.Models;
-using Brarovo.Solrivik.WeShare.ServiceAccess;
-using Brarovo.Solrivik.WeShare.Areas.Carpooling.Enums;
-using Brarovo.Solrivik.WeShare.Areas.Carpooling.ViewModels;
-using Brarovo.Solrivik.Comun.DependencyServices;
-using Brarovo.Solrivik.WeShare.Areas.CarPooling.Enums;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {

@@ -1,7 +1,6 @@
 using System;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.WeShare.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.WeShare.ViewModels

@@ -1,13 +1,12 @@
-namespace Brarovo.Solrivik.Comun.Model.GraphQL
+namespace Brarovo.Solrivik.Comun.Model
 {
     /// <summary>
-    /// Setters are private, so from outside the class values can be filled only by deserialization
-    /// or by subclasses overriding the virtual members.
+    /// Subclasses give the values by overriding the virtual members.
     /// </summary>
     public class GraphQLRequest : IGraphQLRequest
     {
-        public virtual string Query { get; private set; }
-        public virtual string OperationName { get; private set; }
-        public virtual object Variables { get; private set; }
+        public virtual string Query { get; }
+        public virtual string OperationName { get; }
+        public virtual object Variables { get; }
     }
 }

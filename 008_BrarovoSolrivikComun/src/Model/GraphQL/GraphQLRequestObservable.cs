@@ -1,4 +1,4 @@
-namespace Brarovo.Solrivik.Comun.Model.GraphQL
+namespace Brarovo.Solrivik.Comun.Model
 {
     /// <summary>
     /// Same as GraphQLRequest, but it can also raise property-change notifications.

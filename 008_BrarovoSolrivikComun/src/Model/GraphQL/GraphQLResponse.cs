@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Brarovo.Solrivik.Comun.Model.GraphQL
+namespace Brarovo.Solrivik.Comun.Model
 {
     /// <summary>
     /// Untyped response. Data is expected to be a JObject.

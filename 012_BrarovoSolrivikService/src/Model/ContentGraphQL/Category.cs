@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Brarovo.Solrivik.Service.Services.ContentGraphQL;
 using Newtonsoft.Json;
 
 

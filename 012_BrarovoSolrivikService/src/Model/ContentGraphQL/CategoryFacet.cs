@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Brarovo.Solrivik.Service.Services;
-using Brarovo.Solrivik.Service.Services.ContentGraphQL;
 using Newtonsoft.Json;
 
 namespace Brarovo.Solrivik.Service.Model.ContentGraphQL
