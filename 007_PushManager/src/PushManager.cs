@@ -138,7 +138,7 @@ namespace PushManager
 
             // Only iOS tokens go through Utils.FixIosToken. The device object passed in is changed
             // in place.
-            if (device.os == ListOfDevicesOS.iOS)
+            if (device.os == os.iOS)
             {
                 // fix token ios
                 device.token = Utils.FixIosToken(device.token);

@@ -16,7 +16,7 @@ namespace PushManager {
         /// Latitude is only read when longitude has a value, so passing a longitude without a
         /// latitude throws InvalidOperationException from latitude.Value.
         /// </summary>
-        internal static string GetResourceMessagingGetDevice(string version, string appKey, string deviceKey, int? longitude, int? latitude) {
+        internal static string GetResourceMessagingGetDevice(string version, string appKey, string deviceKey, int? longitude = null, int? latitude = null) {
             var res = string.Format("/{0}/app/{1}/device/{2}", version, appKey, deviceKey);
 
             if ( longitude != null)
@@ -44,7 +44,7 @@ namespace PushManager {
         /// <summary>
         /// Same path and coordinate rule as the device read; only the HTTP verb differs.
         /// </summary>
-        internal static string GetResourceMessagingDeleteDevice(string version, string appKey, string deviceKey, int? longitude, int? latitude) {
+        internal static string GetResourceMessagingDeleteDevice(string version, string appKey, string deviceKey, int? longitude = null, int? latitude = null) {
             var res = string.Format("/{0}/app/{1}/device/{2}", version, appKey, deviceKey);
 
             if (longitude != null)
@@ -63,7 +63,7 @@ namespace PushManager {
         /// <summary>
         /// Same path and coordinate rule as the device read; only the HTTP verb differs.
         /// </summary>
-        internal static string GetResourceMessagingPutDevice(string version, string appKey, string deviceKey, int? longitude, int? latitude) {
+        internal static string GetResourceMessagingPutDevice(string version, string appKey, string deviceKey, int? longitude = null, int? latitude = null) {
             var res = string.Format("/{0}/app/{1}/device/{2}", version, appKey, deviceKey);
 
             if (longitude != null)
@@ -95,7 +95,7 @@ namespace PushManager {
             return res;
         }
 
-        internal static string GetResourceMessagingGetNotificationList(string version, string appKey, string deviceKey, int? max, string page, bool? isRead, int? longitude, int? latitude)
+        internal static string GetResourceMessagingGetNotificationList(string version, string appKey, string deviceKey, int? max = null, string page = null, bool? isRead = null, int? longitude = null, int? latitude = null)
         {
             var res = "/{0}/app/{1}/device/{2}/notification";
             res = string.Format(res, version, appKey, deviceKey);
@@ -131,7 +131,7 @@ namespace PushManager {
             return res;
         }
 
-        internal static string GetResourceMessagingGetNotificationDetails(string version, string appKey, string deviceKey, string notificationKey, int? longitude, int? latitude)
+        internal static string GetResourceMessagingGetNotificationDetails(string version, string appKey, string deviceKey, string notificationKey, int? longitude = null, int? latitude = null)
         {
             // Unlike the other notification paths, the notification key goes in the path, not the
             // query.
@@ -155,7 +155,7 @@ namespace PushManager {
         /// The single notification key travels as a query value, so with no key and no coordinates
         /// the path has no query at all.
         /// </summary>
-        internal static string GetResourceMessagingPutNotifications(string version, string appKey, string deviceKey, string notificationKey, int? longitude, int? latitude)
+        internal static string GetResourceMessagingPutNotifications(string version, string appKey, string deviceKey, string notificationKey, int? longitude = null, int? latitude = null)
         {
             var res = "/{0}/app/{1}/device/{2}/notification";
             res = string.Format(res, version, appKey, deviceKey);
@@ -180,7 +180,7 @@ namespace PushManager {
             return res;
         }
 
-        internal static string GetResourceMessagingDeleteNotifications(string version, string appKey, string deviceKey, List<string>notificationKeys, int? longitude, int? latitude)
+        internal static string GetResourceMessagingDeleteNotifications(string version, string appKey, string deviceKey, List<string>notificationKeys, int? longitude = null, int? latitude = null)
         {
             var res = "/{0}/app/{1}/device/{2}/notification";
             res = string.Format(res, version, appKey, deviceKey);
@@ -216,7 +216,7 @@ namespace PushManager {
         /// Builds the same path and query as the read-mark path for one key; only the HTTP verb
         /// differs.
         /// </summary>
-        internal static string GetResourceMessagingDeleteNotification(string version, string appKey, string deviceKey, string notificationKey, int? longitude, int? latitude)
+        internal static string GetResourceMessagingDeleteNotification(string version, string appKey, string deviceKey, string notificationKey, int? longitude = null, int? latitude = null)
         {
             var res = "/{0}/app/{1}/device/{2}/notification";
             res = string.Format(res, version, appKey, deviceKey);

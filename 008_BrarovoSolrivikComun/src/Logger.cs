@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Exceptions;
 using Brarovo.Solrivik.Comun.Services;
 
@@ -55,6 +56,24 @@ namespace Brarovo.Solrivik.Comun
             }
 
             Tracker.TrackError(error);
+        }
+
+        /// <summary>
+        /// Writes an error line. Tracking is left to the caller.
+        /// </summary>
+        public Task ErrorAsync(string message)
+        {
+            WriteLine(message);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Writes an error line followed by the exception. Tracking is left to the caller.
+        /// </summary>
+        public Task ErrorAsync(string message, Exception ex)
+        {
+            WriteLine(message + Environment.NewLine + ex);
+            return Task.CompletedTask;
         }
 
         public bool IsLoggingEnabled()

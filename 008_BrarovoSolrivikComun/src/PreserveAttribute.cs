@@ -9,6 +9,11 @@ namespace Brarovo.Solrivik.Comun
     public class PreserveAttribute : Attribute
     {
         /// <summary>
+        /// Keeps every member of the marked type, not only the type itself.
+        /// </summary>
+        public bool AllMembers;
+
+        /// <summary>
         /// Initializes a new instance of <see cref="PreserveAttribute"/>.
         /// </summary>
         public PreserveAttribute()

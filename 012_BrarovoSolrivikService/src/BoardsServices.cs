@@ -106,12 +106,11 @@ namespace Brarovo.Solrivik.Service
 		}
 
 		/// <summary>
-		/// Exposes the base headers, without the boards site and admin headers added by the
-		/// override.
+		/// Exposes the service headers (boards site and admin scope), as the other services do.
 		/// </summary>
 		public IDictionary<string, string> GetHeaders()
 		{
-			return base.GetServiceHeaders();
+			return GetServiceHeaders();
 		}
 
 		protected override IDictionary<string, string> GetServiceHeaders()

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 using static Brarovo.Solrivik.Comun.Utils.Facades;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Request;

@@ -5,9 +5,9 @@ namespace GarroRia.Plugin.Pkpass
 	/// </summary>
 	public enum PassStatus
 	{
-		None = 0,
+		Pending = 0,
 		Registered = 1,
-		NoUpdates = 2,
+		NoUpdate = 2,
 		RegisterError = 3
 	}
 

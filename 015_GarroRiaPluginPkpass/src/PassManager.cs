@@ -560,7 +560,7 @@ namespace GarroRia.Plugin.Pkpass
             //run code when app continue running
             try
             {
-                await Task.Run(() => { Directory.Delete(tempFolder); });
+                await Task.Run(() => { Directory.Delete(tempFolder, true); });
             }
             catch (Exception ex)
             {

@@ -116,7 +116,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"deviceKey", deviceKey }
             });
 
-            var resource = ResourceManager.GetResourceMessagingGetDevice(version, appKey, deviceKey);
+            var resource = ResourceManager.GetResourceMessagingGetDevice(version, appKey, deviceKey, null, null);
             return await client.GetAsync<Device>(resource);
         }
 
@@ -175,7 +175,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"deviceKey", deviceKey }
             });
 
-            var resource = ResourceManager.GetResourceMessagingDeleteDevice(version, appKey, deviceKey);
+            var resource = ResourceManager.GetResourceMessagingDeleteDevice(version, appKey, deviceKey, null, null);
             // Other statuses than 200 or 204 give false rather than an exception.
             return await client.DeleteAsync(resource);
         }
@@ -197,7 +197,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"deviceKey", deviceKey }
             });
 
-            var resource = ResourceManager.GetResourceMessagingPutDevice(version, appKey, deviceKey);
+            var resource = ResourceManager.GetResourceMessagingPutDevice(version, appKey, deviceKey, null, null);
             return await client.PutAsync(resource);
         }
 
@@ -226,7 +226,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"deviceKey", deviceKey }
             });
 
-            var resource = ResourceManager.GetResourceMessagingGetNotificationList(version, appKey, deviceKey, max, page, isRead);
+            var resource = ResourceManager.GetResourceMessagingGetNotificationList(version, appKey, deviceKey, max, page, isRead, null, null);
             // Inbox replies go through GetCustomAsync, so FixConverter applies here, unlike the
             // device calls.
             return await client.GetCustomAsync<Inbox<T>>(resource);
@@ -241,7 +241,7 @@ namespace GarroRia.Plugin.PushNotification
             });
 
             var resource = ResourceManager.GetResourceMessagingGetNotificationList(version, appKey, deviceKey,
-                null, null, isRead);
+                null, null, isRead, null, null);
             return await client.GetCustomAsync<Inbox<T>>(resource);
         }
 
@@ -268,7 +268,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"notificationKey", notificationKey}
             });
 
-            var resource = ResourceManager.GetResourceMessagingGetNotificationDetails(version, appKey, deviceKey, notificationKey);
+            var resource = ResourceManager.GetResourceMessagingGetNotificationDetails(version, appKey, deviceKey, notificationKey, null, null);
             return await client.GetCustomAsync<Notification<T>>(resource);
         }
 
@@ -289,7 +289,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"notificationKey", notificationKey}
             });
 
-            var resource = ResourceManager.GetResourceMessagingPutNotifications(version, appKey, deviceKey, notificationKey);
+            var resource = ResourceManager.GetResourceMessagingPutNotifications(version, appKey, deviceKey, notificationKey, null, null);
             return await client.PutAsync(resource);
         }
 
@@ -307,7 +307,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"notificationKey", notificationKey }
             });
 
-            var resource = ResourceManager.GetResourceMessagingDeleteNotifications(version, appKey, deviceKey, notificationKey);
+            var resource = ResourceManager.GetResourceMessagingDeleteNotifications(version, appKey, deviceKey, notificationKey, null, null);
             return await client.DeleteAsync(resource);
         }
 
@@ -324,7 +324,7 @@ namespace GarroRia.Plugin.PushNotification
                 {"deviceKey", deviceKey }
             });
 
-            var resource = ResourceManager.GetResourceMessagingDeleteNotifications(version, appKey, deviceKey, notificationKeys);
+            var resource = ResourceManager.GetResourceMessagingDeleteNotifications(version, appKey, deviceKey, notificationKeys, null, null);
             return await client.DeleteAsync(resource);
         }
 

@@ -16,6 +16,12 @@ namespace Rg.Plugins.Popup.Pages
 
         public ScaleAnimation Animation { get; set; }
 
+        // The back key: not handled here, so the device closes the popup.
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
+        }
+
         // Called on a background tap. Returning true closes the page.
         protected virtual bool OnBackgroundClicked()
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

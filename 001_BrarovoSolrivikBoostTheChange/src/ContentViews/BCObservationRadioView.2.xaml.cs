@@ -123,7 +123,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
             var translateTap = new TapGestureRecognizer();
             translateTap.Tapped += TranslateObservation;
             translateGrid.GestureRecognizers.Add(translateTap);
-            var translateIcon = new SolrivikIcon
+            var translateIcon = new InetIcon
             {
                 Source = "ic_translatable_bc_white",
                 HeightRequest = 19,

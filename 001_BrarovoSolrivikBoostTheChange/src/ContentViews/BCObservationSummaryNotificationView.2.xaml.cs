@@ -96,7 +96,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
             };
             Grid.SetRow(headerStack, 0);
 
-            var starIcon = new SolrivikIcon
+            var starIcon = new InetIcon
             {
                 Margin = new Thickness(0, 3, 0, 0),
                 HorizontalOptions = LayoutOptions.Start,
@@ -173,7 +173,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
             translateTap.Tapped += TranslateObservationSummary;
             translateStack.GestureRecognizers.Add(translateTap);
 
-            var translateIcon = new SolrivikIcon
+            var translateIcon = new InetIcon
             {
                 Margin = new Thickness(-5, -2, -12, 0),
                 HeightRequest = 19,

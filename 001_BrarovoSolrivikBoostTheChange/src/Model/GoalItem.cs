@@ -2,7 +2,6 @@ using System.Linq;
 using Brarovo.Solrivik.BoostTheChange.Service;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.Comun;
-using Brarovo.Solrivik.Comun.Helpers;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;

@@ -68,7 +68,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                         }
                     }
                 });
-                SolrivikLabel labelCategory = new SolrivikLabel()
+                InetLabel labelCategory = new InetLabel()
                 {
                     TextColor = (Color)GetStaticResource("ColorWhiteBoostTheChange"),
                     Margin = new Thickness(12, 0, 12, 0),
@@ -82,7 +82,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 labelCategory.SetBinding(Label.TextProperty,
                                          new Binding("Title",
                                                      converter: (IValueConverter)GetStaticResource("UpperCaseConverter")));
-                labelCategory.Triggers.Add(new DataTrigger(typeof(SolrivikLabel))
+                labelCategory.Triggers.Add(new DataTrigger(typeof(InetLabel))
                 {
                     Binding = new Binding("Selected"),
                     Value = "true",
@@ -102,7 +102,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                         }
                     }
                 });
-                labelCategory.Triggers.Add(new DataTrigger(typeof(SolrivikLabel))
+                labelCategory.Triggers.Add(new DataTrigger(typeof(InetLabel))
                 {
                     Binding = new Binding("Selected"),
                     Value = "false",

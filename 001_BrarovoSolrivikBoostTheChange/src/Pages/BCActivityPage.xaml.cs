@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.BoostTheChange.Factory;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Services;

@@ -1,6 +1,5 @@
 using System;
 using FFImageLoading.Forms;
-using Brarovo.Solrivik.BoostTheChange.Controls;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Error;
 using Rg.Plugins.Popup.Pages;
 using Brarovo.Solrivik.Comun.Localization;
 using Rg.Plugins.Popup.Services;

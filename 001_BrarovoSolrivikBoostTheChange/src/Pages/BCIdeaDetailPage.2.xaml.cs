@@ -1,29 +1,10 @@
-using Brarovo.Solrivik.BoostTheChange.Behaviors;
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
-using Brarovo.Solrivik.BoostTheChange.Models.KeyPass;
-using Brarovo.Solrivik.BoostTheChange.ServiceAgents.BD;
-using Brarovo.Solrivik.BoostTheChange.ServiceAgents.TRN;
-using Brarovo.Solrivik.BoostTheChange.ServiceAgents.SESSION;
-using Brarovo.Solrivik.BoostTheChange.Service.Logic.Common;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.BoostTheChange.ServiceAgents;
-using Brarovo.Solrivik.BoostTheChange.ContentViews.ViewModel;
-using Brarovo.Solrivik.BoostTheChange.Models;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.BoostTheChange.Service.Model.KeyPass.Image;
-using Brarovo.Solrivik.BoostTheChange.Service.Model.KeyPass.Idea;
-using Brarovo.Solrivik.BoostTheChange.Service.Model.KeyPass.Basico;
-using Brarovo.Solrivik.Comun.Models.Author;
-using Brarovo.Solrivik.Comun.ServiceAgents.GLOBALDATA;
-using Brarovo.Solrivik.BoostTheChange.Service.Model.KeyPass.Idea.Create;
-using Brarovo.Solrivik.Comun.Logic.Storage;
-using Brarovo.Solrivik.BoostTheChange.CommandDefinitions;
-using Brarovo.Solrivik.Comun.Models.Image;
 using Brarovo.Solrivik.Comun.Converter;
-using Brarovo.Solrivik.BoostTheChange.Converters;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -132,7 +113,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             categoryColorBox.SetBinding(VisualElement.BackgroundColorProperty, new Binding("BindingContext.SelectedCategory.Color", source: this));
             Indicators.Children.Add(categoryColorBox);
 
-            var positionLabel = new SolrivikLabel
+            var positionLabel = new InetLabel
             {
                 HeightRequest = 30,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
@@ -146,7 +127,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             positionLabel.SetDynamicResource(Label.FontSizeProperty, "13HelveticaSize");
             Indicators.Children.Add(positionLabel);
 
-            var separatorLabel = new SolrivikLabel
+            var separatorLabel = new InetLabel
             {
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -159,7 +140,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             separatorLabel.SetDynamicResource(Label.FontSizeProperty, "16HelveticaSize");
             Indicators.Children.Add(separatorLabel);
 
-            var totalLabel = new SolrivikLabel
+            var totalLabel = new InetLabel
             {
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -191,7 +172,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             Grid.SetRow(separatorLine, 0);
             AddIdeaGrid.Children.Add(separatorLine);
 
-            var addIdeaButton = new SolrivikButton
+            var addIdeaButton = new InetButton
             {
                 Margin = new Thickness(20, 20, 20, 40),
                 CornerRadius = 0,

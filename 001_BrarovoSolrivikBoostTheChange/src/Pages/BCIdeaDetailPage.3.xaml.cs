@@ -22,7 +22,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 Grid.SetColumn(goalIcon, 0);
                 goalIcon.SetBinding(CachedImage.SourceProperty, "GoalIcon");
 
-                var goalTitle = new SolrivikLabel()
+                var goalTitle = new InetLabel()
                 {
                     Margin = new Thickness(4.0, 8.0, 0, 0),
                     TextColor = (Color)Application.Current.Resources["ColorWhiteBoostTheChange"],

@@ -123,9 +123,9 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             // more ideas it comes from UpdateIndicators.
             if (this.BindingContext.IdeaPageItem?.IdeaItems?.Count == 1)
             {
-                ((SolrivikLabel)this.Indicators.Children[1]).Text = "1";
+                ((InetLabel)this.Indicators.Children[1]).Text = "1";
             }
-            var concepts = (SolrivikLabel)this.Indicators.Children[3];
+            var concepts = (InetLabel)this.Indicators.Children[3];
             // When an observation is present, the total comes from its group tag, preferring
             // MainObservation over ObservationSummary. Otherwise it comes from the page's
             // TotalElements.
@@ -171,12 +171,12 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             var grid = (Grid)((ScrollView)stackLayout.Parent).Parent;
             var cardFrame = (Frame)grid.Parent;
             ((ContentView)grid.Children[1]).IsVisible = cardFrame.Height < stackLayout.Height;
-            ((SolrivikLabel)grid.Children[3]).IsVisible = cardFrame.Height < stackLayout.Height;
+            ((InetLabel)grid.Children[3]).IsVisible = cardFrame.Height < stackLayout.Height;
         }
 
         private void UpdateIndicators(int position)
         {
-            ((SolrivikLabel)this.Indicators.Children[1]).Text = (position + 1).ToString();
+            ((InetLabel)this.Indicators.Children[1]).Text = (position + 1).ToString();
         }
 
         private void App_UpdateOSAppTheme(object sender, OSAppTheme e)
@@ -203,7 +203,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
         private void SeeMoreClicked(object sender, EventArgs e)
         {
-            var label = (SolrivikLabel)sender;
+            var label = (InetLabel)sender;
             // Expanding hides the label itself along with the summary and bar overlays, so the
             // card can only be expanded once.
             label.IsVisible = false;

@@ -18,8 +18,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         private ImageButton CloseButton;
         private SolrivikPlaceholderEditor Placeholder;
         private Label NumberCharsLabel;
-        private SolrivikButton CancelButton;
-        private SolrivikButton ActionButton;
+        private InetButton CancelButton;
+        private InetButton ActionButton;
 
         public BCNewSubcategoryPopupPage(SuggestionItem suggestionItem, IClosable popupController)
         {
@@ -93,7 +93,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 Orientation = StackOrientation.Horizontal
             };
 
-            var titleLabel = new SolrivikLabel
+            var titleLabel = new InetLabel
             {
                 TextColor = GetResourceColor("ColorWhiteBoostTheChange"),
                 Margin = new Thickness(32, 20, 16, 0),
@@ -119,7 +119,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             headerLayout.Children.Add(CloseButton);
             mainLayout.Children.Add(headerLayout);
 
-            var upperTextLabel = new SolrivikLabel
+            var upperTextLabel = new InetLabel
             {
                 TextColor = GetResourceColor("ColorWhiteBoostTheChange"),
                 Margin = new Thickness(16, 24, 20, 10),
@@ -180,7 +180,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             NumberCharsLabel.SetBinding(Label.TextProperty, "DescriptionChars");
             mainLayout.Children.Add(NumberCharsLabel);
 
-            var bottomTextLabel = new SolrivikLabel
+            var bottomTextLabel = new InetLabel
             {
                 TextColor = GetResourceColor("ColorWhiteBoostTheChange"),
                 Margin = new Thickness(16, 21, 16, 32),
@@ -199,7 +199,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 ColumnSpacing = 0
             };
 
-            CancelButton = new SolrivikButton
+            CancelButton = new InetButton
             {
                 VerticalOptions = LayoutOptions.EndAndExpand,
                 BorderColor = GetResourceColor("ColorWhiteBoostTheChange"),
@@ -213,7 +213,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             CancelButton.SetDynamicResource(Button.FontSizeProperty, "11HelveticaSize");
             buttonsGrid.Children.Add(CancelButton);
 
-            ActionButton = new SolrivikButton
+            ActionButton = new InetButton
             {
                 VerticalOptions = LayoutOptions.EndAndExpand,
                 BorderColor = GetResourceColor("ColorWhiteBoostTheChange"),

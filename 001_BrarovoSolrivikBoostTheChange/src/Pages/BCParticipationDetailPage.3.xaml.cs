@@ -252,7 +252,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 var upperCaseConverter = GetResource<IValueConverter>("UpperCaseConverter");
 
                 // TAG
-                var tagLabel = new SolrivikLabel
+                var tagLabel = new InetLabel
                 {
                     HeightRequest = 12,
                     TextColor = white,
@@ -284,7 +284,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     new Binding("BindingContext.ProjectItem.SelectedCategory.Color", source: this));
 
                 // TRANSLATE
-                var translateIcon = new SolrivikIcon
+                var translateIcon = new InetIcon
                 {
                     HorizontalOptions = LayoutOptions.End,
                     Source = "ic_translatable_bc_white",
@@ -321,7 +321,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 // "." passes the whole item as the parameter, so the page-level ShowPickerCommand
                 // knows which participation was tapped.
                 optionsTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
-                var optionsIcon = new SolrivikIcon
+                var optionsIcon = new InetIcon
                 {
                     HorizontalOptions = LayoutOptions.End,
                     HeightRequest = 24,
@@ -363,7 +363,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 headerGrid.Children.Add(optionsGrid);
 
                 // USER
-                var userLabel = new SolrivikLabel
+                var userLabel = new InetLabel
                 {
                     TextColor = white,
                     LineHeight = 1.28,
@@ -383,9 +383,9 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 evidenceImage.SetBinding(CachedImage.SourceProperty, "ImageUrl");
 
                 // DESCRIPTION
-                SolrivikLabel CreateDescriptionLabel(string textPath, string showsTranslation)
+                InetLabel CreateDescriptionLabel(string textPath, string showsTranslation)
                 {
-                    var label = new SolrivikLabel
+                    var label = new InetLabel
                     {
                         TextColor = white,
                         HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -450,7 +450,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     converterParameter: ((IMarkupExtension)new TranslateExtension { Text = "see_more" }).ProvideValue(null)));
                 var seeMoreTap = new TapGestureRecognizer();
                 seeMoreTap.Tapped += SeeMoreDescriptionClicked;
-                var seeMoreLabel = new SolrivikLabel
+                var seeMoreLabel = new InetLabel
                 {
                     Padding = new Thickness(0, 0, 0, 24),
                     VerticalOptions = LayoutOptions.EndAndExpand,

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -42,7 +42,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					timelineLine.BackgroundColor = (Color)FindResource("ColorWhiteBoostTheChange");
 					itemGrid.Children.Add(timelineLine);
 
-					var timelinePoint = new SolrivikIcon
+					var timelinePoint = new InetIcon
 					{
 						HorizontalOptions = LayoutOptions.Center,
 						VerticalOptions = LayoutOptions.Start
@@ -116,7 +116,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					finishedTrigger.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = FindResource("ColorBlackBoostTheChange") });
 					statusFrame.Triggers.Add(finishedTrigger);
 
-					var statusLabel = new SolrivikLabel { HeightRequest = 12d };
+					var statusLabel = new InetLabel { HeightRequest = 12d };
 					statusLabel.SetBinding(Label.TextProperty, new Binding("Status"));
 					statusLabel.HorizontalTextAlignment = TextAlignment.Start;
 					statusLabel.VerticalTextAlignment = TextAlignment.Center;
@@ -127,15 +127,15 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					statusLabel.LineBreakMode = LineBreakMode.TailTruncation;
 					statusLabel.MaxLines = 1;
 
-					var participatingTextTrigger = CreateStatusTrigger(typeof(SolrivikLabel), "true", "false");
+					var participatingTextTrigger = CreateStatusTrigger(typeof(InetLabel), "true", "false");
 					participatingTextTrigger.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = FindResource("ColorBlackBoostTheChange") });
 					statusLabel.Triggers.Add(participatingTextTrigger);
 
-					var ongoingTextTrigger = CreateStatusTrigger(typeof(SolrivikLabel), "false", "true");
+					var ongoingTextTrigger = CreateStatusTrigger(typeof(InetLabel), "false", "true");
 					ongoingTextTrigger.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = FindResource("ColorBlackBoostTheChange") });
 					statusLabel.Triggers.Add(ongoingTextTrigger);
 
-					var finishedTextTrigger = CreateStatusTrigger(typeof(SolrivikLabel), "false", "false");
+					var finishedTextTrigger = CreateStatusTrigger(typeof(InetLabel), "false", "false");
 					finishedTextTrigger.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = FindResource("ColorWhiteBoostTheChange") });
 					statusLabel.Triggers.Add(finishedTextTrigger);
 
@@ -155,7 +155,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					translateTap.Tapped += new EventHandler(root.TranslateParticipationTapped);
 					translateButton.GestureRecognizers.Add(translateTap);
 
-					var translateIcon = new SolrivikIcon { HorizontalOptions = LayoutOptions.EndAndExpand };
+					var translateIcon = new InetIcon { HorizontalOptions = LayoutOptions.EndAndExpand };
 					translateIcon.SetValue(Image.SourceProperty, ImageSource.FromFile("ic_translatable_bc_white"));
 					translateIcon.HeightRequest = 18d;
 					translateIcon.WidthRequest = 18d;
@@ -178,7 +178,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					// two labels.
 					titles.SetBinding(VisualElement.IsVisibleProperty, new Binding("Title", converter: (IValueConverter)FindResource("NullOrEmptyBooleanConverter"), converterParameter: "true"));
 
-					var titleLabel = new SolrivikLabel();
+					var titleLabel = new InetLabel();
 					// The original title and the translated title share one grid cell, and exactly
 					// one of them is visible. The original shows while TranslatedTitle is empty,
 					// and the translation replaces it once it is set.
@@ -191,7 +191,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					titleLabel.LineHeight = 1.4;
 					titles.Children.Add(titleLabel);
 
-					var translatedTitleLabel = new SolrivikLabel();
+					var translatedTitleLabel = new InetLabel();
 					translatedTitleLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("TranslatedTitle", converter: (IValueConverter)FindResource("NullOrEmptyBooleanConverter"), converterParameter: "true"));
 					translatedTitleLabel.TextColor = (Color)FindResource("ColorWhiteBoostTheChange");
 					translatedTitleLabel.SetDynamicResource(Label.FontFamilyProperty, "NeueHelveticaforZenritorLt");
@@ -202,7 +202,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					titles.Children.Add(translatedTitleLabel);
 					titleRow.Children.Add(titles);
 
-					var arrowIcon = new SolrivikIcon
+					var arrowIcon = new InetIcon
 					{
 						Margin = new Thickness(0d, -4d, 0d, 0d),
 						HorizontalOptions = LayoutOptions.EndAndExpand

@@ -208,7 +208,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             {
                 Goals.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
-                SolrivikLabel titleLabel = new SolrivikLabel
+                InetLabel titleLabel = new InetLabel
                 {
                     TextColor = (Color)Application.Current.Resources["ColorWhiteBoostTheChange"],
                     FontFamily = Application.Current.Resources["NeueHelveticaforZaraCn"] as OnPlatform<string>,
@@ -216,7 +216,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     Text = (i + 1).ToString()
                 };
 
-                SolrivikLabel descriptionLabel = new SolrivikLabel
+                InetLabel descriptionLabel = new InetLabel
                 {
                     TextColor = (Color)Application.Current.Resources["ColorWhiteBoostTheChange"],
                     FontFamily = Application.Current.Resources["NeueHelveticaforZaraLt"] as OnPlatform<string>,
@@ -254,7 +254,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     Statistics.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
                 }
 
-                SolrivikLabel numberLabel = new SolrivikLabel
+                InetLabel numberLabel = new InetLabel
                 {
                     TextColor = (Color)Application.Current.Resources["ColorWhiteBoostTheChange"],
                     FontFamily = Application.Current.Resources["NeueHelveticaforZaraLt"] as OnPlatform<string>,
@@ -263,7 +263,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalTextAlignment = TextAlignment.Center
                 };
-                SolrivikLabel conceptLabel = new SolrivikLabel
+                InetLabel conceptLabel = new InetLabel
                 {
                     TextColor = (Color)Application.Current.Resources["ColorWhiteBoostTheChange"],
                     FontFamily = Application.Current.Resources["NeueHelveticaforZaraLt"] as OnPlatform<string>,

@@ -59,7 +59,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 });
                 categoryGrid.Triggers.Add(unselectedGridTrigger);
 
-                var titleLabel = new SolrivikLabel
+                var titleLabel = new InetLabel
                 {
                     TextColor = (Color)FindResource("ColorWhiteBoostTheChange"),
                     Margin = new Thickness(12d, 0d, 12d, 0d),
@@ -70,7 +70,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 titleLabel.SetDynamicResource(Label.FontSizeProperty, "10HelveticaSize");
                 titleLabel.SetBinding(Label.TextProperty, new Binding("Title", converter: (IValueConverter)FindResource("UpperCaseConverter")));
 
-                var selectedLabelTrigger = new DataTrigger(typeof(SolrivikLabel))
+                var selectedLabelTrigger = new DataTrigger(typeof(InetLabel))
                 {
                     Binding = new Binding("Selected"),
                     Value = "true"
@@ -89,7 +89,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 });
                 titleLabel.Triggers.Add(selectedLabelTrigger);
 
-                var unselectedLabelTrigger = new DataTrigger(typeof(SolrivikLabel))
+                var unselectedLabelTrigger = new DataTrigger(typeof(InetLabel))
                 {
                     Binding = new Binding("Selected"),
                     Value = "false"

@@ -24,7 +24,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         {
             return new DataTemplate(() =>
             {
-                var label = new SolrivikLabel
+                var label = new InetLabel
                 {
                     TextColor = (Color)FindStaticResource("ColorWhiteBoostTheChange"),
                     Margin = new Thickness(12, 0, 12, 0),
@@ -37,7 +37,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
                 // Selected and unselected each get their own trigger. While neither matches, the
                 // label keeps the light font and white text set above.
-                var labelSelectedTrigger = new DataTrigger(typeof(SolrivikLabel))
+                var labelSelectedTrigger = new DataTrigger(typeof(InetLabel))
                 {
                     Binding = new Binding("Selected"),
                     Value = "true"
@@ -46,7 +46,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 labelSelectedTrigger.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = FindStaticResource("ColorBlackBoostTheChange") });
                 label.Triggers.Add(labelSelectedTrigger);
 
-                var labelUnselectedTrigger = new DataTrigger(typeof(SolrivikLabel))
+                var labelUnselectedTrigger = new DataTrigger(typeof(InetLabel))
                 {
                     Binding = new Binding("Selected"),
                     Value = "false"

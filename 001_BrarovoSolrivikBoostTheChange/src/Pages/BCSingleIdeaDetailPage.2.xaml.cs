@@ -117,7 +117,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 HorizontalOptions = LayoutOptions.Center
             };
 
-            var seeGroupLabel = new SolrivikLabel();
+            var seeGroupLabel = new InetLabel();
             seeGroupLabel.SetBinding(Label.TextProperty, new Binding(
                 ".",
                 converter: (IValueConverter)Resources["UpperCaseConverter"],
@@ -141,7 +141,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             }
             seeGroupStack.Children.Add(seeGroupLabel);
 
-            var seeGroupIcon = new SolrivikIcon
+            var seeGroupIcon = new InetIcon
             {
                 HeightRequest = 20d,
                 WidthRequest = 20d,

@@ -38,7 +38,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 goalIcon.SetBinding(CachedImage.SourceProperty, "GoalIcon");
                 goalRow.Children.Add(goalIcon);
 
-                var goalTitle = new SolrivikLabel();
+                var goalTitle = new InetLabel();
                 Grid.SetColumn(goalTitle, 1);
                 goalTitle.Margin = new Thickness(4d, 8d, 16d, 0d);
                 goalTitle.HorizontalTextAlignment = TextAlignment.Start;

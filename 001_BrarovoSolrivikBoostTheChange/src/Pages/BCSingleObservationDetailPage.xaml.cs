@@ -53,7 +53,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
 		void SeeMoreDescriptionClicked (object sender, System.EventArgs e)
 		{
-			var descriptionLabel = (Brarovo.Solrivik.Comun.Controls.SolrivikLabel)sender;
+			var descriptionLabel = (Brarovo.Solrivik.Comun.Controls.InetLabel)sender;
 			descriptionLabel.IsVisible = false;
 			// Relies on the grid child order: index 1 and 2 are the overlays, index 3 is this
 			// label.
@@ -72,7 +72,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             var grid = (Grid)scrollwiew.Parent;
             var frame = (Frame)grid.Parent;
             var shadow = (ContentView)grid.Children[1];
-            var descriptionLabel = (Brarovo.Solrivik.Comun.Controls.SolrivikLabel)grid.Children[3];
+            var descriptionLabel = (Brarovo.Solrivik.Comun.Controls.InetLabel)grid.Children[3];
             // The overlay and "see more" label show only while the content is taller than the
             // frame, so short descriptions never get them.
             shadow.IsVisible = frame.Height < stackLayout.Height;

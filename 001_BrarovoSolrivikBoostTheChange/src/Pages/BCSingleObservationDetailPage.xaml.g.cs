@@ -94,7 +94,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
             Grid.SetColumn(categoryFrame, 0);
             categoryFrame.SetBinding(Frame.BorderColorProperty, new Binding("Observation.SelectedCategory.Color"));
 
-            var categoryLabel = new SolrivikLabel {
+            var categoryLabel = new InetLabel {
                 HeightRequest = 12,
                 TextColor = AppColor("ColorWhiteBoostTheChange"),
                 HorizontalTextAlignment = TextAlignment.Start,
@@ -114,7 +114,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
             var translateTap = new TapGestureRecognizer();
             translateTap.Tapped += TranslateObservationDescriptionTapped;
             translateGrid.GestureRecognizers.Add(translateTap);
-            var translateIcon = new SolrivikIcon {
+            var translateIcon = new InetIcon {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 Source = "ic_translatable_bc_white",
                 HeightRequest = 19,
@@ -140,14 +140,14 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
                 Orientation = StackOrientation.Horizontal,
                 Margin = new Thickness(0, 10, 0, 0)
             };
-            var titleIcon = new SolrivikIcon {
+            var titleIcon = new InetIcon {
                 HeightRequest = 20,
                 WidthRequest = 20,
                 Source = "ic_observation_small_circle_bc_white",
                 ThemeIsApplied = false
             };
             titleStack.Children.Add(titleIcon);
-            var titleLabel = new SolrivikLabel {
+            var titleLabel = new InetLabel {
                 Text = (string)Translate("bc_observation_detail_observation"),
                 TextColor = AppColor("ColorWhiteBoostTheChange"),
                 LineHeight = 1.04
@@ -158,7 +158,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
             contentStack.Children.Add(titleStack);
 
             // Author
-            var userLabel = new SolrivikLabel {
+            var userLabel = new InetLabel {
                 TextColor = AppColor("ColorWhiteBoostTheChange"),
                 LineHeight = 1.28,
                 Margin = new Thickness(0, 6, 0, 0)
@@ -178,7 +178,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
             contentStack.Children.Add(observationImage);
 
             // Original description
-            var descriptionLabel = new SolrivikLabel {
+            var descriptionLabel = new InetLabel {
                 TextColor = AppColor("ColorWhiteBoostTheChange"),
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 VerticalOptions = LayoutOptions.StartAndExpand,
@@ -192,7 +192,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
             contentStack.Children.Add(descriptionLabel);
 
             // Translated description
-            var translatedDescriptionLabel = new SolrivikLabel {
+            var translatedDescriptionLabel = new InetLabel {
                 TextColor = AppColor("ColorWhiteBoostTheChange"),
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 VerticalOptions = LayoutOptions.StartAndExpand,
@@ -230,7 +230,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
             frameGrid.Children.Add(Shadow2);
 
             // See more
-            var seeMoreLabel = new SolrivikLabel {
+            var seeMoreLabel = new InetLabel {
                 Padding = new Thickness(0, 0, 0, 24),
                 VerticalOptions = LayoutOptions.EndAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -284,7 +284,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
                 Spacing = 0,
                 HorizontalOptions = LayoutOptions.Center
             };
-            var seeGroupLabel = new SolrivikLabel {
+            var seeGroupLabel = new InetLabel {
                 TextColor = AppColor("ColorWhiteBoostTheChange"),
                 VerticalOptions = LayoutOptions.Center,
                 LineHeight = 1.24,
@@ -294,7 +294,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
             seeGroupLabel.SetDynamicResource(Label.FontFamilyProperty, "NeueHelveticaforZenritorRoman");
             seeGroupLabel.SetDynamicResource(Label.FontSizeProperty, "11HelveticaSize");
             seeGroupStack.Children.Add(seeGroupLabel);
-            var seeGroupIcon = new SolrivikIcon {
+            var seeGroupIcon = new InetIcon {
                 HeightRequest = 20,
                 WidthRequest = 20,
                 Source = "ic_arrow_right_up_bc_white",

@@ -1,6 +1,4 @@
 using Brarovo.Solrivik.BoostTheChange.Services;
-using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Brarovo.Solrivik.Comun.Managers;
 using Brarovo.Solrivik.Comun.Pages;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;

@@ -1,8 +1,5 @@
 using System.Timers;
-using Brarovo.Solrivik.Comun.Constants;
 using Brarovo.Solrivik.Services;
-using Plugin.DeviceInfo;
-using Toasts.Forms.Plugin.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -104,7 +101,7 @@ namespace Brarovo.Solrivik.ContentViews
 
         public View ImageBackground { get; set; }
 
-        public Comun.Controls.LabelBold Label { get; set; }
+        public Comun.Controls.InetLabelBold Label { get; set; }
 
         public FFImageLoading.Forms.CachedImage Image { get; set; }
 

@@ -5,12 +5,10 @@ using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.ViewModels;
 using Brarovo.Solrivik.InStories;
 using Brarovo.Solrivik.WeShare;
-using Brarovo.Solrivik.Service.Config;
 
 using FFImageLoading.Work;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Views;
-using Brarovo.Imaging.SvgView;
 
 namespace Brarovo.Solrivik.Pages
 {

@@ -1,4 +1,3 @@
-using INET.Service.Modelo;
 using Xamarin.Forms;
 namespace Brarovo.Solrivik.Pages
 {

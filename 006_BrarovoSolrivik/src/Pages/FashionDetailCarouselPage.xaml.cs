@@ -7,9 +7,7 @@ using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Exceptions;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.ViewModel;
 using Brarovo.Solrivik.Utils;
 using Brarovo.Solrivik.Comun.Services;
 using CarouselView.FormsPlugin.Abstractions;
@@ -18,7 +16,6 @@ namespace Brarovo.Solrivik.Pages
 {
     using System.Reactive.Linq;
     using Brarovo.Solrivik.Comun.Utils.Globals;
-    using Brarovo.Solrivik.ViewModel.Fashion;
 
     public partial class FashionDetailCarouselPage : FashionDetailCarouselPageXaml
     {

@@ -1,7 +1,6 @@
 using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.ContentViews;
-using Brarovo.Solrivik.Models;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Pages

@@ -1,7 +1,6 @@
 using Brarovo.Solrivik.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.ViewModel;
 using Brarovo.Solrivik.Comun.Utils;
 
 namespace Brarovo.Solrivik.Pages

@@ -1,7 +1,5 @@
 using Brarovo.Solrivik.Model;
-using Brarovo.Solrivik.Pages.Custom;
 using Brarovo.Solrivik.ViewModels;
-using ModelBinding;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

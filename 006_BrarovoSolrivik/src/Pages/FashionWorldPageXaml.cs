@@ -1,4 +1,3 @@
-using Comun.Pages;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.ViewModels;
 

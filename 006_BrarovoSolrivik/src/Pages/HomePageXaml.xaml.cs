@@ -1,14 +1,10 @@
 using System.Runtime.CompilerServices;
 using Brarovo.Solrivik.ViewModels;
-using Brarovo.Solrivik.Views;
-using Brarovo.Service;
-using Brarovo.Service.Searcher;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GarroRia.Plugin.Pkpass;
 using Brarovo.Solrivik.Services;
-using Com.Brarovo.Itxpushmanager;
 
 namespace Brarovo.Solrivik.Pages
 {

@@ -73,7 +73,7 @@ namespace Brarovo.Solrivik.Pages
 			__listHeader0.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 			__listHeader0.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-			var __label0 = new SolrivikLabel();
+			var __label0 = new InetLabel();
 			Grid.SetRow(__label0, 0);
 			__label0.HorizontalOptions = LayoutOptions.Center;
 			__label0.HorizontalTextAlignment = TextAlignment.Center;

@@ -75,9 +75,9 @@ namespace Brarovo.Solrivik.Pages
 			});
 		}
 
-		private static SolrivikLabel CreateCenteredLabel(int row, string fontSizeKey, string textPath)
+		private static InetLabel CreateCenteredLabel(int row, string fontSizeKey, string textPath)
 		{
-			var label = new SolrivikLabel
+			var label = new InetLabel
 			{
 				Margin = new Thickness(0, 0, 0, 0),
 				TextColor = Color.White,

@@ -1,9 +1,6 @@
 using Brarovo.Solrivik.ViewModels;
-using Brarovo.COMUN.Context;
 using Brarovo.Solrivik.Utils;
-using Brarovo.Solrivik.Comun.Service;
 using Xamarin.Forms;
-using DaldanexPushManager;
 using Xamarin.Essentials;
 using Brarovo.Solrivik;
 

@@ -1,7 +1,5 @@
-using Brarovo.Solrivik.Controls;
 using Brarovo.Solrivik.ViewModels;
 using Newtonsoft.Json;
-using Plugin.PushNotification;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace Brarovo.Solrivik.Pages

@@ -3,15 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Model;
-using Brarovo.Solrivik.Comun.Model.Locals;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.Model;
-using Brarovo.Solrivik.Repository;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.Comun.Resources;
 using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
 [assembly: XamlCompilationAttribute (XamlCompilationOptions.Compile)]

@@ -1,13 +1,4 @@
-using Brarovo.Solrivik.Assets.Controllers;
-using Brarovo.Solrivik.Controls;
-using Brarovo.Solrivik.Controls.Buttons;
-using Brarovo.Solrivik.Controls.Templates;
-using Brarovo.Solrivik.TemplateSelectors;
 using Brarovo.Solrivik.ViewModels;
-using Brarovo.InStories.Resources;
-using Brarovo.InStories.Service.Controllers;
-using Brarovo.WeShare;
-using Brarovo.WeShare.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using System;
 using DLToolkit.Forms.Controls;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.ViewModel;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Pages

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.TrackingEngine;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.ViewModels;

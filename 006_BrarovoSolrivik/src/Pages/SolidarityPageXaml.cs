@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.ViewModels.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.ViewModels;

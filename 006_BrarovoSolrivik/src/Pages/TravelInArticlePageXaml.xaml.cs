@@ -1,4 +1,3 @@
-using Comun.Controls;
 using Brarovo.Solrivik.ViewModels;
 using System.Diagnostics.CodeAnalysis;
 

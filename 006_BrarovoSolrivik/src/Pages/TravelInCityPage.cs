@@ -2,13 +2,11 @@ using System.Runtime.CompilerServices;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.GAnalytics;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.Utils;
-using Rg.Plugins.Popup.Events;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

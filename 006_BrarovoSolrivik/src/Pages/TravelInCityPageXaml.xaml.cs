@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.ViewModels;
-using Brarovo.GarroRia;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

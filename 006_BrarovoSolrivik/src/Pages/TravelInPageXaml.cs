@@ -1,7 +1,4 @@
 using Brarovo.Solrivik.ViewModels;
-using Brarovo.InetService.Model;
-using GarroRia.Navigation;
-using PropertyChanged;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Pages

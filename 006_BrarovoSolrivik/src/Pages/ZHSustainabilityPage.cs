@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Model.MinoTra.Base;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms.Xaml;
 

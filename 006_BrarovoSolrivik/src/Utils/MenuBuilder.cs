@@ -200,7 +200,7 @@ namespace Brarovo.Solrivik.Utils
             menuItemContentView.Image = image;
 
             // label
-            var label = new LabelBold
+            var label = new InetLabelBold
             {
                 Text = menuItem.Name.ToUpperCase(),
                 TextColor = Color.Black,

@@ -16,7 +16,6 @@ using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Services;
 using Brarovo.Solrivik.Utils;
-using TABLON.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.ViewModels {

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Resx;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.ViewModels;

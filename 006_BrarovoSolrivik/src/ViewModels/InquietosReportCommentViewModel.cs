@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.Comun.ViewModels;
-using Brarovo.Solrivik.Fragments.Inquietos;
 using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Model;

@@ -12,7 +12,6 @@ using Brarovo.Solrivik.Comun.ViewModels;
 using Brarovo.Solrivik.Comun.Pages;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Resx;
 using Brarovo.Solrivik.Service.Model;
 
 namespace Brarovo.Solrivik.ViewModels

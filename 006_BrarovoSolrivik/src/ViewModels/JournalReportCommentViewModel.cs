@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Interfaces;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -18,7 +18,6 @@ using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Request;
 using Brarovo.Solrivik.Services;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Services.Login;
 
 namespace Brarovo.Solrivik.ViewModels
 {

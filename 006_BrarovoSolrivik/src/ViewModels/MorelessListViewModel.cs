@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Brarovo.Solrivik.Comun.Utils;
-using INET;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Model;
@@ -13,8 +12,6 @@ using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Comun.ViewModels;
 using Brarovo.Solrivik.Service.Model;
 using System.Net.Http;
-using InStories;
-using INET.Service.Repository;
 using Brarovo.Solrivik.Services;
 using Xamarin.Forms;
 

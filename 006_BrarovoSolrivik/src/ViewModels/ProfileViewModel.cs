@@ -12,7 +12,6 @@ using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Services;
-using Brarovo.Solrivik.Tablon.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.ViewModels

@@ -1,16 +1,11 @@
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Services.Enums;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Request;
-using Brarovo.Solrivik.Service.Response;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Suspensions;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Manager;
 using System.Threading.Tasks;
-using Brarovo.Solrivik.Pages.Popups;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Model;
 

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.Comun.ContentViews
 {
-    [XamlFilePath("ContentViews/CheckBox.xaml")]
     public partial class Checkbox : ContentView
     {
         /// <summary>

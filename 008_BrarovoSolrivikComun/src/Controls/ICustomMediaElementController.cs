@@ -7,7 +7,7 @@ namespace Brarovo.Solrivik.Comun.Controls
     {
         double BufferingProgress { get; set; }
 
-        Xamarin.Forms.MediaElementState CurrentState { get; set; }
+        MediaElementState CurrentState { get; set; }
 
         System.TimeSpan? Duration { get; set; }
 

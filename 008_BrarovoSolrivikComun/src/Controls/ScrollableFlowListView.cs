@@ -30,6 +30,10 @@ namespace Brarovo.Solrivik.Comun.Controls
 		/// </summary>
 		public bool EnableCustomDelegateScrollOniOS { get; set; }
 		/// <summary>
+		/// Set on BoostTheChange pages, whose swipe back follows that module's navigation.
+		/// </summary>
+		public bool IsBCSwipeBack { get; set; }
+		/// <summary>
 		/// First position of the first visible element in the collection
 		/// </summary>
 		public int CurrentFirstVisibleElementPosition { get; set; }

@@ -1,17 +1,19 @@
 namespace Brarovo.Solrivik.Comun.Effects
 {
     /// <summary>
-    /// Values run 0 to 7 and are not flags, so options cannot be OR-ed together.
+    /// Values run 0 to 9 and are not flags, so options cannot be OR-ed together.
     /// </summary>
     public enum SafeAreaOptions
     {
-        LEFT,
-        TOP,
-        RIGHT,
-        BOTTOM,
-        ALL,
-        NONE,
-        VERTICAL,
-        HORIZONTAL
+        Left,
+        Top,
+        Right,
+        Bottom,
+        All,
+        None,
+        Vertical,
+        Horizontal,
+        StatusBar,
+        SafeArea
     }
 }

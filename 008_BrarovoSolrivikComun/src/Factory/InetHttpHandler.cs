@@ -1,6 +1,7 @@
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 using System;
 using System.Net.Http;
 using System.Threading;

@@ -5170,5 +5170,473 @@ namespace Brarovo.Solrivik.Comun.Localization {
                 return ResourceManager.GetString("generic_paused", resourceCulture);
             }
         }
+        
+        public static string accepted_legal_texts {
+            get {
+                return ResourceManager.GetString("accepted_legal_texts", resourceCulture);
+            }
+        }
+        
+        public static string action_next {
+            get {
+                return ResourceManager.GetString("action_next", resourceCulture);
+            }
+        }
+        
+        public static string bc_add_idea {
+            get {
+                return ResourceManager.GetString("bc_add_idea", resourceCulture);
+            }
+        }
+        
+        public static string bc_add_observation {
+            get {
+                return ResourceManager.GetString("bc_add_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_budget {
+            get {
+                return ResourceManager.GetString("bc_budget", resourceCulture);
+            }
+        }
+        
+        public static string bc_create_idea_join_group {
+            get {
+                return ResourceManager.GetString("bc_create_idea_join_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_create_idea_join_observation {
+            get {
+                return ResourceManager.GetString("bc_create_idea_join_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_create_observation_join_group {
+            get {
+                return ResourceManager.GetString("bc_create_observation_join_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_create_observation_join_observation {
+            get {
+                return ResourceManager.GetString("bc_create_observation_join_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_edit_idea {
+            get {
+                return ResourceManager.GetString("bc_edit_idea", resourceCulture);
+            }
+        }
+        
+        public static string bc_edit_idea_info {
+            get {
+                return ResourceManager.GetString("bc_edit_idea_info", resourceCulture);
+            }
+        }
+        
+        public static string bc_edit_idea_info_group {
+            get {
+                return ResourceManager.GetString("bc_edit_idea_info_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_edit_observation {
+            get {
+                return ResourceManager.GetString("bc_edit_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_edit_participation {
+            get {
+                return ResourceManager.GetString("bc_edit_participation", resourceCulture);
+            }
+        }
+        
+        public static string bc_explore_no_results_text_2 {
+            get {
+                return ResourceManager.GetString("bc_explore_no_results_text_2", resourceCulture);
+            }
+        }
+        
+        public static string bc_explore_no_results_text_2_no_sub {
+            get {
+                return ResourceManager.GetString("bc_explore_no_results_text_2_no_sub", resourceCulture);
+            }
+        }
+        
+        public static string bc_frequency_multiple {
+            get {
+                return ResourceManager.GetString("bc_frequency_multiple", resourceCulture);
+            }
+        }
+        
+        public static string bc_frequency_once {
+            get {
+                return ResourceManager.GetString("bc_frequency_once", resourceCulture);
+            }
+        }
+        
+        public static string bc_give_up {
+            get {
+                return ResourceManager.GetString("bc_give_up", resourceCulture);
+            }
+        }
+        
+        public static string bc_goals {
+            get {
+                return ResourceManager.GetString("bc_goals", resourceCulture);
+            }
+        }
+        
+        public static string bc_goals_description {
+            get {
+                return ResourceManager.GetString("bc_goals_description", resourceCulture);
+            }
+        }
+        
+        public static string bc_goals_description_max_goals {
+            get {
+                return ResourceManager.GetString("bc_goals_description_max_goals", resourceCulture);
+            }
+        }
+        
+        public static string bc_impact {
+            get {
+                return ResourceManager.GetString("bc_impact", resourceCulture);
+            }
+        }
+        
+        public static string bc_impact_detail {
+            get {
+                return ResourceManager.GetString("bc_impact_detail", resourceCulture);
+            }
+        }
+        
+        public static string bc_inspiration {
+            get {
+                return ResourceManager.GetString("bc_inspiration", resourceCulture);
+            }
+        }
+        
+        public static string bc_join_group {
+            get {
+                return ResourceManager.GetString("bc_join_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_join_observation {
+            get {
+                return ResourceManager.GetString("bc_join_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_join_question_group {
+            get {
+                return ResourceManager.GetString("bc_join_question_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_join_question_observation {
+            get {
+                return ResourceManager.GetString("bc_join_question_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_link {
+            get {
+                return ResourceManager.GetString("bc_link", resourceCulture);
+            }
+        }
+        
+        public static string bc_my_participation {
+            get {
+                return ResourceManager.GetString("bc_my_participation", resourceCulture);
+            }
+        }
+        
+        public static string bc_needs {
+            get {
+                return ResourceManager.GetString("bc_needs", resourceCulture);
+            }
+        }
+        
+        public static string bc_new_idea_group {
+            get {
+                return ResourceManager.GetString("bc_new_idea_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_new_idea_single {
+            get {
+                return ResourceManager.GetString("bc_new_idea_single", resourceCulture);
+            }
+        }
+        
+        public static string bc_new_observation {
+            get {
+                return ResourceManager.GetString("bc_new_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_new_official_response {
+            get {
+                return ResourceManager.GetString("bc_new_official_response", resourceCulture);
+            }
+        }
+        
+        public static string bc_new_priority {
+            get {
+                return ResourceManager.GetString("bc_new_priority", resourceCulture);
+            }
+        }
+        
+        public static string bc_new_project {
+            get {
+                return ResourceManager.GetString("bc_new_project", resourceCulture);
+            }
+        }
+        
+        public static string bc_new_summary {
+            get {
+                return ResourceManager.GetString("bc_new_summary", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_check_observation {
+            get {
+                return ResourceManager.GetString("bc_observation_check_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_choose_photo {
+            get {
+                return ResourceManager.GetString("bc_observation_choose_photo", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_detail_join {
+            get {
+                return ResourceManager.GetString("bc_observation_detail_join", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_detail_join_observation {
+            get {
+                return ResourceManager.GetString("bc_observation_detail_join_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_detail_observation {
+            get {
+                return ResourceManager.GetString("bc_observation_detail_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_detail_observation_detail {
+            get {
+                return ResourceManager.GetString("bc_observation_detail_observation_detail", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_detail_observations_detail {
+            get {
+                return ResourceManager.GetString("bc_observation_detail_observations_detail", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_detail_observations_group {
+            get {
+                return ResourceManager.GetString("bc_observation_detail_observations_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_observation_title {
+            get {
+                return ResourceManager.GetString("bc_observation_title", resourceCulture);
+            }
+        }
+        
+        public static string bc_participate {
+            get {
+                return ResourceManager.GetString("bc_participate", resourceCulture);
+            }
+        }
+        
+        public static string bc_participation_finish {
+            get {
+                return ResourceManager.GetString("bc_participation_finish", resourceCulture);
+            }
+        }
+        
+        public static string bc_participation_status_closed {
+            get {
+                return ResourceManager.GetString("bc_participation_status_closed", resourceCulture);
+            }
+        }
+        
+        public static string bc_participation_status_ongoing {
+            get {
+                return ResourceManager.GetString("bc_participation_status_ongoing", resourceCulture);
+            }
+        }
+        
+        public static string bc_participation_status_participates {
+            get {
+                return ResourceManager.GetString("bc_participation_status_participates", resourceCulture);
+            }
+        }
+        
+        public static string bc_popup {
+            get {
+                return ResourceManager.GetString("bc_popup", resourceCulture);
+            }
+        }
+        
+        public static string bc_project_long_status {
+            get {
+                return ResourceManager.GetString("bc_project_long_status", resourceCulture);
+            }
+        }
+        
+        public static string bc_project_need_participation {
+            get {
+                return ResourceManager.GetString("bc_project_need_participation", resourceCulture);
+            }
+        }
+        
+        public static string bc_projects {
+            get {
+                return ResourceManager.GetString("bc_projects", resourceCulture);
+            }
+        }
+        
+        public static string bc_publish_options_choose_photo {
+            get {
+                return ResourceManager.GetString("bc_publish_options_choose_photo", resourceCulture);
+            }
+        }
+        
+        public static string bc_remove_idea {
+            get {
+                return ResourceManager.GetString("bc_remove_idea", resourceCulture);
+            }
+        }
+        
+        public static string bc_remove_idea_popup {
+            get {
+                return ResourceManager.GetString("bc_remove_idea_popup", resourceCulture);
+            }
+        }
+        
+        public static string bc_remove_observation {
+            get {
+                return ResourceManager.GetString("bc_remove_observation", resourceCulture);
+            }
+        }
+        
+        public static string bc_remove_observation_from_group_popup {
+            get {
+                return ResourceManager.GetString("bc_remove_observation_from_group_popup", resourceCulture);
+            }
+        }
+        
+        public static string bc_remove_observation_popup {
+            get {
+                return ResourceManager.GetString("bc_remove_observation_popup", resourceCulture);
+            }
+        }
+        
+        public static string bc_risk {
+            get {
+                return ResourceManager.GetString("bc_risk", resourceCulture);
+            }
+        }
+        
+        public static string bc_search_no_results_text_2 {
+            get {
+                return ResourceManager.GetString("bc_search_no_results_text_2", resourceCulture);
+            }
+        }
+        
+        public static string bc_search_results_count {
+            get {
+                return ResourceManager.GetString("bc_search_results_count", resourceCulture);
+            }
+        }
+        
+        public static string bc_solution {
+            get {
+                return ResourceManager.GetString("bc_solution", resourceCulture);
+            }
+        }
+        
+        public static string bc_solution_detail {
+            get {
+                return ResourceManager.GetString("bc_solution_detail", resourceCulture);
+            }
+        }
+        
+        public static string bc_summary_group {
+            get {
+                return ResourceManager.GetString("bc_summary_group", resourceCulture);
+            }
+        }
+        
+        public static string bc_thanks_idea_first_text {
+            get {
+                return ResourceManager.GetString("bc_thanks_idea_first_text", resourceCulture);
+            }
+        }
+        
+        public static string bc_thanks_idea_second_text {
+            get {
+                return ResourceManager.GetString("bc_thanks_idea_second_text", resourceCulture);
+            }
+        }
+        
+        public static string bc_thanks_observation_first_text {
+            get {
+                return ResourceManager.GetString("bc_thanks_observation_first_text", resourceCulture);
+            }
+        }
+        
+        public static string bc_thanks_observation_second_text {
+            get {
+                return ResourceManager.GetString("bc_thanks_observation_second_text", resourceCulture);
+            }
+        }
+        
+        public static string bc_time {
+            get {
+                return ResourceManager.GetString("bc_time", resourceCulture);
+            }
+        }
+        
+        public static string bc_total_projects {
+            get {
+                return ResourceManager.GetString("bc_total_projects", resourceCulture);
+            }
+        }
+        
+        public static string bc_upload_idea {
+            get {
+                return ResourceManager.GetString("bc_upload_idea", resourceCulture);
+            }
+        }
+        
+        public static string bc_who {
+            get {
+                return ResourceManager.GetString("bc_who", resourceCulture);
+            }
+        }
+        
+        public static string generic_home {
+            get {
+                return ResourceManager.GetString("generic_home", resourceCulture);
+            }
+        }
     }
 }

@@ -129,6 +129,44 @@ namespace Brarovo.Solrivik.Comun.Model
 		[JsonProperty("joinlife")]
 		[JsonConverter(typeof(DictionaryConverter))]
 		public Dictionary<string, object> JoinLife { get; set; }
+		[JsonProperty("alnonix")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> Alnonix { get; set; }
+		[JsonProperty("arteixoLife")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> ArteixoLife { get; set; }
+		[JsonProperty("boostTheChange")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> BoostTheChange { get; set; }
+		[JsonProperty("euSou")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> EuSou { get; set; }
+		[JsonProperty("franchisees")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> Franchisees { get; set; }
+		[JsonProperty("inetWeb")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> InetWeb { get; set; }
+		[JsonProperty("logisticsLife")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> LogisticsLife { get; set; }
+		[JsonProperty("openAM")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> OpenAM { get; set; }
+		[JsonProperty("productTour")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> ProductTour { get; set; }
+		[JsonProperty("renvalor")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> Renvalor { get; set; }
+		[JsonProperty("stradiPeople")]
+		[JsonConverter(typeof(DictionaryConverter))]
+		public Dictionary<string, object> StradiPeople { get; set; }
+		/// <summary>
+		/// Lists read with JToken.ToObject, so this section keeps JSON tokens as its values.
+		/// </summary>
+		[JsonProperty("login")]
+		public Dictionary<string, JToken> Login { get; set; }
         /// <summary>
         /// Returns a new merged instance and leaves both inputs unchanged. Values from
         /// newConfiguration override this one's at every nested level. Arrays are appended rather

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Brarovo.Solrivik.Comun.Services;
+using Brarovo.Solrivik.Comun.Utils;
 
 namespace Brarovo.Solrivik.Comun.Model
 {
@@ -44,6 +46,41 @@ namespace Brarovo.Solrivik.Comun.Model
         public string FriendlyUrl { get; set; }
 
         public string TitleRequired { get; set; }
+
+        /// <summary>
+        /// Route the entry had before it was resolved to Route.
+        /// </summary>
+        public string SourceRoute { get; set; }
+
+        public MenuPageType PageType { get; set; }
+
+        public bool IsComingFromHomePriorityMenu { get; set; }
+
+        public bool IsDownload { get; set; }
+
+        public DeviceOrientation OrientationMode { get; set; }
+
+        public bool IsBasicAuth { get; set; }
+
+        public string SiteId { get; set; }
+
+        public string StructureId { get; set; }
+
+        public string ContentPillStructureId { get; set; }
+
+        public string CategorySectionId { get; set; }
+
+        public string PageIdTop { get; set; }
+
+        public string PageIdBottom { get; set; }
+
+        public string ImageHeader { get; set; }
+
+        public string IconPush { get; set; }
+
+        public string RouteGA { get; set; }
+
+        public string ShowBack { get; set; }
 
         public NavigationProperties()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Brarovo.Solrivik.Comun.Model
 {
@@ -279,5 +280,63 @@ namespace Brarovo.Solrivik.Comun.Model
         /// Si es true la tienda esta en la seccion de Mujer.
         /// </summary>
         public bool SeccionSenora { get; set; }
+    }
+
+    /// <summary>
+    /// Una pagina de resultados de busqueda: el total de resultados y la posicion de la pagina.
+    /// </summary>
+    public class PagedSearch
+    {
+        /// <summary>
+        /// Total de resultados de la busqueda.
+        /// </summary>
+        public int Total { get; }
+
+        /// <summary>
+        /// Posicion del primer resultado de la pagina.
+        /// </summary>
+        public int Offset { get; }
+
+        public PagedSearch(int total, int offset)
+        {
+            this.Total = total;
+            this.Offset = offset;
+        }
+    }
+
+    /// <summary>
+    /// Pagina de noticias encontradas.
+    /// </summary>
+    public class NewsSearch : PagedSearch
+    {
+        public IList<NewSearch> News { get; set; }
+
+        public NewsSearch(int total, int offset) : base(total, offset)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Pagina de personas encontradas.
+    /// </summary>
+    public class PersonsSearch : PagedSearch
+    {
+        public IList<PersonSearch> Persons { get; set; }
+
+        public PersonsSearch(int total, int offset) : base(total, offset)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Pagina de tiendas encontradas.
+    /// </summary>
+    public class StoresSearch : PagedSearch
+    {
+        public IList<StoreSearch> Stores { get; set; }
+
+        public StoresSearch(int total, int offset) : base(total, offset)
+        {
+        }
     }
 }

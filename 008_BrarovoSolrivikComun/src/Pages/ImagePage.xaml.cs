@@ -3,10 +3,10 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.Comun.Pages
 {
-    [XamlFilePath("Pages/Images/ImagePage.xaml")]
     public partial class ImagePage : ImagePageXaml
     {
         public ImagePage()

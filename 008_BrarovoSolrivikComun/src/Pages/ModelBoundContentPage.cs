@@ -134,14 +134,14 @@ namespace Brarovo.Solrivik.Comun.Pages
             }
             // The subscription lives only while the page is shown, so hidden pages receive no
             // keyboard messages.
-            MessagingCenter.Subscribe<Application, KeyboardStatus>(this, "MESSAGING_CENTER_KEYBOARD", KeyboardStatusChanged);
+            MessagingCenter.Subscribe<Xamarin.Forms.Application, KeyboardStatus>(this, "MESSAGING_CENTER_KEYBOARD", KeyboardStatusChanged);
         }
 
         protected override void OnDisappearing()
         {
             Tracker.TrackEvent(new PageDisappearingEventTrace(this));
             base.OnDisappearing();
-            MessagingCenter.Unsubscribe<Application, KeyboardStatus>(this, "MESSAGING_CENTER_KEYBOARD");
+            MessagingCenter.Unsubscribe<Xamarin.Forms.Application, KeyboardStatus>(this, "MESSAGING_CENTER_KEYBOARD");
         }
 
         protected virtual void OnFirstAppearing()
@@ -157,7 +157,7 @@ namespace Brarovo.Solrivik.Comun.Pages
         /// Repeated messages with the same status are filtered, so subclasses see only real
         /// transitions.
         /// </summary>
-        private void KeyboardStatusChanged(Application app, KeyboardStatus keyboardStatus)
+        private void KeyboardStatusChanged(Xamarin.Forms.Application app, KeyboardStatus keyboardStatus)
         {
             if (this.lastKeyboardStatus != keyboardStatus)
                 this.OnKeyboardStatusChanged(keyboardStatus);

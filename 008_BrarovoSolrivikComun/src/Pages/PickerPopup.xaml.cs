@@ -7,6 +7,7 @@ using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.Comun.Pages
 {

@@ -4,7 +4,6 @@ using Brarovo.Solrivik.Comun.Utils;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System;
-using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -53,14 +52,14 @@ namespace Brarovo.Solrivik.Comun.Services
 
         protected async Task<TResult> GetAsync<TResult>(
             IGraphQLRequest request,
-            string fieldName,
+            string nodeName,
             ServiceConfiguration serviceConfiguration = null)
         {
             try
             {
-                // When fieldName is empty the whole data field is converted; if that response is
+                // When nodeName is empty the whole data field is converted; if that response is
                 // null, execution falls through and the request is sent a second time.
-                if (string.IsNullOrEmpty(fieldName))
+                if (string.IsNullOrEmpty(nodeName))
                 {
                     var serviceResponse = await GetAsync<GraphQLResponse>(request, serviceConfiguration);
                     if (serviceResponse != null)
@@ -70,7 +69,7 @@ namespace Brarovo.Solrivik.Comun.Services
                 }
 
                 var fieldResponse = await GetAsync<GraphQLResponse>(request, serviceConfiguration);
-                return fieldResponse != null ? fieldResponse.GetDataFieldAs<TResult>(fieldName) : default(TResult);
+                return fieldResponse != null ? fieldResponse.GetDataFieldAs<TResult>(nodeName) : default(TResult);
             }
             catch (Exception)
             {

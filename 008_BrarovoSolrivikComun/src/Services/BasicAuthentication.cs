@@ -1,4 +1,4 @@
-using Brarovo.Solrivik.Comun.Services.Authentication;
+using Brarovo.Solrivik.Comun.Controls;
 
 namespace Brarovo.Solrivik.Comun.Services
 {

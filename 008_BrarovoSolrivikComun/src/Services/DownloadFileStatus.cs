@@ -1,16 +1,17 @@
 namespace Brarovo.Solrivik.Comun.Services
 {
     /// <summary>
-    /// Life cycle of a download; COMPLETED, CANCELED and FAILED are final states.
+    /// Life cycle of a download; COMPLETED, ERROR and CANCELABLE are final states. DOWNLOADED means
+    /// the data has arrived but the file is not finished yet.
     /// </summary>
     public enum DownloadFileStatus
     {
-        INITIALIZED,
-        PENDING,
-        RUNNING,
+        NOT_STARTED,
+        DOWNLOADED,
+        IN_PROGRESS,
         PAUSED,
         COMPLETED,
-        CANCELED,
-        FAILED
+        CANCELABLE,
+        ERROR
     }
 }

@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Brarovo.Solrivik.Comun.Pages.Loading;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.Comun.Services
@@ -52,7 +54,14 @@ namespace Brarovo.Solrivik.Comun.Services
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    waiter.Set();
+                    try
+                    {
+                        await PopupNavigation.Instance.PushAsync(LoadingPopupPage, false);
+                    }
+                    finally
+                    {
+                        waiter.Set();
+                    }
                 });
 
                 await Task.Run(() =>
@@ -87,7 +96,17 @@ namespace Brarovo.Solrivik.Comun.Services
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    waiter.Set();
+                    try
+                    {
+                        if (PopupNavigation.Instance.PopupStack.Contains(LoadingPopupPage))
+                        {
+                            await PopupNavigation.Instance.RemovePageAsync(LoadingPopupPage, false);
+                        }
+                    }
+                    finally
+                    {
+                        waiter.Set();
+                    }
                 });
 
                 await Task.Run(() =>

@@ -42,6 +42,16 @@ namespace Brarovo.Solrivik.Comun.Services
             return locale.Length > 1 ? locale[1] : string.Empty;
         }
 
+        /// <summary>
+        /// The current language in the ISO form the portals take, language_COUNTRY: "es-ES" gives
+        /// "es_ES"; a culture without region gives the language alone ("es").
+        /// </summary>
+        public static string GetLanguageISOFormat()
+        {
+            var country = GetCountry();
+            return string.IsNullOrEmpty(country) ? GetLanguage() : GetLanguage() + "_" + country;
+        }
+
         public static void SetCurrentCultureInfo(CultureInfo cultureInfo, bool automatic)
         {
             // Resources are switched before the platform service is told.

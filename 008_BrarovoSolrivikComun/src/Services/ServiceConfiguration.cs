@@ -44,7 +44,18 @@ namespace Brarovo.Solrivik.Comun.Services
         /// </summary>
         public bool BasicAuthInet { get; set; } = true;
 
+        /// <summary>
+        /// On by default. The public, OIM and OpenAM requests turn it off, so they go without the
+        /// Inet OAuth (bearer) credentials.
+        /// </summary>
+        public bool OAuthInet { get; set; } = true;
+
         public bool FixAndroidAuthenticationRedirects { get; set; }
+
+        /// <summary>
+        /// Cookie header value sent with the request (downloads of protected files).
+        /// </summary>
+        public string Cookies { get; set; }
 
         /// <summary>
         /// Builds a new instance on every access, so changes do not leak between requests.

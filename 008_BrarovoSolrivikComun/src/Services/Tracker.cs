@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
+using Brarovo.Solrivik.Comun.Utils.Extensions;
 
 namespace Brarovo.Solrivik.Comun.Services
 {
@@ -94,6 +95,21 @@ namespace Brarovo.Solrivik.Comun.Services
             Crashes.TrackError(errorTrace.Exception, errorTrace.Properties);
             var eventTrace = new ErrorEventTrace(errorTrace);
             Analytics.TrackEvent(eventTrace.Name, eventTrace.Properties);
+        }
+
+        /// <summary>
+        /// Error known only by its message and exception type: sent as the same "ERROR" event,
+        /// with the type and message among its properties.
+        /// </summary>
+        public static void TrackError(string message, Type exceptionType, IDictionary<string, string> properties)
+        {
+            if (!AppCenter.Configured)
+                return;
+
+            var eventProperties = properties ?? new Dictionary<string, string>();
+            eventProperties.AddWithoutReplace("Exception", exceptionType?.FullName);
+            eventProperties.AddWithoutReplace("Exception-Message", message);
+            Analytics.TrackEvent("ERROR", eventProperties);
         }
 
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using Brarovo.Solrivik.Comun.Model;
+using Brarovo.Solrivik.Comun.Services;
 
 namespace Brarovo.Solrivik.Comun.Utils
 {
@@ -61,6 +63,90 @@ namespace Brarovo.Solrivik.Comun.Utils
                             navigationProperties.IsInternalWebview = !navigationProperties.IsExternalWebview;
                             navigationProperties.Route = navigationProperties.Route.Replace("&" + paramDetail[0] + "=" + paramDetail[1], "");
                             break;
+                }
+            }
+
+            return navigationProperties;
+        }
+
+        /// <summary>
+        /// Builds the properties from a menu entry's options (key/value pairs). The keys are those
+        /// of CreateFromUrl ("title", "orientation", "auth", "external") and the names the
+        /// notifications use for the rest. Missing keys leave the defaults: orientation unlocked,
+        /// neither webview.
+        /// </summary>
+        public static NavigationProperties GetNavigationPropertiesFromParameters(IDictionary<string, string> parameters)
+        {
+            NavigationProperties navigationProperties = new NavigationProperties
+            {
+                PinIsRequired = false,
+                OrientationIsUnlocked = true,
+                Title = string.Empty,
+                IsExternalWebview = false,
+                IsInternalWebview = false
+            };
+
+            if (parameters == null)
+            {
+                return navigationProperties;
+            }
+
+            foreach (var parameter in parameters)
+            {
+                switch (parameter.Key)
+                {
+                    case "title":
+                        navigationProperties.Title = parameter.Value;
+                        break;
+                    case "orientation":
+                        navigationProperties.OrientationIsUnlocked = "true".Equals(parameter.Value);
+                        break;
+                    case "auth":
+                        navigationProperties.PinIsRequired = "true".Equals(parameter.Value);
+                        break;
+                    case "external":
+                        navigationProperties.IsExternalWebview = "true".Equals(parameter.Value);
+                        navigationProperties.IsInternalWebview = !navigationProperties.IsExternalWebview;
+                        break;
+                    case "download":
+                        navigationProperties.IsDownload = "true".Equals(parameter.Value);
+                        break;
+                    case "basicAuth":
+                        navigationProperties.IsBasicAuth = "true".Equals(parameter.Value);
+                        break;
+                    case "orientationmode":
+                        navigationProperties.OrientationMode = DeviceOrientationService.ConvertOrientationMode(parameter.Value);
+                        break;
+                    case "siteId":
+                        navigationProperties.SiteId = parameter.Value;
+                        break;
+                    case "structureId":
+                        navigationProperties.StructureId = parameter.Value;
+                        break;
+                    case "contentPillStructureId":
+                        navigationProperties.ContentPillStructureId = parameter.Value;
+                        break;
+                    case "categorySectionId":
+                        navigationProperties.CategorySectionId = parameter.Value;
+                        break;
+                    case "pageIdTop":
+                        navigationProperties.PageIdTop = parameter.Value;
+                        break;
+                    case "pageIdBottom":
+                        navigationProperties.PageIdBottom = parameter.Value;
+                        break;
+                    case "imageHeader":
+                        navigationProperties.ImageHeader = parameter.Value;
+                        break;
+                    case "iconPush":
+                        navigationProperties.IconPush = parameter.Value;
+                        break;
+                    case "routeGA":
+                        navigationProperties.RouteGA = parameter.Value;
+                        break;
+                    case "showBack":
+                        navigationProperties.ShowBack = parameter.Value;
+                        break;
                 }
             }
 

@@ -68,7 +68,7 @@ namespace Brarovo.Solrivik.Comun.Utils
         /// <returns>The property name.</returns>
         /// <param name="propertyExpr">Property expr.</param>
         /// <typeparam name="TProperty">The 1st type parameter.</typeparam>
-        public static string GetPropertyName<TProperty>(Expression<Func<TProperty>> propertyExpr)
+        public static string GetPropertyName<TProperty>(this Expression<Func<TProperty>> propertyExpr)
         {
             if (propertyExpr != null)
             {
@@ -137,6 +137,15 @@ namespace Brarovo.Solrivik.Comun.Utils
             // Deep copy through JSON with default settings. Only what Json.NET serializes
             // survives, the result has the static type TObject rather than the runtime type, and a
             // reference loop throws.
+            return JsonConvert.DeserializeObject<TObject>(JsonConvert.SerializeObject(@object));
+        }
+
+        /// <summary>
+        /// Deep copy through JSON into TObject, for a receiver known only as object (a subclass
+        /// cloning itself into its own type).
+        /// </summary>
+        public static TObject SerializeClone<TObject>(this object @object)
+        {
             return JsonConvert.DeserializeObject<TObject>(JsonConvert.SerializeObject(@object));
         }
 

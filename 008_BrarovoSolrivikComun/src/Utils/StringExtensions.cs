@@ -124,6 +124,20 @@ namespace Brarovo.Solrivik.Comun.Utils
             return string.Join(" ", words);
         }
 
+        /// <summary>
+        /// The text with its first character in upper case and the rest unchanged: "hello World"
+        /// gives "Hello World". Null and empty are returned as they are.
+        /// </summary>
+        public static string FirstCharToUpper(this string source)
+        {
+            if (string.IsNullOrEmpty(source))
+            {
+                return source;
+            }
+
+            return char.ToUpper(source[0]) + source.Substring(1);
+        }
+
         public static string ToUpperCase(this string source)
         {
             // source must not be null.

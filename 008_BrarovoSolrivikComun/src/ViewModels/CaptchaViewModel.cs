@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Brarovo.Solrivik.Comun.Enums;
 using System.IO;
 using FFImageLoading.Forms;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.Comun.ViewModels
 {

@@ -229,7 +229,7 @@ namespace Brarovo.Solrivik.Service.Model
 			// A null icon gives an empty IconUrl without building an image URL.
 			this.IconUrl = icon == null
 				? string.Empty
-				: GetGraphQLUrlImage(icon, ErrorImageEnum.app_64);
+				: icon.GetGraphQLUrlImage(ErrorImageEnum.app_64);
 			// Url is set first, then OriginalUrl is set again, so both end up holding the mapped
 			// route.
 			this.OriginalUrl = this.Url = NameGAMapper(Route);

@@ -60,6 +60,6 @@ namespace Brarovo.Solrivik.Service.Model
             }
         }
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 }

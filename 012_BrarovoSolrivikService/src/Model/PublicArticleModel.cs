@@ -20,14 +20,14 @@ namespace Brarovo.Solrivik.Service.Model
     /// </summary>
     public class PublicArticle
     {
-        private Content content;
+        private ContentGraphQL.Content content;
 
         [JsonProperty("id")]
         public string ArticleId { get; set; }
         [JsonProperty("publishDate")]
         public System.DateTime Date { get; set; }
         [JsonProperty("contentVersionScope")]
-        public Content Content
+        public ContentGraphQL.Content Content
         {
             get => content;
             set

@@ -10,7 +10,7 @@ namespace Brarovo.Solrivik.Service.Model
     public class QRContent
     {
         [JsonProperty("current")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 
     /// <summary>

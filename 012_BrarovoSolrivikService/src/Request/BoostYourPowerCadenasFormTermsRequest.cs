@@ -32,7 +32,7 @@ namespace Brarovo.Solrivik.Service.Request
                 language = LocalizeService.GetLocale().Replace("-", "_"),
                 mode = "PUBLISHED",
                 structureId = StructureId,
-                version = new Version
+                version = new Model.ContentGraphQL.Version
                 {
                     Title = SecureStorageServiceUtil.GetDataAsync("login-data").Result.ScreenName + "-" + DateTime.Now.ToString("yyyyMMddhhmmss"),
                     Language = LocalizeService.GetLocale().Replace("-", "_"),

@@ -1,5 +1,6 @@
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 using System.Collections.Generic;
 
 namespace Brarovo.Solrivik.Service.Request

@@ -4,7 +4,6 @@ using Brarovo.Solrivik.Comun.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
-using static Brarovo.Solrivik.Comun.Constants.PopupConstants;
 
 namespace Brarovo.Solrivik.Service.Request
 {

@@ -1,6 +1,4 @@
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.InStories.Factory;
-using Brarovo.Solrivik.InStories.ViewModels;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -18,22 +18,22 @@ namespace Brarovo.Solrivik.InStories.ContentViews {
 
             GridNavigationBar = new Grid();
             LeftIconContent = new Grid();
-            LeftIcon = new SolrivikIcon();
+            LeftIcon = new InetIcon();
             var titleLayout = new RelativeLayout();
             TitleLabel = new InStoriesLabel();
-            LeftTitleLabel = new SolrivikLabel();
+            LeftTitleLabel = new InetLabel();
             RightButtonContentPublish = new ContentView();
             RightButtonPublish = new InStoriesButton();
             RightButtonContentApply = new ContentView();
             RightButtonApply = new InStoriesButton();
             RightTertiaryIconContent = new ContentView();
-            RightTertiaryIcon = new SolrivikIcon();
+            RightTertiaryIcon = new InetIcon();
             RightSecondaryIconContent = new ContentView();
             var rightSecondaryIconGrid = new Grid();
-            RightSecondaryIcon = new SolrivikIcon();
+            RightSecondaryIcon = new InetIcon();
             InBoxNotification = new BoxView();
             RightIconContent = new ContentView();
-            RightIcon = new SolrivikIcon();
+            RightIcon = new InetIcon();
             RightActivityIndicator = new ActivityIndicator();
 
             var nameScope = NameScope.GetNameScope(this) ?? new NameScope();

@@ -31,7 +31,7 @@ namespace Brarovo.Solrivik.InStories.Pages
                     }
                 };
 
-                var darkModeIcon = new SolrivikIcon { VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.CenterAndExpand, WidthRequest = 30, Source = "ic_hashtag.png", Margin = new Thickness(10) };
+                var darkModeIcon = new InetIcon { VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.CenterAndExpand, WidthRequest = 30, Source = "ic_hashtag.png", Margin = new Thickness(10) };
                 // SetOnAppTheme takes the light value first, then the dark one, so this icon shows
                 // only in dark theme; the next icon is its mirror, and both share cell (0,0) so
                 // exactly one is visible.
@@ -40,7 +40,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
                 // ThemeIsApplied is turned off only on the light-theme copy, which is what makes
                 // the two otherwise identical icons differ.
-                var lightModeIcon = new SolrivikIcon { VerticalOptions = LayoutOptions.Center, ThemeIsApplied = false, HorizontalOptions = LayoutOptions.CenterAndExpand, WidthRequest = 30, Source = "ic_hashtag.png", Margin = new Thickness(10) };
+                var lightModeIcon = new InetIcon { VerticalOptions = LayoutOptions.Center, ThemeIsApplied = false, HorizontalOptions = LayoutOptions.CenterAndExpand, WidthRequest = 30, Source = "ic_hashtag.png", Margin = new Thickness(10) };
                 lightModeIcon.SetOnAppTheme(VisualElement.IsVisibleProperty, true, false);
                 grid.Children.Add(lightModeIcon, 0, 0);
 

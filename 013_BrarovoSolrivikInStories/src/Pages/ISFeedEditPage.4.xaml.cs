@@ -61,9 +61,9 @@ namespace Brarovo.Solrivik.InStories.Pages
 			});
 		}
 
-		private static SolrivikIcon CreateHashtagIcon()
+		private static InetIcon CreateHashtagIcon()
 		{
-			var icon = new SolrivikIcon
+			var icon = new InetIcon
 			{
 				VerticalOptions = LayoutOptions.Center,
 				HorizontalOptions = LayoutOptions.CenterAndExpand,

@@ -22,9 +22,9 @@ namespace Brarovo.Solrivik.InStories.Pages
         private ISNotificationPage thisISNotificationPage;
         private InStoriesNavigationBar NavigationBar;
         private StackLayout gridTabAll;
-        private SolrivikLabel textTabAll;
+        private InetLabel textTabAll;
         private StackLayout gridTabRequests;
-        private SolrivikLabel textTabRequests;
+        private InetLabel textTabRequests;
         private BoxView InBoxNotification;
         private FlowListView NotificationListView;
 
@@ -76,7 +76,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             stackStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand });
             tabsResources.Add(stackStyle);
 
-            var labelStyle = new Style(typeof(SolrivikLabel));
+            var labelStyle = new Style(typeof(InetLabel));
             labelStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center });
             labelStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0d, 16d) });
             tabsResources.Add(labelStyle);
@@ -108,7 +108,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             tabAllTap.SetBinding(TapGestureRecognizer.CommandProperty, "OnTabAllTappedCommand");
             gridTabAll.GestureRecognizers.Add(tabAllTap);
 
-            textTabAll = new SolrivikLabel();
+            textTabAll = new InetLabel();
             textTabAll.SetDynamicResource(Label.FontFamilyProperty, "ABCMonumentGroteskLight");
             textTabAll.SetDynamicResource(Label.FontSizeProperty, "16MonumentGroteskSize");
             textTabAll.SetDynamicResource(Label.TextColorProperty, "SecondaryColor");
@@ -132,7 +132,7 @@ namespace Brarovo.Solrivik.InStories.Pages
                 ColumnSpacing = 0d
             };
 
-            textTabRequests = new SolrivikLabel();
+            textTabRequests = new InetLabel();
             textTabRequests.SetDynamicResource(Label.FontFamilyProperty, "ABCMonumentGroteskLight");
             textTabRequests.SetDynamicResource(Label.FontSizeProperty, "16MonumentGroteskSize");
             textTabRequests.SetDynamicResource(Label.TextColorProperty, "GrayColor");

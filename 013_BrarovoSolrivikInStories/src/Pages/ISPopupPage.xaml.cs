@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.InStories.ViewModels;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms.Xaml;

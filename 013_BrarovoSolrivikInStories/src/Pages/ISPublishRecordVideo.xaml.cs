@@ -2,7 +2,6 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.InStories.ContentViews;
-using Brarovo.Solrivik.InStories.Helpers;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

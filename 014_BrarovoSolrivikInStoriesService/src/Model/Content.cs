@@ -1,4 +1,4 @@
-using Brarovo.Solrivik.InStories.Service.Utils;
+using Brarovo.Solrivik.Comun.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

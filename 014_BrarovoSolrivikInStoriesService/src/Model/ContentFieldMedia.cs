@@ -10,7 +10,7 @@ namespace Brarovo.Solrivik.InStories.Service.Model
     public class ContentFieldMedia : ContentField
     {
         [JsonProperty("media")]
-        [JsonConverter(typeof(Inet.InStories.Service.Utils.JsonPropertyToTypeConverter), "__typename", new Type[] { typeof(Image), typeof(Video) })]
+        [JsonConverter(typeof(Comun.Utils.JsonPropertyToTypeConverter), "__typename", new Type[] { typeof(Image), typeof(Video) })]
         public IEnumerable<Media> Medias { get; set; }
     }
 }

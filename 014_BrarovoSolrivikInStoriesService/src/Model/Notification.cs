@@ -1,7 +1,7 @@
 namespace Brarovo.Solrivik.InStories.Service.Model
 {
     using System;    
-    using Brarovo.Solrivik.InStories.Service.Utils;
+    using Brarovo.Solrivik.Comun.Utils;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Converters;
 

@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.Comun.ViewModels;
-using Brarovo.Solrivik.Tablon.Services;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Tablon.Pages

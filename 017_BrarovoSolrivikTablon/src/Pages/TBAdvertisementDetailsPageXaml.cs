@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Core.Pages;
 using Brarovo.Solrivik.Tablon.ViewModels;
 
 namespace Brarovo.Solrivik.Tablon.Pages

@@ -3,7 +3,6 @@ using Brarovo.Solrivik.Tablon.Services;
 
 using Xamarin.Forms;
 
-using Brarovo.Solrivik.Tablon.Core;
 using Brarovo.Solrivik.Tablon.ViewModels;
 
 namespace Brarovo.Solrivik.Tablon.Pages

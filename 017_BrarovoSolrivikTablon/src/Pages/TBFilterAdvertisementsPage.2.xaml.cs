@@ -1,5 +1,4 @@
 using DLToolkit.Forms.Controls;
-using Brarovo.Solrivik.Tablon.Models;
 using Brarovo.Solrivik.Tablon.ViewModels;
 using Xamarin.Forms;
 

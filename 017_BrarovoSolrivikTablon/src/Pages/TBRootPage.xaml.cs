@@ -6,7 +6,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Interface;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Pages;
 using Brarovo.Solrivik.Comun.Services;
@@ -16,7 +15,6 @@ using Brarovo.Solrivik.Comun.Views;
 using Brarovo.Solrivik.Tablon.ContentViews;
 using Brarovo.Solrivik.Tablon.Pages;
 using Brarovo.Solrivik.Tablon.ViewModels;
-using Brarovo.Solrivik.Tablon.ViewModels.Core;
 using Brarovo.Solrivik.Tablon.Service.Model;
 using Brarovo.Solrivik.Tablon.Service;
 

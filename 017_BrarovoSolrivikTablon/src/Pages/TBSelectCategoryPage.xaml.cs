@@ -1,10 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Brarovo.Solrivik.Tablon.Interfaces;
-using Brarovo.Solrivik.Tablon.ViewModels.Common;
-using Brarovo.Solrivik.Tablon.ViewModels.Home;
-using Brarovo.Solrivik.Tablon.ViewModels.Publish;
-using Brarovo.Solrivik.Tablon.ViewModels.Show;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;

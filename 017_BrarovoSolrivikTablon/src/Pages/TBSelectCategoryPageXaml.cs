@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.Tablon.ViewModels;
-using Brarovo.Solrivik.Tablon.Base;
 
 namespace Brarovo.Solrivik.Tablon.Pages
 {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Tablon.DependencyService;
 using Brarovo.Solrivik.Tablon.Model;
 using Brarovo.Solrivik.Tablon.Utils;
 using Brarovo.Solrivik.Tablon.ViewModels;

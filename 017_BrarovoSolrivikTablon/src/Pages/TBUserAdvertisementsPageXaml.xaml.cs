@@ -2,7 +2,6 @@ using Brarovo.Solrivik.Tablon.Pages;
 using Xamarin.Forms;
 using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.ViewModels;
-using Brarovo.Solrivik.Comun.Iconos;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Tablon.ViewModels;
 

@@ -10,7 +10,6 @@ using Brarovo.Solrivik.Tablon.Model;
 using Brarovo.Solrivik.Tablon.Pages;
 using Brarovo.Solrivik.Tablon.Service;
 using Brarovo.Solrivik.Tablon.Service.Model;
-using Brarovo.Solrivik.Tablon.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Tablon.ViewModels

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Tablon.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Tablon.ViewModels

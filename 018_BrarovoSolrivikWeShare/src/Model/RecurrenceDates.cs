@@ -4,7 +4,6 @@ using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.WeShare.Service.Model;
-using Brarovo.Solrivik.WeShare.Utils;
 using Newtonsoft.Json;
 
 namespace Brarovo.Solrivik.WeShare.Model

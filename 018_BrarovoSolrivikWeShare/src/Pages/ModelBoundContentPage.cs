@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.WeShare.Services;
 using Brarovo.Solrivik.Comun.ViewModels;
 using Xamarin.Forms;
 

@@ -1,14 +1,10 @@
-using Brarovo.Solrivik.WeShare.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.WeShare.ViewModels;
-using Brarovo.Solrivik.WeShare.DataModel;
 using Brarovo.Solrivik.WeShare.ContentViews;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.GestorContexto;
 using Brarovo.Solrivik.Comun.Services;
 using System.Threading.Tasks;
-using Brarovo.Solrivik.Comun.Localization.Resources;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {

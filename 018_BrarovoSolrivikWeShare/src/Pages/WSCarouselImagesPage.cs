@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Brarovo.Solrivik.Comun.Services;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Services.ImageSizeDecision.ImageRequest;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 

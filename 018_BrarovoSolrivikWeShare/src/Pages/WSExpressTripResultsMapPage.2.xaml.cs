@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Framework.FormsMvvm;
 using Brarovo.Solrivik.WeShare.ViewModels;
 
 namespace Brarovo.Solrivik.WeShare.Pages

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Brarovo.Solrivik.WeShare.Service;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.WeShare.Service.Entities;
 using Brarovo.Solrivik.WeShare.ViewModels;
 
 namespace Brarovo.Solrivik.WeShare.Pages

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.WeShare.Helpers;
 using Brarovo.Solrivik.WeShare.ViewModels;
 
 namespace Brarovo.Solrivik.WeShare.Pages

@@ -1,5 +1,3 @@
-using Brarovo.Solrivik.WeShare.Core;
-using Brarovo.Solrivik.WeShare.UserControls;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;

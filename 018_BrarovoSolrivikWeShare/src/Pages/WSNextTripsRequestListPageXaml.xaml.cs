@@ -1,6 +1,4 @@
-using Brarovo.Solrivik.WeShare.Cells;
 using Brarovo.Solrivik.WeShare.Service;
-using Brarovo.Solrivik.WeShare.Shared.WS.Extensions;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

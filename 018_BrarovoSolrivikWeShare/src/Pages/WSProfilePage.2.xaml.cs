@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.WeShare.Models.Profiles;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms.Xaml;

@@ -1,16 +1,11 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.WeShare.ViewModels;
-using Brarovo.Solrivik.WeShare.Models;
 using Newtonsoft.Json;
 using FFImageLoading.Forms;
-using Brarovo.Solrivik.WeShare.Pages.Recommendations;
-using Brarovo.Solrivik.WeShare.Pages.Carpooling.ShareCar;
 using Rg.Plugins.Popup.Services;
 using PanCardView.Processors;
-using Brarovo.Solrivik.WeShare.Pages.Carpooling.SearchCar;
 using Xamarin.Forms.Maps;
-using Brarovo.Solrivik.WeShare.Helpers;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {

@@ -10,7 +10,6 @@ using Brarovo.Solrivik.WeShare.Model;
 using Brarovo.Solrivik.WeShare.Pages;
 using Brarovo.Solrivik.WeShare.Service;
 using Brarovo.Solrivik.WeShare.Service.Model;
-using Brarovo.Solrivik.WeShare.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.WeShare.ViewModels

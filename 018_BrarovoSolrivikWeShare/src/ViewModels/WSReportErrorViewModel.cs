@@ -4,7 +4,6 @@ using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.WeShare.Pages;
 using Brarovo.Solrivik.WeShare.Service;
 using Brarovo.Solrivik.WeShare.Service.Model;
-using Brarovo.Solrivik.WeShare.Utils;
 using System;
 using System.Globalization;
 using System.Threading.Tasks;

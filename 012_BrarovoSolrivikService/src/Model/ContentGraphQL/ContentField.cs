@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Brarovo.Solrivik.Comun.Constants;
 using Newtonsoft.Json;
 
 namespace Brarovo.Solrivik.Service.Model.ContentGraphQL

@@ -2,11 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Brarovo.Solrivik.Comun.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace Brarovo.Solrivik.InStories.Service.Utils
+namespace Brarovo.Solrivik.Comun.Utils
 {
     /// <summary>
     /// Picks the target type for each JSON object by the string value of one of its properties.

@@ -1,0 +1,133 @@
+// Stand-in for the Android phone: the Xamarin.Forms platform (what Forms.Init sets up on Android, as the Android
+// head's Services/MockForms.cs does): device info, platform services on the phone's main thread, system resources.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace Solrivik.Phone
+{
+    static class Platform
+    {
+        // A 1080 x 2340 phone at density 3.
+        public static readonly Size ScreenSize = new Size(360, 780);
+
+        public static void Init(Phone phone)
+        {
+            Device.Info = new PhoneDeviceInfo();
+            Device.PlatformServices = new PhonePlatformServices(phone);
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
+        }
+
+        sealed class PhoneDeviceInfo : DeviceInfo
+        {
+            public override Size PixelScreenSize => new Size(ScreenSize.Width * ScalingFactor, ScreenSize.Height * ScalingFactor);
+
+            public override Size ScaledScreenSize => ScreenSize;
+
+            public override double ScalingFactor => 3;
+        }
+
+        sealed class PhoneSystemResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+
+        sealed class PhonePlatformServices : IPlatformServices
+        {
+            static readonly HttpClient Http = new HttpClient();
+            readonly Phone phone;
+
+            public PhonePlatformServices(Phone phone)
+            {
+                this.phone = phone;
+            }
+
+            public bool IsInvokeRequired => !phone.Loop.IsMainThread;
+
+            public string RuntimePlatform => Device.Android;
+
+            public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+            public void BeginInvokeOnMainThread(Action action) => phone.Loop.Post(action);
+
+            public void StartTimer(TimeSpan interval, Func<bool> callback) => phone.Loop.StartTimer(interval, callback);
+
+            public Ticker CreateTicker() => new PhoneTicker();
+
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+            public string GetHash(string input) => GetMD5Hash(input);
+
+            public string GetMD5Hash(string input)
+            {
+                var bytes = MD5.HashData(Encoding.UTF8.GetBytes(input));
+                return Convert.ToHexString(bytes).ToLowerInvariant();
+            }
+
+            // Android's default sizes for named fonts.
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+            {
+                switch (size)
+                {
+                    case NamedSize.Micro: return 10;
+                    case NamedSize.Small: return 14;
+                    case NamedSize.Medium: return 17;
+                    case NamedSize.Large: return 22;
+                    case NamedSize.Body: return 16;
+                    case NamedSize.Caption: return 12;
+                    case NamedSize.Header: return 96;
+                    case NamedSize.Title: return 24;
+                    case NamedSize.Subtitle: return 16;
+                    default: return 14;
+                }
+            }
+
+            public Color GetNamedColor(string name) => Color.Default;
+
+            public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+            {
+                var response = await Http.GetAsync(uri, cancellationToken);
+                response.EnsureSuccessStatusCode();
+                return await response.Content.ReadAsStreamAsync(cancellationToken);
+            }
+
+            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on the phone stand-in.");
+
+            // The browser or app that Android would open: recorded, and shown by the next `show`.
+            public void OpenUriAction(Uri uri) => phone.Notice("opened: " + uri);
+
+            public void QuitApplication() => phone.Notice("the app quit");
+
+            // No renderers measure here: text takes 8 x 20 per character line, other views 40 x 40.
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
+            {
+                string text = (view as Label)?.Text ?? (view as Button)?.Text ?? (view as Entry)?.Text;
+                var size = text != null ? new Size(Math.Min(text.Length * 8, double.IsInfinity(widthConstraint) ? 10000 : widthConstraint), 20) : new Size(40, 40);
+                return new SizeRequest(size);
+            }
+        }
+
+        // There is no screen to animate on: every animation jumps to its end at once.
+        sealed class PhoneTicker : Ticker
+        {
+            public override bool SystemEnabled => false;
+
+            protected override void EnableTimer()
+            {
+                SendFinish();
+            }
+
+            protected override void DisableTimer()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,509 @@
+// Stand-in for the Android phone: what is on its screen. Walks the shown pages and their visible views (list rows
+// included) to describe them as text, to find a view by its x:Name or text, and to tap or type into it as a finger would.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using CarouselView.FormsPlugin.Abstractions;
+using PanCardView;
+using Xamarin.Forms;
+
+namespace Solrivik.Phone
+{
+    static class Screen
+    {
+        static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement)
+            .GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+
+        // Item views built for CollectionView/CarouselView items (the platform builds them on Android).
+        static readonly ConditionalWeakTable<ItemsView, List<KeyValuePair<object, View>>> ItemViewCache =
+            new ConditionalWeakTable<ItemsView, List<KeyValuePair<object, View>>>();
+
+        static readonly ConditionalWeakTable<Cell, object> AppearedCells = new ConditionalWeakTable<Cell, object>();
+
+        // The pages on screen, outermost first: the top modal page (else the main page) and the current page of
+        // each navigation, tabbed, flyout or shell page inside it.
+        public static List<Page> ShownPages(Application app)
+        {
+            var pages = new List<Page>();
+            var page = app?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? app?.MainPage;
+            while (page != null)
+            {
+                pages.Add(page);
+                if (page is FlyoutPage flyout)
+                {
+                    page = flyout.IsPresented ? flyout.Flyout : flyout.Detail;
+                }
+                else if (page is MasterDetailPage masterDetail)
+                {
+                    page = masterDetail.IsPresented ? masterDetail.Master : masterDetail.Detail;
+                }
+                else if (page is Shell shell)
+                {
+                    page = shell.CurrentPage;
+                }
+                else
+                {
+                    page = (page as IPageContainer<Page>)?.CurrentPage;
+                }
+            }
+            return pages;
+        }
+
+        // `show`: the page's title, tabs and toolbar, then a line per visible view.
+        public static string Describe(Page page, string kind, List<Page> path)
+        {
+            var text = new StringBuilder();
+            var leaf = path?.LastOrDefault() ?? page;
+            text.Append(kind).Append(' ').Append(leaf.GetType().Name);
+            if (!string.IsNullOrEmpty(leaf.Title))
+            {
+                text.Append(" \"").Append(leaf.Title).Append('"');
+            }
+            text.AppendLine();
+            foreach (var tabs in (path ?? new List<Page>()).OfType<TabbedPage>())
+            {
+                text.Append("tabs: ").AppendLine(string.Join(" | ", tabs.Children.Select(c => c == tabs.CurrentPage ? "[" + c.Title + "]" : c.Title)));
+            }
+            var toolbar = (path ?? new List<Page> { page }).SelectMany(p => p.ToolbarItems).ToList();
+            if (toolbar.Count > 0)
+            {
+                text.Append("toolbar: ").AppendLine(string.Join(" | ", toolbar.Select(Line)));
+            }
+            Write(leaf, text, "");
+            return text.ToString().TrimEnd();
+        }
+
+        static void Write(Element element, StringBuilder text, string indent)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                return;
+            }
+            var line = Line(element);
+            if (line != null)
+            {
+                text.Append(indent).AppendLine(line);
+            }
+            if (element is ListView || (element is ItemsView && !(element is Xamarin.Forms.CarouselView)))
+            {
+                int row = 0;
+                foreach (var child in Children(element))
+                {
+                    if (child is Cell || (element is ItemsView && ItemOf(child) != null))
+                    {
+                        var parts = Visible(child).Select(Line).Where(l => l != null);
+                        text.Append(indent).Append("  row ").Append(++row).Append(": ").AppendLine(string.Join(" | ", parts));
+                    }
+                    else
+                    {
+                        Write(child, text, indent);
+                    }
+                }
+                return;
+            }
+            foreach (var child in Children(element))
+            {
+                Write(child, text, indent);
+            }
+        }
+
+        // The visible elements under element (itself first), in screen order.
+        public static IEnumerable<Element> Visible(Element element)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                yield break;
+            }
+            yield return element;
+            foreach (var child in Children(element).ToList())
+            {
+                foreach (var inner in Visible(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        static IEnumerable<Element> Children(Element element)
+        {
+            switch (element)
+            {
+                case ListView list:
+                    var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Element>();
+                    return new[] { list.HeaderElement }.Concat(cells).Concat(new[] { list.FooterElement }).Where(e => e != null);
+                case ItemsView items:
+                    return ItemViews(items);
+                case ViewCell cell:
+                    return cell.View != null ? new Element[] { cell.View } : new Element[0];
+                case Label _:
+                case Button _:
+                case InputView _:
+                case Picker _:
+                case Image _:
+                case ImageButton _:
+                case Cell _:
+                    return new Element[0];
+                default:
+                    return ((IElementController)element).LogicalChildren;
+            }
+        }
+
+        // The item views of a CollectionView (every item) or Forms CarouselView (the current item), kept per item.
+        static IEnumerable<Element> ItemViews(ItemsView view)
+        {
+            var items = view.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            if (view is Xamarin.Forms.CarouselView carousel)
+            {
+                items = carousel.Position >= 0 && carousel.Position < items.Count ? new List<object> { items[carousel.Position] } : new List<object>();
+            }
+            var cache = ItemViewCache.GetOrCreateValue(view);
+            var result = new List<KeyValuePair<object, View>>();
+            foreach (var item in items)
+            {
+                var pair = cache.FirstOrDefault(p => Equals(p.Key, item) && !result.Contains(p));
+                if (pair.Value == null)
+                {
+                    var template = view.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, view) : view.ItemTemplate;
+                    var content = template?.CreateContent();
+                    var itemView = content as View ?? (content as ViewCell)?.View ?? item as View ?? new Label { Text = item?.ToString() };
+                    itemView.BindingContext = item;
+                    view.AddLogicalChild(itemView);
+                    pair = new KeyValuePair<object, View>(item, itemView);
+                }
+                result.Add(pair);
+            }
+            foreach (var gone in cache.Except(result))
+            {
+                view.RemoveLogicalChild(gone.Value);
+            }
+            cache.Clear();
+            cache.AddRange(result);
+            var shown = result.Select(p => (Element)p.Value).ToList();
+            if (shown.Count == 0 && view.EmptyView is View empty)
+            {
+                shown.Add(empty);
+            }
+            return shown;
+        }
+
+        static object ItemOf(Element element)
+        {
+            if (element?.Parent is ItemsView items && ItemViewCache.TryGetValue(items, out var cache))
+            {
+                return cache.FirstOrDefault(p => p.Value == element).Key;
+            }
+            return null;
+        }
+
+        static string Name(Element element) => element.StyleId ?? element.AutomationId;
+
+        static string Head(string kind, Element element) => Name(element) == null ? kind : kind + " " + Name(element);
+
+        // One line for a view the user can read or use; null for plain layouts.
+        static string Line(Element element)
+        {
+            string disabled = element is VisualElement visual && !visual.IsEnabled ? " (disabled)" : "";
+            switch (element)
+            {
+                case Label label:
+                    return Head("label", element) + ": " + OneLine(label.FormattedText?.ToString() ?? label.Text);
+                case Button button:
+                    return Head("button", element) + ": " + OneLine(button.Text) + disabled;
+                case ImageButton button:
+                    return Head("button", element) + ": " + Source(button.Source) + disabled;
+                case Entry entry:
+                    return Head("entry", element) + ": " + Input(entry.Text, entry.Placeholder) + (entry.IsPassword ? " (password)" : "") + disabled;
+                case Editor editor:
+                    return Head("editor", element) + ": " + Input(editor.Text, editor.Placeholder) + disabled;
+                case SearchBar search:
+                    return Head("search", element) + ": " + Input(search.Text, search.Placeholder) + disabled;
+                case Switch toggle:
+                    return Head("switch", element) + ": " + (toggle.IsToggled ? "on" : "off") + disabled;
+                case CheckBox check:
+                    return Head("checkbox", element) + ": " + (check.IsChecked ? "on" : "off") + disabled;
+                case Picker picker:
+                    var selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : string.IsNullOrEmpty(picker.Title) ? "" : "(" + picker.Title + ")";
+                    return Head("picker", element) + ": " + selected + " [" + string.Join(", ", picker.Items) + "]" + disabled;
+                case DatePicker date:
+                    return Head("date", element) + ": " + date.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + disabled;
+                case TimePicker time:
+                    return Head("time", element) + ": " + time.Time.ToString(@"hh\:mm", CultureInfo.InvariantCulture) + disabled;
+                case Image image:
+                    return Head("image", element) + ": " + Source(image.Source);
+                case ActivityIndicator busy:
+                    return busy.IsRunning ? Head("busy", element) : null;
+                case WebView web:
+                    return Head("web", element) + ": " + ((web.Source as UrlWebViewSource)?.Url ?? "(html)");
+                case TextCell cell:
+                    return Head("cell", element) + ": " + cell.Text + (string.IsNullOrEmpty(cell.Detail) ? "" : " / " + cell.Detail);
+                case MenuItem item:
+                    return item.Text ?? Source(item.IconImageSource);
+                case ListView list:
+                    return Head("list", element) + ": " + ((ITemplatedItemsView<Cell>)list).TemplatedItems.Count + " rows";
+                case Xamarin.Forms.CarouselView carousel:
+                    return Head("carousel", element) + ": " + (carousel.Position + 1) + "/" + Count(carousel.ItemsSource);
+                case ItemsView items:
+                    return Head("list", element) + ": " + Count(items.ItemsSource) + " items";
+                case CarouselViewControl carousel:
+                    return Head("carousel", element) + ": " + (carousel.Position + 1) + "/" + carousel.ItemsSource.GetCount();
+                case CardsView cards:
+                    return Head("cards", element) + ": " + (cards.SelectedIndex + 1) + "/" + cards.ItemsCount;
+                case View view when Name(view) != null && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    return Head("tappable", element);
+                default:
+                    return null;
+            }
+        }
+
+        static int Count(IEnumerable items) => items?.Cast<object>().Count() ?? 0;
+
+        static string OneLine(string text) => (text ?? "").Replace("\r\n", " ").Replace('\n', ' ');
+
+        static string Input(string text, string placeholder) =>
+            !string.IsNullOrEmpty(text) ? OneLine(text) : string.IsNullOrEmpty(placeholder) ? "" : "(" + placeholder + ")";
+
+        static string Source(ImageSource source)
+        {
+            switch (source)
+            {
+                case null:
+                    return "(none)";
+                case FileImageSource file:
+                    return file.File;
+                case UriImageSource uri:
+                    return uri.Uri?.ToString();
+                case FontImageSource font:
+                    return "(glyph " + font.Glyph + ")";
+                default:
+                    return "(" + source.GetType().Name + ")";
+            }
+        }
+
+        // The texts a user could call an element by.
+        static IEnumerable<string> Texts(Element element)
+        {
+            yield return Name(element);
+            switch (element)
+            {
+                case Label label:
+                    yield return OneLine(label.FormattedText?.ToString() ?? label.Text);
+                    break;
+                case Button button:
+                    yield return button.Text;
+                    break;
+                case Entry entry:
+                    yield return entry.Text;
+                    yield return entry.Placeholder;
+                    break;
+                case Editor editor:
+                    yield return editor.Text;
+                    yield return editor.Placeholder;
+                    break;
+                case SearchBar search:
+                    yield return search.Text;
+                    yield return search.Placeholder;
+                    break;
+                case Picker picker:
+                    yield return picker.Title;
+                    break;
+                case Image image:
+                    yield return Source(image.Source);
+                    break;
+                case ImageButton button:
+                    yield return Source(button.Source);
+                    break;
+                case TextCell cell:
+                    yield return cell.Text;
+                    break;
+                case MenuItem item:
+                    yield return item.Text;
+                    break;
+                case Page page:
+                    yield return page.Title;
+                    break;
+            }
+        }
+
+        // "name", "text" or "text#2" (the second match). Exact matches first, then ignoring case.
+        static Element Match(IEnumerable<Element> candidates, string target)
+        {
+            int nth = 1;
+            int hash = target.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(target.Substring(hash + 1), out var n) && n > 0)
+            {
+                nth = n;
+                target = target.Substring(0, hash);
+            }
+            var list = candidates.ToList();
+            foreach (var comparison in new[] { StringComparison.Ordinal, StringComparison.OrdinalIgnoreCase })
+            {
+                var matches = list.Where(e => Texts(e).Any(t => string.Equals(t, target, comparison))).ToList();
+                if (matches.Count > 0)
+                {
+                    return matches.Count >= nth ? matches[nth - 1] : null;
+                }
+            }
+            return null;
+        }
+
+        // A view of root, a toolbar item or a tab of the shown pages.
+        public static Element Find(Page root, List<Page> path, string target)
+        {
+            var leaf = path?.LastOrDefault() ?? root;
+            var candidates = Visible(leaf)
+                .Concat((path ?? new List<Page> { root }).SelectMany(p => p.ToolbarItems))
+                .Concat((path ?? new List<Page>()).OfType<TabbedPage>().SelectMany(t => t.Children));
+            return Match(candidates, target);
+        }
+
+        public static Element FindInput(Page root, string target)
+        {
+            var inputs = Visible(root).Where(e => e is InputView || e is Picker || e is DatePicker || e is TimePicker);
+            return Match(inputs, target);
+        }
+
+        // Taps element as a finger would: the element, or the nearest element around it that takes the tap.
+        public static string Tap(Element target)
+        {
+            for (var element = target; element != null; element = element.Parent)
+            {
+                var controller = (IElementController)element;
+                var what = Line(element) ?? element.GetType().Name;
+                if (element is View disabled && !disabled.IsEnabled
+                    && (element is IButtonController || element is Switch || element is CheckBox || disabled.GestureRecognizers.Count > 0))
+                {
+                    return "disabled: " + what;
+                }
+                switch (element)
+                {
+                    case IButtonController button:
+                        button.SendPressed();
+                        button.SendReleased();
+                        button.SendClicked();
+                        return "tapped " + what;
+                    case Switch toggle:
+                        controller.SetValueFromRenderer(Switch.IsToggledProperty, !toggle.IsToggled);
+                        return "tapped " + Line(element);
+                    case CheckBox check:
+                        controller.SetValueFromRenderer(CheckBox.IsCheckedProperty, !check.IsChecked);
+                        return "tapped " + Line(element);
+                    case MenuItem item:
+                        ((IMenuItemController)item).Activate();
+                        return "tapped " + what;
+                    case Page page when page.Parent is TabbedPage tabs:
+                        tabs.CurrentPage = page;
+                        return "tapped tab " + page.Title;
+                    case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                        foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                        {
+                            tap.SendTapped(view);
+                        }
+                        return "tapped " + what;
+                    case Cell cell when cell.Parent is ListView list:
+                        var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems.ToList();
+                        list.NotifyRowTapped(cells.IndexOf(cell), cell);
+                        return "tapped row " + (cells.IndexOf(cell) + 1) + " of " + Line(list);
+                    case View view when element.Parent is SelectableItemsView items && ItemOf(view) is object item:
+                        if (items.SelectionMode == SelectionMode.Single)
+                        {
+                            items.SelectedItem = item;
+                        }
+                        else if (items.SelectionMode == SelectionMode.Multiple)
+                        {
+                            var selected = items.SelectedItems.ToList();
+                            if (!selected.Remove(item))
+                            {
+                                selected.Add(item);
+                            }
+                            items.UpdateSelectedItems(selected);
+                        }
+                        return "tapped an item of " + Line(items);
+                    case Page _:
+                        return "nothing happens on tapping " + (Line(target) ?? target.GetType().Name);
+                }
+            }
+            return "nothing happens on tapping " + (Line(target) ?? target.GetType().Name);
+        }
+
+        // Types text into an input (or chooses it in a picker), then presses Enter and leaves the field.
+        public static string Type(Element element, string text)
+        {
+            var controller = (IElementController)element;
+            if (element is VisualElement visual && !visual.IsEnabled)
+            {
+                return "disabled: " + Line(element);
+            }
+            controller.SetValueFromRenderer(IsFocusedKey, true);
+            try
+            {
+                switch (element)
+                {
+                    case Picker picker:
+                        int index = picker.Items.IndexOf(text);
+                        if (index < 0)
+                        {
+                            index = picker.Items.ToList().FindIndex(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase));
+                        }
+                        if (index < 0)
+                        {
+                            return "no " + text + " in " + Line(element);
+                        }
+                        controller.SetValueFromRenderer(Picker.SelectedIndexProperty, index);
+                        break;
+                    case DatePicker _:
+                        controller.SetValueFromRenderer(DatePicker.DateProperty, DateTime.Parse(text, CultureInfo.InvariantCulture));
+                        break;
+                    case TimePicker _:
+                        controller.SetValueFromRenderer(TimePicker.TimeProperty, TimeSpan.Parse(text, CultureInfo.InvariantCulture));
+                        break;
+                    case InputView _:
+                        controller.SetValueFromRenderer(InputView.TextProperty, text);
+                        (element as Entry)?.SendCompleted();
+                        (element as Editor)?.SendCompleted();
+                        (element as SearchBar)?.OnSearchButtonPressed();
+                        break;
+                }
+            }
+            finally
+            {
+                controller.SetValueFromRenderer(IsFocusedKey, false);
+            }
+            return "typed into " + Line(element);
+        }
+
+        // List rows on screen appear once (ListView.SendCellAppearing), as the platform's list does when it shows them.
+        public static void SendRowsAppearing(Page page)
+        {
+            if (page == null)
+            {
+                return;
+            }
+            var rows = Visible(page).OfType<Cell>().Where(c => c.Parent is ListView && !AppearedCells.TryGetValue(c, out _)).ToList();
+            foreach (var cell in rows)
+            {
+                AppearedCells.Add(cell, null);
+                ((ListView)cell.Parent).SendCellAppearing(cell);
+            }
+        }
+
+        // "name rest" or "\"two words\" rest".
+        public static Tuple<string, string> SplitFirst(string text)
+        {
+            if (text.StartsWith("\""))
+            {
+                int end = text.IndexOf('"', 1);
+                if (end > 0)
+                {
+                    return Tuple.Create(text.Substring(1, end - 1), text.Substring(end + 1).TrimStart());
+                }
+            }
+            int space = text.IndexOf(' ');
+            return space < 0 ? Tuple.Create(text, "") : Tuple.Create(text.Substring(0, space), text.Substring(space + 1));
+        }
+    }
+}
