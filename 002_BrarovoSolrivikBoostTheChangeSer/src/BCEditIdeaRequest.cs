@@ -3,6 +3,7 @@
   using Brarovo.Solrivik.BoostTheChange.Service.Model;
   using Brarovo.Solrivik.Comun.Model;
   using Brarovo.Solrivik.Comun.Services;
+  using Brarovo.Solrivik.Service.Utils;
   
   namespace Brarovo.Solrivik.BoostTheChange.Service
   {

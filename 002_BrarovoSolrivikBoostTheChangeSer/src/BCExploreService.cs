@@ -1,6 +1,7 @@
   using System.Threading.Tasks;
   using Brarovo.Solrivik.BoostTheChange.Service.Model;
   using Brarovo.Solrivik.BoostTheChange.Service.Request;
+  using Brarovo.Solrivik.BoostTheChange.Service.Services;
   using Brarovo.Solrivik.Comun.Services;
   
   namespace Brarovo.Solrivik.BoostTheChange.Service

@@ -34,7 +34,7 @@
           {
               return new Dictionary<string, string>
               {
-                  {Inet.Comun.Utils.SiteHeadersGlobals.Name, Inet.Comun.Utils.SiteHeadersGlobals.BoostTheChangeValue}
+                  {Comun.Utils.SiteHeadersGlobals.Name, Comun.Utils.SiteHeadersGlobals.BoostTheChangeValue}
               };
           }
   	}

@@ -148,6 +148,11 @@ namespace Brarovo.Solrivik.Service
         /// <returns></returns>
         IDictionary<string, string> GetHeaders();
 
+        /// <summary>
+        /// The subcategories of a ZH section.
+        /// </summary>
+        Task<CategoriesFather> GetSubcategoriesAsync(ZHSubcategoriesRequest request, bool invalidateCache = false);
+
         #endregion
     }
 }

@@ -83,6 +83,8 @@ namespace Brarovo.Solrivik.Service
 			// Production.
 			NativeLogService.WriteLog("App", $"-------- Entorno : {Globals.Environment.ToString()}");
 
+			// The push server's address comes from the configuration (push.messagingUrl).
+			PushManager.BaseAddress = new System.Uri(ConfigurationFacade.Configuration.Push[ConfigurationKeys.PUSH_MESSAGING_URL].ToString());
 			return PushManager.GetPushManager(EnvironmentOfWork.Production);
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
@@ -39,6 +40,22 @@ namespace Brarovo.Solrivik.Service
                 // Any exception yields null, so callers must handle a missing landing.
                 return await Task.FromResult((PublicContent)null);
             }
+        }
+
+        public Task<PublicStorePage> GetStoresAsync(string brandId, string countryId, string searchTerm, int offset, int count)
+        {
+            var parameters = new Dictionary<string, string>
+            {
+                { "brandId", brandId },
+                { "countryId", countryId },
+                { "term", searchTerm },
+                { "offset", offset.ToString() },
+                { "count", count.ToString() }
+            };
+            return GetAsync<PublicStorePage>(ConfigurationFacade.Configuration.Public["getStores"].ToString(), parameters, new ServiceConfiguration
+            {
+                OAuthInet = false
+            });
         }
 
         public async Task<PublicAboutUsContent> GetAboutUsContent()

@@ -12,7 +12,7 @@ namespace Brarovo.Solrivik.Service
 	/// <summary>
 	/// Uploads a profile photo, always as a JPEG, with an optional impersonation header.
 	/// </summary>
-	class UserPhotoService : BaseQLService, IUserPhotoService
+	public class UserPhotoService : BaseQLService, IUserPhotoService
 	{
 		private readonly string UPDATE_USER_PHOTO_NODE = "updateUserPhoto";
 		private readonly string NAME_VAR_MEDIAPART = "variables.photoMedia.id";

@@ -11,7 +11,7 @@ namespace Brarovo.Solrivik.Service
 	/// <summary>
 	/// Service to handle User data in User Service
 	/// </summary>
-	class UserService : BaseOimService, IUserService
+	public class UserService : BaseOimService, IUserService
 	{
 		/// <summary>
 		/// Endpoint paths; {userName} is filled in per call by FormatWith.

@@ -68,7 +68,7 @@ namespace Brarovo.Solrivik.InStories.Service
                 error = new ResponseError
                 {
                     Error = TextResources.popup_description_error_backend_connection,
-                    Code = ((int) TextCode.ConnectionError).ToString()
+                    Code = CodeError.GECO_CONNECTION_ERROR.ToString()
                 };
             }
 
@@ -86,7 +86,7 @@ namespace Brarovo.Solrivik.InStories.Service
             ResponseError error = new ResponseError
             {
                 Error = TextResources.popup_description_noAuthError,
-                Code = ((int) TextCode.UnauthorizedAccessError).ToString()
+                Code = CodeError.GECO_AUTH_ERROR.ToString()
             };
 
             Dictionary<string, string> properties = new Dictionary<string, string>
@@ -107,7 +107,7 @@ namespace Brarovo.Solrivik.InStories.Service
 
             AuthenticationException exception = new AuthenticationException
             {
-                CodeError = (int) TextCode.UnauthorizedAccessError,
+                CodeError = CodeError.GECO_AUTH_ERROR,
                 ResponseData = error,
                 TraceProperties = properties
             };

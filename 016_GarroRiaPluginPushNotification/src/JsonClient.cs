@@ -63,7 +63,7 @@ namespace GarroRia.Plugin.PushNotification
 
             httpClient = new HttpClient
             {
-                BaseAddress = Utils.GetBaseAddress(env)
+                BaseAddress = PushManager.BaseAddress ?? Utils.GetBaseAddress(env)
             };
             // Clearing first leaves JSON as the only accepted media type.
             httpClient.DefaultRequestHeaders.Accept.Clear();

@@ -47,6 +47,12 @@ namespace GarroRia.Plugin.PushNotification
         /// </summary>
         private static PushManager instance;
 
+        /// <summary>
+        /// The push server's address when the host sets one (from its configuration); otherwise
+        /// the address of the environment. Read when the instance is created.
+        /// </summary>
+        public static Uri BaseAddress { get; set; }
+
         #endregion Properties
 
         #region Constructors

@@ -26,7 +26,7 @@ namespace Brarovo.Solrivik.WeShare.Service
             // without a new request. Pass a configuration with UseCache false to force a fresh
             // fetch.
             var configuration = serviceConfiguration ?? new ServiceConfiguration { UseCache = true };
-            return GetAsync<Welcome>(url, configuration: configuration);
+            return GetAsync<Welcome>(url, serviceConfiguration: configuration);
         }
 
         public string GetWelcomeImageURL(string imageId)
@@ -44,14 +44,14 @@ namespace Brarovo.Solrivik.WeShare.Service
         {
             var url = LANGUAGES;
             var configuration = serviceConfiguration ?? new ServiceConfiguration { UseCache = true };
-            return GetAsync<List<string>>(url, configuration: configuration);
+            return GetAsync<List<string>>(url, serviceConfiguration: configuration);
         }
 
         public Task<List<Country>> GetAllCountriesAsync(ServiceConfiguration serviceConfiguration = null)
         {
             var url = COUNTRIES;
             var configuration = serviceConfiguration ?? new ServiceConfiguration { UseCache = true };
-            return GetAsync<List<Country>>(url, configuration: configuration);
+            return GetAsync<List<Country>>(url, serviceConfiguration: configuration);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Brarovo.Solrivik.WeShare.Service
         {
             var url = LOAD_USER_DATA;
             var configuration = serviceConfiguration ?? new ServiceConfiguration { UseCache = true };
-            return GetAsync<WeshareUser>(url, configuration: configuration);
+            return GetAsync<WeshareUser>(url, serviceConfiguration: configuration);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Brarovo.Solrivik.WeShare.Service
             var configuration = new ServiceConfiguration { RetryModal = false, RetryToast = false, AvoidPopupException = true, AvoidAuthenticationHandling = true };
             // idList is sent form-encoded as it stands. The caller must already have shaped it
             // into the form body.
-            return PostAsyncUrlFormEncoded<List<LegalDocument>>(ACCEPT_DOCUMENTS, idList, configuration);
+            return PostAsyncFormsFromString<List<LegalDocument>>(ACCEPT_DOCUMENTS, idList, configuration);
         }
 
         public Task<List<LegalDocument>> GetLegalDocuments(bool onlyNotAccepted)

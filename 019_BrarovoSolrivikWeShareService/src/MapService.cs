@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 using Newtonsoft.Json;
 
 namespace Brarovo.Solrivik.WeShare.Service

@@ -133,7 +133,7 @@ namespace Brarovo.Solrivik.WeShare.Service
             var error = new ResponseError()
             {
                 Error = Comun.Localization.TextResources.popup_description_noAuthError,
-                Code = ((int)ErrorCode.No_WeShareOAuthSession).ToString()
+                Code = CodeError.WESHARE_NO_OAUTH_SESSION_ERROR.ToString()
             };
 
             var parameters = new Dictionary<string, string> {
@@ -148,7 +148,7 @@ namespace Brarovo.Solrivik.WeShare.Service
 
             return new AuthenticationException()
             {
-                CodeError = ((int)ErrorCode.No_WeShareOAuthSession),
+                CodeError = CodeError.WESHARE_NO_OAUTH_SESSION_ERROR,
                 ResponseData = error,
                 TraceProperties = parameters,
             };

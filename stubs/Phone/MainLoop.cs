@@ -3,8 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Solrivik.Phone
 {
@@ -128,7 +130,7 @@ namespace Solrivik.Phone
                         }
                     }
                 }
-                return HttpWatch.Pending == 0 && !SystemTimers.AnyDueWithin(Horizon);
+                return HttpWatch.Pending == 0 && !SystemTimers.AnyDueWithin(Horizon, this);
             }
         }
 
@@ -302,12 +304,15 @@ namespace Solrivik.Phone
     }
 
     // Looks into the runtime's timer queues for one-shot timers (Task.Delay, CancelAfter, Timer with no period)
-    // that fire within a given time. There is no public API for this, so it reads the runtime's fields.
+    // that fire within a given time. There is no public API for this, so it reads the runtime's fields. A Task.Delay
+    // counts only when what waits for it goes on on the phone's main thread (the process may hold other delays: a
+    // test runner's own polling, for one).
     static class SystemTimers
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         static readonly Type QueueType = typeof(object).Assembly.GetType("System.Threading.TimerQueue");
         static readonly Type TimerType = typeof(object).Assembly.GetType("System.Threading.TimerQueueTimer");
+        static readonly Type DelayType = typeof(Task).GetNestedType("DelayPromise", Any);
         static readonly PropertyInfo Instances = QueueType?.GetProperty("Instances", Any);
         static readonly PropertyInfo TickCount = QueueType?.GetProperty("TickCount64", Any);
         static readonly PropertyInfo SharedLock = QueueType?.GetProperty("SharedLock", Any);
@@ -316,8 +321,10 @@ namespace Solrivik.Phone
         static readonly FieldInfo StartTicks = TimerType?.GetField("_startTicks", Any);
         static readonly FieldInfo DueTime = TimerType?.GetField("_dueTime", Any);
         static readonly FieldInfo Period = TimerType?.GetField("_period", Any);
+        static readonly FieldInfo State = TimerType?.GetField("_state", Any);
+        static readonly FieldInfo Continuation = typeof(Task).GetField("m_continuationObject", Any);
 
-        public static bool AnyDueWithin(TimeSpan horizon)
+        public static bool AnyDueWithin(TimeSpan horizon, MainLoop loop)
         {
             if (Instances == null || TickCount == null || Next == null || StartTicks == null || DueTime == null || Period == null)
             {
@@ -337,7 +344,8 @@ namespace Solrivik.Phone
                             uint due = (uint)DueTime.GetValue(timer);
                             uint period = (uint)Period.GetValue(timer);
                             if (period == uint.MaxValue && due != uint.MaxValue
-                                && (long)StartTicks.GetValue(timer) + due - now <= (long)horizon.TotalMilliseconds)
+                                && (long)StartTicks.GetValue(timer) + due - now <= (long)horizon.TotalMilliseconds
+                                && ForTheApp(State?.GetValue(timer), loop))
                             {
                                 return true;
                             }
@@ -347,6 +355,45 @@ namespace Solrivik.Phone
                 finally
                 {
                     sharedLock?.Exit();
+                }
+            }
+            return false;
+        }
+
+        static bool ForTheApp(object state, MainLoop loop)
+        {
+            if (DelayType == null || Continuation == null || state?.GetType() != DelayType)
+            {
+                return true;
+            }
+            var continuation = Continuation.GetValue(state);
+            var continuations = continuation is System.Collections.IEnumerable many ? many.Cast<object>() : new[] { continuation };
+            return continuations.Any(c => Holds(c, loop, 2));
+        }
+
+        // The object, or an object its fields hold (depth levels down), is the loop.
+        static bool Holds(object value, MainLoop loop, int depth)
+        {
+            if (value == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(value, loop))
+            {
+                return true;
+            }
+            if (depth == 0 || value is string || value.GetType().IsPrimitive)
+            {
+                return false;
+            }
+            for (var type = value.GetType(); type != null && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.FieldType.IsValueType && Holds(field.GetValue(value), loop, depth - 1))
+                    {
+                        return true;
+                    }
                 }
             }
             return false;

@@ -13,7 +13,7 @@ using Xamarin.Forms.Internals;
 
 namespace Solrivik.Phone
 {
-    public sealed class Phone : IDisposable
+    public sealed partial class Phone : IDisposable
     {
         readonly List<object> dialogs = new List<object>();
         readonly List<string> notices = new List<string>();
@@ -22,12 +22,34 @@ namespace Solrivik.Phone
         TaskCompletionSource<string> pendingPick;
         string pendingPickKind;
         bool off;
+        bool hostsWatched;
 
         public Phone()
         {
             ServerUrl = Environment.GetEnvironmentVariable("SOLRIVIK_SERVER");
-            var data = Environment.GetEnvironmentVariable("SOLRIVIK_PHONE_DATA");
-            DataFolder = string.IsNullOrEmpty(data) ? Path.Combine(Path.GetTempPath(), "solrivik-phone") : data;
+            DataFolder = DefaultDataFolder;
+            var locale = Environment.GetEnvironmentVariable("SOLRIVIK_PHONE_LOCALE");
+            Locale = string.IsNullOrEmpty(locale) ? "en-US" : locale;
+        }
+
+        static string DefaultDataFolder
+        {
+            get
+            {
+                var data = Environment.GetEnvironmentVariable("SOLRIVIK_PHONE_DATA");
+                return string.IsNullOrEmpty(data) ? Path.Combine(Path.GetTempPath(), "solrivik-phone") : data;
+            }
+        }
+
+        // The data folder of the phone that runs now (else of the environment), created if missing.
+        public static string DataFolderNow
+        {
+            get
+            {
+                var folder = Current?.DataFolder ?? DefaultDataFolder;
+                Directory.CreateDirectory(folder);
+                return folder;
+            }
         }
 
         // The phone that runs now (the Forms platform services belong to it).
@@ -38,6 +60,31 @@ namespace Solrivik.Phone
 
         // SOLRIVIK_PHONE_DATA, else <temp>/solrivik-phone: the app's files on the phone (as stubs/Xamarin.Essentials).
         public string DataFolder { get; set; }
+
+        // The phone's language and country (Android's default locale), e.g. es-ES; SOLRIVIK_PHONE_LOCALE, else en-US.
+        public string Locale { get; set; }
+
+        // The installed app's versionName and versionCode (its package's manifest).
+        public string AppVersion { get; set; } = "1.0.0";
+
+        public string AppVersionBuild { get; set; } = "1";
+
+        // What the phone is: Android 14 (API 34).
+        public int AndroidSdk { get; set; } = 34;
+
+        public string OSVersion { get; set; } = "14";
+
+        public string Model { get; set; } = "Phone stand-in";
+
+        public string Manufacturer { get; set; } = "Solrivik";
+
+        // How the screen stands (the app may lock or force it).
+        public Brarovo.Solrivik.Comun.Services.DeviceOrientation Orientation { get; set; } = Brarovo.Solrivik.Comun.Services.DeviceOrientation.Portrait;
+
+        public bool StatusBarVisible { get; set; } = true;
+
+        // Whether the app registered the phone for push notifications.
+        public bool RemoteNotificationsRegistered { get; set; }
 
         // The URL of the intent that started the app, or of the last `open` when OpenUrl is not set.
         public string ExternalUrl { get; set; }
@@ -69,20 +116,46 @@ namespace Solrivik.Phone
             }
             Current = this;
             ExternalUrl = externalUrl;
+            Directory.CreateDirectory(DataFolder);
+            // The stand-ins of Xamarin.Essentials and Akavache keep their files in the same folder.
+            Environment.SetEnvironmentVariable("SOLRIVIK_PHONE_DATA", DataFolder);
             HttpWatch.Start();
             Loop = new MainLoop();
             Loop.Crashed += e => { lock (crashes) crashes.Add(e); };
             Loop.Invoke(() =>
             {
                 Platform.Init(this);
+                Droid.DeviceServices.Register();
+                CreateActivity();
                 MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => dialogs.Add(args));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) => dialogs.Add(args));
                 PopupNavigation.Instance.PopAllAsync(false);
                 App = createApp();
+                PointAtServer();
                 Loop.Frame = Frame;
                 App.SendStart();
                 return 0;
             });
+        }
+
+        // What the activity does before the app is created (MainActivity.cs, with the app).
+        partial void CreateActivity();
+
+        // The hosts file: once the app has loaded its configuration, its servers are the one at ServerUrl (again after
+        // the app switches environment). Nothing changes when ServerUrl is not set.
+        public void PointAtServer()
+        {
+            if (string.IsNullOrEmpty(ServerUrl))
+            {
+                return;
+            }
+            var server = new Uri(ServerUrl);
+            HostsFile.Apply(server);
+            if (!hostsWatched && DependencyService.Get<Brarovo.Solrivik.Comun.Services.IConfigurationService>() is Brarovo.Solrivik.Comun.Services.IConfigurationService configuration)
+            {
+                hostsWatched = true;
+                configuration.OnEnviromentChanged += (sender, environment) => HostsFile.Apply(server);
+            }
         }
 
         // The app asks the user for a photo or file: `show` tells, `pick <file>` gives its full path, `back` gives null.
@@ -127,7 +200,16 @@ namespace Solrivik.Phone
                 result = WaitIdle() ? (command == "wait" ? "idle" : "") : $"still busy after {WaitLimit.TotalSeconds:0}s";
                 if (command == "show")
                 {
-                    result = Loop.Invoke(Show) + (result == "" ? "" : "\n" + result);
+                    string screen;
+                    try
+                    {
+                        screen = Loop.Invoke(Show);
+                    }
+                    catch (Exception e)
+                    {
+                        screen = "! crash: " + e;
+                    }
+                    result = screen + (result == "" ? "" : "\n" + result);
                 }
             }
             else
@@ -293,7 +375,7 @@ namespace Solrivik.Phone
         string Type(string target, string text)
         {
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
-            var root = (Page)popup ?? shownPages.LastOrDefault();
+            var root = (Page)popup ?? Screen.ScreenRoot(App);
             var found = root == null || dialogs.Count > 0 ? null : Screen.FindInput(root, target);
             return found == null ? "nothing to type into: " + target : Screen.Type(found, text);
         }
@@ -368,7 +450,7 @@ namespace Solrivik.Phone
             Notice("back: the app went to the background");
         }
 
-        // After each burst of work, as the platform's renderers would: every page on screen is platform-enabled
+        // After each burst of work, as the platform's renderers would: every page on screen and every view in it is platform-enabled
         // (its pending alerts come through), laid out on the screen, and told it appears or disappears; list rows on
         // screen appear.
         void Frame()
@@ -384,7 +466,7 @@ namespace Solrivik.Phone
             var popups = PopupNavigation.Instance.PopupStack.ToList();
             foreach (var page in pages.Concat(popups))
             {
-                page.IsPlatformEnabled = true;
+                var enabled = Screen.EnablePlatform(page);
                 if (!old.Contains(page) && !popups.Contains(page))
                 {
                     page.SendAppearing();
@@ -392,6 +474,10 @@ namespace Solrivik.Phone
                 if (page.Bounds.Size != Platform.ScreenSize)
                 {
                     page.Layout(new Rectangle(Point.Zero, Platform.ScreenSize));
+                }
+                else if (enabled)
+                {
+                    page.ForceLayout();
                 }
             }
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();

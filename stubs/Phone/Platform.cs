@@ -99,7 +99,8 @@ namespace Solrivik.Phone
                 return await response.Content.ReadAsStreamAsync(cancellationToken);
             }
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on the phone stand-in.");
+            // The app's private storage (Forms keeps its image cache there): <phone data>/isolated.
+            public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneIsolatedStorage();
 
             // The browser or app that Android would open: recorded, and shown by the next `show`.
             public void OpenUriAction(Uri uri) => phone.Notice("opened: " + uri);
@@ -113,6 +114,34 @@ namespace Solrivik.Phone
                 var size = text != null ? new Size(Math.Min(text.Length * 8, double.IsInfinity(widthConstraint) ? 10000 : widthConstraint), 20) : new Size(40, 40);
                 return new SizeRequest(size);
             }
+        }
+
+        sealed class PhoneIsolatedStorage : IIsolatedStorageFile
+        {
+            static string Full(string path)
+            {
+                var root = Path.Combine(Phone.DataFolderNow, "isolated");
+                Directory.CreateDirectory(root);
+                return Path.Combine(root, path ?? "");
+            }
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                Directory.CreateDirectory(Full(path));
+                return Task.CompletedTask;
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         // There is no screen to animate on: every animation jumps to its end at once.

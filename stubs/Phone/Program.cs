@@ -17,6 +17,11 @@ namespace Solrivik.Phone
                 Console.Error.WriteLine("no app");
                 return 1;
             }
+            // SOLRIVIK_PHONE_LOG=1: every exception thrown in the app, caught or not, goes to stderr (the phone's log).
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SOLRIVIK_PHONE_LOG")))
+            {
+                AppDomain.CurrentDomain.FirstChanceException += (sender, e) => Console.Error.WriteLine("log: " + e.Exception.GetType().Name + ": " + e.Exception.Message + "\n" + e.Exception.StackTrace);
+            }
             using (var phone = new Phone())
             {
                 phone.Start(AppFactory, args.Length > 0 ? args[0] : null);

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using Brarovo.Solrivik.Comun.Views;
 using CarouselView.FormsPlugin.Abstractions;
 using PanCardView;
 using Xamarin.Forms;
@@ -25,12 +26,63 @@ namespace Solrivik.Phone
 
         static readonly ConditionalWeakTable<Cell, object> AppearedCells = new ConditionalWeakTable<Cell, object>();
 
-        // The pages on screen, outermost first: the top modal page (else the main page) and the current page of
-        // each navigation, tabbed, flyout or shell page inside it.
+        // The pages on screen, outermost first: the top modal page (else the main page), the current page of each
+        // navigation, tabbed, flyout or shell page inside it, then the pages shown in its page containers
+        // (Comun's PageViewContainer, which the Android head's renderer fills with a whole page).
         public static List<Page> ShownPages(Application app)
         {
             var pages = new List<Page>();
-            var page = app?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? app?.MainPage;
+            AddChain(app?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? app?.MainPage, pages);
+            return pages;
+        }
+
+        // The page whose views fill the screen: the end of the outer chain (page containers are inside it).
+        public static Page ScreenRoot(Application app) => Chain(app?.MainPage?.Navigation.ModalStack.LastOrDefault() ?? app?.MainPage).LastOrDefault();
+
+        static void AddChain(Page page, List<Page> pages)
+        {
+            var chain = Chain(page);
+            pages.AddRange(chain);
+            var leaf = chain.LastOrDefault();
+            if (leaf != null)
+            {
+                foreach (var container in Containers(leaf).Where(c => c.Content != null).ToList())
+                {
+                    // As the container's renderer does: the page it shows belongs to the page around it.
+                    if (container.Content.Parent == null)
+                    {
+                        container.Content.Parent = leaf;
+                    }
+                    AddChain(container.Content, pages);
+                }
+            }
+        }
+
+        // The visible page containers under element, not looking inside them.
+        static IEnumerable<PageViewContainer> Containers(Element element)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                yield break;
+            }
+            if (element is PageViewContainer container)
+            {
+                yield return container;
+                yield break;
+            }
+            foreach (var child in Children(element).ToList())
+            {
+                foreach (var inner in Containers(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        // The page and the current page of each navigation, tabbed, flyout or shell page inside it.
+        static List<Page> Chain(Page page)
+        {
+            var pages = new List<Page>();
             while (page != null)
             {
                 pages.Add(page);
@@ -59,6 +111,7 @@ namespace Solrivik.Phone
         {
             var text = new StringBuilder();
             var leaf = path?.LastOrDefault() ?? page;
+            var root = path == null ? page : ScreenRootOf(path);
             text.Append(kind).Append(' ').Append(leaf.GetType().Name);
             if (!string.IsNullOrEmpty(leaf.Title))
             {
@@ -74,7 +127,7 @@ namespace Solrivik.Phone
             {
                 text.Append("toolbar: ").AppendLine(string.Join(" | ", toolbar.Select(Line)));
             }
-            Write(leaf, text, "");
+            Write(root, text, "");
             return text.ToString().TrimEnd();
         }
 
@@ -133,6 +186,9 @@ namespace Solrivik.Phone
         {
             switch (element)
             {
+                case PageViewContainer container:
+                    var inner = container.Content == null ? null : Chain(container.Content).Last();
+                    return inner != null ? new Element[] { inner } : new Element[0];
                 case ListView list:
                     var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Element>();
                     return new[] { list.HeaderElement }.Concat(cells).Concat(new[] { list.FooterElement }).Where(e => e != null);
@@ -140,6 +196,8 @@ namespace Solrivik.Phone
                     return ItemViews(items);
                 case ViewCell cell:
                     return cell.View != null ? new Element[] { cell.View } : new Element[0];
+                case View view when IsCheckBox(view):
+                    return new Element[0];
                 case Label _:
                 case Button _:
                 case InputView _:
@@ -253,12 +311,30 @@ namespace Solrivik.Phone
                     return Head("carousel", element) + ": " + (carousel.Position + 1) + "/" + carousel.ItemsSource.GetCount();
                 case CardsView cards:
                     return Head("cards", element) + ": " + (cards.SelectedIndex + 1) + "/" + cards.ItemsCount;
+                case View view when IsCheckBox(view):
+                    return Head("checkbox", element) + ": " + (Checked(view) ? "on" : "off") + disabled;
                 case View view when Name(view) != null && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     return Head("tappable", element);
                 default:
                     return null;
             }
         }
+
+        // A control drawn as a check box (a view with a bool IsChecked, as Comun's Checkbox) with no such control inside.
+        static bool IsCheckBox(View view)
+        {
+            return CheckedProperty(view) != null && !((IElementController)view).LogicalChildren.OfType<View>().Any(Contains);
+
+            bool Contains(View inner) => CheckedProperty(inner) != null || ((IElementController)inner).LogicalChildren.OfType<View>().Any(Contains);
+        }
+
+        static IEnumerable<Element> Descendants(Element element) =>
+            new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
+
+        static PropertyInfo CheckedProperty(View view) =>
+            view is CheckBox || view is Switch ? null : view.GetType().GetProperty("IsChecked", typeof(bool));
+
+        static bool Checked(View view) => (bool)CheckedProperty(view).GetValue(view);
 
         static int Count(IEnumerable items) => items?.Cast<object>().Count() ?? 0;
 
@@ -354,7 +430,7 @@ namespace Solrivik.Phone
         // A view of root, a toolbar item or a tab of the shown pages.
         public static Element Find(Page root, List<Page> path, string target)
         {
-            var leaf = path?.LastOrDefault() ?? root;
+            var leaf = path == null ? root : ScreenRootOf(path);
             var candidates = Visible(leaf)
                 .Concat((path ?? new List<Page> { root }).SelectMany(p => p.ToolbarItems))
                 .Concat((path ?? new List<Page>()).OfType<TabbedPage>().SelectMany(t => t.Children));
@@ -423,6 +499,21 @@ namespace Solrivik.Phone
                             items.UpdateSelectedItems(selected);
                         }
                         return "tapped an item of " + Line(items);
+                    case View box when IsCheckBox(box):
+                        // As a finger on the box: its own tap handler, else the box toggles.
+                        var handler = Descendants(box).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+                        if (handler != null)
+                        {
+                            foreach (var tap in handler.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                            {
+                                tap.SendTapped(handler);
+                            }
+                        }
+                        else
+                        {
+                            CheckedProperty(box).SetValue(box, !Checked(box));
+                        }
+                        return "tapped " + Line(box);
                     case Page _:
                         return "nothing happens on tapping " + (Line(target) ?? target.GetType().Name);
                 }
@@ -474,6 +565,35 @@ namespace Solrivik.Phone
                 controller.SetValueFromRenderer(IsFocusedKey, false);
             }
             return "typed into " + Line(element);
+        }
+
+        // The end of the outer chain of the shown pages (the pages after it are inside its page containers).
+        static Page ScreenRootOf(List<Page> path)
+        {
+            var outer = Chain(path.FirstOrDefault());
+            return outer.LastOrDefault() ?? path.LastOrDefault();
+        }
+
+        // As the platform's renderers do for every view they draw: the view counts as platform-enabled (Forms lays
+        // out a layout only when all its visible views are). True when some view was not yet.
+        public static bool EnablePlatform(Element element)
+        {
+            bool changed = false;
+            if (element is VisualElement visual && !visual.IsPlatformEnabled)
+            {
+                visual.IsPlatformEnabled = true;
+                changed = true;
+            }
+            var children = ((IElementController)element).LogicalChildren.AsEnumerable();
+            if (element is ListView || element is ItemsView || element is PageViewContainer)
+            {
+                children = children.Concat(Children(element));
+            }
+            foreach (var child in children.Distinct().ToList())
+            {
+                changed |= EnablePlatform(child);
+            }
+            return changed;
         }
 
         // List rows on screen appear once (ListView.SendCellAppearing), as the platform's list does when it shows them.

@@ -47,6 +47,12 @@ namespace Solrivik.Server
 
     public static class ServerHost
     {
+        /// <summary>The key of http.Items holding the host name a request was sent to ("/host/path"), if any.</summary>
+        public const string VirtualHost = "VirtualHost";
+
+        private static readonly System.Text.RegularExpressions.Regex HostSegment =
+            new System.Text.RegularExpressions.Regex(@"^/(?<host>[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)+)(?<rest>/.*)$");
+
         /// <summary>The seed files shipped beside the program (data/).</summary>
         public static string DefaultDataFolder => Path.Combine(Path.GetDirectoryName(typeof(ServerHost).Assembly.Location) ?? AppContext.BaseDirectory, "data");
 
@@ -83,6 +89,21 @@ namespace Solrivik.Server
             builder.Services.AddSingleton(Schema.FromAreas(areas));
 
             var app = builder.Build();
+            // One machine serving many names: a request for host H comes as "/H/path" (see the phone's hosts
+            // file). The name is kept in http.Items[VirtualHost] and the path goes on without it.
+            app.Use(async (http, next) =>
+            {
+                var path = http.Request.Path.Value ?? "";
+                var match = HostSegment.Match(path);
+                if (match.Success)
+                {
+                    http.Items[VirtualHost] = match.Groups["host"].Value.ToLowerInvariant();
+                    http.Request.PathBase = http.Request.PathBase.Add("/" + match.Groups["host"].Value);
+                    http.Request.Path = match.Groups["rest"].Value;
+                }
+                await next(http);
+            });
+            app.UseRouting();
             app.Use(async (http, next) =>
             {
                 var store = http.RequestServices.GetRequiredService<Store>();

@@ -3,9 +3,22 @@ using FFImageLoading.Work;
 
 namespace FFImageLoading.Transformations
 {
-    // Shows the image cut to a circle.
+    // Shows the image cut to a circle, with a border of the given size and colour.
     public class CircleTransformation : ITransformation
     {
+        public CircleTransformation()
+        {
+        }
+
+        public CircleTransformation(double borderSize, string borderHexColor)
+        {
+            BorderSize = borderSize;
+            BorderHexColor = borderHexColor;
+        }
+
+        public double BorderSize { get; set; }
+
+        public string BorderHexColor { get; set; }
     }
 
     // Shows the image with rounded corners of the given radius.

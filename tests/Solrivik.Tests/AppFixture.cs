@@ -1,27 +1,23 @@
-using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Utils;
-using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Solrivik.Tests
 {
-    // The Forms platform of the phone stand-in with a bare application, and the app's configuration
-    // loaded as the app's start loads it: enough for the rules of Comun that need no page.
+    // The app started on the phone stand-in against the in-process server: the app's own start registers its
+    // services and loads the configuration of its environment. Enough for the rules of Comun and INET.Service that
+    // need no page; kept while no other phone has started since.
     public static class Forms
     {
-        static Solrivik.Phone.Phone phone;
+        static PhoneSession session;
 
         public static void Init()
         {
-            if (phone != null)
+            if (session != null && Solrivik.Phone.Phone.Current == session.Phone)
             {
                 return;
             }
-            phone = new Solrivik.Phone.Phone();
-            phone.Start(() => new Application(), null);
-            ConfigurationFacade.Init(EnvironmentEnum.PRO);
+            session = PhoneSession.Start();
         }
     }
 }

@@ -11,11 +11,11 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews {
         public static readonly string FILTER_ITEM = "FILTER_ITEM";
         public static readonly string VIEW_ALL_ITEM = "VIEW_ALL_ITEM";
 
-        private readonly DataTemplate filterTemplate = new DataTemplate(typeof(BCFilterSmallView));
-        private readonly DataTemplate viewAllTemplate = new DataTemplate(typeof(BCViewAllSmallView));
-        private readonly DataTemplate defaultTemplate = new DataTemplate(typeof(BCCategorySmallView));
+        private readonly Xamarin.Forms.DataTemplate filterTemplate = new Xamarin.Forms.DataTemplate(typeof(BCFilterSmallView));
+        private readonly Xamarin.Forms.DataTemplate viewAllTemplate = new Xamarin.Forms.DataTemplate(typeof(BCViewAllSmallView));
+        private readonly Xamarin.Forms.DataTemplate defaultTemplate = new Xamarin.Forms.DataTemplate(typeof(BCCategorySmallView));
 
-        protected override DataTemplate OnSelectTemplate(object item, BindableObject container) {
+        protected override Xamarin.Forms.DataTemplate OnSelectTemplate(object item, BindableObject container) {
             var forYouItem = item as CategoryItem;
 
             // Marker entries are recognised by their Title alone, so a real category titled

@@ -12,16 +12,16 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
         /// Built once so every call returns the same instances, because Xamarin.Forms expects a
         /// selector to reuse its templates rather than create new ones.
         /// </summary>
-        readonly DataTemplate filterTemplate = new DataTemplate(typeof(BCFilterSmallView));
-        readonly DataTemplate viewAllTemplate = new DataTemplate(typeof(BCViewAllSmallView));
-        readonly DataTemplate defaultTemplate = new DataTemplate(typeof(BCSubcategorySmallView));
+        readonly Xamarin.Forms.DataTemplate filterTemplate = new Xamarin.Forms.DataTemplate(typeof(BCFilterSmallView));
+        readonly Xamarin.Forms.DataTemplate viewAllTemplate = new Xamarin.Forms.DataTemplate(typeof(BCViewAllSmallView));
+        readonly Xamarin.Forms.DataTemplate defaultTemplate = new Xamarin.Forms.DataTemplate(typeof(BCSubcategorySmallView));
 
         public BCExploreSubcategoryTemplateSelector()
         {
 
         }
 
-        protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+        protected override Xamarin.Forms.DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             SubCategoryItem subCategoryItem = item as SubCategoryItem;
             // Marker entries are recognised only by Name, so a real subcategory with either marker

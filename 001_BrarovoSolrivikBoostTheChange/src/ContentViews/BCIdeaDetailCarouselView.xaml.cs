@@ -13,7 +13,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
         /// Setting this only swaps the reference; the carousel declared in XAML still raises
         /// PositionChanged.
         /// </summary>
-        public CarouselView Carousel { get; set; }
+        public Xamarin.Forms.CarouselView Carousel { get; set; }
 
         public event EventHandler<PositionChangedEventArgs> PositionChanged;
         public event EventHandler StackLayoutSizeChanged;

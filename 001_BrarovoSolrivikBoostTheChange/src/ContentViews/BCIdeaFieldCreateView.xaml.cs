@@ -7,6 +7,7 @@ using Brarovo.Solrivik.BoostTheChange.Model;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using Brarovo.Solrivik.BoostTheChange.ViewModels;
 
 namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 {

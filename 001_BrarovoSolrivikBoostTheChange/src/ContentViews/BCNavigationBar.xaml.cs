@@ -14,7 +14,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 {
-    [Preserve(AllMembers = true)]
+    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
     public partial class BCNavigationBar : Grid
     {
         private static Logger logger = LoggerFactory.GetLogger("BCNavigationBar");

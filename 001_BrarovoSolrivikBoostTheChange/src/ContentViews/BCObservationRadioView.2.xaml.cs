@@ -12,6 +12,13 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 {
     public partial class BCObservationRadioView : BCObservationBaseView
 	{
+        private BCObservationRadioView thisBCObservationRadioView;
+        private Frame MultiFrameViewXaml;
+        private Frame FrameViewXaml;
+        private FFImageLoading.Forms.CachedImage SelectedImage;
+        private Frame ButtonFrame;
+        private Label SubCategoryLabel;
+
         /// <summary>
         /// Builds the card in code instead of XAML: the outer frame shows only when HasGroup is
         /// true, drawn offset behind the main frame as a stacked look.

@@ -1,11 +1,7 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BoostCommon = Brarovo.Solrivik.BoostTheChange.Comun.Models;
-using Brarovo.Solrivik.BoostTheChange.Services.DataModels.Models.Observation.ObservationSummary;
 using Brarovo.Solrivik.BoostTheChange.Pages;
-using Brarovo.Solrivik.BoostTheChange.Services.DataModels.Models.Eficacia.EfficacyQuestion;
-using Brarovo.Solrivik.BoostTheChange.ViewModels.ContentViews.Observation;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
@@ -15,6 +11,11 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BCObservationSummaryNotificationView : BCObservationBaseView
     {
+        private BCObservationSummaryNotificationView thisBCObservationSummaryNotificationView;
+        private BCListedNotification NotificationItem;
+        private Frame MultiFrameViewXaml;
+        private Frame FrameViewXaml;
+
         /// <summary>
         /// Builds the notification card in code: row 0 holds the notification, row 1 stacks a
         /// category-coloured back frame under an inset front frame, added last so it draws on top

@@ -49,7 +49,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
             if (canTap)
             {
                 // A context that is not an ObservationBaseItem is sent as null.
-                MessagingCenter.Send(BindingContext as ObservationBaseItem, MessagingCenterMessage.BOOST_THE_CHANGE_VIEW_MORE);
+                MessagingCenter.Send(BindingContext as ObservationBaseItem, "MESSAGING_CENTER_BOOST_THE_CHANGE_VIEW_MORE");
                 // Taps during the following second are ignored, so the detail view opens only once
                 // per burst of taps.
                 canTap = false;

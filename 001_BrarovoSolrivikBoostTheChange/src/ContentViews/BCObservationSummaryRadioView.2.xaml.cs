@@ -12,6 +12,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 {
     public partial class BCObservationSummaryRadioView : BCObservationBaseView
     {
+        private BCObservationSummaryRadioView thisBCObservationSummaryRadioView;
+        private Frame MultiFrameViewXaml;
+        private Frame FrameViewXaml;
+
         /// <summary>
         /// Read from Application.Current.Resources when the view is built. The cast throws if the
         /// key is missing or the value is not a Color.

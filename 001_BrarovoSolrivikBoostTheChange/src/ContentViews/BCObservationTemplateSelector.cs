@@ -18,15 +18,15 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
         /// <summary>
         /// Templates are built once per selector and reused for every item.
         /// </summary>
-        private readonly DataTemplate observationTemplate = new DataTemplate(typeof(BCObservationView));
-        private readonly DataTemplate observationLastTemplate = new DataTemplate(typeof(BCObservationLastView));
-        private readonly DataTemplate observationRadioTemplate = new DataTemplate(typeof(BCObservationRadioView));
-        private readonly DataTemplate observationRadioLastTemplate = new DataTemplate(typeof(BCObservationRadioLastView));
+        private readonly Xamarin.Forms.DataTemplate observationTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationView));
+        private readonly Xamarin.Forms.DataTemplate observationLastTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationLastView));
+        private readonly Xamarin.Forms.DataTemplate observationRadioTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationRadioView));
+        private readonly Xamarin.Forms.DataTemplate observationRadioLastTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationRadioLastView));
 
-        private readonly DataTemplate observationSummaryRadioTemplate = new DataTemplate(typeof(BCObservationSummaryRadioView));
-        private readonly DataTemplate observationSummaryRadioLastTemplate = new DataTemplate(typeof(BCObservationSummaryRadioLastView));
-        private readonly DataTemplate observationSummaryTemplate = new DataTemplate(typeof(BCObservationSummaryView));
-        private readonly DataTemplate observationSummaryLastTemplate = new DataTemplate(typeof(BCObservationSummaryLastView));
+        private readonly Xamarin.Forms.DataTemplate observationSummaryRadioTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationSummaryRadioView));
+        private readonly Xamarin.Forms.DataTemplate observationSummaryRadioLastTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationSummaryRadioLastView));
+        private readonly Xamarin.Forms.DataTemplate observationSummaryTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationSummaryView));
+        private readonly Xamarin.Forms.DataTemplate observationSummaryLastTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationSummaryLastView));
 
 
         public BCObservationTemplateSelector(CategoryItem categoryItem, bool radioButtonVisible)
@@ -34,11 +34,11 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
             this.categoryItem = categoryItem;
             this.radioButtonVisible = radioButtonVisible;
         }
-        protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+        protected override Xamarin.Forms.DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             var observationItem = item as ObservationBaseItem;
 
-            DataTemplate result = null;
+            Xamarin.Forms.DataTemplate result = null;
 
             bool isLast = false;
 

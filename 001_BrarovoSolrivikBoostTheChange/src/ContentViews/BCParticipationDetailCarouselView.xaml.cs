@@ -7,7 +7,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class BCParticipationDetailCarouselView : ContentView
 	{
-		public CarouselView Carousel { get; set; }
+		public Xamarin.Forms.CarouselView Carousel { get; set; }
 
 		public static readonly BindableProperty ProjectItemProperty = BindableProperty.Create(nameof(ProjectItem), typeof(Model.BCProjectItem), typeof(BCParticipationDetailCarouselView));
 		public Model.BCProjectItem ProjectItem

@@ -6,6 +6,7 @@ using Brarovo.Solrivik.Comun.Services;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 {

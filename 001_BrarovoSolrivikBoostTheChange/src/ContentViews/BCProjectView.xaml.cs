@@ -8,6 +8,7 @@ using Brarovo.Solrivik.Comun.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 {

@@ -8,11 +8,11 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
         /// <summary>
         /// Built once per selector so all items of a kind share one template.
         /// </summary>
-        private readonly DataTemplate observationTemplate = new DataTemplate(typeof(BCObservationView));
-        private readonly DataTemplate observationSummaryTemplate = new DataTemplate(typeof(BCObservationSummaryView));
-        private readonly DataTemplate ProjectTemplate = new DataTemplate(typeof(BCProjectView));
+        private readonly Xamarin.Forms.DataTemplate observationTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationView));
+        private readonly Xamarin.Forms.DataTemplate observationSummaryTemplate = new Xamarin.Forms.DataTemplate(typeof(BCObservationSummaryView));
+        private readonly Xamarin.Forms.DataTemplate ProjectTemplate = new Xamarin.Forms.DataTemplate(typeof(BCProjectView));
 
-        protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+        protected override Xamarin.Forms.DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             var itemModel = item as Comun.Model.ObservableObject;
             if (itemModel is ObservationItem)

@@ -6,7 +6,6 @@ using System.Linq;
 using Brarovo.Solrivik.BoostTheChange.Model.Participation;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.Utils;
-using Brarovo.Solrivik.BoostTheChange.ViewModel;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
@@ -198,7 +197,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Model
             }
             else
             {
-                var categoryPageItem = BCGlobals.CategoryPageItem.CategoryItems.FirstOrDefault(item => participation.Categories.Any(cat => cat.CategoryId == item.CategoryParent.Id));
+                var categoryPageItem = BCGlobals.CategoryPageItem.CategoryItems.FirstOrDefault(item => participation.Categories.Any(cat => cat.CategoryId == item.CategoryParent.SubCategoryId));
                 if (categoryPageItem?.Color != null)
                 {
                     cvColor = Color.FromHex(categoryPageItem.Color);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.BoostTheChange.Service.Resources;
 using Brarovo.Solrivik.Comun.Services;
 using Xamarin.Forms;
 using Brarovo.Solrivik.BoostTheChange.Utils;
@@ -274,8 +273,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Model
                             var url = RouterUtils.GetGraphQLUrlImage(media?.Url);
                             var miMeType = ((IEnumerable<MediaVersion>)media?.MediaVersions)?.FirstOrDefault()?.MimeType;
                             // Counts as a GIF only when the first media version reports the GIF
-                            // mime type; a missing media or version falls back to IMAGE.
-                            var type = miMeType == MimeType.GetMimeTypeGif() ? Comun.Model.BaseMediaItem.MediaTypeEnum.GIF : Comun.Model.BaseMediaItem.MediaTypeEnum.IMAGE;
+                            // mime type; a missing media or version falls back to Image.
+                            var type = miMeType == MimeType.GetMimeTypeGif() ? Comun.Model.BaseMediaItem.MediaTypeEnum.Gif : Comun.Model.BaseMediaItem.MediaTypeEnum.Image;
                             Image = new ThumbnailItem(url, type).Medium;
                             break;
                         case DESCRIPTION_PATH:

@@ -1,3 +1,4 @@
+using Brarovo.Solrivik.BoostTheChange.Factory;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Services;
@@ -18,6 +19,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         public BCActivityPage()
         {
             InitializeComponent();
+            // The category chips are built by the template in the page's other part.
+            CategoriesList.ItemTemplate = LoadDataTemplate();
 
             // The pull-to-refresh spinner color depends on the platform: white on iOS, black
             // everywhere else.
@@ -77,9 +80,14 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         /// </summary>
         private async void UpdateVisibility(Application application, bool showContributions)
         {
-            ViewModel.loadingCancellationTS?.Cancel();
-            ViewModel.loadingCancellationTS = new CancellationTokenSource();
-            await BindingContext.UpdateCurrentFilterResults(ViewModel.loadingCancellationTS.Token, false);
+            // The message comes at the end of every load of the view model: loading again for it
+            // would send the message again, without end. Only the direct calls (no sender) load.
+            if (application == null)
+            {
+                ViewModel.loadingCancellationTS?.Cancel();
+                ViewModel.loadingCancellationTS = new CancellationTokenSource();
+                await BindingContext.UpdateCurrentFilterResults(ViewModel.loadingCancellationTS.Token, false);
+            }
             // Loading is cleared here after the await as well, whatever the view model did itself.
             BindingContext.IsLoading = false;
 

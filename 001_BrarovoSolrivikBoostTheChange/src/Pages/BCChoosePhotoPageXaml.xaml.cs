@@ -1,6 +1,5 @@
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Components;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {

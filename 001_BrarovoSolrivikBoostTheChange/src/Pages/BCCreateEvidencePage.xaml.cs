@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.BoostTheChange.Utils;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {

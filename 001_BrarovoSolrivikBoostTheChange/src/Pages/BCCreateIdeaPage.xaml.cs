@@ -14,7 +14,6 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
     /// <summary>
     /// Página que define la vista crear una idea/observación del BoostTheChange
     /// </summary>
-    [XamlFilePath("Pages/Idea/BCCreateIdeaPage.xaml")]
     public partial class BCCreateIdeaPage : BCCreateIdeaPageXaml
     {
         #region Propiedades
@@ -32,7 +31,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
         #region Constructor
 
-        public BCCreateIdeaPage(bool fromCreateObservation, bool fromIdeaDetail)
+        public BCCreateIdeaPage(bool fromCreateObservation, bool fromIdeaDetail = false)
         {
             InitializeComponent();
             Page = this;

@@ -1,17 +1,10 @@
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.BoostTheChange.Behaviors;
-using Brarovo.Solrivik.BoostTheChange.Interface;
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
-using Brarovo.Solrivik.BoostTheChange.Service.Libraries.NWebSecSuite;
-using Brarovo.Solrivik.BoostTheChange.Utils.Enum;
-using Brarovo.Solrivik.BoostTheChange.Utils.Extensions;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Brarovo.Solrivik.Comun.Constants;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Extensions;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Utils.Pages;
-using PanCardView.Extensions;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -22,12 +15,7 @@ using View = Xamarin.Forms.View;
 using Xamarin.Essentials;
 using System.Net.Http;
 using Newtonsoft.Json;
-using Brarovo.Solrivik.BoostTheChange.Service.BLL;
 using System.Drawing;
-using static Brarovo.Solrivik.Comun.Constants.DateTimeConstants;
-using Brarovo.Solrivik.BoostTheChange.Popups;
-using Brarovo.Solrivik.BoostTheChange.Model.Dto;
-using Brarovo.Solrivik.BoostTheChange.Utils.Constants;
 using Image = Xamarin.Forms.Image;
 using Brarovo.Solrivik.BoostTheChange.Service;
 using Environment = System.Environment;
@@ -64,17 +52,5 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages{
             return subCategoryTemplate;
         });
 
-        /// <summary>
-        /// Page resources are searched first, then application resources; returns null when neither
-        /// holds a converter under that key, and the binding then runs without one.
-        /// </summary>
-        private IValueConverter GetUpperCaseConverter()
-        {
-            object converter = null;
-            // != true also covers a null Resources, where the ?. chain yields null.
-            if (Resources?.TryGetValue("UpperCaseConverter", out converter) != true)
-                Xamarin.Forms.Application.Current?.Resources?.TryGetValue("UpperCaseConverter", out converter);
-            return converter as IValueConverter;
-        }
     }
 }

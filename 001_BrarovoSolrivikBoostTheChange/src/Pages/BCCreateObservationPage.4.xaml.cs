@@ -8,14 +8,6 @@ using Brarovo.Solrivik.Comun.Utils;
 namespace Brarovo.Solrivik.BoostTheChange.Pages {
     public partial class BCCreateObservationPage : BCCreateObservationPageXaml {
 
-        public BCCreateObservationPage() {
-            this.InitializeComponent();
-
-            // Desde estos componetes no se puede llamar a Resources del App.xaml, por lo que se les llama desde aqu
-            ImageObservationTemplate.NoPhotosViewTemplate = Resources["NoPhotoViewTemplate"];
-            ImageObservationTemplate_FlowDirectionPaddingLaout.NoPhotosViewTemplate = Resources["NoPhotoViewTemplate"];
-        }
-
         /// <summary>
         /// Each generated item binds the parent name, colour and list to this page's
         /// BindingContext, so a change of context or of WhereCategoryPageItem updates every item at

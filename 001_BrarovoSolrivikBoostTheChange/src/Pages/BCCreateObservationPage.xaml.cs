@@ -11,10 +11,10 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.IO;
+using Brarovo.Solrivik.BoostTheChange.Utils;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
-    [XamlFilePath("Pages/Observation/BCCreateObservationPage.xaml")]
     public partial class BCCreateObservationPage : BCCreateObservationPageXaml
     {
         private bool joinObservation = false;
@@ -28,6 +28,11 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         public BCCreateObservationPage(bool joinObservation)
         {
             InitializeComponent();
+            // The chips of the four lists are built by the templates in the page's other parts.
+            BindableLayout.SetItemTemplate(SubCategoryPageItemLayout, SubCategoryItemTemplate);
+            BindableLayout.SetItemTemplate(WhenCategoryPageItemLayout, CreateWhenSubCategoryTemplate());
+            BindableLayout.SetItemTemplate(WhereCategoryPageItemLayout, CreateWhereSubCategoryTemplate());
+            BindableLayout.SetItemTemplate(WhoCategoryPageItemLayout, CreateSubCategoryTemplate());
             this.joinObservation = joinObservation;
         }
 
@@ -377,7 +382,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
         private void IsPublishingPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(BCCreateObservationPageVM.IsPublishing))
+            if (e.PropertyName == nameof(BCCreateObservationViewModel.IsPublishing))
             {
                 // When publishing ends, the button is shown as ready. The next can-go-next message
                 // sets it back if the content does not allow proceeding.

@@ -11,6 +11,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
     {
         private sealed partial class GoalItemTemplate
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one goal row: a 64x64 icon, the title and a 16x16 check box, with a 1-unit
             /// separator line beneath that spans all three columns.
@@ -121,7 +123,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                                     // A checked box shows the black tick image on the white fill
                                     // set by the border's own trigger.
                                     Property = Image.SourceProperty,
-                                    Value = new ImageSourceConverter().ConvertFromInvariantString("ic_checkbox_checked_bc_black.png")
+                                    Value = new Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("ic_checkbox_checked_bc_black.png")
                                 }
                             }
                         },
@@ -136,7 +138,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                                     // An unchecked box clears the tick by using an empty image
                                     // source.
                                     Property = Image.SourceProperty,
-                                    Value = new ImageSourceConverter().ConvertFromInvariantString("")
+                                    Value = new Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("")
                                 }
                             }
                         }
@@ -214,15 +216,14 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             }
 
             /// <summary>
-            /// Looks the key up in each IResourcesProvider among parentValues, in their order, and
-            /// then in the application resources. A provider whose resources are not yet created is
-            /// skipped. Returns null when nothing matches.
+            /// Looks the key up in the resources of each element among parentValues, in their order,
+            /// and then in the application resources. Returns null when nothing matches.
             /// </summary>
             private object FindResource(string key)
             {
-                foreach (var provider in parentValues.OfType<IResourcesProvider>())
+                foreach (var provider in parentValues.OfType<VisualElement>())
                 {
-                    if (provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                    if (provider.Resources != null && provider.Resources.TryGetValue(key, out var value))
                         return value;
                 }
 

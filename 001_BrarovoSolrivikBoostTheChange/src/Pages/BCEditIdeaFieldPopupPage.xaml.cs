@@ -14,6 +14,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         public BCEditIdeaFieldPopupPage()
         {
             InitializeComponent();
+            // The goal rows are built by the template in the page's other part.
+            GoalsList.ItemTemplate = new DataTemplate(new GoalItemTemplate { parentValues = new object[] { GoalsList, this } }.LoadDataTemplate);
         }
 
         protected override void OnAppearing()

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml.Diagnostics;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
-    [XamlFilePath("Pages/Explore/BCExplorePage.xaml")]
 #pragma warning disable RCS1053
     public partial class BCExplorePage : BCExplorePageXaml, IClosable
 #pragma warning restore RCS1053

@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Brarovo.Solrivik.BoostTheChange.Behaviours;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Brarovo.Solrivik.Comun.Interfaces;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms;
@@ -10,7 +8,6 @@ using System.Linq;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Pages/Explore/BCExplorePage.xaml")]
     public partial class BCExplorePage : BCExplorePageXaml, IClosable
     {
         bool isFirstAppearing;

@@ -1,4 +1,3 @@
-using Comun.Pages.Base;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages

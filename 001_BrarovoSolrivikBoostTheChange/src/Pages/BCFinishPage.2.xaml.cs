@@ -1,7 +1,4 @@
-using Brarovo.Solrivik.XF.Services;
-using Brarovo.Solrivik.BoostTheChange.Components;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -24,7 +24,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
         #region Builders
 
-        public BCFinishPage(bool fromCreateObservation, bool joinIdea, bool joinObservation)
+        public BCFinishPage(bool fromCreateObservation, bool joinIdea = false, bool joinObservation = false)
 		{
 			InitializeComponent();
 

@@ -231,7 +231,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
                 if (observationItem != null)
                 {
-                    BindingContext.ManualRefresh = false; await Navigation.PushAsync(new BCObservationDetailPage(false, BindingContext.RefreshCommandHandler, useDeeplink: true)
+                    BindingContext.ManualRefresh = false; await Navigation.PushAsync(new BCObservationDetailPage(false, BindingContext.RefreshCommandHandler, fromHomePopularObservation: true)
                     {
                         BindingContext = new BCObservationDetailViewModel(
                     (ObservationItem)observationItem,

@@ -5,6 +5,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Converter;
+using ScrollView = Xamarin.Forms.ScrollView;
+using Brarovo.Solrivik.BoostTheChange.Converters;
+using Brarovo.Solrivik.BoostTheChange.Behaviors;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -19,11 +22,6 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         private BindableStackLayout SingleIdea;
         private Grid Indicators;
         private Grid AddIdeaGrid;
-
-        public BCIdeaDetailPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds in code the tree a XAML file would describe: header row, a star row holding the
@@ -210,6 +208,26 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             // resolve from Text alone; the result is read once at build time and does not follow a
             // later language change.
             return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+        }
+
+        /// <summary>
+        /// The card of the only idea, wired to this page's handlers and options picker.
+        /// </summary>
+        private sealed class SingleIdeaTemplate
+        {
+            internal object[] parentValues;
+
+            internal BCIdeaDetailPage root;
+
+            internal object LoadDataTemplate()
+            {
+                var card = new BCIdeaCardView();
+                card.StackLayoutSizeChanged += root.StackLayoutSizeChanged;
+                card.SeeMoreClicked += root.SeeMoreClicked;
+                card.TranslateIdeaTapped += root.TranslateIdeaTapped;
+                card.SetBinding(BCIdeaCardView.ShowPickerCommandProperty, new Binding("BindingContext.ShowPickerCommand", source: root));
+                return card;
+            }
         }
     }
 }

@@ -7,6 +7,7 @@ using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Xamarin.Forms;
+using ScrollView = Xamarin.Forms.ScrollView;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -197,7 +198,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             }
 
             // The sender is the inner CarouselView, so CurrentItem is the idea now on screen.
-            this.BindingContext.SetAnalytics((IdeaItem)((CarouselView)sender).CurrentItem);
+            this.BindingContext.SetAnalytics((IdeaItem)((Xamarin.Forms.CarouselView)sender).CurrentItem);
             this.UpdateIndicators(this.CarouselView.Carousel.Position);
         }
 

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
-    [XamlFilePath("Pages/Observation/BCJoinObservationPage.xaml")]
     public partial class BCJoinObservationPage : BCJoinObservationPageXaml
     {
         #region Constructor

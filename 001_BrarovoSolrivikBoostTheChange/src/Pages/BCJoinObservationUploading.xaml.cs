@@ -5,21 +5,13 @@ using static Brarovo.Solrivik.BoostTheChange.ViewModels.BCJoinObservationUploadi
 
 using Xamarin.Forms;
 
-using Brarovo.Solrivik.BoostTheChange.Models;
 
-using Solrivik.Comun.Model.Mobile.Util;
-using SOLRIVIK.Service.Services;
 using Point = Xamarin.Forms.Point;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
     public partial class BCJoinObservationUploadingPage : BCJoinObservationUploadingPageXaml
     {
-        protected override void OnAppearing()
-        {
-            // Keep the base call so the page's appearing behaviour still runs.
-            base.OnAppearing();
-        }
     }
 
     /// <summary>

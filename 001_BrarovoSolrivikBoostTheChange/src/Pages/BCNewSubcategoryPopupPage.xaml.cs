@@ -1,7 +1,5 @@
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Brarovo.Solrivik.Service.Core.DependencyServices;
 using Rg.Plugins.Popup.Services;
-using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,6 +2,7 @@ using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]

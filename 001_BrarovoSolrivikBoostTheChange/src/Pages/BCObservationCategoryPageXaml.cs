@@ -1,7 +1,4 @@
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Brarovo.Solrivik.Xamarin.Pages.Base;
-using Brarovo.Solrivik.Xamarin.Services;
-using LocalService.Services;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages

@@ -7,6 +7,7 @@ using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ScrollView = Xamarin.Forms.ScrollView;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {

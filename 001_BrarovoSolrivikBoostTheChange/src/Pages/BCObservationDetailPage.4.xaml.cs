@@ -4,6 +4,7 @@ using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
+using ScrollView = Xamarin.Forms.ScrollView;
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
     public partial class BCObservationDetailPage : BCObservationDetailPageXaml

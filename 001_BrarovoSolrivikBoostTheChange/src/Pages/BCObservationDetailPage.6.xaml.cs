@@ -1,6 +1,5 @@
 using Brarovo.Solrivik.BoostTheChange.ContentViews.DataTemplate;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Brarovo.Solrivik.Service.Elements.Enum;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -10,6 +10,8 @@ using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Brarovo.Solrivik.Comun.Utils.Globals;
+using Brarovo.Solrivik.BoostTheChange.Utils;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -57,6 +59,14 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 PullToRefreshLayout.RefreshColor = (Color)Application.Current.Resources["ColorBlackBoostTheChange"];
 
             CarouselView = CardsContainer;
+            // The single card and the detail chips are built by the templates in the page's other
+            // parts.
+            SingleObservation.ItemTemplate = new DataTemplate(CreateObservationDetailView);
+            WhenTemplate.ItemTemplate = CreateObservationDetailTemplate();
+            WhereTemplate.ItemTemplate = CreateObservationDetailTemplate();
+            WhoTemplate.ItemTemplate = CreateObservationDetailTemplate();
+            CountriesTemplate.ItemTemplate = CreateObservationDetailTemplate();
+            BrandsTemplate.ItemTemplate = CreateObservationDetailTemplate();
             // The description height is measured once from a 500-character sample string at the
             // card's text width. Single cards lose 66 points of screen width to margins and
             // carousel cards lose 71. The extra 22 is added on top of the measured text height.

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.ViewModels;
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
     /// <summary>

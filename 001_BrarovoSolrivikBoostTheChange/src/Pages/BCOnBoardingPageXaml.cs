@@ -1,12 +1,7 @@
-using Brarovo.Solrivik.BoostTheChange.Comun;
-using Brarovo.Solrivik.BoostTheChange.Pages.Base;
-using Brarovo.Solrivik.NugetService.Globalization;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Brarovo.Solrivik.NugetService.Globalization.I18n;
 using Grid = Xamarin.Forms.Grid;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages {

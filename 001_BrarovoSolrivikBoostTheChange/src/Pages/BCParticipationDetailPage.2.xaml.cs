@@ -8,6 +8,7 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.BoostTheChange.Model.Participation;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {

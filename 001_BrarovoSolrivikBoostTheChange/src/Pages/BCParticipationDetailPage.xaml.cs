@@ -13,6 +13,7 @@ using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ScrollView = Xamarin.Forms.ScrollView;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -41,6 +42,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 PullToRefreshLayout.RefreshColor = (Color)Application.Current.Resources["ColorBlackBoostTheChange"];
             }
             CarouselView = CardsContainer;
+            // A single evidence shows the carousel's card on its own.
+            SingleParticipation.ItemTemplate = new DataTemplate(() => new Grid { Children = { (View)CardsContainer.Carousel.ItemTemplate.CreateContent() } });
             refreshParentAction = refreshParent;
             // The height of 500 repeated characters at the description font is measured once per
             // screen width. The +22 is added on top. The carousel measurement uses a width 5 units
@@ -98,6 +101,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
         private async void DataLoaded(object sender, EventArgs e)
         {
+            RefreshComponents();
             // With evidence, analytics are recorded for the first card. Without evidence, the
             // empty state goes in the static container when there is no refresh command, or in the
             // pull-to-refresh layout, which gets enabled, when there is one.
@@ -121,7 +125,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         private void PositionChanged(object sender, PositionChangedEventArgs e)
         {
             // Analytics follow the card in view on every swipe, before any loading check.
-            BindingContext.SetAnalytics((BCEvidenceItem)((CarouselView)sender).CurrentItem);
+            BindingContext.SetAnalytics((BCEvidenceItem)((Xamarin.Forms.CarouselView)sender).CurrentItem);
             if (BindingContext?.ParticipationItem?.Evidences?.Count > 0)
             {
                 // Requests the next page once the carousel sits three items from the end of the
@@ -184,7 +188,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     BCRootPage.RootPageInstance.RegisterSubprocessFirstPage(BindingContext.RefreshCommand, false);
                     Navigation.PushAsync(new BCCreateEvidencePage
                     {
-                        BindingContext = new BCCreateEvidenceViewModel(BindingContext.ParticipationItem, BindingContext.ProjectItem, true, userEvidence: BindingContext.CurrentUserUniqueEvidence)
+                        BindingContext = new BCCreateEvidenceViewModel(BindingContext.ParticipationItem, BindingContext.ProjectItem, true, evidence: BindingContext.CurrentUserUniqueEvidence)
                     });
                 }
             }

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.BoostTheChange.ViewModels;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {

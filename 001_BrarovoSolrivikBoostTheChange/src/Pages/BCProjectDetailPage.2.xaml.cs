@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -398,7 +399,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             {
                 // PushAsync is not awaited, so two fast taps on a card can each push a detail
                 // page.
-                this.Navigation.PushAsync(new BCObservationDetailPage()
+                this.Navigation.PushAsync(new BCObservationDetailPage(false)
                 {
                     BindingContext = new BCObservationDetailViewModel(observationSummaryDetailItem, observationSummaryDetailItem.HasGroup)
                 });

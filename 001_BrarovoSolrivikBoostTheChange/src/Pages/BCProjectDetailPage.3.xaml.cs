@@ -16,19 +16,8 @@ using Rg.Plugins.Popup.Extensions;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
-    [XamlFilePath("Pages/Project/BCProjectDetailPage.xaml")]
     public partial class BCProjectDetailPage : BCProjectDetailPageXaml
     {
-        /// <summary>
-        /// Per-action re-entrancy guards. The handlers are async void on the UI thread, so a plain
-        /// bool is enough to drop taps while one is in flight.
-        /// </summary>
-        bool isTranslatingProjectDetails = false;
-        bool isTranslatingObservationSummary = false;
-        bool isTranslatingParticipation = false;
-
-        private readonly IBCTranslateService bcTranslateService;
-
         private async void TranslateDetailsProjectTapped(object sender, EventArgs e)
         {
             if (isTranslatingProjectDetails)
@@ -43,7 +32,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 // All four run concurrently, and each one reads IsTranslated before it is flipped,
                 // so they all agree on the direction of the toggle. Scope instead keys off its own
                 // TranslatedScope, so it can drift out of step if a scope fetch returns null.
-                await Task.WhenAll(TranslateGoals(), TranslateScope(), TranslateStatistics(), TranslateTeam());
+                await Task.WhenAll(TranslateGoals(), TranslateScope(), LoadAndTranslateStatisticsAsync(), TranslateTeam());
 
                 // This flips even when some translations came back null, so the flag records the
                 // requested state, not what is actually on screen.

@@ -1,8 +1,8 @@
 using Brarovo.Solrivik.BoostTheChange.ContentViews;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Utilities;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {

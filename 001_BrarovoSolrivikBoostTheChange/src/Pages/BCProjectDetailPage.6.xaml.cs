@@ -6,10 +6,17 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
 	public partial class BCProjectDetailPage : BCProjectDetailPageXaml
 	{
+		/// <summary>
+		/// The participation row of the status groups, built by the row template below.
+		/// </summary>
+		public DataTemplate ParticipationItemTemplate => new DataTemplate(new jq.jr { root = this }.LoadDataTemplate);
+
 		private sealed partial class jq
 		{
 			internal sealed partial class jr
 			{
+				internal BCProjectDetailPage root;
+
 				/// <summary>
 				/// Builds one timeline row in code. Column 0 holds the vertical line and the hollow
 				/// point, and column 1 holds the card. Every binding without a source resolves

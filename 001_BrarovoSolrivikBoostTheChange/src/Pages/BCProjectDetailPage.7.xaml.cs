@@ -2,7 +2,6 @@ using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Forms.Views;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {

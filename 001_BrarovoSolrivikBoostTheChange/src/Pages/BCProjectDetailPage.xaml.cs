@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using StatusBarColors = Brarovo.Solrivik.BoostTheChange.Pages.BCStatusBarStyleManager.StatusBarColors;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -279,7 +278,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     HasShadow = false,
                     Padding = new Thickness(16, 8),
                     HorizontalOptions = LayoutOptions.StartAndExpand,
-                    WidthRequest = (Globals.Globals.ScreenWidth - 145) / 2,
+                    WidthRequest = (Comun.Utils.Globals.Globals.ScreenWidth - 145) / 2,
                     CornerRadius = 0,
                     BackgroundColor = (Color)Application.Current.Resources["ColorBlackBoostTheChange"],
                     Content = new StackLayout

@@ -5,10 +5,31 @@ using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ScrollView = Xamarin.Forms.ScrollView;
+using Brarovo.Solrivik.BoostTheChange.Behaviors;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
     public partial class BCProjectsPage : BCProjectsPageXaml {
+        private BCProjectsPage thisBCProjectsPage;
+        private BCNavigationBar NavigationBar;
+        private PullToRefreshLayout PullToRefreshLayout;
+        private ScrollableFlowListView MainList;
+        private CachedImage NoResults;
+
+        /// <summary>
+        /// Builds the page from its XAML when a XAML file is provided for it at run time.
+        /// </summary>
+        private void __InitComponentRuntime()
+        {
+            Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(BCProjectsPage));
+            thisBCProjectsPage = this.FindByName<BCProjectsPage>("thisBCProjectsPage");
+            NavigationBar = this.FindByName<BCNavigationBar>("NavigationBar");
+            PullToRefreshLayout = this.FindByName<PullToRefreshLayout>("PullToRefreshLayout");
+            MainList = this.FindByName<ScrollableFlowListView>("MainList");
+            NoResults = this.FindByName<CachedImage>("NoResults");
+        }
+
         /// <summary>
         /// When XAML resources can be loaded at runtime, the page is built from XAML and the
         /// hand-built tree below is skipped.

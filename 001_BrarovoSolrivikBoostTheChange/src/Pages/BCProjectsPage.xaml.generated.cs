@@ -6,8 +6,12 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
     public partial class BCProjectsPage : BCProjectsPageXaml
     {
-        private sealed partial class js
+        private sealed partial class CategoryItemTemplate
         {
+            internal object[] parentValues;
+
+            internal BCProjectsPage root;
+
             internal object LoadDataTemplate()
             {
                 var outerGrid = new Grid
@@ -144,6 +148,21 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out object appValue))
                     return appValue;
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// The project card of the list, built by the page's project template.
+        /// </summary>
+        private sealed class ProjectItemTemplate
+        {
+            internal object[] parentValues;
+
+            internal BCProjectsPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateProjectTemplate().CreateContent();
             }
         }
     }

@@ -8,7 +8,15 @@ using Brarovo.Solrivik.BoostTheChange.ContentViews;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.Service;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
+using Brarovo.Solrivik.BoostTheChange.Service.Request;
+using Brarovo.Solrivik.BoostTheChange.Service.Services;
+using Brarovo.Solrivik.BoostTheChange.Utils;
+using Brarovo.Solrivik.BoostTheChange.ViewModels;
+using Brarovo.Solrivik.Comun;
+using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Pages;
+using Brarovo.Solrivik.Comun.Services;
+using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -24,6 +32,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         public static BCRootPage RootPageInstance => rootPage;
 
         List<ProcessItem> processStartPages = new List<ProcessItem>();
+
+        private readonly IObservationServiceQL observationServiceQL = DependencyService.Get<IObservationServiceQL>();
+        private readonly IBCTranslateQLService translateService = DependencyService.Get<IBCTranslateQLService>();
+        private static readonly Logger logger = LoggerFactory.GetLogger(typeof(BCRootPage));
 
         public BCRootPage()
         {
@@ -47,6 +59,24 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             CurrentNavigation.Pushed += Navigation_Pushed;
             CurrentNavigation.Popped += Navigation_Popped;
             PageContainer.Content = CurrentNavigation;
+        }
+
+        /// <summary>
+        /// Android back: the module's own stack pops first (the hosted CustomNavigationPage); on its
+        /// first page the module is left for the INET home, as the navigation bar's Close does.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            if (CancelTokensForRequests())
+            {
+                return true;
+            }
+            if (CurrentNavigation != null && CurrentNavigation.Navigation.NavigationStack.Count > 1)
+            {
+                return PageContainer.Content.SendBackButtonPressed();
+            }
+            Facades.Get<IPageService>().OpenInetHome(true);
+            return true;
         }
 
         private void Navigation_Pushed(object sender, NavigationEventArgs e)
@@ -202,6 +232,93 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             processItem.OnProcessCompletedCommand?.Execute(null);
             await Task.Delay(1000);
             await CurrentNavigation.Navigation.PopAsync(false);
+        }
+
+        /// <summary>
+        /// Opens BoostTheChange on the given page: the categories and site languages start loading,
+        /// the home (or the tab of the page type) becomes the first page, and the page a route
+        /// names is pushed over it with its id (param).
+        /// </summary>
+        public async Task OpenAsync(BoostTheChangePageType pageType, string param = null)
+        {
+            LoadGlobalCategoriesTask = LoadGlobalCategoriesAsync();
+            LoadSiteLanguagesAsync();
+
+            switch (pageType)
+            {
+                case BoostTheChangePageType.EXPLORE:
+                    OverwriteContent(new BCExplorePage { BindingContext = new BCExploreViewModel(), IsComingFromBottomBar = true });
+                    return;
+                case BoostTheChangePageType.ACTIVITY:
+                    OverwriteContent(new BCActivityPage { BindingContext = new BCActivityViewModel(true) });
+                    return;
+                case BoostTheChangePageType.NOTIFICATIONS:
+                    OverwriteContent(new BCActivityPage { BindingContext = new BCActivityViewModel(false) });
+                    return;
+            }
+
+            OverwriteContent(new BCHomePage { BindingContext = new BCHomeViewModel() });
+
+            Page page = null;
+            switch (pageType)
+            {
+                case BoostTheChangePageType.OBSERVATION_SINGLE_DETAIL:
+                    page = new BCSingleObservationDetailPage { BindingContext = new BCSingleObservationDetailViewModel(param) };
+                    break;
+                case BoostTheChangePageType.OBSERVATION_DETAIL:
+                    page = new BCObservationDetailPage(false) { BindingContext = new BCObservationDetailViewModel(param) };
+                    break;
+                case BoostTheChangePageType.IDEA_SINGLE_DETAIL:
+                    page = new BCSingleIdeaDetailPage { BindingContext = new BCSingleIdeaDetailViewModel(param) };
+                    break;
+                case BoostTheChangePageType.IDEA_DETAIL:
+                    page = new BCIdeaDetailPage { BindingContext = new BCIdeaDetailViewModel(param) };
+                    break;
+                case BoostTheChangePageType.PROJECT:
+                    page = new BCProjectsPage { BindingContext = new BCProjectsViewModel() };
+                    break;
+                // A participation is shown from its project, so its route opens the project.
+                case BoostTheChangePageType.PROJECT_DETAIL:
+                case BoostTheChangePageType.PARTICIPATION_DETAIL:
+                    page = new BCProjectDetailPage { BindingContext = new BCProjectDetailViewModel(param) };
+                    break;
+            }
+
+            if (page != null)
+            {
+                await CurrentNavigation.PushAsync(page, false);
+            }
+        }
+
+        /// <summary>
+        /// The global categories: every page waits for this task before showing categories.
+        /// </summary>
+        private async Task<ObservationCategoryPageItem> LoadGlobalCategoriesAsync()
+        {
+            var config = new ServiceConfiguration { RetryToast = true, RetryModal = false };
+            string categoryStructureId = ConfigurationFacade.Configuration.BoostTheChange["categoryStructureId"].ToString();
+            var categories = await observationServiceQL.GetCategories(new CategoryRequest(categoryStructureId), config);
+            BCGlobals.CategoryPageItem = new CategoryPageItem(categories);
+            return categories;
+        }
+
+        /// <summary>
+        /// The languages the site accepts; contents are published in the app language when the
+        /// site accepts it, else in the site's default language.
+        /// </summary>
+        private async void LoadSiteLanguagesAsync()
+        {
+            try
+            {
+                string siteId = ConfigurationFacade.Configuration.BoostTheChange["siteId"].ToString();
+                var site = await translateService.GetSiteLanguages(new BCSiteLanguagesRequest(siteId));
+                BCGlobals.SiteAcceptedLanguages = new BCSiteLanguageItem(site);
+                BCGlobals.SiteLanguage = BCGlobals.SiteAcceptedLanguages.GetLanguage(LocalizeService.GetLocale().Replace('-', '_'));
+            }
+            catch (Exception e)
+            {
+                logger.WriteLine(e);
+            }
         }
 
         public void ShowBottomMenu()

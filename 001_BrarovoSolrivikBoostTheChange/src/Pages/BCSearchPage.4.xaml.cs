@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.BoostTheChange.Service.Entities;
 using Brarovo.Solrivik.Comun.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -7,14 +6,8 @@ using Xamarin.Forms.Xaml;
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Pages/Search/BCSearchPage.xaml")]
     public partial class BCSearchPage : BCSearchPageXaml, IClosable
     {
-        public BCSearchPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds each subcategory chip as three nested grids. The root grid's black padding spaces
         /// chips 8 apart and 1 below. The border grid's 1-unit padding shows the category colour as

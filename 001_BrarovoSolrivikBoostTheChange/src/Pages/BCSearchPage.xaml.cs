@@ -9,6 +9,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         public BCSearchPage()
         {
             this.InitializeComponent();
+            // The subcategory chips are built by the template in the page's other part.
+            this.SubcategoriesList.ItemTemplate = this.CreateSubcategoryTemplate();
         }
 
         protected override void OnAppearing()

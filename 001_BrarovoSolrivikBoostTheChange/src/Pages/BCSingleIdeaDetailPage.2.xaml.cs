@@ -5,6 +5,8 @@ using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ScrollView = Xamarin.Forms.ScrollView;
+using Brarovo.Solrivik.BoostTheChange.Converters;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -12,6 +14,12 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
     [Xamarin.Forms.Internals.Preserve]
     public partial class BCSingleIdeaDetailPage : BCSingleIdeaDetailPageXaml
     {
+        private BCSingleIdeaDetailPageXaml thisBCSingleIdeaDetailPage;
+        private BCNavigationBar NavigationBar;
+        private PullToRefreshLayout PullToRefreshLayout;
+        private BindableStackLayout SingleObservation;
+        private Frame SeeGroup;
+
         /// <summary>
         /// Builds the page in code; the four Resources converters must be registered before the
         /// label binding below, which looks up UpperCaseConverter by key and would throw if

@@ -58,7 +58,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
         protected override void OnDisappearing()
         {
-            Inet.BoostTheChange.ViewModels.BCBaseViewModel.UpdateOSAppTheme -= App_UpdateOSAppTheme;//Eliminacion del evento de cambio de thema
+            ViewModels.BCBaseViewModel.UpdateOSAppTheme -= App_UpdateOSAppTheme;//Eliminacion del evento de cambio de thema
             BindingContext.DataLoaded -= DataLoaded;
 
             base.OnDisappearing();

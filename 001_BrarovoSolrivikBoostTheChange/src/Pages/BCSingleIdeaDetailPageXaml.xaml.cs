@@ -1,15 +1,27 @@
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.BoostTheChange.ContentViews;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
     public partial class BCSingleIdeaDetailPage : BCSingleIdeaDetailPageXaml
     {
+        /// <summary>
+        /// The card of the idea, wired to this page's size, "see more" and translate handlers.
+        /// </summary>
+        private object LoadObservationTemplate()
+        {
+            var card = new BCIdeaCardView();
+            card.StackLayoutSizeChanged += StackLayoutSizeChanged;
+            card.SeeMoreClicked += SeeMoreClicked;
+            card.TranslateIdeaTapped += TranslateIdeaTapped;
+            return card;
+        }
+
         /// <summary>
         /// Row of a checked goal: icon and enumerated title, visible only while the goal is checked.
         /// </summary>

@@ -1,9 +1,7 @@
 using Brarovo.Solrivik.BoostTheChange.Model;
-using Brarovo.Solrivik.BoostTheChange.ViewModel;
 using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Language = Brarovo.Solrivik.BoostTheChange.Model.Language;
 
 namespace Brarovo.Solrivik.BoostTheChange.Pages
 {
@@ -16,12 +14,5 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
     }
     public partial class BCSingleObservationDetailPage: BCSingleObservationDetailPageXaml
     {
-        public BCSingleObservationDetailPage()
-        {
-            InitializeComponent();
-            // Runs after InitializeComponent because PullToRefreshLayout only exists once the XAML
-            // is loaded.
-            PullToRefreshLayout.RefreshColor = Color.FromHex("#00A0E1");
-        }
     }
 }

@@ -6,9 +6,18 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
     using Brarovo.Solrivik.Comun.Localization;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
+    using ScrollView = Xamarin.Forms.ScrollView;
+    using Brarovo.Solrivik.BoostTheChange.Converters;
     
     
     public partial class BCSingleObservationDetailPage : Brarovo.Solrivik.BoostTheChange.Pages.BCSingleObservationDetailPageXaml {
+        private BCSingleObservationDetailPage thisBCSingleObservationDetailPage;
+        private BCNavigationBar NavigationBar;
+        private PullToRefreshLayout PullToRefreshLayout;
+        private Frame FrameObservation;
+        private ContentView Shadow;
+        private ContentView Shadow2;
+
         
         private void InitializeComponent() {
             var nullOrEmptyBooleanConverter = new NullOrEmptyBooleanConverter();

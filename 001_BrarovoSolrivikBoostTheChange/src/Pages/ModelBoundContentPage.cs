@@ -19,6 +19,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
     {
         private PageTrack pageTrack;
         private string[] googleAnalyticsParameters = null;
+        protected readonly IStatusBarStyleManager statusBarStyleManager = DependencyService.Get<IStatusBarStyleManager>();
 
         public InetMenu MenuItem { get; set; }
 
@@ -72,7 +73,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 // The page view is sent off the UI thread and nothing waits for it.
                 Task.Run(() =>
                 {
-                    GoogleAnalyticsService.SetAnalyticsPageView(this.pageTrack, null);
+                    GoogleAnalyticsService.SetAnalyticsPageView(this.pageTrack);
                 });
             }
         }

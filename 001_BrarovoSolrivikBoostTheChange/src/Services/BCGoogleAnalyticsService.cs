@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using Brarovo.Solrivik.Comun.Services;
+using Brarovo.Solrivik.BoostTheChange.Factory;
 
 namespace Brarovo.Solrivik.BoostTheChange.Services
 {
@@ -11,8 +12,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Services
             // A null track means the factory produced no record for this page, so nothing is sent.
             if (pageTrack != null)
             {
-                // Null passes no extra dimensions.
-                GoogleAnalyticsService.SetAnalyticsPageView(pageTrack, null);
+                GoogleAnalyticsService.SetAnalyticsPageView(pageTrack);
             }
         }
     }

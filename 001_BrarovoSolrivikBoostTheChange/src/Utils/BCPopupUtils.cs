@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Brarovo.Solrivik.BoostTheChange.Pages;
 using Rg.Plugins.Popup.Extensions;
+using Brarovo.Solrivik.BoostTheChange.ViewModels;
 
 namespace Brarovo.Solrivik.BoostTheChange.Utils
 {

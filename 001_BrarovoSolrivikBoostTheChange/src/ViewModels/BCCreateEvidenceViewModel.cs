@@ -17,7 +17,6 @@ using Brarovo.Solrivik.Services;
 using Brarovo.Solrivik.Service.Utils;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Brarovo.Solrivik.BoostTheChange.Service.Utils;
 
 namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 {
@@ -203,7 +202,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                     // copy kept in secure storage.
                     var userName = Facades.Get<IInetGecoUserService>().OwnUser?.UserName;
                     if (userName.IsNullOrEmpty())
-                        userName = (await SecureStorageServiceUtil.GetGecoDataAsync()).UserName;
+                        userName = (await SecureStorageServiceUtil.GetGecoDataAsync("inet-geco-user-data")).UserName;
 
                     var subCategories = new List<string>();
                     // The parent subcategory, when present, goes first, then this project's own

@@ -11,13 +11,10 @@ using Brarovo.Solrivik.BoostTheChange.Service;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
 using Brarovo.Solrivik.BoostTheChange.Service.Services;
 using Brarovo.Solrivik.BoostTheChange.Utils;
-using Brarovo.Solrivik.Comun.Http;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Rg.Plugins.Popup.Extensions;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.BoostTheChange.ViewModels
@@ -126,7 +123,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
         /// ObservationItem is cast to ObservationSummaryItem, so other subtypes throw here. Exactly
         /// one of MainObservation and ObservationSummary ends up set.
         /// </summary>
-        public BCCreateIdeaViewModel(ObservationBaseItem mainObservation, bool isObservationsGroup, IdeaItem idea, bool fromJoinIdea,
+        public BCCreateIdeaViewModel(ObservationBaseItem mainObservation, bool isObservationsGroup, IdeaItem idea = null, bool fromJoinIdea = false,
             ObservableCollection<GoalItem> allGoals = null)
         {
             if (mainObservation is ObservationItem observation)

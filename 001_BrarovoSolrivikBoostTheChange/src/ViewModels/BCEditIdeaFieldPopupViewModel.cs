@@ -6,12 +6,9 @@ using System.Windows.Input;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
 using Brarovo.Solrivik.BoostTheChange.Utils;
-using Brarovo.Solrivik.Comun.Libraries;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Validators;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.BoostTheChange.ViewModels

@@ -301,14 +301,14 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 			{
 				// Passing RefreshCommandHandler lets the detail page reload this screen after
 				// changes there.
-				Navigation.PushAsync(new BCObservationDetailPage(disableAffectListAndDeleteObservation: false, callbackRefreshParentPage: RefreshCommandHandler)
+				Navigation.PushAsync(new BCObservationDetailPage(fromCreateObservation: false, refreshParent: RefreshCommandHandler)
 				{
 					BindingContext = new BCObservationDetailViewModel((ObservationItem)observationTapped, observationTapped.HasGroup)
 				});
 			}
 			else
 			{
-				Navigation.PushAsync(new BCObservationDetailPage(disableAffectListAndDeleteObservation: false, callbackRefreshParentPage: RefreshCommandHandler)
+				Navigation.PushAsync(new BCObservationDetailPage(fromCreateObservation: false, refreshParent: RefreshCommandHandler)
 				{
 					BindingContext = new BCObservationDetailViewModel((ObservationSummaryItem)observationTapped, observationTapped.HasGroup)
 				});

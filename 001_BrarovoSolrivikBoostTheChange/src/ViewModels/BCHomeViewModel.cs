@@ -174,7 +174,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 
         private void ShowOnBoardingCommandHandler()
         {
-            this.Navigation.PushAsync(new BCOnBoardingPage() { BindingContext = new BCOnBoardingViewModel() });
+            this.Navigation.PushAsync(new Pages.BCOnBoardingPage() { BindingContext = new BCOnBoardingViewModel() });
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             // Locale separators become underscores, for example "en-US" becomes "en_US", to match
             // the translation request format.
             string locale = LocalizeService.GetLocale().Replace('-', '_');
-            var request = new BCTranslateRequest(contentId, locale, path);
+            var request = new BCTranslateRequest(contentId, locale, new[] { path });
             var basetranslations = await this.translateService.GetTranslationAsync(request);
             // Returns null when no translation is found.
             return new BCTranslationItem(basetranslations, locale)?.TranslatedList?.FirstOrDefault();

@@ -188,10 +188,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 
             allGoals = goals?.Goals;
 
-            if (allGoals != null)
+            // The goals can arrive before LoadIdeas has built its request (LoadGoals is started
+            // first, as LoadIdeas' argument); LoadIdeas builds the page itself once both are done.
+            if (allGoals != null && ideasRequest != null)
             {
-                // ideasRequest is assigned in LoadIdeas before its first await, and LoadIdeas is
-                // entered synchronously, so it is set by the time this line runs.
                 IdeaPageItem = new IdeaPageItem(bcIdeaPage, ideasRequest.Count, allGoals);
             }
         }

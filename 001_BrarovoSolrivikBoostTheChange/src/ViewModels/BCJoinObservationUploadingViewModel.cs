@@ -1,7 +1,6 @@
 using Brarovo.Solrivik.BoostTheChange.Factory;
 using Brarovo.Solrivik.BoostTheChange.Model;
 using Brarovo.Solrivik.BoostTheChange.Model.Observation;
-using Brarovo.Solrivik.BoostTheChange.MVVM;
 using Brarovo.Solrivik.BoostTheChange.Pages;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
@@ -370,7 +369,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             // page.
             BCPopupUtils.ActionOrCancelPopup(Navigation, async () =>
             {
-                await BCRootPage.RootPageInstance.PopToLastSubprocessPage(animated: true);
+                await BCRootPage.RootPageInstance.PopToLastSubprocessPage(cancelProcess: true);
 
             }, Observation.SelectedCategory.PopUpImage,
                     TextResources.bc_popup,

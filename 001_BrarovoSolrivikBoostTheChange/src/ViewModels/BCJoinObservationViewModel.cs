@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.BoostTheChange.MVVM;
 
 
 using Brarovo.Solrivik.BoostTheChange.Model;

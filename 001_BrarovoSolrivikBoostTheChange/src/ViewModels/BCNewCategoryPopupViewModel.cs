@@ -1,14 +1,9 @@
-using Brarovo.Solrivik.BoostTheChange.CORE.Factories;
 using Brarovo.Solrivik.BoostTheChange.Factory;
 using Brarovo.Solrivik.BoostTheChange.Model.Observation;
-using Brarovo.Solrivik.BoostTheChange.MVVM;
-using Brarovo.Solrivik.BoostTheChange.Service.Errors;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
 using Brarovo.Solrivik.BoostTheChange.Service.Services;
-using Brarovo.Solrivik.BoostTheChange.Service.Utils;
 using Brarovo.Solrivik.BoostTheChange.Utils;
-using Brarovo.Solrivik.BoostTheChange.Views;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;

@@ -161,6 +161,23 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             set => SetProperty(ref translatedOfficialResponse, value);
         }
 
+        private string alertMessage;
+        /// <summary>
+        /// A message to show the user when the page appears; ShowMessage shows it once.
+        /// </summary>
+        public string AlertMessage
+        {
+            get => alertMessage;
+            set => SetProperty(ref alertMessage, value);
+        }
+
+        public async Task ShowMessage()
+        {
+            var message = AlertMessage;
+            AlertMessage = null;
+            await BCPopupUtils.ShowDialog(Navigation, message, string.Empty, string.Empty, SelectedCategory?.PopUpImage, null);
+        }
+
         private NotificationItem notification;
         public NotificationItem Notification
         {
@@ -171,7 +188,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
         /// <summary>
         /// Cuando venimos de una observacion global de su detalle (system o global)
         /// </summary>
-        public BCObservationDetailViewModel(ObservationBaseItem observation,bool isGroup, ObservationItem newObservation)
+        public BCObservationDetailViewModel(ObservationBaseItem observation,bool isGroup, ObservationItem newObservation = null)
         {
             IsGroup = isGroup;
             if (observation is ObservationItem)

@@ -148,7 +148,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                 // Otherwise the notification is reset to an empty, non-shown item.
                 if (notificationData != null)
                 {
-                    Notification = new NotificationItem(notificationData.Type);
+                    Notification = new NotificationItem(notificationData.Type, null);
                 }
                 else if (ProjectItem?.Notification != null)
                 {
@@ -565,14 +565,14 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
         {
             // The service expects underscores in the locale, for example "en-US" becomes "en_US".
             var locale = LocalizeService.GetLocale().Replace('-', '_');
-            var translationRequest = new BCTranslateRequest(contentId, locale, path);
+            var translationRequest = new BCTranslateRequest(contentId, locale, new[] { path });
 
             var translatedProject = new BCTranslationItem(await translateService.GetTranslationAsync(translationRequest), locale);
             // This returns the first translated entry, or null when there is none.
             return translatedProject?.TranslatedList?.FirstOrDefault();
         }
 
-        public async Task<BCTranslationItem> GetMultipleTranslations(List<string> paths, bool multiplePaths)
+        public async Task<BCTranslationItem> GetMultipleTranslations(List<string> paths, bool multiplePaths = false)
         {
             var appLanguage = LocalizeService.GetLocale().Replace('-', '_');
             // This asks for all paths in one request for the current project. multiplePaths is

@@ -1,5 +1,6 @@
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Service.Model.ContentGraphQL;
+using Brarovo.Solrivik.Service.Utils;
 using System;
 using System.Collections.Generic;
 using Version = Brarovo.Solrivik.Service.Model.ContentGraphQL.Version;

@@ -118,7 +118,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Request
 
         #region Constructor
 
-        public ObservationsRequest(String[] structureListId, String[] tags, String[] categories, Int32? count = null) : base()
+        public ObservationsRequest(String[] structureListId, String[] tags, String[] categories = null, Int32? count = null) : base()
         {
             // With no count given, the page size comes from GenericUtils.GetPageSize().
             this.Count = count == null ? GenericUtils.GetPageSize() : count.Value;

@@ -30,7 +30,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
             };
             // The profile is read on every call, so enabling or disabling admin mode takes effect
             // on the next request.
-            var profile= Facades.Get<ISolrivikGecoUserService>().AdminProfile;
+            var profile= Facades.Get<IInetGecoUserService>().AdminProfile;
             if (profile!=null && profile.IsEnabled)
             {
                 headers.Add(SiteHeadersGlobals.AdminScope,"true");

@@ -131,7 +131,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
                 }
             };
             // Checked per request, so a change in admin profile applies at once.
-            var profile= Facades.Get<ISolrivikGecoUserService>().AdminProfile;
+            var profile= Facades.Get<IInetGecoUserService>().AdminProfile;
             if (profile!=null && profile.IsEnabled)
             {
                 headers.Add(SiteHeadersGlobals.AdminScope,"true");

@@ -45,7 +45,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
                     SiteHeadersGlobals.BoostTheChangeValue
                 }
             };
-            var profile= Facades.Get<ISolrivikGecoUserService>().AdminProfile;
+            var profile= Facades.Get<IInetGecoUserService>().AdminProfile;
             if (profile!=null && profile.IsEnabled)
             {
                 headers.Add(SiteHeadersGlobals.AdminScope,"true");

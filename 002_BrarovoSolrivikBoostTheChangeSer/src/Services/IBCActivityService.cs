@@ -13,7 +13,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
     {
         Task<List<BCJasonBaseItem>> GetMyActivities(string category, string count, string offset);
 
-        Task<List<BCMyNotifications>> GetMyNotifications(string category, string count, string offset, string notificationType);
+        Task<List<BCMyNotifications>> GetMyNotifications(string category, string count, string offset, string notificationType = null);
 
         /// <summary>
         /// The count is returned as a string wrapper.

@@ -10,6 +10,6 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
         /// <summary>
         /// invalidateCache has no default here, unlike the other services.
         /// </summary>
-        Task<BCSearchContentPageItem> GetSearchResultsAsync(BCSearchRequest request, bool invalidateCache);
+        Task<BCSearchContentPageItem> GetSearchResultsAsync(BCSearchRequest request, bool invalidateCache = false);
     }
 }

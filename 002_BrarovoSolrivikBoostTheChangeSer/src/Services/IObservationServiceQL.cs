@@ -15,7 +15,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
         /// <summary>
         /// Passing true for invalidateCache asks for a fresh result rather than a cached one.
         /// </summary>
-        Task<ObservationCategory> GetCategoriesSubCategoriesAsync(SubCategoryRequest request, bool invalidateCache);
+        Task<ObservationCategory> GetCategoriesSubCategoriesAsync(SubCategoryRequest request, bool invalidateCache = false);
         /// <summary>
         /// Returns the base element type, so callers may need to check which concrete type they
         /// got.

@@ -11,7 +11,6 @@ using FFImageLoading.Forms;
 
 namespace Brarovo.Solrivik.ContentViews
 {
-    [XamlFilePath("ContentViews/Forms/FormElementsRepeatable/DateRepeatableFormElementView.xaml")]
     public partial class DateRepeatableFormElementView : Grid, IFormElementView
     {
         public static readonly BindableProperty DateRepetableFormElementProperty = BindableProperty.Create("DateRepetableFormElement", typeof(DateRepeatableFormElement), typeof(DateRepeatableFormElementView), null, BindingMode.OneWay, null, null, null, null, null);

@@ -37,7 +37,7 @@ namespace Brarovo.Solrivik.ContentViews {
             int likesCounter;
             likesCounter = comment.CountLikes;
             string formatCount;
-            formatCount = Brarovo.Solrivik.Comun.Utils.Extensions.IntegerExtensions.ToShortFormat(likesCounter);
+            formatCount = Brarovo.Solrivik.Comun.Utils.Extensions.LongExtensions.ToShortFormatLong(likesCounter);
             // Exactly one like takes the singular text. Zero and every other count take the
             // plural.
             if ((likesCounter == 1)) {

@@ -43,10 +43,10 @@ namespace Brarovo.Solrivik.ContentViews
             ControlTemplate headerTemplate = null;
             switch (detailType)
             {
-                case FashionDetailType.Trend:
+                case Model.FashionDetailType.Trend:
                     headerTemplate = (ControlTemplate)Resources["FashionDetailHashtagHeaderTemplate"];
                     break;
-                case FashionDetailType.News:
+                case Model.FashionDetailType.News:
                     headerTemplate = (ControlTemplate)Resources["FashionDetailNewsHeaderTemplate"];
                     break;
                 // Standard and any other type use the default header.

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.ContentViews
 {
-    [XamlFilePath("ContentViews/Fashion/Cells/FashionIconTemplate.xaml")]
     public partial class FashionIconTemplate : ContentView
     {
         /// <summary>

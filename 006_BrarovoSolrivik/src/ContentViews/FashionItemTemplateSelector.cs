@@ -1,5 +1,6 @@
 using DLToolkit.Forms.Controls;
 using Brarovo.Solrivik.Model;
+using Brarovo.Solrivik.ViewModels;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.ContentViews

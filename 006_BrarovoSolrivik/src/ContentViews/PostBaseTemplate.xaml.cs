@@ -2,7 +2,6 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun;
-using Brarovo.Solrivik.Comun.Validator;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.ContentViews
 {
-    [XamlFilePath("ContentViews/StayAwakeComments/Cells/SAAnswerTemplateForAndroid.xaml")]
 	public partial class SAAnswerTemplateForAndroid : Grid
     {
         /// <summary>

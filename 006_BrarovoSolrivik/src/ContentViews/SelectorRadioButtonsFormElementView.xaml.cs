@@ -2,10 +2,8 @@ using Brarovo.Solrivik.Model;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Model.Item;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Model.Content.Form.Constituents;
 using Brarovo.Solrivik.Comun.Controls;
 
 namespace Brarovo.Solrivik.ContentViews

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.ContentViews
 {
-	[XamlFilePath("ContentViews/Forms/FormElements/TextFormElementView.xaml")]
 	public partial class TextFormElementView : Grid, IFormElementView
 	{
 		/// <summary>

@@ -3,7 +3,6 @@ using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Service.Model;
-using INET.Resx;
 
 namespace Brarovo.Solrivik.Model
 {
@@ -94,7 +93,7 @@ namespace Brarovo.Solrivik.Model
                 this.Message = answer.Text;
                 // A missing date becomes default(DateTime) before the relative-time text is
                 // computed.
-                this.Date = GenericUtils.GetTimeSince(answer.Date.GetValueOrDefault(), TimeSinceFormat.RETURN_LITERAL, false);
+                this.Date = GenericUtils.GetTimeSince(answer.Date.GetValueOrDefault(), TimeSinceFormat.Standard, false);
                 // Author is always null in a new instance, so the constructor always creates a new
                 // InetGecoUserItem.
                 if(this.Author == null)

@@ -1,5 +1,6 @@
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.Factory;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Model.ContentGraphQL;
 using System;

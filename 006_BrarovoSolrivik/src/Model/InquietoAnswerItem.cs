@@ -89,7 +89,7 @@ namespace Brarovo.Solrivik.Model
 
             // A missing date is passed as default(DateTime), so the elapsed-time text is computed
             // from that value rather than skipped.
-            Date = GenericUtils.GetTimeSince(answer.Date.GetValueOrDefault(), TimeSinceFormat.HourAbbr, false);
+            Date = GenericUtils.GetTimeSince(answer.Date.GetValueOrDefault(), TimeSinceFormat.OnlyNumbers, false);
             // Author is always null at this point inside the constructor, so a new user item is
             // created.
             if (Author == null)

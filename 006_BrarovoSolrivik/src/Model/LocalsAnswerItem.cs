@@ -47,7 +47,7 @@ namespace Brarovo.Solrivik.Model
             Message = answer.Text;
             // A missing date falls back to default(DateTime) before the relative text is
             // formatted.
-            Date = answer.Date.GetValueOrDefault().GetTimeSince(TimeSinceFormat.Precise, false);
+            Date = answer.Date.GetValueOrDefault().GetTimeSince(TimeSinceFormat.Standard, false);
             Author = new InetGecoUserItem(answer.Author);
             CommentParentId = answer.CommentParentId;
             // Ownership compares user ids when a user object is given, otherwise falls back to the

@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.Solrivik.Comun.Model;
+using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
+using Newtonsoft.Json;
 
 namespace Brarovo.Solrivik.Model
 {
@@ -95,6 +100,21 @@ namespace Brarovo.Solrivik.Model
         private bool IsAppRouteUrl(string url)
         {
             return url.StartsWith("/", StringComparison.Ordinal);
+        }
+
+        /// <summary>
+        /// A web address (http or https) or the scheme of one of the apps the configuration lists
+        /// (general.AppSchemes).
+        /// </summary>
+        private bool ContainsValidSchemes(string url)
+        {
+            if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+
+            var appSchemes = JsonConvert.DeserializeObject<List<AppsSchemes>>(ConfigurationFacade.Configuration.General["AppSchemes"].ToString());
+            return appSchemes != null && appSchemes.Any(appScheme => !string.IsNullOrEmpty(appScheme.Scheme) && url.StartsWith(appScheme.Scheme, StringComparison.OrdinalIgnoreCase));
         }
     }
 }

@@ -45,7 +45,7 @@ namespace Brarovo.Solrivik.Model
 
             IdAnswer = answer.Id;
             Message = answer.Text;
-            Date = GenericUtils.GetTimeSince(answer.Date ?? default, TimeSinceFormat.ShortFormat, false);
+            Date = GenericUtils.GetTimeSince(answer.Date ?? default, TimeSinceFormat.OnlyNumbers, false);
             Author = new InetGecoUserItem(answer.Author);
             CommentParentId = answer.CommentParentId;
             if (gecoUser != null)

@@ -117,7 +117,7 @@ namespace Brarovo.Solrivik.Model
             IdCity = content.ContentId;
             // Only the first category is kept; no categories gives null.
             CategoryCityId = content.CategoriesId?.FirstOrDefault();
-            PublishDate = content.PublishDate;
+            PublishDate = content.PublishDate.GetValueOrDefault();
             // Must run after IdCity and PublishDate are set, since the featured check reads both.
             SetIsFeaturedCityProperty();
 

@@ -5,7 +5,6 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Extensions;
 using Brarovo.Solrivik.Comun.Model;
-using Brarovo.Solrivik.Comun.Resources;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.Comun.Views;
@@ -169,14 +168,14 @@ namespace Brarovo.Solrivik.Pages
             // Hide or frame change events clear it.
             keyboardOpened = false;
 
-            if (keyboardStatus == KeyboardStatus.DidShow || keyboardStatus == KeyboardStatus.WillAppear)
+            if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Opening)
             {
                 keyboardOpened = true;
             }
 
             // A hiding keyboard drops the pending reply target, so the next send is a new comment.
             // On Android a frame change counts as hiding here as well.
-            if (keyboardStatus == KeyboardStatus.WillHide || Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.WillChangeFrame)
+            if (keyboardStatus == KeyboardStatus.Closing || Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed)
             {
                 commentIdToAnswer = null;
             }
@@ -429,7 +428,7 @@ namespace Brarovo.Solrivik.Pages
                                 Text = bodyItem.Body,
                                 TextColor = Color.Transparent,
                                 LineSpacing = 1.2f,
-                                HtmlOptionsAndroid = HtmlOptionsForAndroidType.HtmlAsWithBreak,
+                                HtmlOptionsAndroid = HtmlOptionsForAndroidType.ModeLegacy,
 
                             };
                         }

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.Pages
 {
-    [XamlFilePath("Pages/Boards/BoardArticlePage.xaml")]
     public partial class BoardArticlePage : BoardArticlePageXaml
     {
         string commentIdToAnswer;
@@ -74,13 +73,13 @@ namespace Brarovo.Solrivik.Pages
             // closed.
             keyboardIsOpened = false;
 
-            if (keyboardStatus == KeyboardStatus.OPENED || keyboardStatus == KeyboardStatus.RESIZED_OPENED)
+            if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Opening)
             {
                 keyboardIsOpened = true;
             }
             // Android may report only a resize on close, so that status also ends answer mode
             // there; the next send then posts a plain comment.
-            if (keyboardStatus == KeyboardStatus.CLOSED || (Device.RuntimePlatform == (string)Device.Android && keyboardStatus == KeyboardStatus.RESIZED_CLOSED))
+            if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == (string)Device.Android && keyboardStatus == KeyboardStatus.Closed))
             {
                 commentIdToAnswer = null;
             }
@@ -207,7 +206,7 @@ namespace Brarovo.Solrivik.Pages
             {
                 // While swiping images on Android, pull-to-refresh is off so a sideways drag is
                 // not taken as a refresh.
-                FlowListView.IsPullToRefreshEnabled = e != CarouselState.Swipping;
+                FlowListView.IsPullToRefreshEnabled = e != CarouselState.Dragging;
             }
         }
 

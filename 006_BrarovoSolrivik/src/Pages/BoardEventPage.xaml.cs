@@ -55,13 +55,13 @@ namespace Brarovo.Solrivik.Pages {
 		{
 			base.OnKeyboardStatusChanged (keyboardStatus);
 			keyboardIsOpened = false;
-			if (keyboardStatus == KeyboardStatus.Visible || keyboardStatus == KeyboardStatus.Open) {
+			if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Opening) {
 				keyboardIsOpened = true;
 			}
 
 			// On Android a Close status also ends answer mode, so the next send posts a new
 			// comment instead of an answer.
-			if (keyboardStatus == KeyboardStatus.NotVisible || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Close)) {
+			if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed)) {
 				commentIdToAnswer = null;
 			}
 		}

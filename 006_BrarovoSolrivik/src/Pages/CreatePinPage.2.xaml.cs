@@ -3,7 +3,6 @@ namespace Brarovo.Solrivik.Pages
     using System.Runtime.CompilerServices;
     using System.Reactive.Disposables;
     using System.Reactive.Linq;
-    using Infrastructure;
     using ViewModels;
     using ContentViews;
     using Xamarin.Forms;
@@ -21,6 +20,19 @@ namespace Brarovo.Solrivik.Pages
             InitializeComponent();
             // Must follow InitializeComponent so the controls the listeners use already exist.
             this.InitializeListeners();
+        }
+
+        /// <summary>
+        /// Names the page's views (as a XAML page would), so the retry dialog of a failed request
+        /// finds its RetryModal here and the keys can be told apart by name.
+        /// </summary>
+        void InitializeListeners()
+        {
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName(nameof(RetryModal), RetryModal);
+            nameScope.RegisterName(nameof(DeleteImage), DeleteImage);
+            DeleteImage.StyleId = nameof(DeleteImage);
         }
     }
 

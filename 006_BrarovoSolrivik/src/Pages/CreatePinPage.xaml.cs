@@ -6,11 +6,38 @@ using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using InetPinEntry = Brarovo.Solrivik.ContentViews.InetPinEntry;
+using ScrollView = Xamarin.Forms.ScrollView;
 
 namespace Brarovo.Solrivik.Pages
 {
     public partial class CreatePinPage : CreatePinPageXaml
     {
+        InetNavigationBar NavigationBar;
+        InetLabel PinInstructions;
+        Grid Pin1;
+        InetPinEntry Pin1_0;
+        InetPinEntry Pin1_1;
+        InetPinEntry Pin1_2;
+        InetPinEntry Pin1_3;
+        Grid Pin2;
+        InetPinEntry Pin2_4;
+        InetPinEntry Pin2_5;
+        InetPinEntry Pin2_6;
+        InetPinEntry Pin2_7;
+        InetLabel Number0;
+        InetLabel Number1;
+        InetLabel Number2;
+        InetLabel Number3;
+        InetLabel Number4;
+        InetLabel Number5;
+        InetLabel Number6;
+        InetLabel Number7;
+        InetLabel Number8;
+        InetLabel Number9;
+        Image DeleteImage;
+        RetryModal RetryModal;
+
         private void InitializeComponent()
         {
             Resources = new ResourceDictionary();

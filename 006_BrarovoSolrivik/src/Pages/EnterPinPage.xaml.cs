@@ -1,12 +1,8 @@
 using CarouselView.FormsPlugin.Abstractions;
 using FFImageLoading.Transformations;
-using Brarovo.Solrivik.Comun.Analytics;
-using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.ContentViews;
-using Brarovo.Service.InetPush.Entities;
-using PanCardView.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

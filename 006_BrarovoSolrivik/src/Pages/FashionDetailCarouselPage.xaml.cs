@@ -122,15 +122,15 @@ namespace Brarovo.Solrivik.Pages
 
             FixBottomSafeAreaMargin(keyboardStatus);
 
-            // Reset on every status, so only WillShow or DidShow leave the flag set.
+            // Reset on every status, so only Opening or Opened leave the flag set.
             keyboardOpened = false;
 
-            if (keyboardStatus == KeyboardStatus.WillShow || keyboardStatus == KeyboardStatus.DidShow)
+            if (keyboardStatus == KeyboardStatus.Opening || keyboardStatus == KeyboardStatus.Opened)
             {
                 keyboardOpened = true;            
             }
             
-            if (keyboardStatus == KeyboardStatus.WillHide || Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.DidHide) { 
+            if (keyboardStatus == KeyboardStatus.Closing || Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed) { 
                 // Hay dos casos si has abierto el teclado para contestar y la has vuelto a cerrar directamente, el focus
                 // no se limpia por lo que ahora en hide ponemos el id a null por precaucion.
 
@@ -146,11 +146,11 @@ namespace Brarovo.Solrivik.Pages
         {
             if (Device.RuntimePlatform == Device.iOS)
             {
-                if (keyboardStatus == KeyboardStatus.DidHide)
+                if (keyboardStatus == KeyboardStatus.Closed)
                 {
                     TextCommentGrid.Margin = new Thickness(0, 0, 0, -1);
                 } 
-                else if (keyboardStatus == KeyboardStatus.DidShow)
+                else if (keyboardStatus == KeyboardStatus.Opened)
                 {
                     // On iOS the bar moves up by the bottom safe-area inset while the keyboard is
                     // shown. The -1 keeps it consistent with the -1 margin it has at rest.

@@ -1,9 +1,6 @@
-using Brarovo.TABLON.Controls;
 using Xamarin.Forms;
 using Brarovo.Solrivik.ViewModels;
 using Xamarin.Essentials;
-using ARE = global::ApplicationResources;
-using Brarovo.Solrivik.Helpers;
 
 namespace Brarovo.Solrivik.Pages
 {

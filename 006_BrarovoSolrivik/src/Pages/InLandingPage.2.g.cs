@@ -5,7 +5,6 @@ namespace Brarovo.Solrivik.Pages {
     using Brarovo.Solrivik.Comun.Controls;
     
     
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Pages/InLanding/InLandingPage.xaml")]
     public partial class InLandingPage : InLandingPageXaml {
         
         private DataTemplate CreateLinkItemTemplate() {

@@ -18,7 +18,7 @@ namespace Brarovo.Solrivik.Pages
 		{
 			var upperCaseConverter = new UpperCaseConverter();
 			var __resource0 = new ResourceDictionary();
-			var navigationBar = new SolrivikNavigationBar();
+			var navigationBar = new InetNavigationBar();
 			var __listHeader0 = new Grid();
 			var list = new FlowListView();
 			var content = new Grid();
@@ -51,11 +51,11 @@ namespace Brarovo.Solrivik.Pages
 			content.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
 			Grid.SetRow(navigationBar, 0);
-			navigationBar.SetBinding(SolrivikNavigationBar.NavigationPageProperty, new Binding("Navigation"));
-			navigationBar.SetValue(SolrivikNavigationBar.LeftIconActionProperty, SolrivikNavigationBar.NavigationAction.Home);
-			navigationBar.SetValue(SolrivikNavigationBar.RightIconActionProperty, SolrivikNavigationBar.NavigationAction.Search);
-			navigationBar.SetValue(SolrivikNavigationBar.ShowLogoProperty, false);
-			navigationBar.SetBinding(SolrivikNavigationBar.TitleProperty, new Binding("Title"));
+			navigationBar.SetBinding(InetNavigationBar.NavigationPageProperty, new Binding("Navigation"));
+			navigationBar.SetValue(InetNavigationBar.LeftIconActionProperty, InetNavigationBar.NavigationAction.Home);
+			navigationBar.SetValue(InetNavigationBar.RightIconActionProperty, InetNavigationBar.NavigationAction.Search);
+			navigationBar.SetValue(InetNavigationBar.ShowLogoProperty, false);
+			navigationBar.SetBinding(InetNavigationBar.TitleProperty, new Binding("Title"));
 			navigationBar.NavigationTheme = Theme.Light;
 			content.Children.Add(navigationBar);
 

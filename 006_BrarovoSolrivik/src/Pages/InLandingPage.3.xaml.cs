@@ -6,7 +6,6 @@ namespace Brarovo.Solrivik.Pages
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlFilePath("Pages/InLanding/InLandingPage.xaml")]
     public partial class InLandingPage : InLandingPageXaml {
         
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
@@ -21,7 +20,7 @@ namespace Brarovo.Solrivik.Pages
             NavigationBar = this.FindByName<Brarovo.Solrivik.ContentViews.InetNavigationBar>("NavigationBar");
         }
 
-        private sealed partial class HeaderTemplate
+        private sealed partial class HeadersTemplate
         {
             internal object[] parentValues;
             internal InLandingPage root;

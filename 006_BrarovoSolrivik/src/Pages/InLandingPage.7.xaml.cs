@@ -7,7 +7,7 @@ namespace Brarovo.Solrivik.Pages
 {
     public partial class InLandingPage : InLandingPageXaml
     {
-        private sealed partial class FooterTemplateLoader
+        private sealed partial class FootersTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace Brarovo.Solrivik.Pages {
 
     public partial class InLandingPage : InLandingPageXaml {
-        private sealed partial class anh {
+        private sealed partial class PillsTemplate {
             internal object LoadDataTemplate() {
                 var cardGrid = new Grid() {
                     RowSpacing = 0
@@ -35,13 +35,13 @@ namespace Brarovo.Solrivik.Pages {
                 image.Aspect = Aspect.AspectFill;
                 image.RetryCount = 0;
                 image.SetBinding(CachedImage.SourceProperty, "Image");
-                banner.Children.Add(image);
+                ((System.Collections.Generic.ICollection<View>)banner.Children).Add(image);
 
                 var overlay = new BoxView();
                 SetFullSizeConstraints(overlay);
                 overlay.Opacity = 0.4;
                 overlay.BackgroundColor = Color.Black;
-                banner.Children.Add(overlay);
+                ((System.Collections.Generic.ICollection<View>)banner.Children).Add(overlay);
 
                 var textGrid = new Grid();
                 SetFullSizeConstraints(textGrid);
@@ -82,7 +82,7 @@ namespace Brarovo.Solrivik.Pages {
                 descriptionLabel.Style = FindStyle("InetLabelLightStyle");
                 textGrid.Children.Add(descriptionLabel);
 
-                banner.Children.Add(textGrid);
+                ((System.Collections.Generic.ICollection<View>)banner.Children).Add(textGrid);
                 cardGrid.Children.Add(banner);
 
                 var shortcutsList = new FlowListView();

@@ -1,4 +1,5 @@
 using CarouselView.FormsPlugin.Abstractions;
+using CarouselViewControl = CarouselView.FormsPlugin.Abstractions.CarouselViewControl;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using Brarovo.Solrivik.Comun.Behaviors;
@@ -7,7 +8,6 @@ using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.Utils;
-using Brarovo.Solrivik.ViewModel.Inquietos;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -28,11 +28,6 @@ namespace Brarovo.Solrivik.Pages
         private CachedImage SingleCarouselImage;
         private Grid TextCommentGrid;
         private ExpandableEditor ExpandableEditor;
-
-        public InquietosDetailPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Throws if the key is absent or the resource has another type.
@@ -310,7 +305,7 @@ namespace Brarovo.Solrivik.Pages
             var interviewLayout = new BindableStackLayout();
             Grid.SetRow(interviewLayout, 11);
             interviewLayout.SetBinding(BindableStackLayout.ItemsSourceProperty, "InquietosDetailItem.Interview");
-            interviewLayout.SetValue(BindableStackLayout.ItemTemplateProperty, new DataTemplate(CreateInterviewItemTemplate));
+            interviewLayout.SetValue(BindableStackLayout.ItemTemplateProperty, new DataTemplate(CreateQuestionAnswerView));
             headerGrid.Children.Add(interviewLayout);
 
             // Images
@@ -331,7 +326,7 @@ namespace Brarovo.Solrivik.Pages
             CarouselView.SetValue(CarouselViewControl.InterPageSpacingProperty, 10);
             CarouselView.SetBinding(CarouselViewControl.ItemsSourceProperty, "InquietosDetailItem.Carousel");
             CarouselView.HorizontalOptions = LayoutOptions.FillAndExpand;
-            CarouselView.SetValue(CarouselViewControl.ItemTemplateProperty, new DataTemplate(CreateCarouselItemTemplate));
+            CarouselView.SetValue(CarouselViewControl.ItemTemplateProperty, new DataTemplate(CreateCarouselImageView));
             carouselGrid.Children.Add(CarouselView);
 
             CarouselIndicatorGrid = new Grid
@@ -422,13 +417,5 @@ namespace Brarovo.Solrivik.Pages
             MainGrid.Children.Add(contentGrid);
             Content = MainGrid;
         }
-    }
-
-    /// <summary>
-    /// Non-generic subclass that closes BaseView over the view model type, so the partial page can
-    /// derive from a plain class rather than an open generic.
-    /// </summary>
-    public class InquietosDetailPageXaml : BaseView<InquietosDetailViewModel>
-    {
     }
 }

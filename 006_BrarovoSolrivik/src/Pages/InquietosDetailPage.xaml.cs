@@ -7,18 +7,16 @@ using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.ContentViews;
-using Brarovo.Solrivik.Storage;
 using Brarovo.Solrivik.Utils;
 using Brarovo.Solrivik.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 using CarouselView.FormsPlugin.Abstractions;
+using CarouselViewControl = CarouselView.FormsPlugin.Abstractions.CarouselViewControl;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.Services;
-using Brarovo.Solrivik.Model.Kernel;
-using Brarovo.Solrivik.Helpers;
 
 namespace Brarovo.Solrivik.Pages
 {
@@ -133,14 +131,14 @@ namespace Brarovo.Solrivik.Pages
             // Reset on every status change, then set again only for Opened or Changed.
             keyboardOpened = false;
 
-            if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Changed)
+            if (keyboardStatus == KeyboardStatus.Opening || keyboardStatus == KeyboardStatus.Opened)
             {
                 keyboardOpened = true;
             }
 
             // A closed keyboard ends any pending reply, so the next send posts a new top-level
             // comment. On Android, Hidden counts as closed too.
-            if (keyboardStatus == KeyboardStatus.Closed || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Hidden))
+            if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed))
             {
                 commentIdToAnswer = null;
             }
@@ -152,11 +150,11 @@ namespace Brarovo.Solrivik.Pages
             // bottom safe-area inset minus 1, for example an inset of 34 gives a margin of 33.
             if (Device.RuntimePlatform == Device.iOS)
             {
-                if (keyboardStatus == KeyboardStatus.Hidden)
+                if (keyboardStatus == KeyboardStatus.Closed)
                 {
                     TextCommentGrid.Margin = new Thickness(0, 0, 0, -1);
                 }
-                else if (keyboardStatus == KeyboardStatus.Changed)
+                else if (keyboardStatus == KeyboardStatus.Opened)
                 {
                     TextCommentGrid.Margin = new Thickness(0, 0, 0, this.On<iOS>().SafeAreaInsets().Bottom - 1);
                 }

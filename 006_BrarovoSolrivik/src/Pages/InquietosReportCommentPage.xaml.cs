@@ -1,4 +1,3 @@
-using INET;
 using Brarovo.Solrivik.Comun.Utils;
 
 namespace Brarovo.Solrivik.Pages

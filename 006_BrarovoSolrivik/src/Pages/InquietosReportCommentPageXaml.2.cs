@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.ViewModels;
-using Brarovo.Solrivik.Xam;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Pages

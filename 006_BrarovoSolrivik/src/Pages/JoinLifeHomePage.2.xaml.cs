@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Classes;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;

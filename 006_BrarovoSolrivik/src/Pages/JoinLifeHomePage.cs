@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Plugin.PushNotification;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.Comun.Controls;
 using FFImageLoading.Forms;

@@ -5,7 +5,6 @@ using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.ViewModels.JoinLife;
-using Brarovo.Solrivik.Comun.Messages;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Pages
@@ -60,7 +59,7 @@ namespace Brarovo.Solrivik.Pages
             refreshView.SetBinding(RefreshView.CommandProperty, "RefreshCommand");
             refreshView.SetBinding(RefreshView.IsRefreshingProperty, "IsRefreshing");
 
-            var scrollView = new ScrollView();
+            var scrollView = new Xamarin.Forms.ScrollView();
 
             var contentGrid = new Grid { RowSpacing = 0 };
             contentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
@@ -87,7 +86,7 @@ namespace Brarovo.Solrivik.Pages
                 Aspect = Aspect.AspectFill,
                 RetryCount = 0
             };
-            HomePillImage.SetBinding(CachedImage.SourceProperty, "JoinLifeHeaderHomeItem.HomePill.Image.ImageUrl");
+            HomePillImage.SetBinding(CachedImage.SourceProperty, "JoinLifeHeaderHomeItem.HomePill.MediaItem.ImageUrl");
             HomePill.Children.Add(HomePillImage);
 
             var pillTextGrid = new Grid
@@ -189,7 +188,7 @@ namespace Brarovo.Solrivik.Pages
             JoinLifeListView = new BindableStackLayout { Margin = new Thickness(20, 0, 20, 0) };
             Grid.SetRow(JoinLifeListView, 1);
             JoinLifeListView.SetBinding(BindableStackLayout.ItemsSourceProperty, "JoinLifeHeaderHomeItem.Articles");
-            var articleTemplateLoader = new ArticleItemTemplate { root = this };
+            var articleTemplateLoader = new ArticleTemplate { root = this };
             var articleTemplate = new DataTemplate(articleTemplateLoader.LoadDataTemplate);
             articleTemplateLoader.parentValues = new object[] { articleTemplate, JoinLifeListView, contentGrid, scrollView, refreshView, rootGrid, this };
             JoinLifeListView.SetValue(BindableStackLayout.ItemTemplateProperty, articleTemplate);
@@ -199,9 +198,7 @@ namespace Brarovo.Solrivik.Pages
             Grid.SetRow(podcastsLayout, 2);
             podcastsLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("JoinLifeHeaderHomeItem.PodcastsSections", converter: nullOrEmptyConverter, converterParameter: "true"));
             podcastsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "JoinLifeHeaderHomeItem.PodcastsSections");
-            var podcastTemplateLoader = new PodcastSectionItemTemplate { root = this };
-            var podcastTemplate = new DataTemplate(podcastTemplateLoader.LoadDataTemplate);
-            podcastTemplateLoader.parentValues = new object[] { podcastTemplate, podcastsLayout, contentGrid, scrollView, refreshView, rootGrid, this };
+            var podcastTemplate = new DataTemplate(LoadPodcastSectionTemplate);
             BindableLayout.SetItemTemplate(podcastsLayout, podcastTemplate);
             contentGrid.Children.Add(podcastsLayout);
 

@@ -1,17 +1,9 @@
 using Akavache;
-using Brarovo.Solrivik.Comun.Authentication;
-using Brarovo.Solrivik.Comun.Comun;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Dtos.Api;
-using Brarovo.Solrivik.Comun.Dtos.MyPromos;
 using Brarovo.Solrivik.Comun.Enums;
-using Brarovo.Solrivik.Comun.Infrastructure.Services;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Models;
-using Brarovo.Solrivik.Comun.Query;
 using Brarovo.Solrivik.Comun.Utils;
 using Rg.Plugins.Popup.Extensions;
-using Service.Helper.UserLocated;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -57,7 +49,7 @@ namespace Brarovo.Solrivik.Pages
                 answerLabel.SetValue(HtmlLabelContent.LineSpacingProperty, 1f);
                 answerLabel.SetDynamicResource(Label.FontFamilyProperty, "NeueHelveticaforZenritorRoman");
                 answerLabel.SetDynamicResource(Label.FontSizeProperty, "14HelveticaSize");
-                answerLabel.SetValue(HtmlLabelContent.HtmlOptionsAndroidProperty, HtmlOptionsForAndroidType.Compact);
+                answerLabel.SetValue(HtmlLabelContent.HtmlOptionsAndroidProperty, HtmlOptionsForAndroidType.ModeCompact);
                 answerLabel.SetBinding(Label.TextProperty, "Answer");
 
                 // Question stays first so it remains the tap target above the answer when

@@ -4,20 +4,14 @@ using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.Service;
-using DaldanexPushManager.Core.PushFRPlugin;
-using DaldanexPushManager.Core.Queries;
-using DaldanexPushManager.Core.Utilities;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
-using Plugin.DeviceInfo;
-using WeShare;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using static CarouselView.FormsPlugin.Abstractions.IndicatorsShape;
-using WS = WeShare.Service;
 
 namespace Brarovo.Solrivik.Pages
 {

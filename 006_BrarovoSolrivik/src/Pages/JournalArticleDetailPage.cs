@@ -1,16 +1,11 @@
 using System;
+using System.Linq;
 using Brarovo.Solrivik.Comun.Extensions;
 using Brarovo.Solrivik.ContentViews;
+using Brarovo.Solrivik.ViewModels;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Models;
-using Brarovo.Solrivik.Comun.Models.Languages;
-using Brarovo.Solrivik.Comun.Models.Topics;
-using Brarovo.Solrivik.ViewModels.Journal;
-using Brarovo.Solrivik.Services.Abstraction;
-using Brarovo.Solrivik.Services.Implementation;
 using Brarovo.Solrivik.Utils;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Helpers;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using Brarovo.Solrivik.Comun.Behaviors;
@@ -120,7 +115,7 @@ namespace Brarovo.Solrivik.Pages
             HtmlContent.SetBinding(HtmlLabelContent.ColorProperty, "ForegroundColor");
             HtmlContent.SetValue(HtmlLabelContent.LineSpacingProperty, 0.8f);
             HtmlContent.SetDynamicResource(Label.FontFamilyProperty, "FontFamilyName");
-            HtmlContent.SetValue(HtmlLabelContent.HtmlOptionsAndroidProperty, HtmlOptionsForAndroidType.Compact);
+            HtmlContent.SetValue(HtmlLabelContent.HtmlOptionsAndroidProperty, HtmlOptionsForAndroidType.ModeCompact);
             HtmlContent.SetBinding(Label.TextProperty, "Lead");
 
             var articleInfoGrid = new Grid
@@ -457,19 +452,15 @@ namespace Brarovo.Solrivik.Pages
 
         public void GoToComments(Object sender, EventArgs e)
         {
-            // Remove the higher index first, so index 1 still points at the same child when it is
-            // removed next.
-            MainGrid.Children.Remove(MainGrid.Children[2]);
-            MainGrid.Children.Remove(MainGrid.Children[1]);
-
-            // For Auto rows the numeric value is ignored, so 3 sizes the same as 1.
-            MainGrid.RowDefinitions[0].Height = new GridLength(3, GridUnitType.Auto);
-            MainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-            MainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(3, GridUnitType.Auto) });
-
-            ArticleFlowListView.Scroll(MainGrid, 1);
+            // Scrolls to the first comment and shows the comment box, as ArticleDetailPage does.
+            var firstComment = ArticleFlowListView.FlowItemsSource?.Cast<object>().FirstOrDefault();
+            if (firstComment != null)
+            {
+                ArticleFlowListView.FlowScrollTo(firstComment, ScrollToPosition.MakeVisible, false);
+            }
+            TextCommentGrid.IsVisible = true;
         }
     }
 
-    public class JournalArticleDetailPageXaml : BasePage<JournalArticleDetailViewModel> { }
+    public class JournalArticleDetailPageXaml : ModelBoundContentPage<JournalArticleDetailViewModel> { }
 }

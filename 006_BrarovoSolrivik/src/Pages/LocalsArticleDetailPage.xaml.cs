@@ -14,7 +14,6 @@ using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 [assembly: XamlCompilationAttribute (XamlCompilationOptions.Compile)]
 namespace Brarovo.Solrivik.Pages
 {
-    [XamlFilePath("Pages/Locals/LocalsArticleDetailPage.xaml")]
     public partial class LocalsArticleDetailPage : LocalsArticleDetailPageXaml
     {
         private string commentIdToAnswer;
@@ -133,17 +132,17 @@ namespace Brarovo.Solrivik.Pages
             base.OnKeyboardStatusChanged(keyboardStatus);
             FixBottomSafeAreaMargin(keyboardStatus);
 
-            // Every status other than the two "will be shown" values counts as closed, so the
+            // Every status other than Opening and Opened counts as closed, so the
             // scroll-driven show and hide of the comment bar only acts while the keyboard is down.
             keyboardIsOpened = false;
-            if (keyboardStatus == KeyboardStatus.WillBeShown || keyboardStatus == KeyboardStatus.WillBeShownFromAction)
+            if (keyboardStatus == KeyboardStatus.Opening || keyboardStatus == KeyboardStatus.Opened)
             {
                 keyboardIsOpened = true;
             }
             
             // Closing the keyboard drops the pending answer target, so the next send posts a new
             // comment unless a comment is chosen again.
-            if (keyboardStatus == KeyboardStatus.WillBeHidden || Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.IsHidden)
+            if (keyboardStatus == KeyboardStatus.Closing || Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed)
             {
                 commentIdToAnswer = null;
             }
@@ -153,13 +152,13 @@ namespace Brarovo.Solrivik.Pages
         {
             if (Device.RuntimePlatform == Device.iOS)
             {
-                if (keyboardStatus == KeyboardStatus.IsHidden)
+                if (keyboardStatus == KeyboardStatus.Closed)
                 {
                     // On iOS a closed keyboard sets the bottom margin to -1; opening from an
                     // action lifts the bar by the bottom safe-area inset minus that 1 point.
                     TextCommentGrid.Margin = new Thickness(0, 0, 0, -1);
                 }
-                else if (keyboardStatus == KeyboardStatus.WillBeShownFromAction)
+                else if (keyboardStatus == KeyboardStatus.Opened)
                 {
                     TextCommentGrid.Margin = new Thickness(0, 0, 0, On<iOS>().SafeAreaInsets().Bottom - 1);
                 }

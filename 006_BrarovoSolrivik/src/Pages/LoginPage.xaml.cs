@@ -33,9 +33,9 @@ namespace Brarovo.Solrivik.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
 
-            if (keyboardStatus == KeyboardStatus.WillHide || keyboardStatus == KeyboardStatus.WillShow)
+            if (keyboardStatus == KeyboardStatus.Closing || keyboardStatus == KeyboardStatus.Opening)
             {
-                this.ResizePage(keyboardStatus == KeyboardStatus.WillHide);
+                this.ResizePage(keyboardStatus == KeyboardStatus.Closing);
             }
         }
 		

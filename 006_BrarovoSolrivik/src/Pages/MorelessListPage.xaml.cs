@@ -1,7 +1,5 @@
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Managers.Navigation;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Service.Log;
 using Xamarin.Forms;
 using static Brarovo.Solrivik.ContentViews.InetNavigationBar;
 

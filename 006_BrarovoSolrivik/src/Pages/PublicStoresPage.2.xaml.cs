@@ -1,11 +1,6 @@
-using Brarovo.Solrivik.Comun.Constantes;
-using Brarovo.Solrivik.Pages.Menu;
 using Brarovo.Solrivik.Service;
-using DaldanexPushManager;
-using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.PushNotification;
 using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;

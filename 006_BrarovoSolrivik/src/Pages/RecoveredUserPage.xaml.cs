@@ -8,11 +8,7 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.ContentViews;
-using Brarovo.Solrivik.Comun.Debug;
-using Brarovo.Solrivik.Comun.Log;
 using Brarovo.Solrivik.Comun.Utils;
-using Device = Brarovo.Solrivik.Comun.Utils.Device;
-using Brarovo.Solrivik.Comun.Service;
 using Brarovo.Solrivik.Comun.Localization;
 
 namespace Brarovo.Solrivik.Pages
@@ -21,7 +17,7 @@ namespace Brarovo.Solrivik.Pages
     /// The XAML root element names this type, so the generated partial class derives from it;
     /// renaming it breaks the page markup.
     /// </summary>
-    public class RecoveredUserPageXaml : BasePage { }
+    public class RecoveredUserPageXaml : ModelBoundContentPage<Brarovo.Solrivik.ViewModels.RecoveredUserViewModel> { }
 
      [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RecoveredUserPage : RecoveredUserPageXaml

@@ -6,6 +6,8 @@ using Brarovo.Solrivik.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
+using InetEntry = Brarovo.Solrivik.ContentViews.InetEntry;
+using ScrollView = Xamarin.Forms.ScrollView;
 namespace Brarovo.Solrivik.Pages
 {
 	public partial class ResetPasswordPage : ResetPasswordPageXaml
@@ -42,7 +44,7 @@ namespace Brarovo.Solrivik.Pages
 			Grid.SetRow(NavigationBar, 0);
 			NavigationBar.SetBinding(InetNavigationBar.NavigationPageProperty, new Binding("Navigation"));
 			NavigationBar.SetValue(InetNavigationBar.LeftIconActionProperty, InetNavigationBar.NavigationAction.Back);
-			NavigationBar.NavigationTheme = Theme.LIGHT;
+			NavigationBar.NavigationTheme = Theme.Light;
 			NavigationBar.Title = Translate("inet_recPass_title");
 			MainGrid.Children.Add(NavigationBar);
 

@@ -136,13 +136,13 @@ namespace Brarovo.Solrivik.Pages
 
             keyboardIsOpened = false;
 
-            if (keyboardStatus == KeyboardStatus.SHOWED || keyboardStatus == KeyboardStatus.CHANGING_POSITION)
+            if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Opening)
             {
                 keyboardIsOpened = true;
             }
 
-            if (keyboardStatus == KeyboardStatus.CHANGING ||
-                (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.HIDED))
+            if (keyboardStatus == KeyboardStatus.Closing ||
+                (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed))
             {
                 // Leaving reply mode here means the next send goes out as a new comment unless a
                 // reply is requested again.
@@ -154,11 +154,11 @@ namespace Brarovo.Solrivik.Pages
         {
             if (Device.RuntimePlatform == Device.iOS)
             {
-                if (keyboardStatus == KeyboardStatus.HIDED)
+                if (keyboardStatus == KeyboardStatus.Closed)
                 {
                     TextCommentGrid.Margin = new Thickness(0, 0, 0, -1);
                 }
-                else if (keyboardStatus == KeyboardStatus.SHOWED)
+                else if (keyboardStatus == KeyboardStatus.Opened)
                 {
                     // With the keyboard shown the grid is lifted by the bottom safe-area inset
                     // less one point; with an inset of 34 the bottom margin becomes 33.

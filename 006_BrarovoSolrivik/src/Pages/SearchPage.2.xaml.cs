@@ -2,16 +2,14 @@ using System.Linq;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Pages.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : SearchPageXaml
     {
-        private sealed partial class ContactTemplate
+        private sealed partial class PeopleItemTemplate
         {
             internal object LoadDataTemplate()
             {

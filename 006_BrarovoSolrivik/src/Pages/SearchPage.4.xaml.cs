@@ -1,9 +1,6 @@
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Models.Profiles;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Pages.Generic;
-using Brarovo.Solrivik.Service.Services.Profile;
 using GarroRia.Plugin.Pkpass;
 using Xamarin.Forms;
 

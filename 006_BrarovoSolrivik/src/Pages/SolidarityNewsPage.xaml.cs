@@ -27,7 +27,7 @@ namespace Brarovo.Solrivik.Pages
 			// Refrescamos datos
 			BindingContext.Init(false);
 			// Not awaited; the list fills in after the page is shown.
-			BindingContext.GetSolidarityListAsync().ConfigureAwait(false);
+			BindingContext.GetSolidarityListAsync(0).ConfigureAwait(false);
 		}
 
 		protected override void OnDisappearing()
@@ -47,7 +47,7 @@ namespace Brarovo.Solrivik.Pages
 				// set.
 				if (solidarityItem != null && viewModel?.SolidaritiesItem != null && viewModel.SolidaritiesItem.LastOrDefault() == solidarityItem)
 				{
-						viewModel.GetSolidarityListAsync().ConfigureAwait(false);
+						viewModel.GetSolidarityListAsync(0).ConfigureAwait(false);
 				}
 			}
 		}

@@ -92,7 +92,7 @@ namespace Brarovo.Solrivik.Pages
             {
                 // On Android, pull-to-refresh is off while the user drags the carousel, so a swipe
                 // inside the header does not trigger a refresh.
-                FlowListView.IsPullToRefreshEnabled = !(e == CarouselState.UserInteraction);
+                FlowListView.IsPullToRefreshEnabled = !(e == CarouselState.Dragging);
             }
         }
 

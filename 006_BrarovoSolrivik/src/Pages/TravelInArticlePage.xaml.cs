@@ -105,18 +105,18 @@ namespace Brarovo.Solrivik.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
             
-            // Reset on every status change, so only WILL_SHOW or WILL_CHANGE leave it true; any
+            // Reset on every status change, so only Opening or Opened leave it true; any
             // hide event clears it.
             this.keyboardIsOpened = false;
 
-            if (keyboardStatus == KeyboardStatus.WILL_SHOW || keyboardStatus == KeyboardStatus.WILL_CHANGE)
+            if (keyboardStatus == KeyboardStatus.Opening || keyboardStatus == KeyboardStatus.Opened)
             {
                 keyboardIsOpened = true;
             }
             
             // Once the keyboard closes, the next send posts a new comment instead of an answer.
-            // Android also clears it on DID_HIDE.
-            if (keyboardStatus == KeyboardStatus.WILL_HIDE || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.DID_HIDE))
+            // Android also clears it on Closed.
+            if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed))
             {
                 this.commentIdToAnswer = null;
             }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.Pages
 {
-    [XamlFilePath("Pages/TravelIn/TravelInPage.xaml")]
     public partial class TravelInPage : TravelInPageXaml
     {
         public TravelInPage()

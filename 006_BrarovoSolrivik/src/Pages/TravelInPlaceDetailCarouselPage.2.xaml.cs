@@ -1,13 +1,10 @@
 using Brarovo.Solrivik.Comun.Behaviors;
-using Brarovo.Solrivik.Comun.Comun.Controls;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Statics;
 using Brarovo.Solrivik.ContentViews;
 using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.Services;
-using Brarovo.Solrivik.Service.Objects;
 using Brarovo.Solrivik.Utils;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;

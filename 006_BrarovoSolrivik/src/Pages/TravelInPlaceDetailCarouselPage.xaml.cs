@@ -82,15 +82,15 @@ namespace Brarovo.Solrivik.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
 
-            // FOCUS_CHANGED counts as open so the comment box stays visible while focus moves
+            // Opening counts as open so the comment box stays visible while focus moves
             // between fields.
-            keyboardOpened = (keyboardStatus == KeyboardStatus.SHOW || keyboardStatus == KeyboardStatus.FOCUS_CHANGED);
+            keyboardOpened = (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Opening);
 
             // iOS raises no focus-changed status and Android raises no hide status, so the reply
-            // target is cleared on HIDE, or on UNKNOWN under Android, and the next send posts a
+            // target is cleared on Closing, or on Closed under Android, and the next send posts a
             // new comment.
-            if (keyboardStatus == KeyboardStatus.HIDE ||  // En iOS no se permite el focus-changed
-                (Device.RuntimePlatform == "Android" && keyboardStatus == KeyboardStatus.UNKNOWN)) // En Android no tenemos el hide-keyboard
+            if (keyboardStatus == KeyboardStatus.Closing ||  // En iOS no se permite el focus-changed
+                (Device.RuntimePlatform == "Android" && keyboardStatus == KeyboardStatus.Closed)) // En Android no tenemos el hide-keyboard
             {
                 commentIdToAnswer = null;
             }

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.Pages
 {
-    [XamlFilePath("Pages/TravelIn/TravelInPlacesPage.xaml")]
     public partial class TravelInPlacesPage : TravelInPlacesPageXaml
     {
         public TravelInPlacesPage()

@@ -1,6 +1,5 @@
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.pages.ZCH;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -120,16 +120,16 @@ namespace Brarovo.Solrivik.Pages
             base.OnKeyboardStatusChanged(keyboardStatus);
             FixBottomSafeAreaMargin(keyboardStatus);
 
-            // This is reset on every status change, so only WillShow and DidShow leave the
+            // This is reset on every status change, so only Opening and Opened leave the
             // keyboard counted as open.
             keyboardIsOpened = false;
 
-            if (keyboardStatus == KeyboardStatus.KeyboardStatusWillShow || keyboardStatus == KeyboardStatus.KeyboardStatusDidShow)
+            if (keyboardStatus == KeyboardStatus.Opening || keyboardStatus == KeyboardStatus.Opened)
                 keyboardIsOpened = true;
 
             // Once the keyboard is hidden, the answer target is cleared, so the next send posts a
-            // new comment. On Android a frame change also clears it.
-            if (keyboardStatus == KeyboardStatus.KeyboardStatusDidHide || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.KeyboardStatusDidChangeFrame))
+            // new comment. On Android Closed also clears it.
+            if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed))
                 commentIdToAnswer = null;
         }
 
@@ -137,15 +137,15 @@ namespace Brarovo.Solrivik.Pages
         {
             if (Device.RuntimePlatform == Device.iOS)
             {
-                if (keyboardStatus == KeyboardStatus.KeyboardStatusDidChangeFrame)
+                if (keyboardStatus == KeyboardStatus.Closed)
                 {
-                    // On iOS a keyboard frame change sets the bottom margin to -1 and returns
+                    // On iOS a closed keyboard sets the bottom margin to -1 and returns
                     // early. That skips the safe-area adjustment below.
                     TextCommentGrid.Margin = new Thickness(0, 0, 0, -1);
                     return;
                 }
 
-                if (keyboardStatus == KeyboardStatus.KeyboardStatusWillShow)
+                if (keyboardStatus == KeyboardStatus.Opening)
                 {
                     // On iOS, when the keyboard is about to show, the bottom margin is set to the
                     // safe-area inset minus 1. With a 34 inset, for example, the bar's margin is

@@ -118,7 +118,7 @@ namespace Brarovo.Solrivik.Pages
 				ExpandableEditor.Focus();
 			}
 
-			// Assigned after Focus so the Android SoonToBeShown reset cannot clear it.
+			// Assigned after Focus so the Android Closed reset cannot clear it.
 			commentIdToAnswer = commentId;
             IParentCommentRow comment = BindingContext?.Comments?.GetParentComment(commentId);
 			await Task.Delay(350); // Needs some delay after keyboard shows
@@ -129,20 +129,20 @@ namespace Brarovo.Solrivik.Pages
 		{
 			base.OnKeyboardStatusChanged(keyboardStatus);
 			
-			// SoonToBeHidden still counts as open, so the box is not hidden while the keyboard is
-			// animating away.
+			// Opening counts as open too, so the box is not hidden while the keyboard is
+			// animating in.
 			keyboardIsOpened = false;
-			if (keyboardStatus == KeyboardStatus.Shown || keyboardStatus == KeyboardStatus.SoonToBeHidden)
+			if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Opening)
 			{
 				keyboardIsOpened = true;
 			}
 
 			// Leaving the keyboard drops the reply target, so the next send posts a top-level
-			// comment. On Android this also happens when the keyboard is about to show, so the
+			// comment. On Android this also happens on Closed, so the
 			// target must be set after focusing; OpenKeyboardAndScrollToAnswerAsync focuses first,
 			// then assigns.
-			if (keyboardStatus == KeyboardStatus.Hidden 
-			                       || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.SoonToBeShown))
+			if (keyboardStatus == KeyboardStatus.Closing 
+			                       || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed))
 			{
 				commentIdToAnswer = null;
 			}

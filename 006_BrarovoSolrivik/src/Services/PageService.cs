@@ -1,14 +1,16 @@
 using System;
 using System.Threading.Tasks;
+using Brarovo.Solrivik.BoostTheChange.Pages;
+using Brarovo.Solrivik.BoostTheChange.ViewModels;
 using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Facades;
 using Brarovo.Solrivik.InStories.Pages;
 using Brarovo.Solrivik.InStories.Services;
 using Brarovo.Solrivik.InStories.ViewModels;
 using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service.Model;
+using Brarovo.Solrivik.Tablon.Pages;
 using Brarovo.Solrivik.ViewModels;
 using Brarovo.Solrivik.WeShare.Pages;
 using Brarovo.Solrivik.WeShare.ViewModels;
@@ -23,14 +25,15 @@ namespace Brarovo.Solrivik.Services
     public class PageService : IPageService
     {
         private ISRootPage isRootPage;
-        private TablonShellPage tablonShellPage;
+        private TBRootPage tablonShellPage;
         private WSRootPage wSRootPage;
+        private BCRootPage bcRootPage;
 
         public void OpenInet(bool reuseInstance = true, Page page = null)
         {
             // Franchisee users get the given page directly as main page, without the RootPage
             // wrapper, so page may be null here.
-            if (Globals.Globals.IsFranchisee)
+            if (Comun.Utils.Globals.Globals.IsFranchisee)
             {
                 App.CurrentApp.ChangeMainPageOnMainThread(page);
             }
@@ -45,7 +48,7 @@ namespace Brarovo.Solrivik.Services
 
         public async Task OpenInetAsync(bool reuseInstance = true, Page page = null)
         {
-            if (Globals.Globals.IsFranchisee)
+            if (Comun.Utils.Globals.Globals.IsFranchisee)
             {
                 await App.CurrentApp.ChangeMainPageOnMainThreadAsync(page);
             }
@@ -99,8 +102,7 @@ namespace Brarovo.Solrivik.Services
             // Created once and reused on later calls.
             if (this.tablonShellPage == null)
             {
-                this.tablonShellPage = new TablonShellPage();
-                this.tablonShellPage.BindingContext = new TablonShellViewModel();
+                this.tablonShellPage = new TBRootPage(null);
             }
 
             await App.CurrentApp.ChangeMainPageOnMainThreadAsync(this.tablonShellPage);
@@ -152,13 +154,69 @@ namespace Brarovo.Solrivik.Services
             });
         }
 
+        public async Task OpenBoostTheChangeAsync(BoostTheChangePageType pageType = BoostTheChangePageType.HOME, string param = null)
+        {
+            await Task.Delay(100); // El delay es para animar la transicion entre OnResume y el nuevo mainpage
+            // Created once and reused on later calls; each call opens the requested page in it.
+            if (this.bcRootPage == null)
+            {
+                this.bcRootPage = new BCRootPage
+                {
+                    BindingContext = new BCRootViewModel()
+                };
+            }
+
+            await this.bcRootPage.OpenAsync(pageType, param);
+
+            await App.CurrentApp.ChangeMainPageOnMainThreadAsync(this.bcRootPage);
+        }
+
+        /// <summary>
+        /// Hides the INET slide-up menu.
+        /// </summary>
+        public void HideMenu()
+        {
+            RootPage.Instance().HideSlideUpMenu();
+        }
+
+        /// <summary>
+        /// Shows the INET slide-up menu again.
+        /// </summary>
+        public void ShowMenu()
+        {
+            RootPage.Instance().ShowSlideUpMenu();
+        }
+
+        public bool SlideUpMenuIsVisible()
+        {
+            return RootPage.Instance().IsSlideUpMenuVisible;
+        }
+
+        /// <summary>
+        /// The navigation of the INET root page's stack.
+        /// </summary>
+        public INavigation GetNavigationRootPage()
+        {
+            return RootPage.Instance().CurrentNavigation.Navigation;
+        }
+
+        public void SubscribeToUpdateOSAppTheme(EventHandler<OSAppTheme> handler)
+        {
+            App.UpdateOSAppTheme += handler;
+        }
+
+        public void UnsubscribeToUpdateOSAppTheme(EventHandler<OSAppTheme> handler)
+        {
+            App.UpdateOSAppTheme -= handler;
+        }
+
         /// <summary>
         /// True when the main page belongs to one of the non-intranet areas or is the blank page.
         /// </summary>
         public bool IsNotInet()
         {
             var mainPage = App.CurrentApp.MainPage;
-            return mainPage is TablonShellPage || mainPage is ISRootPage || mainPage is WSRootPage || mainPage is BlankPage;
+            return mainPage is TBRootPage || mainPage is ISRootPage || mainPage is WSRootPage || mainPage is BCRootPage || mainPage is BlankPage;
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Model;
+using Brarovo.Solrivik.ViewModels;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Services

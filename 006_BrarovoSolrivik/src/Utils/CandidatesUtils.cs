@@ -12,7 +12,7 @@ namespace Brarovo.Solrivik.Utils
         /// Codes are compared as exact strings "100" to "118"; any other code, including null,
         /// gives an empty string. A null exception argument throws.
         /// </summary>
-        public static string ExceptionCodeTranslation(CandidatesExceptionResponse exception)
+        public static string ExceptionCodeTranslation(CandidatesException exception)
         {
             var message = string.Empty;
 

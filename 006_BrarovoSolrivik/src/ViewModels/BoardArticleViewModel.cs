@@ -265,7 +265,7 @@ namespace Brarovo.Solrivik.ViewModels
                 if (comments != null)
                 {
                     Comments.AddRange(
-                        comments.Select((c) => new BoardCommentItem(c, currentUser)).ToList());
+                        comments.Select((c) => new BoardCommentItem(c, currentUser)).ToList<IParentCommentRow>());
                 }                    
             }
             catch (Exception e)
@@ -307,7 +307,7 @@ namespace Brarovo.Solrivik.ViewModels
                     if (comments != null)
                     {
                         Comments.AddRange(
-                            comments.Select((c) => new BoardCommentItem(c, currentUser)).ToList());
+                            comments.Select((c) => new BoardCommentItem(c, currentUser)).ToList<IParentCommentRow>());
                     }
                         
                 }
@@ -332,7 +332,7 @@ namespace Brarovo.Solrivik.ViewModels
                 var answers = await boardsService.GetAnswersAsync(comment.AnswerRequest);
                 if (answers != null)
                 {
-                    Comments.AddRange(answers.Select((a) => new BoardAnswerItem(a, currentUser)).ToList(), comment, true);
+                    Comments.AddRange(answers.Select((a) => new BoardAnswerItem(a, currentUser)).ToList<IChildCommentRow>(), comment, true);
                     // The reply page advances only after a non-null response, unlike top-level
                     // comments, so a failed fetch retries the same page.
                     comment.AnswerRequest.IncrementPage();
@@ -457,7 +457,7 @@ namespace Brarovo.Solrivik.ViewModels
                     // this method returns before the user answers.
                     Device.BeginInvokeOnMainThread(async () => 
                         {
-                            var ret = await Brarovo.Solrivik.Utils.PopupUtils.ShowDialog(
+                            await Brarovo.Solrivik.Utils.PopupUtils.ShowDialog(
                                 Navigation, 
                                 TextResources.delete,
                                 TextResources.inet_articleComments_deleteInfo,
@@ -469,7 +469,7 @@ namespace Brarovo.Solrivik.ViewModels
                                     RemoveCommentAsync(boardCommentItem).ConfigureAwait(false);
                                 },
                                 null,
-                                TypePopupEnum.Standard);
+                                TypePopupEnum.WARNING);
                         }
                     );
                 }
@@ -561,7 +561,7 @@ namespace Brarovo.Solrivik.ViewModels
                 isOpeningDocument = true;
                 var downloadPage =  new DownloadPage
                 {
-                    BindingContext = new DownloadViewModel(new Model.DownloadItem(document.FileName, document.Url), false)
+                    BindingContext = new DownloadViewModel(new DownloadItem(document.FileName, document.Url), false)
                 };
                 await RootPage.Instance().ShowModalAsync(downloadPage);
             }

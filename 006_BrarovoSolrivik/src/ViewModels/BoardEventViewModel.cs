@@ -360,7 +360,7 @@ namespace Brarovo.Solrivik.ViewModels
           // may resume on another thread.
           Device.BeginInvokeOnMainThread(async () =>
           {
-            await Navigation.ShowDialog(TextResources.delete, TextResources.inet_articleComments_deleteInfo, TextResources.confirm_yes, TextResources.confirm_no, (sender, param) =>
+            await PopupUtils.ShowDialog(Navigation, TextResources.delete, TextResources.inet_articleComments_deleteInfo, TextResources.confirm_yes, TextResources.confirm_no, (sender, param) =>
             {
               RemoveCommentAsync(boardCommentItem).ConfigureAwait(false);
             });

@@ -9,7 +9,6 @@ using Xamarin.Forms;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Request;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Extensions;
 using Brarovo.Solrivik.Services;
 
 namespace Brarovo.Solrivik.ViewModels

@@ -1,7 +1,6 @@
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.HybridWebView;
 using Brarovo.Solrivik.Comun.ViewModels;
 using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.Pages;
@@ -197,22 +196,22 @@ namespace Brarovo.Solrivik.ViewModels
                 // status entry, which ends the loop; items after it keep their default flags.
                 foreach (var item in StatusItems)
                 {
-                    // Only for NEW challenges step
-                    if (item.Status == ChallengeStatus.New)
+                    // Only for opened challenges step
+                    if (item.Status == ChallengeStatus.opened)
                     {
                         var formStatus = ChallengesStatusItem.ChallengeStatus[item.Name];
 
                         switch (formStatus)
                         {
-                            case ChallengeFormStatus.Sent:
+                            case ChallengeFormStatus.completed:
                                 // Always true inside this branch, because the enclosing check
-                                // already limits items to New status.
-                                if (item.Status != ChallengeStatus.Blocked){
+                                // already limits items to opened status.
+                                if (item.Status != ChallengeStatus.closed){
                                     item.Available = true;
                                 }                            
                                 break;
-                            // A form in New status marks the item Completed, not Available.
-                            case ChallengeFormStatus.New:
+                            // A pending form marks the item Completed, not Available.
+                            case ChallengeFormStatus.pending:
                                 item.Completed = true;
                                 break;
                         }
@@ -263,7 +262,7 @@ namespace Brarovo.Solrivik.ViewModels
 
             routes.Add("/changemaker");
 
-            var url = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(currentTab, routes);
+            var url = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(currentTab, routes, null);
 
             return url;
         }

@@ -95,7 +95,7 @@ namespace Brarovo.Solrivik.ViewModels
         /// </summary>
         private void OnToggledCommandHandler(SolviTroPreferenceGroup group)
         {
-            if ((group.StatusState == GroupStatus.On && group.StatusActive) || (group.StatusState == GroupStatus.Off && !group.StatusActive))
+            if ((group.StatusState == GroupStatus.Active && group.StatusActive) || (group.StatusState == GroupStatus.Inactive && !group.StatusActive))
             {
                 if (ActualSelections.ContainsKey(group.CustomGroupId))
                 {

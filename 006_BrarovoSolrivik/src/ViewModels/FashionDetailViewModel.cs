@@ -14,10 +14,8 @@ using Comun_Localization = Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Service_Model = Brarovo.Solrivik.Service.Model;
 using Service_Request = Brarovo.Solrivik.Service.Request;
-using Service_Response = Brarovo.Solrivik.Service.Response;
 using Brarovo.Solrivik.Services;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Extension;
 using Brarovo.Solrivik.Utils;
 
 namespace Brarovo.Solrivik.ViewModels
@@ -338,7 +336,7 @@ namespace Brarovo.Solrivik.ViewModels
                         await PopupUtils.ShowDialog(Navigation, Comun_Localization.TextResources.delete,
                               Comun_Localization.TextResources.inet_articleComments_deleteInfo,
                               Comun_Localization.TextResources.confirm_yes, Comun_Localization.TextResources.confirm_no,
-                              PopupRemoveCommentAction, null, Comun_Utils.TypePopupEnum.Comments);
+                              PopupRemoveCommentAction, null, Comun_Utils.TypePopupEnum.WARNING);
                     });
                 }
             }
@@ -404,7 +402,7 @@ namespace Brarovo.Solrivik.ViewModels
                 }
                 else
                 {
-                    fashionReportCommentPage.BindingContext.IdNewsComment = commentItem.Id;
+                    fashionReportCommentPage.BindingContext.IdNewsComment = commentItem.IdComment;
                 }
                 await PushAsync(fashionReportCommentPage);
             }

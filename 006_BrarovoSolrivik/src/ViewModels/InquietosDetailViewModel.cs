@@ -480,7 +480,7 @@ namespace Brarovo.Solrivik.ViewModels
                 }
                 else
                 {
-                    inquietosReportCommentPage.BindingContext.IdComment = commentItem.Id;
+                    inquietosReportCommentPage.BindingContext.IdComment = commentItem.IdComment;
                 }
                 await PushAsync(inquietosReportCommentPage);
             }
@@ -584,7 +584,7 @@ namespace Brarovo.Solrivik.ViewModels
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         await PopupUtils.ShowDialog(Navigation, TextResources.delete, TextResources.inet_articleComments_deleteInfo,
-                        TextResources.confirm_yes, TextResources.confirm_no, PopupRemoveCommentAction, typePopupMessage: TypePopupEnum.WITHOUT_IMAGE_ADVICE);
+                        TextResources.confirm_yes, TextResources.confirm_no, PopupRemoveCommentAction, typePopupMessage: TypePopupEnum.WARNING);
                     });
                 }
 

@@ -161,7 +161,7 @@ namespace Brarovo.Solrivik.ViewModels
                 {
                     // IsCommentsLoaded is set only when the service returns a list. A null
                     // response leaves the list empty and the flag unchanged.
-                    Comments.AddRange(response.Select(c => new JoinLifeCommentItem(c, currentUser)).ToList());
+                    Comments.AddRange(response.Select(c => new JoinLifeCommentItem(c, currentUser)).ToList<IParentCommentRow>());
                     IsCommentsLoaded = true;
                 }
             }
@@ -275,7 +275,7 @@ namespace Brarovo.Solrivik.ViewModels
                     IList<ArticleComment> response = await joinLifeService.GetCommentsAsync(commentsRequest);
                     if (response != null)
                     {
-                        Comments.AddRange(response.Select(c => new JoinLifeCommentItem(c, currentUser)).ToList());
+                        Comments.AddRange(response.Select(c => new JoinLifeCommentItem(c, currentUser)).ToList<IParentCommentRow>());
                     }
                 }
             }
@@ -299,7 +299,7 @@ namespace Brarovo.Solrivik.ViewModels
                 {
                     // New replies are inserted under their parent comment, not at the end of the
                     // list.
-                    Comments.AddRange(response.Select(a => new JoinLifeAnswerItem(a, currentUser)).ToList(), comment, true);
+                    Comments.AddRange(response.Select(a => new JoinLifeAnswerItem(a, currentUser)).ToList<IChildCommentRow>(), comment, true);
                     // The reply page advances only after a non-null response. A failed or null
                     // fetch will ask for the same page again next time.
                     comment.AnswerRequest.IncrementPage();
@@ -491,7 +491,7 @@ namespace Brarovo.Solrivik.ViewModels
                                 RemoveCommentAsync(joinArticleCommentItem).ConfigureAwait(false);
                             },
                             null,
-                            TypePopupEnum.Comment
+                            TypePopupEnum.WARNING
                         );
                     });
                 }
@@ -560,7 +560,7 @@ namespace Brarovo.Solrivik.ViewModels
                 }
                 else
                 {
-                    zchReportCommentPage.BindingContext.IdComment = commentItem.Id;
+                    zchReportCommentPage.BindingContext.IdComment = commentItem.IdComment;
                 }
                 await PushAsync(zchReportCommentPage);
             }

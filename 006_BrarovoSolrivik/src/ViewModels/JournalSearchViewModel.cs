@@ -178,8 +178,7 @@ namespace Brarovo.Solrivik.ViewModels
 
         private async Task<IEnumerable<JournalSearchItem>> GetArticlesBySearchInput(string inputSearch)
         {
-            string articleStructureId = ((Dictionary<string, object>)ConfigurationFacade.Configuration.Journal)["articleStructureId"].ToString();
-            var request = new JournalArticleSearchRequest(articleStructureId, inputSearch);
+            var request = new JournalArticleSearchRequest(inputSearch);
 
             var searchResult = await JournalService.GetArticlesByInputSearch(request);
 

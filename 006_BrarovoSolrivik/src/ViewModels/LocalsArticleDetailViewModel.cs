@@ -817,7 +817,7 @@ namespace Brarovo.Solrivik.ViewModels
 				}
 				else
 				{
-					localsReportCommentPage.BindingContext.IdComment = commentItem.Id;
+					localsReportCommentPage.BindingContext.IdComment = commentItem.IdComment;
 				}
 				
 				await PushAsync(localsReportCommentPage);

@@ -213,7 +213,7 @@ namespace Brarovo.Solrivik.ViewModels
 
             try
             {
-                BaseViewModel nViewModel = new LocalsArticleDetailViewModel(localsArticleItem);
+                var nViewModel = new LocalsArticleDetailViewModel(localsArticleItem);
                 ((IFriendlyUrl)nViewModel).FriendlyUrl = FriendlyUrl;
                 nViewModel.Title = Title;
                 var detailPage = new LocalsArticleDetailPage

@@ -11,7 +11,9 @@ using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Model;
+using Brarovo.Solrivik.Service.Request;
 using Brarovo.Solrivik.Service.Services;
+using Brarovo.Solrivik.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.ViewModels
@@ -22,7 +24,7 @@ namespace Brarovo.Solrivik.ViewModels
     /// </summary>
     public class ProfileViewModel : BaseViewModel
     {
-        readonly IUserService userService = DependencyService.Get<IUserService>();
+        readonly IUserPhotoService userPhotoService = DependencyService.Get<IUserPhotoService>();
         readonly ILoginService loginService = DependencyService.Get<ILoginService>();
         readonly IPlatformService platformService = DependencyService.Get<IPlatformService>();
         readonly IPicturePickerService picturePickerService = DependencyService.Get<IPicturePickerService>();
@@ -299,13 +301,13 @@ namespace Brarovo.Solrivik.ViewModels
         {
             try
             {
-                var updatedPhoto = await userService.UpdateUserPhoto(imageAsBytes);
+                var updatedPhoto = await userPhotoService.UpdateUserPhoto(new UserPhotoRequest(), imageAsBytes, null);
                 // The stored login data is reloaded here instead of using the bound User, so the
                 // change is applied to the persisted copy.
                 User user = PreferencesServiceFacade.GetKey<User>(PreferencesServiceFacade.Enviroment, PreferencesKeys.LOGIN_DATA);
 
-                // If the backend returns no PortraitId, the previous photo URL is kept.
-                user.UrlFoto = updatedPhoto?.PortraitId ?? user.UrlFoto;
+                // If the backend returns no photo URL, the previous one is kept.
+                user.UrlFoto = updatedPhoto?.PhotoMedia?.Url ?? user.UrlFoto;
                 PreferencesServiceFacade.SetKey(PreferencesServiceFacade.Enviroment, PreferencesKeys.LOGIN_DATA, user);
                 // ReloadGecoUser is fire-and-forget; RefreshUserData then rebinds User and the
                 // photo from the updated preferences.
@@ -321,7 +323,7 @@ namespace Brarovo.Solrivik.ViewModels
                         Navigation,
                         string.Format(TextResources.popup_title_error_code, 1004),
                         TextResources.inet_profile_popup_error_backend_description,
-                        TypePopupEnum.Info);
+                        TypePopupEnum.INFO);
             }
         }
 

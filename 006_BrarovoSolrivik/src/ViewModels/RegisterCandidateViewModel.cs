@@ -282,7 +282,7 @@ namespace Brarovo.Solrivik.ViewModels
 
                 // Any exception from the service call or from building the popups falls into the
                 // catch below and shows the generic error.
-                CandidatesResponse response = await candidateService.RegisterCandidate(filter);
+                CandidateUser response = await candidateService.RegisterCandidate(filter);
                 var c = response?.Data;
 
                 // A null response is turned into an exception so it reaches the same generic error
@@ -296,7 +296,7 @@ namespace Brarovo.Solrivik.ViewModels
                     PopupUtils.ShowMessage(Navigation,
                         String.Format(TextResources.popup_title_error_code, response.HttpCode),
                         CandidatesUtils.ExceptionCodeTranslation(response.Exception),
-                        TypePopupEnum.Error,
+                        TypePopupEnum.ERROR,
                         false);
                 }
                 else if (response.HttpCode == "200")
@@ -304,7 +304,7 @@ namespace Brarovo.Solrivik.ViewModels
                     PopupUtils.ShowMessage(Navigation,
                         TextResources.inet_candidates_area,
                         TextResources.inet_candidates_register,
-                        TypePopupEnum.Success,
+                        TypePopupEnum.INFO,
                         false);
                 }
                 else
@@ -312,16 +312,16 @@ namespace Brarovo.Solrivik.ViewModels
                     PopupUtils.ShowMessage(Navigation,
                         String.Format(TextResources.popup_title_error_code, response.HttpCode),
                         TextResources.inet_candidates_register_error,
-                        TypePopupEnum.Error,
+                        TypePopupEnum.ERROR,
                         false);
                 }
             }
             catch (Exception)
             {
                 PopupUtils.ShowMessage(Navigation,
-                    String.Format(TextResources.popup_title_error_code),
+                    TextResources.popup_title_error,
                     TextResources.inet_candidates_register_error,
-                    TypePopupEnum.Error,
+                    TypePopupEnum.ERROR,
                     false);
             }
         }

@@ -385,13 +385,13 @@ namespace Brarovo.Solrivik.ViewModels
                     // inside RemoveCommentAsync.
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => 
                     { 
-                        var shouldCustomPopup = await Brarovo.Solrivik.Utils.PopupUtils.ShowDialog(this.Navigation,
+                        await Brarovo.Solrivik.Utils.PopupUtils.ShowDialog(this.Navigation,
                         Brarovo.Solrivik.Comun.Localization.TextResources.delete,
                         Brarovo.Solrivik.Comun.Localization.TextResources.inet_articleComments_deleteInfo,
                         Brarovo.Solrivik.Comun.Localization.TextResources.confirm_yes, 
                         Brarovo.Solrivik.Comun.Localization.TextResources.confirm_no,
                         (sender, e) => this.RemoveCommentAsync(travelInArticleCommentItem).ConfigureAwait(false),
-                        null, Brarovo.Solrivik.Comun.Utils.TypePopupEnum.YesNo);
+                        null, Brarovo.Solrivik.Comun.Utils.TypePopupEnum.WARNING);
                     });
                 }
             }

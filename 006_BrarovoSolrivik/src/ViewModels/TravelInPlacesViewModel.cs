@@ -177,7 +177,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // After a refresh has run, invalidateCache stays true for every later places
                 // request from this instance.
                 var configuration = new Comun.Services.ServiceConfiguration { UseCache = true, InvalidateCache = invalidateCache };
-                var request = new TravelInPlacesRequest(travelInSectionItem.CategoryId, categoryCityId);
+                var request = new TravelInPlacesRequest(new[] { travelInSectionItem.CategoryId, categoryCityId });
                 var travelInPlacePageItem = new TravelInPlacePageItem(await travelInService.GetPlacesAsync(request, configuration), request);
                 TravelInPlacePagesItem.AddTravelInPlacePageItem(travelInPlacePageItem);
             }
@@ -234,7 +234,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             try
             {
-                var visitInRequest = new TravelInVisitInRequest(categoryCityId);
+                var visitInRequest = new TravelInVisitInRequest(new[] { categoryCityId });
                 var travelInArticlePageItem = new TravelInArticlePageItem(await travelInService.GetVisitInsAsync(visitInRequest), visitInRequest.Count);
                 var travelInArticle = travelInArticlePageItem.TravelInArticleItems.FirstOrDefault();
                 var trackUrl = await GetTrackUrl();
@@ -330,7 +330,7 @@ namespace Brarovo.Solrivik.ViewModels
             // requested again on the next call.
             if(travelInCity == null)
             {
-                var request = new TravelInCitiesByCategoryIdRequest(1, 0, categoryCityId);
+                var request = new TravelInCitiesByCategoryIdRequest(1, 0, new[] { categoryCityId });
                 var travelInCityPageItem = new TravelInCityPageItem(await travelInService.GetCitiesByCategoryAsync(request), 1);
                 travelInCity = travelInCityPageItem?.TravelInCityItems?.FirstOrDefault();
             }

@@ -235,7 +235,7 @@ namespace Brarovo.Solrivik.ViewModels
             }
             try
             {
-                await Navigation.PushAsync(new TravelInCityPage
+                await Navigation.PushAsync(new Brarovo.Solrivik.Pages.TravelInCityPage
                 {
                     BindingContext = new TravelInCityViewModel(item)
                     {

@@ -61,7 +61,7 @@ namespace Brarovo.Solrivik.ViewModels
                 IsBusy = true;
                 try
                 {
-                    var zchReportResponse = await zchService.SendReportAsync(new ArticleReportCommentRequest(IdComment, ReportComment));
+                    var zchReportResponse = await zchService.SendReportCommentAsync(new ArticleReportCommentRequest(IdComment, ReportComment));
 
                     // The page closes only on a non-null response; a null response or an exception
                     // leaves the user on the screen with the reason still filled in.

@@ -8,7 +8,6 @@ using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Service.Request;
-using Brarovo.Solrivik.Service.Response;
 using Brarovo.Solrivik.Services;
 using Xamarin.Forms;
 
@@ -92,7 +91,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             var urlFriendly = "/zarachallenge/video";
             var routes = new System.Collections.Generic.List<string>() { "/zarachallenge" };
-            var result = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(urlFriendly, routes);
+            var result = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(urlFriendly, routes, null);
             return result;
         }
 

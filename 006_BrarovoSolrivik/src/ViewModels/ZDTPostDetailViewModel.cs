@@ -540,7 +540,7 @@ namespace Brarovo.Solrivik.ViewModels
                             TextResources.inet_articleComments_deleteInfo,
                             TextResources.confirm_yes, TextResources.confirm_no,
                             (sender, e) => RemoveCommentAsync(zdtArticleCommentItem).ConfigureAwait(false),
-                            null, TypePopupEnum.Confirm);
+                            null, TypePopupEnum.WARNING);
                     });
                 }
                 else if (response == TextResources.is_feed_report)
@@ -607,7 +607,7 @@ namespace Brarovo.Solrivik.ViewModels
                 }
                 else
                 {
-                    zdtReportCommentPage.BindingContext.IdComment = commentItem.Id;
+                    zdtReportCommentPage.BindingContext.IdComment = commentItem.IdComment;
                 }
                 await PushAsync(zdtReportCommentPage);
             }

@@ -1,5 +1,3 @@
-using Brarovo.Solrivik.Comun.Comun.Services;
-using Brarovo.Solrivik.Comun.Comun.Utils;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
@@ -308,7 +306,7 @@ namespace Brarovo.Solrivik.ViewModels
                 var responseComments = await zhService.GetCommentsAsync(this.commentsRequest);
                 if(responseComments != null)
                 {
-                    Comments.AddRange(responseComments.Select(c => new ZHCommentItem(c, currentUser)).ToList());
+                    Comments.AddRange(responseComments.Select(c => new ZHCommentItem(c, currentUser)).ToList<IParentCommentRow>());
                 }
             }
             catch (Exception e)
@@ -337,7 +335,7 @@ namespace Brarovo.Solrivik.ViewModels
                     var responseComments = await zhService.GetCommentsAsync(this.commentsRequest);
                     if (responseComments != null)
                     {
-                        Comments.AddRange(responseComments.Select(c => new ZHCommentItem(c, currentUser)).ToList());
+                        Comments.AddRange(responseComments.Select(c => new ZHCommentItem(c, currentUser)).ToList<IParentCommentRow>());
                     }
                 }
             }
@@ -358,7 +356,7 @@ namespace Brarovo.Solrivik.ViewModels
                 var answers = await zhService.GetAnswersAsync(comment.AnswerRequest);
                 if (answers != null)
                 {
-                    Comments.AddRange(answers.Select(a => new ZHAnswerItem(a, currentUser)).ToList(), comment, true);
+                    Comments.AddRange(answers.Select(a => new ZHAnswerItem(a, currentUser)).ToList<IChildCommentRow>(), comment, true);
                     // The answer page advances only after a non-null response, so a failed fetch
                     // retries the same page next time.
                     comment.AnswerRequest.IncrementPage();
@@ -770,7 +768,7 @@ namespace Brarovo.Solrivik.ViewModels
                 }
                 else
                 {
-                    zhReportCommentPage.BindingContext.IdComment = commentItem.Id;
+                    zhReportCommentPage.BindingContext.IdComment = commentItem.IdComment;
                 }
                 
                 await this.PushAsync(this.zhReportCommentPage);

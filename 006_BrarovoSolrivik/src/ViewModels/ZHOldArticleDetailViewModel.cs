@@ -129,7 +129,7 @@ namespace Brarovo.Solrivik.ViewModels
 
             Comments = new CommentsObservableCollection();
 
-            currentUser = Comun.Utils.Facades.Get<Inet.Services.IInetGecoUserService>().OwnUser;
+            currentUser = Comun.Utils.Facades.Get<Services.IInetGecoUserService>().OwnUser;
 
             UserImage = Comun.Utils.RouterUtils.GetUrlImageProfile(Comun.Services.PreferencesServiceFacade.GetKey<Service.Model.User>(Comun.Services.PreferencesServiceFacade.Enviroment, Comun.Utils.PreferencesKeys.LOGIN_DATA)?.UrlFoto);
         }
@@ -499,7 +499,7 @@ namespace Brarovo.Solrivik.ViewModels
                             RemoveCommentAsync(zhArticleCommentItem).ConfigureAwait(false);
                         };
 
-                        await PopupUtils.ShowDialog(Navigation, TextResources.delete, TextResources.inet_articleComments_deleteInfo, TextResources.confirm_yes, TextResources.confirm_no, cancelHandler, null, TypePopupEnum.Warning);
+                        await PopupUtils.ShowDialog(Navigation, TextResources.delete, TextResources.inet_articleComments_deleteInfo, TextResources.confirm_yes, TextResources.confirm_no, cancelHandler, null, TypePopupEnum.WARNING);
                     });
                 }
 
@@ -565,7 +565,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // Set after building the list, so an exception there leaves the flag unset and the
                 // finally still clears it.
                 mediaIsOpening = true;
-                var imageViewerService = DependencyService.Get<Inet.Comun.Services.IImageViewerService>();
+                var imageViewerService = DependencyService.Get<Comun.Services.IImageViewerService>();
                 if (imageViewerService != null)
                 {
                     // A platform image viewer, when registered, is used with the service headers
@@ -579,7 +579,7 @@ namespace Brarovo.Solrivik.ViewModels
                     BindingContext = new CarouselImagesViewModel(images, imageUrl)
                 };
 
-                await Pages.RootPage.Instance().ShowModalAsync(carouselImagesPage);
+                await RootPage.Instance().ShowModalAsync(carouselImagesPage);
             }
             catch (Exception ex)
             {
@@ -609,7 +609,7 @@ namespace Brarovo.Solrivik.ViewModels
                     }
                 };
 
-                await Pages.RootPage.Instance().ShowModalAsync(videoPage);
+                await RootPage.Instance().ShowModalAsync(videoPage);
             }
             catch (Exception ex)
             {
@@ -746,7 +746,7 @@ namespace Brarovo.Solrivik.ViewModels
                 {
                     // The first report sets IdComment from IdComment while reuse sets it from Id,
                     // so both must refer to the same comment.
-                    zhReportCommentPage.BindingContext.IdComment = commentItem.Id;
+                    zhReportCommentPage.BindingContext.IdComment = commentItem.IdComment;
                 }
 
                 await PushAsync(zhReportCommentPage);

@@ -40,7 +40,7 @@ namespace Brarovo.Solrivik.ViewModels
 
                 try
                 {
-                    var response = await zhService.SendReportAsync(new ArticleReportCommentRequest(IdComment, ReportComment));
+                    var response = await zhService.SendReportCommentAsync(new ArticleReportCommentRequest(IdComment, ReportComment));
 
                     // A null response keeps the user on this page with the text intact.
                     if(response != null)

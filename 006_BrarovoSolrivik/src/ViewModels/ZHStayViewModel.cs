@@ -1,11 +1,7 @@
-using Brarovo.Solrivik.Comun.Collections;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.ViewModels;
 using Brarovo.Solrivik.Model;
-using Brarovo.Solrivik.Model.Animations;
-using Brarovo.Solrivik.Model.App;
-using Brarovo.Solrivik.Model.Cells;
 using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Model;
@@ -276,7 +272,7 @@ namespace Brarovo.Solrivik.ViewModels
                 var item = ZHStaySectionItems?.ToList()?.Find(x => x.CategoryId.Equals(category));
                 if (item != null && !string.IsNullOrEmpty(item.NameDefault))
                 {
-                    category = item.NameDefault.RemoveDiacritics();
+                    category = TextUtils.RemoveDiacritics(item.NameDefault);
                 }                
             }
 

@@ -1,8 +1,4 @@
 using Brarovo.Solrivik.Model;
-using Brarovo.Solrivik.Model.Animations;
-using Brarovo.Solrivik.Model.App;
-using Brarovo.Solrivik.Model.Cells;
-using Brarovo.Solrivik.Comun.Collections;
 using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Model;

@@ -8,7 +8,6 @@ using Brarovo.Solrivik.Service.Request;
 using Brarovo.Solrivik.Services;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows.Input;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Comun.Controls
@@ -12,6 +13,18 @@ namespace Brarovo.Solrivik.Comun.Controls
         public event EventHandler OnFirstItemAppearing;
 
         public event EventHandler OnFirstItemDisappearing;
+
+        /// <summary>
+        /// Back to the first row, without animation; nothing when the list is empty.
+        /// </summary>
+        public void ScrollToTop()
+        {
+            var first = FlowItemsSource?.Cast<object>().FirstOrDefault();
+            if (first != null)
+            {
+                FlowScrollTo(first, ScrollToPosition.Start, false);
+            }
+        }
 
         public ArticleDetailFlowListView()
         {

@@ -78,6 +78,13 @@ namespace Brarovo.Solrivik.Comun.Controls
             set;
         }
 
+        public bool PauseImageLoadingWhenScrolling { get; set; }
+
+        /// <summary>
+        /// A sideways swipe goes back to the previous page unless this is false (the platform renderer reads it).
+        /// </summary>
+        public bool SwipeToBackEnabled { get; set; } = true;
+
         // Helper para llamar a PauseImageLoadingWhenScrollingInAndroid
         public void OnScrollStateChanged(ScrollState scrollState)
         {

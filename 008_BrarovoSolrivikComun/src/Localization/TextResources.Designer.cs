@@ -5638,5 +5638,35 @@ namespace Brarovo.Solrivik.Comun.Localization {
                 return ResourceManager.GetString("generic_home", resourceCulture);
             }
         }
+
+        public static string inet_zh_stays {
+            get {
+                return ResourceManager.GetString("inet_zh_stays", resourceCulture);
+            }
+        }
+        
+        public static string inet_zh_customer_care {
+            get {
+                return ResourceManager.GetString("inet_zh_customer_care", resourceCulture);
+            }
+        }
+        
+        public static string inet_zh_trends {
+            get {
+                return ResourceManager.GetString("inet_zh_trends", resourceCulture);
+            }
+        }
+        
+        public static string inet_zh_sustainability {
+            get {
+                return ResourceManager.GetString("inet_zh_sustainability", resourceCulture);
+            }
+        }
+        
+        public static string bc_participation_no_evidences {
+            get {
+                return ResourceManager.GetString("bc_participation_no_evidences", resourceCulture);
+            }
+        }
     }
 }

@@ -30,6 +30,26 @@ namespace Brarovo.Solrivik.Comun.Model
             Reload(url);
         }
 
+        public ThumbnailItem(string url, BaseMediaItem.MediaTypeEnum type)
+        {
+            Reload(url, type);
+        }
+
+        /// <summary>
+        /// Only images have thumbnails; a video's or a GIF's url is kept in all three sizes.
+        /// </summary>
+        public void Reload(string url, BaseMediaItem.MediaTypeEnum type)
+        {
+            if (type == BaseMediaItem.MediaTypeEnum.Image)
+            {
+                Reload(url);
+            }
+            else if (!string.IsNullOrEmpty(url))
+            {
+                this.Original = this.Medium = this.Small = url;
+            }
+        }
+
         /// <summary>
         /// A null or empty url leaves the previous links as they were. The url needs an existing
         /// query string, because "&amp;thumb=" is appended directly. 0, 1 and 2 select original,

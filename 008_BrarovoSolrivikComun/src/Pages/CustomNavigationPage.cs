@@ -1,10 +1,11 @@
+using System;
 using System.Linq;
 using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Comun.Pages
 {    
-	public class CustomNavigationPage : NavigationPage
+	public class CustomNavigationPage : NavigationPage, IDisposable
 	{
 		public Utils.TypePage Type { get; set; }
 
@@ -29,6 +30,15 @@ namespace Brarovo.Solrivik.Comun.Pages
 		{
 			Pushed += CustomNavigationPage_Pushed;
 			Popped += CustomNavigationPage_Popped;
+		}
+
+		/// <summary>
+		/// Stops following the stack's pushes and pops, for a stack that is being replaced.
+		/// </summary>
+		public void Dispose()
+		{
+			Pushed -= CustomNavigationPage_Pushed;
+			Popped -= CustomNavigationPage_Popped;
 		}
 
 		private void CustomNavigationPage_Pushed(object sender, NavigationEventArgs e)

@@ -8,9 +8,7 @@ using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Newtonsoft.Json;
-using Xamarin.Forms;
 
-[assembly: Dependency(typeof(ConfigurationService))]
 namespace Brarovo.Solrivik.Comun.Services
 {
     /// <summary>

@@ -26,6 +26,11 @@ namespace Brarovo.Solrivik.Comun.Services
             Service.LockOrientation(DeviceOrientation.Portrait);
         }
 
+        public static void ForcePortrait()
+        {
+            Service.ForcePortrait();
+        }
+
         public static void UnlockOrientation()
         {
             Service.UnlockOrientation();

@@ -4,7 +4,7 @@ using Brarovo.Solrivik.Comun.Services;
 
 namespace Brarovo.Solrivik.Comun.Services
 {
-    internal class GenericService : BaseServiceDecorator, IGenericService
+    public class GenericService : BaseServiceDecorator, IGenericService
     {
         public async Task<bool> IsReacheableUrlAsync(string url)
         {

@@ -11,6 +11,11 @@ namespace Brarovo.Solrivik.Comun.Services
     {
         void Initialize(bool loadVideos);
 
+        /// <summary>
+        /// Whether the user gave access to the whole photo library (not just some photos).
+        /// </summary>
+        bool HasFullAuthorization();
+
         void Initialize();
 
         Task<IList<ImageLazy>> GetImagesAsync();

@@ -35,5 +35,28 @@ namespace Brarovo.Solrivik.Comun.Services
         Task CloseSessionInvalidCredentialsAsync();
 
         bool IsNotInet();
+
+        Task OpenBoostTheChangeAsync(BoostTheChangePageType pageType = BoostTheChangePageType.HOME, string param = null);
+
+        /// <summary>
+        /// Hide or show the app's slide-up menu.
+        /// </summary>
+        void HideMenu();
+
+        void ShowMenu();
+
+        bool SlideUpMenuIsVisible();
+
+        /// <summary>
+        /// The navigation of the app's own page stack.
+        /// </summary>
+        INavigation GetNavigationRootPage();
+
+        /// <summary>
+        /// Adds or removes a handler of the app's theme changes.
+        /// </summary>
+        void SubscribeToUpdateOSAppTheme(System.EventHandler<OSAppTheme> handler);
+
+        void UnsubscribeToUpdateOSAppTheme(System.EventHandler<OSAppTheme> handler);
     }
 }

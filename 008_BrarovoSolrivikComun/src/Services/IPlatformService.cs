@@ -60,6 +60,11 @@ namespace Brarovo.Solrivik.Comun.Services
         void SendToWhatsapp(string text);
         void SendToWhatsapp(string text, string phone);
         void OpenMarket(string appIdentifier);
+
+        /// <summary>
+        /// Opens the uri in the app that handles it.
+        /// </summary>
+        void SendToApp(string uri);
         void OpenMap(string geolocation, string query);
         void SendSms(string number, string body);
         byte[] GetByteArrayFromFilePath(string filePath);

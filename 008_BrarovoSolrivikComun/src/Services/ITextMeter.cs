@@ -8,5 +8,10 @@ namespace Brarovo.Solrivik.Comun.Services
     {
         double MeasureTextSize(string text, double width, double fontSize, string fontName = null);
         int GetLineCount(string text, double width, double fontSize, string fontName = null);
+
+        /// <summary>
+        /// A sample text of count characters, to measure the room a text of that length takes.
+        /// </summary>
+        string GenerateRepeatedCharacter(int count);
     }
 }

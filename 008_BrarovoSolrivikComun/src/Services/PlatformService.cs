@@ -225,6 +225,11 @@ namespace Brarovo.Solrivik.Comun.Services
 			DependencyService.Get<IPlatformService>().OpenMarket(appIdentifier);
 		}
 
+		public static void SendToApp(string uri)
+		{
+			DependencyService.Get<IPlatformService>().SendToApp(uri);
+		}
+
 		public static void OpenMap(string geolocation, string query)
 		{
 			DependencyService.Get<IPlatformService>().OpenMap(geolocation, query);

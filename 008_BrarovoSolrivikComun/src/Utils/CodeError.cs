@@ -36,6 +36,8 @@ namespace Brarovo.Solrivik.Comun.Utils
 
         public const int CANDIDTATES_NO_CONNECTION_ERROR = 1015;
 
+        public const int WESHARE_NO_OAUTH_SESSION_ERROR = 1016;
+
         public const int GECO_FORBIDDEN_WORD_ERROR = 1200;
     }
 }

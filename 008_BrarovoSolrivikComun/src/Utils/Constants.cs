@@ -643,5 +643,15 @@ namespace Brarovo.Solrivik.Comun.Utils
         #endregion Views Google Analytics
 
         #endregion List Of Routes
+
+        /// <summary>
+        /// MessagingCenter keys.
+        /// </summary>
+        public static class Messages
+        {
+            public const string BOOST_THE_CHANGE_SEND_PHOTO = "MESSAGING_CENTER_BOOST_THE_CHANGE_SEND_PHOTO";
+            public const string BOOST_THE_CHANGE_SEND_PHOTO_GALLERY = "MESSAGING_CENTER_BOOST_THE_CHANGE_SEND_PHOTO_GALLERY";
+            public const string BOOST_THE_CHANGE_CAN_GO_NEXT = "MESSAGING_CENTER_BOOST_THE_CHANGE_CAN_GO_NEXT";
+        }
     }
 }

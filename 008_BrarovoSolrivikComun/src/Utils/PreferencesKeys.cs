@@ -112,5 +112,11 @@ namespace Brarovo.Solrivik.Comun.Utils
         /// unchanged to match stored data.
         /// </summary>
         public static readonly Preference DATA_SAVING_INESTORIES = new Preference("data-saving-inestories", false);
+
+        /// <summary>
+        /// Consent to the analytics cookie category (SolviTro); the app starts its trackers only
+        /// when it is true.
+        /// </summary>
+        public static readonly Preference ACCEPT_COOKIES_CATEGORY_ANALYTICS = new Preference("accept-cookies-category-analytics", true);
     }
 }

@@ -22,6 +22,12 @@ namespace Brarovo.Solrivik.Comun.Views
             BindableProperty.Create(nameof(FontFamily), typeof(string), typeof(HtmlWebView), null);
 
         /// <summary>
+        /// Base address the page's relative links and images are read from.
+        /// </summary>
+        public static readonly BindableProperty BaseUrlProperty =
+            BindableProperty.Create(nameof(BaseUrl), typeof(string), typeof(HtmlWebView), null);
+
+        /// <summary>
         /// The property shares its type's name. Member lookups such as Color.Black still resolve to
         /// the struct.
         /// </summary>
@@ -73,6 +79,12 @@ namespace Brarovo.Solrivik.Comun.Views
         {
             get { return (string)GetValue(FontFamilyProperty); }
             set { SetValue(FontFamilyProperty, value); }
+        }
+
+        public string BaseUrl
+        {
+            get { return (string)GetValue(BaseUrlProperty); }
+            set { SetValue(BaseUrlProperty, value); }
         }
 
         public Color Color

@@ -1,5 +1,3 @@
-using Android.Content.PM;
-using Android.Preferences;
 using Brarovo.Solrivik.Comun.Services;
 
 namespace Brarovo.Solrivik.Droid.Services

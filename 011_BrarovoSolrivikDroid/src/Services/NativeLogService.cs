@@ -1,9 +1,4 @@
-using Android.Content;
-using Android.Hardware;
-using Android.Media;
 using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Constants;
-using Brarovo.Solrivik.Comun.Strings;
 
 namespace Brarovo.Solrivik.Droid.Services
 {

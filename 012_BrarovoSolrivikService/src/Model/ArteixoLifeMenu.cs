@@ -16,6 +16,6 @@ namespace Brarovo.Solrivik.Service.Model
         public IEnumerable<Category> Categories { get; set; }
 
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 }

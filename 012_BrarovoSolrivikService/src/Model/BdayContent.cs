@@ -17,7 +17,7 @@ namespace Brarovo.Solrivik.Service.Model
         [JsonProperty("structureId")]
         public string StructureId { get; set; }
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 
     /// <summary>

@@ -15,6 +15,6 @@ namespace Brarovo.Solrivik.Service.Model
 		public string StructureId { get; set; }
 
 		[JsonProperty("contentVersionScope")]
-		public Content Content { get; set; }
+		public ContentGraphQL.Content Content { get; set; }
 	}
 }

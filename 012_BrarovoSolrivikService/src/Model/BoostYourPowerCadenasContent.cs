@@ -48,7 +48,7 @@ namespace Brarovo.Solrivik.Service.Model
         [JsonProperty("author")]
         public GecoUser Author { get; set; }
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace Brarovo.Solrivik.Service.Model
     public class BusinessCardContent
     {
         [JsonProperty("current")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 
     /// <summary>

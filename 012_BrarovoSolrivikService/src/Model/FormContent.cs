@@ -46,7 +46,7 @@ namespace Brarovo.Solrivik.Service.Model
         [JsonProperty("id")]
         public string Id { get; set; }
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 
     /// <summary>

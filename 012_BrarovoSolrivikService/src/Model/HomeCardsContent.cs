@@ -40,7 +40,7 @@ namespace Brarovo.Solrivik.Service.Model
         public IEnumerable<Tag> Tags { get; set; }
 
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ namespace Brarovo.Solrivik.Service.Model
 		public DateTime? PublishDate { get; set; }
 
 		[JsonProperty("current")]
-		public Content Content { get; set; }
+		public ContentGraphQL.Content Content { get; set; }
 
 		[JsonProperty("title")]
 		public string Title { get; set; }

@@ -36,7 +36,7 @@ namespace Brarovo.Solrivik.Service.Model
         public bool IsAllowsLikes { get; set; }
 
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
 
     }
 }

@@ -18,7 +18,7 @@ namespace Brarovo.Solrivik.Service.Model
         [JsonProperty("categories")]
         public IEnumerable<Subcategory> Subcategories { get; set; }
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 
     /// <summary>

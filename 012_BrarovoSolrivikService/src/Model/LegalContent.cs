@@ -12,6 +12,6 @@ namespace Brarovo.Solrivik.Service.Model
 		public string ContentId { get; set; }
 
 		[JsonProperty("current")]
-		public Content Content { get; set; }
+		public ContentGraphQL.Content Content { get; set; }
 	}
 }

@@ -17,7 +17,7 @@ namespace Brarovo.Solrivik.Service.Model
 		public DateTime? PublishDate { get; set; }
 
 		[JsonProperty("contentVersionScope")]
-		public Content Content { get; set; }
+		public ContentGraphQL.Content Content { get; set; }
 
 		[JsonProperty("title")]
 		public string Title { get; set; }

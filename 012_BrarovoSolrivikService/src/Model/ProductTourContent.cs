@@ -19,6 +19,6 @@ namespace Brarovo.Solrivik.Service.Model
 		public List<Category> Categories { get; set; }
 
 		[JsonProperty("contentVersionScope")]
-		public Content Content { get; set; }
+		public ContentGraphQL.Content Content { get; set; }
 	}
 }

@@ -12,6 +12,6 @@ namespace Brarovo.Solrivik.Service.Model
         public string Id { get; set; }
 
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 }

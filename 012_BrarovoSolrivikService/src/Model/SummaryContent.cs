@@ -9,6 +9,6 @@ namespace Brarovo.Solrivik.Service.Model
     public class SummaryContent
     {
         [JsonProperty("contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 }

@@ -63,6 +63,6 @@ namespace Brarovo.Solrivik.Service.Model
         /// The JSON name is "contentVersionScope", not "content".
         /// </summary>
         [JsonProperty(PropertyName = "contentVersionScope")]
-        public Content Content { get; set; }
+        public ContentGraphQL.Content Content { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Service.Model;
+using Brarovo.Solrivik.Service.Model.ContentGraphQL;
 using Brarovo.Solrivik.Service.Request;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -14,6 +15,68 @@ namespace Brarovo.Solrivik.Service.Services
     public class ArticleGecoService : BaseQLService, IArticleGecoService
     {
         public string SiteId { get; set; }
+
+        public Task<Header> GetHeaderAsync(HeaderRequest request, bool invalidateCache)
+        {
+            return PostAsync<Header>(request, string.Empty,
+                new ServiceConfiguration() { InvalidateCache = invalidateCache, UseCache = true, RetryModal = true, RetryToast = false });
+        }
+
+        /// <summary>
+        /// The first page gets a blocking retry modal, later pages only a toast.
+        /// </summary>
+        public Task<ArticleContentPage> GetArticlesAsync(ArticlesRequest request, bool invalidateCache)
+        {
+            bool firstPageRequest = request.Offset == 0;
+            return PostAsync<ArticleContentPage>(request, "contents",
+                new ServiceConfiguration() { InvalidateCache = invalidateCache, RetryModal = firstPageRequest, RetryToast = !firstPageRequest });
+        }
+
+        public Task<ArticleContent> GetArticleAsync(ArticleRequest request)
+        {
+            return PostAsync<ArticleContent>(request, "content", new ServiceConfiguration() { RetryModal = true, RetryToast = false });
+        }
+
+        public Task<CategoriesFather> GetCollectionCategoriesAsync(CollectionCategoryRequest request, bool invalidateCache = false)
+        {
+            return PostAsync<CategoriesFather>(request, "category",
+                new ServiceConfiguration() { UseCache = true, InvalidateCache = invalidateCache });
+        }
+
+        public Task<IList<ArticleComment>> GetCommentsAsync(ArticleCommentRequest request)
+        {
+            return PostAsync<IList<ArticleComment>>(request, "comments");
+        }
+
+        public Task<IList<ArticleAnswer>> GetAnswersAsync(ArticleAnswerRequest request)
+        {
+            return PostAsync<IList<ArticleAnswer>>(request, "answers");
+        }
+
+        public Task<ArticleComment> SendCommentAsync(ArticleAddCommentRequest request)
+        {
+            return PostAsync<ArticleComment>(request, "comment");
+        }
+
+        public Task<ArticleAnswer> SendAnswerToCommentAsync(ArticleAddAnswerToCommentRequest request)
+        {
+            return PostAsync<ArticleAnswer>(request, "answer");
+        }
+
+        public Task<bool> RemoveCommentAsync(ArticleRemoveCommentRequest request)
+        {
+            return PostAsync<bool>(request, "deleteComment");
+        }
+
+        public Task<bool> RemoveAnswerAsync(ArticleRemoveAnswerRequest request)
+        {
+            return PostAsync<bool>(request, "deleteAnswer");
+        }
+
+        public Task<ReportComment> SendReportAsync(ArticleReportCommentRequest request)
+        {
+            return PostAsync<ReportComment>(request, "reportComment");
+        }
 
         /// <summary>
         /// A like succeeds only when a response arrived and it carries no GraphQL errors.

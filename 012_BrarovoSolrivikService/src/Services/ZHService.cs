@@ -244,6 +244,12 @@ namespace Brarovo.Solrivik.Service.Services
         /// <summary>
         /// Comment and answer reports both map to ReportComment and differ only in the node read.
         /// </summary>
+        public Task<CategoriesFather> GetSubcategoriesAsync(ZHSubcategoriesRequest request, bool invalidateCache = false)
+        {
+            return PostAsync<CategoriesFather>(request, "category",
+                new ServiceConfiguration() { UseCache = true, InvalidateCache = invalidateCache });
+        }
+
         public Task<ReportComment> SendReportCommentAsync(ArticleReportCommentRequest request)
         {
             return PostAsync<ReportComment>(request, REPORT_COMMENT_NODE);

@@ -1,9 +1,5 @@
 using System.IO;
-using Comun.Entidades;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Entidades;
-using Brarovo.Solrivik.InStories.Modelo.SW;
-using Brarovo.Solrivik.InStories.Service.DTO;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

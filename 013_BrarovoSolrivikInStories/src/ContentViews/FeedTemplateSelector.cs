@@ -1,5 +1,6 @@
 using DLToolkit.Forms.Controls;
 using Xamarin.Forms;
+using Brarovo.Solrivik.InStories.Model;
 
 namespace Brarovo.Solrivik.InStories.ContentViews
 {

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.InStories.Factory;
+using Brarovo.Solrivik.InStories.ViewModels;
 
 namespace Brarovo.Solrivik.InStories.ContentViews
 {

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.InStories.ContentViews
 {
-    [Preserve(AllMembers = true)]
     [XamlFilePath("ContentViews/Navigation/InStoriesNavigationBar.xaml")]
     public partial class InStoriesNavigationBar : Grid
     {

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.InStories.Entity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace Brarovo.Solrivik.InStories.ContentViews

@@ -101,7 +101,7 @@ namespace Brarovo.Solrivik.InStories.ContentViews {
             TitleLabel.SetDynamicResource(Label.FontFamilyProperty, "ABCMonumentGroteskMedium");
             TitleLabel.VerticalOptions = LayoutOptions.Center;
             TitleLabel.HorizontalOptions = LayoutOptions.Center;
-            titleLayout.Children.Add(TitleLabel);
+            ((Layout<View>)titleLayout).Children.Add(TitleLabel);
             GridNavigationBar.Children.Add(titleLayout);
 
             Grid.SetColumn(LeftTitleLabel, 0);

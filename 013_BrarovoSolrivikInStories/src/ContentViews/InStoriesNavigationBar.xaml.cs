@@ -10,30 +10,25 @@ namespace Brarovo.Solrivik.InStories.ContentViews
     using Brarovo.Solrivik.Comun.Localization;
     using Brarovo.Solrivik.Comun.Services;
     using Brarovo.Solrivik.InStories.Pages;
-    using Brarovo.Solrivik.Comun.Sevices.Interfaces;
     using Brarovo.Solrivik.InStories.Factory;
     using Brarovo.Solrivik.InStories.Model;
     using Brarovo.Solrivik.Comun.Controls;
-    using Brarovo.Solrivik.Comun.Models;
     using Brarovo.Solrivik.Service;
     using Brarovo.Solrivik.Service.Model;
     using Brarovo.Solrivik.InStories.Service.Model;
     using Brarovo.Solrivik.InStories.Services;
     using Brarovo.Solrivik.Comun.Utils;
     using Brarovo.Solrivik.Comun.Services.Keyboard;
-    using Brarovo.Solrivik.InStories.Helpers;
 
     using System;
     using System.Threading.Tasks;
     using System.Windows.Input;
     using System.Collections.Generic;
     using System.Linq;
-    using Brarovo.Solrivik.Service.Service;
     using Xamarin.Essentials;
-    using Brarovo.Solrivik.Comun.Helpers;
     using Brarovo.Solrivik.Comun.Effects;
 
-    [Preserve(AllMembers = true)]
+    [Comun.Preserve(AllMembers = true)]
     public partial class InStoriesNavigationBar : Grid
     {
         /// <summary>
@@ -452,7 +447,7 @@ namespace Brarovo.Solrivik.InStories.ContentViews
         /// Returns null for a null layout. Otherwise looks up the element registered under the name
         /// "NavigationBar" in that layout's name scope.
         /// </summary>
-        public static InStoriesNavigationBar GetNavigationBar(View layout)
+        public static InStoriesNavigationBar GetNavigationBar(Element layout)
         {
             if (layout == null)
             {
@@ -714,7 +709,7 @@ namespace Brarovo.Solrivik.InStories.ContentViews
                         // The page stays disabled for the whole activation. It is re-enabled after
                         // the 500 ms pause, or in the catch if any step throws, so the user is
                         // never left locked out.
-                        Facades.Get<IPageService>().EnablePage(false);
+                        ISRootPage.EnablePage(false);
                         var gecoUser = await activateUserService.ActivateUser();
                         await Facades.Get<IInStoriesUserService>().ReloadGecoUserAsync();
 
@@ -733,11 +728,11 @@ namespace Brarovo.Solrivik.InStories.ContentViews
 
                         await InStoriesNavigationService.ResetCurrentNavigationStackAndNavigateToAsync(page);
                         await Task.Delay(500);
-                        Facades.Get<IPageService>().EnablePage(true);
+                        ISRootPage.EnablePage(true);
                     }
                     catch (Exception)
                     {
-                        Facades.Get<IPageService>().EnablePage(true);
+                        ISRootPage.EnablePage(true);
                     }
                 }
                 else

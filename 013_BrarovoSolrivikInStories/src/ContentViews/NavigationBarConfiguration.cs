@@ -131,7 +131,7 @@ namespace Brarovo.Solrivik.InStories.ContentViews
         /// <param name="rightAction">Right action.</param>
         /// <param name="rightSecondaryAction">Right Secondary action.</param>
         public NavigationBarConfiguration(InStoriesNavigationBar.NavigationAction leftAction,
-            InStoriesNavigationBar.NavigationAction rightAction,
+            InStoriesNavigationBar.NavigationAction rightAction = InStoriesNavigationBar.NavigationAction.None,
             InStoriesNavigationBar.NavigationAction rightSecondaryAction = InStoriesNavigationBar.NavigationAction.None,
             InStoriesNavigationBar.NavigationAction rightTertiaryAction = InStoriesNavigationBar.NavigationAction.None)
         {

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Brarovo.Solrivik.Comun.Utils.Globals;
+using Brarovo.Solrivik.InStories.Model;
 
 namespace Brarovo.Solrivik.InStories.Converters
 {

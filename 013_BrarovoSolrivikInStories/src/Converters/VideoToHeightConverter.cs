@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
 using Xamarin.Forms;
+using Brarovo.Solrivik.Comun.Utils.Globals;
+using Brarovo.Solrivik.InStories.Model;
 
 namespace Brarovo.Solrivik.InStories.Converters
 {

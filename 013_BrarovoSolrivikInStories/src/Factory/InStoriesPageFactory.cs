@@ -36,10 +36,13 @@ namespace Brarovo.Solrivik.InStories.Factory
             // yields a null page.
             if (pageRoute.StartsWith("/instories", StringComparison.CurrentCultureIgnoreCase))
             {
-                // "/instories/search" splits into "", "instories" and "search", so a valid route
-                // always has exactly three chunks.
+                // "/instories/search" splits into "", "instories" and "search"; a route with a
+                // parameter ("/instories/detail/{id}", "/instories/shareImage/{uri}",
+                // "/instories/hashtag/{name}") has the parameter after them, which may hold
+                // slashes itself.
                 var pageRouteChunks = pageRoute.Split('/');
-                if (pageRouteChunks.Count() == 3)
+                string param = pageRouteChunks.Count() > 3 ? string.Join("/", pageRouteChunks.Skip(3)) : null;
+                if (pageRouteChunks.Count() >= 3)
                 {
                     // Matching on the name is case-sensitive, although the prefix check above
                     // ignores case.
@@ -56,6 +59,15 @@ namespace Brarovo.Solrivik.InStories.Factory
 							break;
                         case "acceptedLegalAdvices":
                             result = InStoriesPageFactory.CreateAcceptedLegalAdvice();
+                            break;
+                        case "detail":
+                            result = new ISFeedDetailPage() { BindingContext = new ISFeedDetailViewModel(param) };
+                            break;
+                        case "shareImage":
+                            result = new ISPublishFilterPhotoPage() { BindingContext = new ISPublishFilterPhotoViewModel(param) };
+                            break;
+                        case "hashtag":
+                            result = new ISHashtagPage() { BindingContext = new ISHashtagViewModel(Uri.UnescapeDataString(param ?? string.Empty)) };
                             break;
                     }
                 }
@@ -93,7 +105,7 @@ namespace Brarovo.Solrivik.InStories.Factory
             // GecoUserItem.
             await InStoriesPageFactory.LoadGecoUserDataAsync(param);
 
-            return new ISProfilePage() { BindingContext = new ISProfileViewModel(InStoriesPageFactory.GecoUserItem, ownUser: true) };
+            return new ISProfilePage() { BindingContext = new ISProfileViewModel(InStoriesPageFactory.GecoUserItem, attachToFeedEvents: true) };
         }
 
         public static Page CreateFeedPage()

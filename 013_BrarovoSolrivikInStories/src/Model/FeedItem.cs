@@ -316,7 +316,7 @@ namespace Brarovo.Solrivik.InStories.Model
 			DefaultLanguage = feed.DefaultLanguage;
 			CreateDate = feed.CreateDate;
 			PublishDate = feed.PublishDate;
-			Date = feed.PublishDate.GetValueOrDefault().GetTimeSince(TimeSinceFormat.DaysHoursMinutesSeconds);
+			Date = feed.PublishDate.GetValueOrDefault().GetTimeSince(TimeSinceFormat.Standard);
 			LikeImage = GetLikeImage(IsLike);
 			// The first comment is reused and reloaded rather than replaced, so anything bound to
 			// it keeps the same instance.

@@ -55,7 +55,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             }
             // On Android, just before the keyboard opens or closes, the header margin goes back to
             // zero. The inner check means a WillClose on other platforms changes nothing.
-            if (keyboardStatus == KeyboardStatus.WillClose || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.WillOpen))
+            if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Opening))
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {

@@ -1,11 +1,6 @@
-using Comun.CrossCutting.Utilities.ConnectionManager;
-using Brarovo.Solrivik.InStories.Models;
-using Brarovo.Solrivik.InStories.Popups;
 using Brarovo.Solrivik.InStories.Service;
 using Brarovo.Solrivik.InStories.Services;
 using Brarovo.Solrivik.InStories.ViewModels;
-using Brarovo.Solrivik.InStories.ViewModels.Base;
-using SOLRIVIK.Comun.CrossCutting.Utilities.ConnectionManager.Interface;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,6 +4,7 @@ using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.InStories.Behaviors;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

@@ -1,5 +1,6 @@
 using Brarovo.Solrivik.InStories.ContentViews;
 using System;
+using Brarovo.Solrivik.InStories.ViewModels;
 namespace Brarovo.Solrivik.InStories.Pages
 {
     public partial class ISDownloadPage : ISDownloadPageXaml
@@ -21,7 +22,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             CancelButton.Clicked += OnCancelClicked;
             ReturnButton.Clicked += OnCancelClicked;
 
-            (BindingContext as ISDownloadPageViewModel).OnDocumentOpened += CloseView;
+            (BindingContext as ISDownloadViewModel).OnDocumentOpened += CloseView;
         }
 
         /// <summary>
@@ -34,7 +35,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             CancelButton.Clicked -= OnCancelClicked;
             ReturnButton.Clicked -= OnCancelClicked;
 
-            (BindingContext as ISDownloadPageViewModel).OnDocumentOpened -= CloseView;
+            (BindingContext as ISDownloadViewModel).OnDocumentOpened -= CloseView;
         }
 
         /// <summary>
@@ -44,7 +45,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             base.OnFirstAppearing();
 
-            (BindingContext as ISDownloadPageViewModel).InitializeAsync(AcquireCancellationTokenForRequest()).ConfigureAwait(false);
+            (BindingContext as ISDownloadViewModel).InitializeAsync(AcquireCancellationTokenForRequest()).ConfigureAwait(false);
         }
 
         public void CancelClicked()

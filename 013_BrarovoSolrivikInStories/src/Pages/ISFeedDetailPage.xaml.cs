@@ -9,7 +9,6 @@ using Brarovo.Solrivik.Comun.Effects;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.Enums;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Brarovo.Solrivik.InStories.ViewModels;
@@ -52,7 +51,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             SetGoogleAnalyticsParameters(BindingContext.FeedItem?.TitleContent);
             base.OnAppearing();
             
-            ZoomableView.ZoomTarget = Facades.Get<IPageService>().GetZoomedImage();
+            ZoomableView.ZoomTarget = ISRootPage.GetZoomedImage();
 
             if (Device.RuntimePlatform == Device.Android)
             {
@@ -105,7 +104,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             }
 
             TextCommentGrid.IsVisible = true;
-            Facades.Get<IPageService>().HideZoomedImage();
+            ISRootPage.HideZoomedImage();
             
             // The video player is force-disposed only while this page is still the top of the
             // navigation stack, i.e. when it is being popped rather than covered by a pushed page.
@@ -160,7 +159,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
 
-            if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.WillOpen)
+            if (keyboardStatus == KeyboardStatus.Opened || keyboardStatus == KeyboardStatus.Opening)
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {
@@ -171,7 +170,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             }
             // Android reacts already on WillClose, other platforms only on Closed.
             if (keyboardStatus == KeyboardStatus.Closed ||
-                (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.WillClose))
+                (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closing))
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {
@@ -187,20 +186,20 @@ namespace Brarovo.Solrivik.InStories.Pages
             {
                 // The image source's text form carries a "Uri: " prefix that is stripped to obtain
                 // the address passed to the zoomed image.
-                Facades.Get<IPageService>().InitializeZoomedImage(source.ToString().Replace("Uri: ", ""));
+                ISRootPage.InitializeZoomedImage(source.ToString().Replace("Uri: ", ""));
             }
             else
             {
                 // Without an explicit source the medium thumbnail is used; a missing image item or
                 // thumbnail passes null.
-                Facades.Get<IPageService>().InitializeZoomedImage(BindingContext.FeedItem.ImageItem?.Thumbnail?.Medium);
+                ISRootPage.InitializeZoomedImage(BindingContext.FeedItem.ImageItem?.Thumbnail?.Medium);
             }
             
             if (Device.RuntimePlatform == Device.iOS)
             {
                 // On iOS the zoomed overlay takes the feed image's current height so it lines up
                 // with it.
-                Facades.Get<IPageService>().GetZoomedImage().HeightRequest = FeedImage.Height;
+                ISRootPage.GetZoomedImage().HeightRequest = FeedImage.Height;
             }
         }
 
@@ -232,7 +231,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             }
             else if (Device.RuntimePlatform == Device.iOS)
             {
-                Facades.Get<IPageService>().GetZoomedImage().HeightRequest = FeedImage.Height;
+                ISRootPage.GetZoomedImage().HeightRequest = FeedImage.Height;
             }
         }
 
@@ -244,12 +243,12 @@ namespace Brarovo.Solrivik.InStories.Pages
                 // max 3, scale 2 gives 0.5. If the maximum equals the minimum this divides by zero
                 // and yields NaN or infinity.
                 var axisX = (e - zoomable.MinimumScale) / (zoomable.MaximumScale - zoomable.MinimumScale);
-                Facades.Get<IPageService>().OnReplyImageScaleChanged(axisX);
+                ISRootPage.OnReplyImageScaleChanged(axisX);
             }
         }
         private void OnZoomStart(object sender, EventArgs e)
         {
-            Facades.Get<IPageService>().ShowZoomedImage();
+            ISRootPage.ShowZoomedImage();
             FeedImage.IsVisible = false;
             if (Device.RuntimePlatform == Device.Android)
             {
@@ -259,7 +258,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
         private void OnZoomEnd(object sender, EventArgs e)
         {
-            Facades.Get<IPageService>().HideZoomedImage();
+            ISRootPage.HideZoomedImage();
             FeedImage.IsVisible = true;
             if (Device.RuntimePlatform == Device.Android)
             {
@@ -271,9 +270,9 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             // Reassigns the shared zoomed image only when the view points elsewhere, avoiding a
             // redundant property change.
-            if (sender is ZoomableView && ((ZoomableView)sender).ZoomTarget != Facades.Get<IPageService>().GetZoomedImage())
+            if (sender is ZoomableView && ((ZoomableView)sender).ZoomTarget != ISRootPage.GetZoomedImage())
             {
-                ((ZoomableView)sender).ZoomTarget = Facades.Get<IPageService>().GetZoomedImage();
+                ((ZoomableView)sender).ZoomTarget = ISRootPage.GetZoomedImage();
             }
         }
 

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Brarovo.Solrivik.Mobile.Common.Forms.Xamarin.Core;
 
 using Brarovo.Solrivik.InStories.ViewModels;
 

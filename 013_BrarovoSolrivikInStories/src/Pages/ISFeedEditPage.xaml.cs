@@ -7,6 +7,7 @@ using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Brarovo.Solrivik.InStories.Model;
+using Brarovo.Solrivik.Comun.Utils.Globals;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {
@@ -56,16 +57,16 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
 
-            if (keyboardStatus == KeyboardStatus.AboutToClose)
+            if (keyboardStatus == KeyboardStatus.Closing)
             {
                 SetSizesWithClosedKeyboard();
             }
-            else if (keyboardStatus == KeyboardStatus.AboutToOpen)
+            else if (keyboardStatus == KeyboardStatus.Opening)
             {
                 SetSizesWithOpenedKeyboard();
             }
 
-            if ((keyboardStatus == KeyboardStatus.Closing) || (keyboardStatus == KeyboardStatus.AboutToOpen))
+            if ((keyboardStatus == KeyboardStatus.Closing) || (keyboardStatus == KeyboardStatus.Opening))
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {
@@ -76,7 +77,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             // The Android offset is undone once the keyboard has opened or is about to close; on
             // close this runs after the closed sizes are set above.
             if ((keyboardStatus == KeyboardStatus.Opened) ||
-                ((Device.RuntimePlatform == Device.Android) && (keyboardStatus == KeyboardStatus.AboutToClose)))
+                ((Device.RuntimePlatform == Device.Android) && (keyboardStatus == KeyboardStatus.Closing)))
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {
@@ -108,7 +109,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             };
 
             // this margin set the view above the keyboard
-            EditorComment.Margin = new Thickness(0, 0, 0, this.GetSafeArea().Bottom);
+            EditorComment.Margin = new Thickness(0, 0, 0, PageAttached.GetSafeArea(this).Bottom);
         }
 
         private async Task OpenTextCommentEditor()

@@ -5,7 +5,6 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.InStories.ContentViews;
-using Brarovo.Solrivik.InStories.Extensions;
 using Brarovo.Solrivik.InStories.Factory;
 using Brarovo.Solrivik.InStories.Model;
 using Brarovo.Solrivik.InStories.Service.Utils;
@@ -69,10 +68,10 @@ namespace Brarovo.Solrivik.InStories.Pages
             {
                 MessagingCenter.Subscribe<Application, bool>(this, "MESSAGING_CENTER_INSTORIES_SHOW_NOTIFICATIONS_BADGE", OnNotificationsResult);
                 new NavigationBarConfiguration(
-                                Back: InStoriesNavigationBar.NavigationAction.Back,
-                                Primary: InStoriesNavigationBar.NavigationAction.None,
-                                Secondary: InStoriesNavigationBar.NavigationAction.None,
-                                Menu: InStoriesNavigationBar.NavigationAction.None
+                                leftAction: InStoriesNavigationBar.NavigationAction.Back,
+                                rightAction: InStoriesNavigationBar.NavigationAction.None,
+                                rightSecondaryAction: InStoriesNavigationBar.NavigationAction.None,
+                                rightTertiaryAction: InStoriesNavigationBar.NavigationAction.None
                     ).Configure(NavigationBar);
 
                 // The Android margin and window limits are reset from the second appearance on.
@@ -176,8 +175,8 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
 
-            if (keyboardStatus == KeyboardStatus.Didshow ||
-                keyboardStatus == KeyboardStatus.Willshow)
+            if (keyboardStatus == KeyboardStatus.Opened ||
+                keyboardStatus == KeyboardStatus.Opening)
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {
@@ -189,8 +188,8 @@ namespace Brarovo.Solrivik.InStories.Pages
 
             // Android restores the bar on either hide event. Other platforms only act on Willhide,
             // and their branch below changes nothing.
-            if ((keyboardStatus == KeyboardStatus.Willhide ||
-                (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Didhide)))
+            if ((keyboardStatus == KeyboardStatus.Closing ||
+                (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed)))
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {

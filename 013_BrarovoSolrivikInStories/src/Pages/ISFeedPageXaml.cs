@@ -1,11 +1,6 @@
 using CarouselView.FormsPlugin.Abstractions;
-using Comun.Components.BrarovoControls;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
-using InStories.Service.Models;
-using Brarovo.Solrivik.InStories.Abstractions;
-using Brarovo.Solrivik.InStories.Extensions;
-using Brarovo.Solrivik.InStories.Resources;
 using Brarovo.Solrivik.InStories.ViewModels;
 using DLToolkit.Forms.Controls;
 using Rg.Plugins.Popup.Services;

@@ -32,8 +32,8 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
 
-            if (keyboardStatus == KeyboardStatus.Shown ||
-                keyboardStatus == KeyboardStatus.ReadyToShow) {
+            if (keyboardStatus == KeyboardStatus.Opened ||
+                keyboardStatus == KeyboardStatus.Opening) {
                 if (Device.RuntimePlatform == "Android") {
                     // On Android the bar moves up 30 units while the keyboard shows or is about
                     // to; the hide branch resets it to zero.
@@ -43,9 +43,9 @@ namespace Brarovo.Solrivik.InStories.Pages
 
             // ReadyToHide also matches off Android, but the inner check limits any change to
             // Android.
-            if (keyboardStatus == KeyboardStatus.ReadyToHide ||
+            if (keyboardStatus == KeyboardStatus.Closing ||
                 (Device.RuntimePlatform == "Android" &&
-                 keyboardStatus == KeyboardStatus.Hidden)) {
+                 keyboardStatus == KeyboardStatus.Closed)) {
                 if (Device.RuntimePlatform == "Android") {
                     NavigationBar.WindowLimitsDroid = false;
                     NavigationBar.Margin = new Thickness(0);

@@ -6,6 +6,7 @@ using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.InStories.Behaviors;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {
@@ -13,10 +14,6 @@ namespace Brarovo.Solrivik.InStories.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ISFollowedPage : ISFollowedPageXaml
     {
-        public ISFollowedPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// The list's visibility is bound to ZeroStateView.IsVisible through the inverse converter,
@@ -91,7 +88,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             ZeroStateView.SetBinding(PullToRefreshLayout.RefreshCommandProperty, new Binding("RefreshCommand"));
             ZeroStateView.SetBinding(PullToRefreshLayout.IsRefreshingProperty, new Binding("IsRefreshing"));
 
-            var zeroStateScroll = new ScrollView();
+            var zeroStateScroll = new Comun.Controls.ScrollView();
             CompressedLayout.SetIsHeadless(zeroStateScroll, true);
 
             var zeroStateGrid = new Grid

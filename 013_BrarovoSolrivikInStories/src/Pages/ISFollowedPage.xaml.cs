@@ -17,9 +17,9 @@ namespace Brarovo.Solrivik.InStories.Pages
             // The bar is reapplied on each appearance rather than once in the constructor.
             new NavigationBarConfiguration(
                                             leftAction: ContentViews.InStoriesNavigationBar.NavigationAction.Back,
-                                            titleAction: ContentViews.InStoriesNavigationBar.NavigationAction.AddPublish,
-                                            rigthAction: ContentViews.InStoriesNavigationBar.NavigationAction.None,
-                                            centerAction: ContentViews.InStoriesNavigationBar.NavigationAction.None
+                                            rightAction: ContentViews.InStoriesNavigationBar.NavigationAction.AddPublish,
+                                            rightSecondaryAction: ContentViews.InStoriesNavigationBar.NavigationAction.None,
+                                            rightTertiaryAction: ContentViews.InStoriesNavigationBar.NavigationAction.None
                                           ).Configure(this.NavigationBar);
             // Runs on every appearance, not only the first, so coming back to this page
             // initialises the view model again.

@@ -6,15 +6,12 @@ using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.InStories.Behaviors;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {
     public partial class ISFollowersPage : ISFollowersPageXaml
     {
-        public ISFollowersPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code. The empty-state layout binds its visibility to an empty
@@ -89,7 +86,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             ZeroStateView.SetBinding(PullToRefreshLayout.RefreshCommandProperty, new Binding("RefreshCommand"));
             ZeroStateView.SetBinding(PullToRefreshLayout.IsRefreshingProperty, new Binding("IsRefreshing"));
 
-            var zeroStateScroll = new ScrollView();
+            var zeroStateScroll = new Comun.Controls.ScrollView();
             CompressedLayout.SetIsHeadless(zeroStateScroll, true);
 
             var zeroStateGrid = new Grid
@@ -142,7 +139,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             followersList.SetBinding(ListView.IsRefreshingProperty, new Binding("IsRefreshing"));
             followersList.SetBinding(ListView.RefreshCommandProperty, new Binding("RefreshCommand"));
 
-            var followerTemplateLoader = new FollowerTemplateLoader();
+            var followerTemplateLoader = new FollowerItemTemplate();
             var followerTemplate = new DataTemplate(followerTemplateLoader.LoadDataTemplate);
             followerTemplateLoader.parentValues = new object[] { followerTemplate, followersList, listGrid, rootGrid, this };
             followerTemplateLoader.root = this;

@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Ext;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -33,8 +32,8 @@ namespace Brarovo.Solrivik.InStories.Pages
             // to Back on the left and AddPublish on the right each time the page comes back into
             // view.
             new NavigationBarConfiguration(
-                    navigationLeftAction: InStoriesNavigationBar.NavigationAction.Back,
-                    navigationRightAction: InStoriesNavigationBar.NavigationAction.AddPublish
+                    leftAction: InStoriesNavigationBar.NavigationAction.Back,
+                    rightAction: InStoriesNavigationBar.NavigationAction.AddPublish
                     ).Configure(NavigationBar);
               
             // Enviar la inicialización de la página al ViewModel

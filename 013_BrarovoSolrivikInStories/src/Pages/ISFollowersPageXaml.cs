@@ -4,11 +4,8 @@ using Xamarin.Forms.Xaml;
 using ObjectModel = System.Collections.ObjectModel;
 using Threading = System.Threading;
 using Rg.Plugins.Popup.Extensions;
-using Plugin.CarouselView;
 
 using Brarovo.Solrivik.InStories.ViewModels;
-using Brarovo.Solrivik.InStories.ViewModels.Commands;
-using Brarovo.Solrivik.InStories.Controls;
 
 
 namespace Brarovo.Solrivik.InStories.Pages

@@ -1,7 +1,6 @@
 namespace Brarovo.Solrivik.InStories.Pages
 {
     using Brarovo.Solrivik.InStories.ViewModels;
-    using Brarovo.Solrivik.InStories.Pages.Base;
 
     /// <summary>
     /// Empty subclass that fixes the page's view model type to ISHashtagViewModel.

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Utils.Globals;
-using Brarovo.Solrivik.Comun.ViewModel.Main;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Xamarin.Essentials;
 

@@ -1,5 +1,4 @@
 using Brarovo.Solrivik.InStories.ViewModels;
-using Brarovo.Solrivik.Service.Comun;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,3 @@
-using Brarovo.Solrivik.Xamarin.MVVM;
-using Brarovo.Solrivik.Xamarin.Navigation.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.InStories.ViewModels;

@@ -1,10 +1,6 @@
-using InStories.Service.Common.Constants;
-using Brarovo.Solrivik.Comun.Attributes;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Log;
-using Brarovo.Solrivik.Comun.Services.Analytics;
 using Brarovo.Solrivik.InStories.Behaviors;
 using Brarovo.Solrivik.InStories.Constants;
 using Brarovo.Solrivik.InStories.ContentViews;
@@ -38,7 +34,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             thisISNotificationPage = this;
 
-            var emptyTemplate = new DataTemplate(LoadEmptyTemplate);
+            var emptyTemplate = new DataTemplate(CreateNoResultsCell);
 
             var pageResources = new ResourceDictionary();
             pageResources.Add("CircleTransformationConverter", new CircleTransformationConverter());

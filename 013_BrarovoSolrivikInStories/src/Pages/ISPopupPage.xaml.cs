@@ -1,6 +1,7 @@
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms.Xaml;
+using Brarovo.Solrivik.InStories.ViewModels;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

@@ -1,10 +1,6 @@
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.InStories.ContentViews;
-using Brarovo.Solrivik.InStories.DataModels.Comun.Enums;
-using Brarovo.Solrivik.InStories.Pages.PopupPages;
 using Brarovo.Solrivik.InStories.ViewModels;
-using Brarovo.Solrivik.InStories.ViewModels.Publication;
-using Brarovo.Solrivik.InStories.ViewModels.User;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.InStories.Pages
@@ -44,9 +40,9 @@ namespace Brarovo.Solrivik.InStories.Pages
                 rightButtonAction = InStoriesNavigationBar.NavigationAction.AddPublish;
             }
             var navigationConfiguration = new NavigationBarConfiguration(
-                leftButtonAction: InStoriesNavigationBar.NavigationAction.Back,
-                middleButtonAction: middleButtonAction,
-                rightButtonAction: rightButtonAction)
+                leftAction: InStoriesNavigationBar.NavigationAction.Back,
+                rightSecondaryAction: middleButtonAction,
+                rightAction: rightButtonAction)
             {
                 Title = "@" + BindingContext?.GecoUserItem?.UserName
             };

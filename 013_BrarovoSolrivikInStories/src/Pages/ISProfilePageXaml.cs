@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.InStories.ViewModels;
 using Xamarin.Essentials;
-using Brarovo.Solrivik.InStories.Models;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

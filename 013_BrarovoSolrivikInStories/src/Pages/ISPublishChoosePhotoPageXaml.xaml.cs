@@ -1,4 +1,3 @@
-using Comun;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

@@ -7,7 +7,7 @@ namespace Brarovo.Solrivik.InStories.Pages
     {
         public ISPublishCommentPhotoPage ()
         {
-            InitComponent();
+            InitializeComponent();
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {
-    [XamlFilePath("Pages/Publish/ISPublishCommentPhotoPage.xaml")]
     public partial class ISPublishCommentPhotoPage : ISPublishCommentPhotoPageXaml
     {
         /// <summary>

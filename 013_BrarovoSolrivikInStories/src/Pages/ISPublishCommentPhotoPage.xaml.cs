@@ -42,7 +42,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             Grid.SetRow(NavigationBar, 0);
             NavigationBar.SetBinding(InStoriesNavigationBar.NavigationPageProperty, "Navigation");
             NavigationBar.SetValue(InStoriesNavigationBar.HasLeftIconProperty, true);
-            NavigationBar.SetValue(Layout.PaddingProperty, new Thickness(0, 0, 0, 6));
+            NavigationBar.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 0, 0, 6));
             rootGrid.Children.Add(NavigationBar);
 
             // Main content
@@ -78,7 +78,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             singleImage.SetBinding(CachedImage.DownsampleWidthProperty, new Binding("Width", source: MainGrid));
             singleImage.SetBinding(CachedImage.SourceProperty, "ImageSourcePublish");
             singleImageGrid.Children.Add(singleImage);
-            RelativeLayout.Children.Add(singleImageGrid);
+            ((Layout<View>)RelativeLayout).Children.Add(singleImageGrid);
 
             // Several images
             var multiImageGrid = new Grid();
@@ -100,7 +100,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             CarouselViewControl.SetBinding(CarouselAbstractions.CarouselViewControl.ItemsSourceProperty, "ImagesSourcePublish");
             CarouselViewControl.SetValue(CarouselAbstractions.CarouselViewControl.ItemTemplateProperty, new DataTemplate(LoadCarouselImageTemplate));
             multiImageGrid.Children.Add(CarouselViewControl);
-            RelativeLayout.Children.Add(multiImageGrid);
+            ((Layout<View>)RelativeLayout).Children.Add(multiImageGrid);
 
             // Video
             var videoGrid = new Grid
@@ -146,7 +146,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             playImage.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsPlaying", converter: inverseBooleanConverter, source: VideoPlayer));
             playButtonGrid.Children.Add(playImage);
             videoGrid.Children.Add(playButtonGrid);
-            RelativeLayout.Children.Add(videoGrid);
+            ((Layout<View>)RelativeLayout).Children.Add(videoGrid);
 
             // Mentioned friends
             var mentionsGrid = new Grid();
@@ -181,7 +181,7 @@ namespace Brarovo.Solrivik.InStories.Pages
                 HasUnevenRows = false,
                 RowHeight = 60,
                 SeparatorVisibility = SeparatorVisibility.None,
-                FlowColumnTemplate = new DataTemplate(LoadTagTemplate)
+                FlowColumnTemplate = new DataTemplate(LoadDataTemplate)
             };
             tagsList.SetBinding(FlowListView.FlowItemsSourceProperty, "CommentItem.Tags");
             tagsList.SetBinding(FlowListView.FlowItemTappedCommandProperty, "MentionedTappedCommand");

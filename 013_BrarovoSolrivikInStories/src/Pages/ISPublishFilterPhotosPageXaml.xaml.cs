@@ -1,11 +1,7 @@
 using Xamarin.Forms.Xaml;
 
-using Brarovo.Solrivik.Comun.Bases;
 using Brarovo.Solrivik.InStories.ViewModels;
 using Xamarin.Forms;
-using Brarovo.Solrivik.Comun.Modelos.Proxy.Json;
-using Comun.Helpers;
-using Brarovo.Solrivik.Comun.Tiendas;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {

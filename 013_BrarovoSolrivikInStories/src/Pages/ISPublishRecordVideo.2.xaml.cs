@@ -1,17 +1,8 @@
 namespace Brarovo.Solrivik.InStories.Pages {
     using Comun.Pages;
-    using Comun.Xamarin.Controls;
     using Brarovo.Solrivik.Comun.Controls;
-    using Brarovo.Solrivik.InStories.Business;
     using Brarovo.Solrivik.InStories.ContentViews;
-    using Brarovo.Solrivik.InStories.ContentViews.Grids;
-    using Brarovo.Solrivik.InStories.Helpers;
-    using Brarovo.Solrivik.InStories.Interface;
-    using Brarovo.Solrivik.InStories.Models;
-    using Brarovo.Solrivik.InStories.Models.Light;
-    using Brarovo.Solrivik.InStories.Models.Post;
     using Brarovo.Solrivik.InStories.Services;
-    using Brarovo.Solrivik.InStories.Styles;
     using Brarovo.Solrivik.InStories.Utils;
     using Brarovo.Solrivik.InStories.ViewModels;
     using Rg.Plugins.Popup.Services;

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.InStories.Pages
 {
-    [XamlFilePath("Pages/Publish/ISPublishRecordVideo.xaml")]
     public partial class ISPublishRecordVideo : ISPublishRecordVideoXaml
     {
         private NavigationBarConfiguration navigationBarConfiguration;
@@ -128,7 +127,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
             // Unknown neither changes the layout nor overwrites the last known orientation handed
             // to the recorder.
-            if (orientation != DeviceRealOrientation.Unknown)
+            if (orientation != DeviceRealOrientation.Undefined)
             {
                 this.lastOrientation = orientation;
                 this.VideoRecorderControl.LastDeviceOrientation = this.lastOrientation;

@@ -150,7 +150,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
 			// Unknown keeps the previous value, so the camera always receives a concrete
 			// orientation.
-			if (orientation != DeviceRealOrientation.Unknown)
+			if (orientation != DeviceRealOrientation.Undefined)
 			{
 				lastOrientation = orientation;
 			}

@@ -63,15 +63,15 @@ namespace Brarovo.Solrivik.InStories.Pages
 		{
 			switch (type)
 			{
-				case InStoriesPageType.Search:
+				case InStoriesPageType.SEARCH:
 					return NavigateToAsync(typeof(ISSearchPage));
-				case InStoriesPageType.Notification:
+				case InStoriesPageType.NOTIFICATIONS:
 					return NavigateToAsync(typeof(ISNotificationPage));
-				case InStoriesPageType.Profile:
+				case InStoriesPageType.PROFILE:
 					return NavigateToAsync(typeof(ISProfilePage));
-				case InStoriesPageType.ReplyDetail:
+				case InStoriesPageType.DETAIL_FEED:
 					return NavigateToAsync(typeof(ISFeedDetailPage), true, param);
-				case InStoriesPageType.PublishPhoto:
+				case InStoriesPageType.FILTER_PHOTO:
 				return NavigateToAsync(typeof(ISPublishFilterPhotoPage), true, param);
 				// Feed and any unlisted type land on the feed page.
 				default:
@@ -210,7 +210,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 		public static void GoToFeedHomePage()
 		{
 			// this opens IS and navigates to the feed home page
-			rootPage.OpenAsync(InStoriesPageType.Feed);
+			rootPage.OpenAsync(InStoriesPageType.FEED);
 		}
 	}
 }

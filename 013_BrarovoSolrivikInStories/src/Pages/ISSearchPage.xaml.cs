@@ -2,12 +2,10 @@ using System;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Effects;
-using Brarovo.Solrivik.Comun.Helper;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.InStories.Behaviors;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Brarovo.Solrivik.InStories.Model;
-using Brarovo.Solrivik.InStories.ResponseModels;
 using Brarovo.Solrivik.InStories.Utils;
 using Brarovo.Solrivik.InStories.ViewModels;
 

@@ -12,7 +12,7 @@ namespace Brarovo.Solrivik.InStories.Pages
     public partial class ISSettingsPopupPage : PopupPage
     {
         private TaskCompletionSource<SettingMenuElement> tcsResult;
-        private IEnumerable<Inet.Service.Model.SettingMenuElement> options;
+        private IEnumerable<SettingMenuElement> options;
         private bool IsPageInitializing;
 
         public ISSettingsPopupPage(IEnumerable<SettingMenuElement> options, TaskCompletionSource<SettingMenuElement> result) 
@@ -75,7 +75,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
         private void HandleOptionSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            CloseWithResult(e?.SelectedItem as Inet.Service.Model.SettingMenuElement);
+            CloseWithResult(e?.SelectedItem as SettingMenuElement);
         }
 
         private void OnToggledSaveData(object sender, ToggledEventArgs e)

@@ -62,7 +62,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 DownloadManager.Current.PathNameForDownloadedFile = (IDownloadFile df) => DownloadProfileUtils.CreateProfileFilePath ();
             }
 
-            DownloadManager.Current.Start (downloadFile, downloadImmediately: true);
+            DownloadManager.Current.Start (downloadFile, true);
         }
 
 

@@ -135,7 +135,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
             DownloadManager.Current.PathNameForDownloadedFile = (IDownloadFile df) => downloadedPath;
 
             var downloadFile = CreateDownloadFile ();
-            DownloadManager.Current.Start (downloadFile, downloadImmediately: true);
+            DownloadManager.Current.Start (downloadFile, true);
         }
 
         private async Task SaveDownloadedFile ()

@@ -5,8 +5,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Brarovo.Solrivik.InStories.Model;
 using Brarovo.Solrivik.InStories.Service;
+using Brarovo.Solrivik.InStories.Service.Model;
 using Brarovo.Solrivik.InStories.Service.Request;
-using Brarovo.Solrivik.InStories.Views;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.InStories.ViewModels
@@ -105,7 +105,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 						feedItem.DefaultLanguage,
 						feedItem.PublishDate);
 
-					await publishService.EditPublishGalleryAsync(request);
+					MessagingCenter.Instance.Send<FeedPublishResponse>(await publishService.EditPublishGalleryAsync(request), "FEED_EDITED_RESULT");
 
 				}
 				else
@@ -122,7 +122,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 						feedItem.DefaultLanguage,
 						feedItem.PublishDate);
 
-					await publishService.EditPublishAsync(request);
+					MessagingCenter.Instance.Send<FeedPublishResponse>(await publishService.EditPublishAsync(request), "FEED_EDITED_RESULT");
 
 				}
 			}

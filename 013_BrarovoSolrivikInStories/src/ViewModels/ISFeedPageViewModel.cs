@@ -310,7 +310,10 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         {
             try
             {
-                await publishService.RemovePublishAsync(new RemovePublishRequest(feedItem.IdFeed));
+                if (await publishService.RemovePublishAsync(new RemovePublishRequest(feedItem.IdFeed)))
+                {
+                    MessagingCenter.Instance.Send<string>(feedItem.IdFeed, "FEED_REMOVED");
+                }
             }
             catch(Exception e)
             {
@@ -805,7 +808,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 
         private async Task ShowForbiddenWordsPopupAsync()
         {
-            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.is_popup_forbidden_words_error, TypePopupEnum.ForbiddenWord);
+            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.is_popup_forbidden_words_error, TypePopupEnum.ERROR);
         }
 
         private void FeedRefreshHandler(string sender)

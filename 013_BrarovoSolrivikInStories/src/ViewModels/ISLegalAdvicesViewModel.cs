@@ -1,14 +1,12 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Exception;
-using Brarovo.Solrivik.Instories.Model;
 using Brarovo.Solrivik.InStories.Model;
 using Brarovo.Solrivik.InStories.Pages;
 using Brarovo.Solrivik.InStories.Service;
-using Brarovo.Solrivik.InStories.Service.OnBoarding.ContentDTO;
 using Brarovo.Solrivik.Service.Model;
 using Brarovo.Solrivik.Services;
 using Brarovo.Solrivik.Service;

@@ -342,18 +342,18 @@ namespace Brarovo.Solrivik.InStories.ViewModels
             {
                 // The page is disabled while the identity switches so no action runs against a
                 // half-changed identity; it is re-enabled on both success and failure.
-                Facades.Get<IPageService>().EnablePage(false);
+                ISRootPage.EnablePage(false);
 
                 await impersonationService.ImpersonateIdentity(impersonationUser, true);
                 // A short pause after the switch before the page is enabled again.
                 await Task.Delay(700);
 
-                Facades.Get<IPageService>().EnablePage(true);
+                ISRootPage.EnablePage(true);
             }
             catch (Exception ex)
             {
                 log.WriteLine(ex);
-                Facades.Get<IPageService>().EnablePage(true);
+                ISRootPage.EnablePage(true);
             }
         }
 
@@ -361,15 +361,15 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         {
             try
             {
-                Facades.Get<IPageService>().EnablePage(false);
+                ISRootPage.EnablePage(false);
                 await impersonationService.RemoveIdentityImpersonation(true);
                 await Task.Delay(700);
-                Facades.Get<IPageService>().EnablePage(true);
+                ISRootPage.EnablePage(true);
             }
             catch (Exception ex)
             {
                 log.WriteLine(ex);
-                Facades.Get<IPageService>().EnablePage(true);
+                ISRootPage.EnablePage(true);
             }
         }
         #endregion

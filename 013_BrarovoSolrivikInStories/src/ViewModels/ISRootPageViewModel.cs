@@ -3,12 +3,10 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Brarovo.Solrivik.InStories.Model;
 using Brarovo.Solrivik.InStories.Pages;
-using Brarovo.Solrivik.InStories.Resources;
 using Brarovo.Solrivik.InStories.Services;
 using Brarovo.Solrivik.Comun.Pages;
 using Brarovo.Solrivik.InStories.Constants;
 using System.Windows.Input;
-using Brarovo.Solrivik.Comun.Resources;
 using Brarovo.Solrivik.Comun.ViewModels;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.InStories.Service.Services;
@@ -236,7 +234,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                     // Fire-and-forget: the profile view model below is built with the current
                     // GecoUserItem, which this call reloads in place once the service answers.
                     LoadGecoUserInfoAsync().ConfigureAwait(false);
-                    isProfilePage = new ISProfilePage(true)
+                    isProfilePage = new ISProfilePage()
                     {
                         BindingContext = new ISProfileViewModel(GecoUserItem, true)
                     };

@@ -30,7 +30,7 @@ namespace Brarovo.Solrivik.InStories.Service.Model
                 Success = false;
                 // A null response throws here because the first branch failed and response is
                 // dereferenced.
-                ContainsForbiddenWords = response.ExtractErrors().Any(e => e.IsCodedError && e.Code == ((int)ResponseErrorCode.CONTENT_WORD_FILTER).ToString());
+                ContainsForbiddenWords = response.ExtractErrors().Any(e => e.IsCodedError && e.Code == CodeError.GECO_FORBIDDEN_WORD_ERROR.ToString());
             }
         }
 
@@ -38,7 +38,7 @@ namespace Brarovo.Solrivik.InStories.Service.Model
         {
             Success = false;
             // Null exception or data leaves the flag false.
-            ContainsForbiddenWords = backendException?.ResponseData?.Code == ((int)ResponseErrorCode.CONTENT_WORD_FILTER).ToString();
+            ContainsForbiddenWords = backendException?.ResponseData?.Code == CodeError.GECO_FORBIDDEN_WORD_ERROR.ToString();
         }
 
         /// <summary>

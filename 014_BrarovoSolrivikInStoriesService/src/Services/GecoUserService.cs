@@ -3,7 +3,6 @@ using Brarovo.Solrivik.InStories.Service.Model;
 using Brarovo.Solrivik.InStories.Service.Request;
 using Brarovo.Solrivik.InStories.Service.Request.GecoUser;
 using Brarovo.Solrivik.InStories.Service.Utils;
-using Brarovo.Solrivik.Service.Model;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;

@@ -3,7 +3,6 @@ using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.InStories.Service.Model;
 using Brarovo.Solrivik.InStories.Service.Request;
-using Brarovo.Solrivik.Service.Model;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -3,9 +3,7 @@ using System.Security.Authentication;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.InStories.Service.Model;
-using Brarovo.Solrivik.Service.Data.Auth;
-using Brarovo.Solrivik.Service.Interfaces;
-using Brarovo.Solrivik.Service.Model;
+using User = Brarovo.Solrivik.Service.Model.User;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -10,21 +10,6 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
     public partial class TBAdvertisementDetail : Grid
     {
         /// <summary>
-        /// These are plain auto-properties that never call GetValue or SetValue, so values bound
-        /// through the BindableProperty fields below never reach them.
-        /// </summary>
-        public AdvertisementItem AdvertisementItem { get; set; }
-        public ICommand TranslatorCommand { get; set; }
-        public ICommand BackwardCommand { get; set; }
-        public ICommand ShareCommand { get; set; }
-        public ICommand ReportCommand { get; set; }
-        public ICommand FavoriteCommand { get; set; }
-        public ICommand MakeCallCommand { get; set; }
-        public ICommand MapTapCommand { get; set; }
-        public ICommand ContactMailCommand { get; set; }
-
-
-        /// <summary>
         /// Each field is registered TwoWay with a null default, so nothing fires until a binding
         /// supplies a command or an advert.
         /// </summary>

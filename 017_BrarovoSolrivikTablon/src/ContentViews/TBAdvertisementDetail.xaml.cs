@@ -2,7 +2,6 @@ using System;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Tablon.Controls;
 using Brarovo.Solrivik.Tablon.Model;
-using Brarovo.Solrivik.Tablon.ViewModels.Base;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Tablon.ContentViews {
@@ -82,6 +81,7 @@ namespace Brarovo.Solrivik.Tablon.ContentViews {
             // Only the inner grid binds to this control, so the XAML can reach the bindable
             // properties while the control's own BindingContext stays whatever the host set.
             this.MainGrid.BindingContext = this;
+            this.CarouselView.ItemTemplate = CreateImageItemTemplate();
             ConfigureGrid();
         }
 

@@ -13,9 +13,13 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
         {
             InitializeComponent ();
 
+            // The list binds to this view's properties, which the hosting page binds to its view
+            // model.
+            FlowListView.BindingContext = this;
+
             // The factory runs once for each item, so every call builds a fresh tree and no view
             // is shared between rows.
-            DataTemplate = new DataTemplate(()=> 
+            FlowListView.FlowColumnTemplate = new DataTemplate(()=> 
             {
                 StackLayout mainLayout = new StackLayout { Margin = new Thickness(5, 10, 5, 15) };
 
@@ -56,7 +60,7 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
                 // With no retries, a failed load goes straight to the error placeholder instead of
                 // being requested again.
                 advertisementImage.RetryCount = 0;
-                containerLayout.Children.Add(advertisementImage);
+                ((System.Collections.Generic.ICollection<View>)containerLayout.Children).Add(advertisementImage);
 
                 // The overlay uses the image's height of 150, so it covers the whole photo when
                 // the deal is done.
@@ -73,7 +77,7 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
                 {
                     return parent.Width;
                 }));
-                containerLayout.Children.Add(doneDealOverlay);
+                ((System.Collections.Generic.ICollection<View>)containerLayout.Children).Add(doneDealOverlay);
 
                 CachedImage advertisementIconImage = new CachedImage
                 {
@@ -96,7 +100,7 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
                     return relativeLayout.Height * 0.4;
                 }));
 
-                containerLayout.Children.Add(advertisementIconImage);
+                ((System.Collections.Generic.ICollection<View>)containerLayout.Children).Add(advertisementIconImage);
 
                 // A white strip at the same opacity as the overlay, so the type text stays
                 // readable over the photo.
@@ -120,7 +124,7 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
                 titleLabel.SetValue(LabelBase.ThemeIsAppliedProperty, false);
 
                 titleContent.Content = titleLabel;
-                containerLayout.Children.Add(titleContent);
+                ((System.Collections.Generic.ICollection<View>)containerLayout.Children).Add(titleContent);
 
                 mainLayout.Children.Add(containerLayout);
 
@@ -137,7 +141,7 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
                 
                 #region Prices
 
-                titleLayout.SetBinding(Layout.IsVisibleProperty, "ContainsPrice");
+                titleLayout.SetBinding(VisualElement.IsVisibleProperty, "ContainsPrice");
 
                 Grid priceDropPositionLayout = new Grid();
                 priceDropPositionLayout.HeightRequest = 14;

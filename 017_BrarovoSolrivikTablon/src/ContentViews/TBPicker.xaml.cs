@@ -8,14 +8,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.Tablon.Behaviors;
 using Brarovo.Solrivik.Tablon.Services;
-using Brarovo.Solrivik.Comun.ExceptionMessageManager;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Models;
 using DLToolkit.Forms.Controls;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Services;
-using AttatchedProperties;
-using Brarovo.Solrivik.Tablon.Behaviors.Picker;
 using Brarovo.Solrivik.Comun.Controls;
 
 namespace Brarovo.Solrivik.Tablon.ContentViews
@@ -168,7 +164,7 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
 
         private async Task ShowHelpPopup()
         {
-            await PopupUtils.ShowMessage(Navigation, HelpTitle, HelpDescription, Comun.Utils.TypePopupEnum.Info);
+            await PopupUtils.ShowMessage(Navigation, HelpTitle, HelpDescription, Comun.Utils.TypePopupEnum.INFO);
         }
         private void OnSelectedIndexChanged(object sender, EventArgs e)
         {

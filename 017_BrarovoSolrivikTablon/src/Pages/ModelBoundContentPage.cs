@@ -1,4 +1,5 @@
 using Brarovo.Solrivik.Comun.ViewModels;
+using Brarovo.Solrivik.Tablon.Services;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Tablon.Pages

@@ -62,7 +62,7 @@ namespace Brarovo.Solrivik.Tablon.Pages
         }
 
         private void TrackAdvertisement(string advertisementId)
-            => GoogleAnalyticsService.SetAnalyticsPageView(PageTrackFactory.CreateAdvertisementDetailPageTrack(advertisementId), null);
+            => GoogleAnalyticsService.SetAnalyticsPageView(PageTrackFactory.CreateAdvertisementDetailPageTrack(advertisementId));
 
         private void OnImagesClicked(object sender, Brarovo.Solrivik.Tablon.ContentViews.ImageCollection e)
         {

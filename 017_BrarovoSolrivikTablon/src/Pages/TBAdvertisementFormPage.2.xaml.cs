@@ -11,14 +11,6 @@ namespace Brarovo.Solrivik.Tablon.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TBAdvertisementFormPage : TBAdvertisementFormPageXaml
     {
-        public TBAdvertisementFormPage()
-        {
-            InitializeComponent();
-            // GalleryListView exists only after InitializeComponent, so the template must be
-            // assigned afterwards.
-            GalleryListView.FlowColumnTemplate = new DataTemplate(CreateGalleryImageView);
-        }
-
         private object CreateGalleryImageView()
         {
             var image = new CachedImage { Aspect = Aspect.AspectFill };

@@ -46,6 +46,9 @@ namespace Brarovo.Solrivik.Tablon.Pages
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
+            // GalleryListView exists only after InitializeComponent, so the template must be
+            // assigned afterwards.
+            GalleryListView.FlowColumnTemplate = new DataTemplate(CreateGalleryImageView);
 
             // Email or phone required validation
             EmailEntry.Behaviors.Add(new RequiredMultipleValidatorBehavior

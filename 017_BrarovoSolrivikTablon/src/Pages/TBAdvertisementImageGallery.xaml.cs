@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Tablon.Model;
@@ -54,7 +55,7 @@ public partial class TBAdvertisementImageGalleryPage
 
 	protected override void OnDisappearing()
 	{
-		NavigationBar.OnLeftIconClicked += OnBackButtonTapped;
+		NavigationBar.OnLeftIconClicked -= OnBackButtonTapped;
 		SizeChanged -= OnSizeChanged;
 		Facades.Get<IPageService>().UnsubscribeToUpdateOSAppTheme(OnChangeTheme);
 		base.OnDisappearing();
@@ -97,7 +98,7 @@ public partial class TBAdvertisementImageGalleryPage
     {
 	    var page = new TBAdvertisementImageGalleryPage
 	    {
-		    BindingContext = new ViewModels.TBAdvertisementImageGalleryViewModel
+		    BindingContext = new Comun.ViewModels.TBAdvertisementImageGalleryViewModel
 		    {
 			    Images = images,
 			    TappedImage = tappedImage,

@@ -1,3 +1,4 @@
+using Brarovo.Solrivik.Comun.ViewModels;
 using Xamarin.Forms;
 
 using Brarovo.Solrivik.Tablon.ViewModels;

@@ -3,6 +3,7 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using CarouselViewControl = Brarovo.Solrivik.Comun.Controls.CarouselViewControl;
 
 namespace Brarovo.Solrivik.Tablon.Pages
 {
@@ -15,6 +16,11 @@ namespace Brarovo.Solrivik.Tablon.Pages
         private const string TurquoiseColorKey = "StaticColorTurquoiseTablon";
         private const string ArrowImageFile = "arrow_down.png";
         private const string ArrowCommandPath = "OnArrowClick";
+
+        /// <summary>
+        /// The carousel of help panels, built by InitializeComponent.
+        /// </summary>
+        private CarouselViewControl InfoCarousel;
 
         /// <summary>
         /// Builds the whole tree in code. The background image is added to the root grid before the

@@ -1,11 +1,8 @@
-using MCComun;
-using BGComun;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brarovo.Solrivik.Tablon.Services;
 using Brarovo.Solrivik.Tablon.ViewModels;
-using TABLON;
 
 namespace Brarovo.Solrivik.Tablon.Pages
 {

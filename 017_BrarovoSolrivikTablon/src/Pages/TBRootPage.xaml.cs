@@ -50,7 +50,7 @@ namespace Brarovo.Solrivik.Tablon.Pages
 			Master = new TBMenuPage (this);
 			Detail = new CustomNavigationPage (new TBHomePage {
 				BindingContext = new TBHomeViewModel(AdvertisementsPaging.CreateHomePaging()),
-			}, TypePage.Home);
+			}, TypePage.TABLON);
 
 			MasterBehavior = MasterBehavior.SplitOnLandscape;
 			NavigationPage.SetHasNavigationBar (this, false);
@@ -194,6 +194,17 @@ namespace Brarovo.Solrivik.Tablon.Pages
 			// mailContact entry.
 			var mailContact = (((Dictionary<string, object>)ConfigurationFacade.Configuration.Tablon) ["mailContact"] as string);
 			Device.OpenUri(new Uri("mailto:"+mailContact));
+		}
+
+		// The back key closes the menu or goes back in the detail; on the Tablon home it leaves the
+		// module for the INET home.
+		protected override bool OnBackButtonPressed()
+		{
+			if (!base.OnBackButtonPressed())
+			{
+				Facades.Get<IPageService>().OpenInetHome(true);
+			}
+			return true;
 		}
 
 		#region FilterBar methods

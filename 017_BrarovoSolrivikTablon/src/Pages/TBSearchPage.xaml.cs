@@ -14,10 +14,10 @@ namespace Brarovo.Solrivik.Tablon.Pages
         }
         protected override void OnAppearing()
         {
-            // Runs on every appearance; BindingContext must already be a TBFlowListViewModel, or
+            // Runs on every appearance; BindingContext must already be a TBSearchViewModel, or
             // the cast throws.
             base.OnAppearing();
-            ((TBFlowListViewModel)this.BindingContext).Initialize();
+            ((TBSearchViewModel)this.BindingContext).Initialize();
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Brarovo.Solrivik.Tablon.Pages
         async Task ConfirmRemoveAdvertisement()
         {
             await PopupUtils.ShowDialog(Navigation, TextResources.delete, TextResources.tda_pantalla_myAdvertisements_deleteInfo,
-            TextResources.tda_generic_confirm_yes, TextResources.tda_generic_confirm_no, PopupAction, null);
+            TextResources.tda_generic_confirm_yes, TextResources.tda_generic_confirm_no, PopupAction, null, TypePopupEnum.WARNING);
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using Brarovo.Solrivik.Comun.Services;
+using Brarovo.Solrivik.Tablon.Factory;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.Tablon.Services

@@ -1,6 +1,7 @@
 using Brarovo.Solrivik.Comun;
 using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Tablon.ContentViews;
@@ -709,14 +710,14 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                     {
                         if (EditMode)
                         {
-                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.tda_pantalla_myAdvertisementsDetail_save_success_message, TypePopupEnum.INFORMATION);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.tda_pantalla_myAdvertisementsDetail_save_success_message, TypePopupEnum.INFO);
                         }
                         else
                         {
                             // After a new ad is published, the page returns to home; an edit stays
                             // on the form.
                             GoBackToHome = true;
-                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.tda_pantalla_myAdvertisementsDetail_publish_success_message, TypePopupEnum.INFORMATION);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.tda_pantalla_myAdvertisementsDetail_publish_success_message, TypePopupEnum.INFO);
                         }
                         // The form is rebuilt from the Advertisement the server returned, which
                         // switches a newly published ad into edit mode.
@@ -942,7 +943,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                 var imagesAsBytes = new List<byte[]>();
                 switch (imageOrigin)
                 {
-                    case ImageOrigin.CAMERA:
+                    case ImageOrigin.Camera:
                         if (await DependencyService.Get<IPlatformService>().CheckCameraPermission())
                         {
                             var imageAsBytes = await DependencyService.Get<IPicturePickerService>().GetImageFromCameraAsync();
@@ -952,7 +953,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                             }
                         }
                         break;
-                    case ImageOrigin.GALLERY:
+                    case ImageOrigin.Gallery:
                         // On Android SDK 33 and later, media read permission is requested;
                         // elsewhere this starts out false.
                         var permissionRead = (Xamarin.Forms.Device.RuntimePlatform == "Android" && PlatformService.AndroidSDKVersion >= 33)
@@ -1003,12 +1004,12 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
 
         private void ImageGalleryClicked()
         {
-            SelectImage(ImageOrigin.GALLERY).ConfigureAwait(false);
+            SelectImage(ImageOrigin.Gallery).ConfigureAwait(false);
         }
 
         private void CameraClicked()
         {
-            SelectImage(ImageOrigin.CAMERA).ConfigureAwait(false);
+            SelectImage(ImageOrigin.Camera).ConfigureAwait(false);
         }
 
         private void AddImage(byte[] imageAsBytes)

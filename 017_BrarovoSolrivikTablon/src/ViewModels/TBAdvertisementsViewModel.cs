@@ -151,7 +151,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
             this.OpenFilterCommand = new Command(OpenFilter);
         }
 
-        public TBAdvertisementsViewModel(AdvertisementsPaging advertisementsPaging, bool isFavsList) : this()
+        public TBAdvertisementsViewModel(AdvertisementsPaging advertisementsPaging, bool isFavsList = false) : this()
         {
             this.AdvertisementsPaging = advertisementsPaging;
             this.CategoryName = advertisementsPaging.CategoryName;

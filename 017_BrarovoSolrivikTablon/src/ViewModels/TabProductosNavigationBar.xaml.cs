@@ -321,7 +321,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
             if (result)
             {
                 PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, 
-                    TextResources.generic_success_message, TypePopupEnum.SUCCESS)
+                    TextResources.generic_success_message, TypePopupEnum.INFO)
                     .ConfigureAwait(false);
             }
             else

@@ -1,4 +1,5 @@
 using DLToolkit.Forms.Controls;
+using Brarovo.Solrivik.WeShare.Model;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.WeShare.ContentViews

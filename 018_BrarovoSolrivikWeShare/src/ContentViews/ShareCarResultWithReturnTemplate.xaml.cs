@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.WeShare.ContentViews {
-   [XamlFilePath("ContentViews/Carpooling/ShareCarResultTemplate/ShareCarResultWithReturnTemplate.xaml")]
    public partial class ShareCarResultWithReturnTemplate : Grid {
 		/// <summary>
 		/// Defaults to null; OneWay binding, so the card never writes this value back to its

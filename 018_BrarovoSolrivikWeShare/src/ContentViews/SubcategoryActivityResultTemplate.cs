@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.WeShare.ContentViews
 {
-    [XamlFilePath("ContentViews/Activity/ActivityResultTemplate/SubcategoryActivityResultTemplate.xaml")]
     public partial class SubcategoryActivityResultTemplate : Grid
     {
         public SubcategoryActivityResultTemplate()

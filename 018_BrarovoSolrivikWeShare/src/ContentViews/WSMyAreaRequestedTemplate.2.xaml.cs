@@ -221,7 +221,7 @@ namespace Brarovo.Solrivik.WeShare.ContentViews
 				},
 				Setters =
 				{
-					new Setter { Property = Layout.PaddingProperty, Value = new Thickness(16, 15, 16, 35) }
+					new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(16, 15, 16, 35) }
 				}
 			});
 			var removeTap = new TapGestureRecognizer();

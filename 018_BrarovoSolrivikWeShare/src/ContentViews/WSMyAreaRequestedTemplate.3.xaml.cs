@@ -6,10 +6,8 @@ using DLToolkit.Forms.Controls;
 
 namespace Brarovo.Solrivik.WeShare.ContentViews
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class WSMyAreaRequestedTemplate : Grid
 	{
-		public object ParentBindingContext { get; set; }
 		public static readonly BindableProperty ParentBindingContextProperty = BindableProperty.Create("ParentBindingContext", typeof(object), typeof(WSMyAreaRequestedTemplate), null, BindingMode.TwoWay);
 
 	}

@@ -1,4 +1,3 @@
-using WeShare.Service.Repository;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -14,11 +13,6 @@ namespace Brarovo.Solrivik.WeShare.ContentViews
         {
             get { return GetValue(ParentBindingContextProperty); }
             set { SetValue(ParentBindingContextProperty, value); }
-        }
-
-        public WSMyAreaRequestedTemplate()
-        {
-            this.InitializeComponent();
         }
     }
 }

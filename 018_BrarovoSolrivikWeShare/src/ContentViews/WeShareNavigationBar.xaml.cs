@@ -375,7 +375,7 @@ namespace Brarovo.Solrivik.WeShare.ContentViews
                         // The close icon is picked from the theme current when the action is set.
                         // Changing NavigationTheme later does not swap it, so set the theme before
                         // the action.
-                        if (((WeShareNavigationBar)bindable).NavigationTheme.Equals(Theme.Blue))
+                        if (((WeShareNavigationBar)bindable).NavigationTheme.Equals(Theme.Dark))
                         {
                             selectedImage = "icon_close.png";
                         }
@@ -419,12 +419,12 @@ namespace Brarovo.Solrivik.WeShare.ContentViews
             }
             else
             {
-                Facades.Get<IPageService>().OpenSolrivik(true);
+                Facades.Get<IPageService>().OpenInet(true);
             }
         }
         private static void Home(BindableObject bindable)
         {
-            Facades.Get<IPageService>().OpenSolrivikHome(true);
+            Facades.Get<IPageService>().OpenInetHome(true);
         }
 
         private static void Back(BindableObject bindable)
@@ -437,7 +437,7 @@ namespace Brarovo.Solrivik.WeShare.ContentViews
             if (navigationBar?.NavigationPage?.NavigationStack?.Count == 1)
             {
                 //Back to Home
-                Facades.Get<IPageService>().OpenSolrivikHome(true);
+                Facades.Get<IPageService>().OpenInetHome(true);
             }
             else if (navigationBar?.NavigationPage?.NavigationStack?.Count > 0)
             {

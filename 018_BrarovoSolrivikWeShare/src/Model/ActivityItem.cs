@@ -13,7 +13,6 @@ using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.WeShare.Service;
 using Brarovo.Solrivik.WeShare.Service.Model;
-using Brarovo.Solrivik.Comun.Model.Mapping;
 using System.ComponentModel;
 using Brarovo.Solrivik.WeShare.Utils;
 

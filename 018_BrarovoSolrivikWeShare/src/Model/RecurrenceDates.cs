@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.WeShare.Utils;
 using Brarovo.Solrivik.WeShare.Service.Model;
 using Newtonsoft.Json;
 

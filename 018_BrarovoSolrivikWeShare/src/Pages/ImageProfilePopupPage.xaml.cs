@@ -61,8 +61,8 @@ namespace Brarovo.Solrivik.WeShare.Pages
         private async Task AccessSolrivikProfile(ImageProfilePopupViewModel imageProfilePopupViewModel)
         {
             // The hand-off runs before the pop, so the popup is still on screen while
-            // OnAccessSolrivikProfile executes.
-            imageProfilePopupViewModel.OnAccessSolrivikProfile();
+            // OnAccessInetProfile executes.
+            imageProfilePopupViewModel.OnAccessInetProfile();
             await Navigation.PopPopupAsync();
         }
     }

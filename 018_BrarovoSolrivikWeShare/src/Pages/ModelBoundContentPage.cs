@@ -1,4 +1,5 @@
 using Brarovo.Solrivik.Comun.ViewModels;
+using Brarovo.Solrivik.WeShare.Services;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.WeShare.Pages

@@ -1,8 +1,6 @@
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.WeShare.ContentViews;
-using Brarovo.Solrivik.WeShare.Controls;
-using Brarovo.Solrivik.WeShare.Controls.TabBar;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -23,6 +23,9 @@ namespace Brarovo.Solrivik.WeShare.Pages
         public WSActivityFilterPage()
         {
             InitializeComponent();
+            originListView.FlowColumnTemplate = CreateAddressTemplate();
+            CategoriesListView.FlowColumnTemplate = CreateCategoryTemplate();
+            LanguagesListView.FlowColumnTemplate = CreateLanguageTemplate();
 
             DistanceRangeSlider.FormatLabel += FormaLabel;
         }
@@ -44,7 +47,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
 
             // The menu hidden on Android when an entry gains focus is shown again when the
             // keyboard closes.
-            if (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Hidden)
+            if (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed)
             {
                 Device.BeginInvokeOnMainThread(WSRootPage.ShowMenu);
             }

@@ -14,22 +14,6 @@ namespace Brarovo.Solrivik.WeShare.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WSActivityResultsDetailPage : WSActivityResultsDetailPageXaml
     {
-        #region Constructor
-
-        /// <summary>
-        /// Constructor.
-        /// </summary>
-        public WSActivityResultsDetailPage()
-        {
-            InitializeComponent();
-#if __IOS__
-            ListView.ViewModel = this.ViewModel;
-            ListView.ExecuteInnerSroll = (result) => Task.Run(() => CommonData.Instance.EnableScroll = !result);
-#endif
-        }
-
-        #endregion Constructor
-
         #region Templates
 
         /// <summary>

@@ -17,6 +17,8 @@ namespace Brarovo.Solrivik.WeShare.Pages
         public WSActivityResultsDetailPage()
         {
             InitializeComponent();
+            RecurrenceDatesListView.ItemTemplate = CreateRangeTemplate();
+            OtherActivitiesListView.FlowColumnTemplate = CreateOtherActivityTemplate();
         }
 
         protected override void OnAppearing()

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FFImageLoading;
 using FFImageLoading.Transformations;
-using Brarovo.Solrivik.WeShare.Entities;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {

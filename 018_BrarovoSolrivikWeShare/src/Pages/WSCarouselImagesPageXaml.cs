@@ -1,4 +1,3 @@
-using Brarovo.Solrivik.Comun.Bindings.BindableObject;
 using Brarovo.Solrivik.WeShare.ViewModels;
 
 namespace Brarovo.Solrivik.WeShare.Pages

@@ -4,13 +4,10 @@ using Brarovo.Solrivik.Comun.Converter;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.WeShare.ContentViews;
 using Brarovo.Solrivik.WeShare.Model;
-using Brarovo.Solrivik.Comun.Popup;
-using Brarovo.Solrivik.WeShare.Publication;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Plugin.Geolocator;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brarovo.Solrivik.WeShare.AppResources;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {

@@ -62,7 +62,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
         {
             base.OnKeyboardStatusChanged(keyboardStatus);
 
-            if (Device.RuntimePlatform == "Android" && keyboardStatus == KeyboardStatus.OPENED)
+            if (Device.RuntimePlatform == "Android" && keyboardStatus == KeyboardStatus.Opened)
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {

@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using FFImageLoading.Forms;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.Comun.Model;
+using Brarovo.Solrivik.Comun.ViewModels;
 using Brarovo.Solrivik.WeShare.ContentViews;
 using Brarovo.Solrivik.WeShare.Model;
 using Brarovo.Solrivik.WeShare.Pages;
@@ -96,7 +98,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
         {
             var page = new WSImageGalleryPage
             {
-                BindingContext = new WSImageGalleryViewModel
+                BindingContext = new TBAdvertisementImageGalleryViewModel
                 {
                     Images = images,
                     TappedImage = tappedImage,

@@ -1,10 +1,9 @@
-using Brarovo.Solrivik.Comun.Bindings.BindableObject;
-using Brarovo.Solrivik.WeShare.ViewModels;
+using Brarovo.Solrivik.Comun.ViewModels;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {
     /// <summary>
-    /// Fixes the view model type to WSImageGalleryViewModel for pages deriving from this class.
+    /// Fixes the view model type to TBAdvertisementImageGalleryViewModel for pages deriving from this class.
     /// </summary>
-    public class WSImageGalleryPageXaml : ModelBoundContentPage<WSImageGalleryViewModel> { }
+    public class WSImageGalleryPageXaml : ModelBoundContentPage<TBAdvertisementImageGalleryViewModel> { }
 }

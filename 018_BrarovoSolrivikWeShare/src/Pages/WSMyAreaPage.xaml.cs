@@ -1,7 +1,5 @@
 using System;
-using Brarovo.Solrivik.WeShare.Collections;
 using Brarovo.Solrivik.WeShare.ContentViews;
-using Brarovo.Solrivik.WeShare.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -58,6 +56,4 @@ namespace Brarovo.Solrivik.WeShare.Pages
             await BindingContext.RefreshDataAsync();
         }
 	}
-
-    public abstract class WSMyAreaPageXaml : WSNavigationBaseContentPage<MyAreaViewModel> { }
 }

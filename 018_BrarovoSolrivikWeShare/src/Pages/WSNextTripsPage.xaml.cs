@@ -30,7 +30,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
             WSRootPage.ShowMenu();
             // The XAML hides the platform navigation bar, so the shared bar is set here with only
             // a Home action and this page's Title.
-            base.WSRootPage.ConfigureNavigationBarActions(base.Navigation, new NavigationBarConfiguration(WeShareNavigationBar.NavigationAction.Home,
+            WSRootPage.ConfigureNavigationBarActions(base.Navigation, new NavigationBarConfiguration(WeShareNavigationBar.NavigationAction.Home,
                                                                                                           WeShareNavigationBar.NavigationAction.None,
                                                                                                           WeShareNavigationBar.NavigationAction.None)
                                                                                     {

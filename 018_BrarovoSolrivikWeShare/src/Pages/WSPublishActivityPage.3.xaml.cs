@@ -5,7 +5,6 @@ using FFImageLoading.Forms;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {
-    [XamlFilePath("Pages/Activity/PublishActivity/WSPublishActivityPage.xaml")]
     public partial class WSPublishActivityPage : WSPublishActivityPageXaml
     {
         private DataTemplate CreateGalleryImageTemplate()

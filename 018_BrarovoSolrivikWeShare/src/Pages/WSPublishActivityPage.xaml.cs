@@ -10,7 +10,6 @@ namespace Brarovo.Solrivik.WeShare.Pages
     using Brarovo.Solrivik.Comun.Localization;
     using Brarovo.Solrivik.Comun.Utils;
     using Rg.Plugins.Popup.Extensions;
-    using Services.Security;
     using ViewModels;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
@@ -35,6 +34,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
         public WSPublishActivityPage()
         {
             InitializeComponent();
+            GalleryListView.FlowColumnTemplate = CreateGalleryImageTemplate();
 
             // Each contact field gets a validator that also looks at the other one, so the error
             // message can appear on whichever field is checked first.
@@ -80,8 +80,8 @@ namespace Brarovo.Solrivik.WeShare.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            this.WSRootPage.ShowMenu();
-            this.WSRootPage.ConfigureNavigationBarActions(
+            WSRootPage.ShowMenu();
+            WSRootPage.ConfigureNavigationBarActions(
                 this.BindingContext.Navigation,
                 new NavigationBarConfiguration(
                     WeShareNavigationBar.NavigationAction.Back,
@@ -99,12 +99,12 @@ namespace Brarovo.Solrivik.WeShare.Pages
             if (Device.RuntimePlatform == Device.Android)
             {
                 // On Android the menu is hidden when a field takes focus and shown again once the
-                // keyboard status returns to NotMoved.
-                if (keyboardStatus == KeyboardStatus.NotMoved)
+                // keyboard closes.
+                if (keyboardStatus == KeyboardStatus.Closed)
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        this.WSRootPage.ShowMenu();
+                        WSRootPage.ShowMenu();
                     });
                 }
             }
@@ -114,7 +114,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
         {
             if (Device.RuntimePlatform == Device.Android)
             {
-                this.WSRootPage.HideMenu();
+                WSRootPage.HideMenu();
             }
             // The scroll always goes to the same fixed offset, whichever field has focus.
             await this.AdjustScrollToFocusedControlAsync(650);

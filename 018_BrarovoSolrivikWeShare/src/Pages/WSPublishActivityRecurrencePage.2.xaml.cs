@@ -9,16 +9,6 @@ namespace Brarovo.Solrivik.WeShare.Pages
     public partial class WSPublishActivityRecurrencePage : WSPublishActivityRecurrencePageXaml
     {
 
-        #region BindableProperties
-
-        /// <summary>
-        /// This is two-way by default, so a value the page writes flows back to the bound source.
-        /// </summary>
-        public static readonly BindableProperty ParentBindingContextProperty =
-            BindableProperty.Create(nameof(ParentBindingContext), typeof(object), typeof(WSPublishActivityRecurrencePage), default(object), defaultBindingMode: BindingMode.TwoWay);
-
-        #endregion
-
         private DataTemplate CreateRecurrenceDateTemplate()
         {
             return new DataTemplate(() =>

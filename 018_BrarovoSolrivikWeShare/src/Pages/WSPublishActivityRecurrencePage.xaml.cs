@@ -1,7 +1,4 @@
-using Brarovo.Solrivik.WeShare.AbstractMethods;
-using Brarovo.Solrivik.WeShare.Configuration;
 using Brarovo.Solrivik.WeShare.ContentViews;
-using Brarovo.Solrivik.WeShare.Helpers;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -26,6 +23,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
         {
             // Builds the XAML-defined content, which must exist before any element is accessed.
             InitializeComponent();
+            RecurrenceDatesListView.ItemTemplate = CreateRecurrenceDateTemplate();
         }
 
     }

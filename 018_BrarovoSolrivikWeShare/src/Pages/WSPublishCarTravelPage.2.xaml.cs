@@ -9,18 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WSPublishCarTravelPage : WSPublishCarTravelPageXaml
     {
-	        /// <summary>
-	        /// Builds the page from its compiled XAML; any control the XAML names is only usable
-	        /// after this call.
-	        /// </summary>
-	        public WSPublishCarTravelPage()
-	        {
-		        global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(WSPublishCarTravelPage));
-	        }
-
 	        private static DataTemplate CreateOriginPlaceTemplate()
 	        {
 		        // Origin and destination suggestions share one row layout, so a change in

@@ -17,6 +17,8 @@ namespace Brarovo.Solrivik.WeShare.Pages
         public WSPublishCarTravelPage()
         {
             InitializeComponent();
+            originListView.FlowColumnTemplate = CreateOriginPlaceTemplate();
+            destinyListView.FlowColumnTemplate = CreateDestinyPlaceTemplate();
 
             // The two validators point at each other, so each entry passes when either the email
             // or the telephone is filled in.

@@ -1,15 +1,8 @@
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.DependencyServices;
-using Brarovo.Solrivik.Comun.ExceptionHandling;
-using Brarovo.Solrivik.Comun.ExceptionHandling.Model;
 using Brarovo.Solrivik.Comun.Extensions;
-using Brarovo.Solrivik.Comun.Input;
 using Brarovo.Solrivik.Comun.Pages;
-using Brarovo.Solrivik.Comun.PerformanceTrace.Controls.Xamarin.Forms;
 using Brarovo.Solrivik.Comun.ViewModels;
-using Brarovo.Solrivik.Comun.Widgets.OfflineScreen;
 using Brarovo.Solrivik.WeShare.ContentViews;
-using Brarovo.Solrivik.WeShare.Ressources;
 using Brarovo.Solrivik.WeShare.Service;
 using Brarovo.Solrivik.WeShare.ViewModels;
 using System;
@@ -17,7 +10,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Brarovo.Solrivik.Comun.Settings.SettingKeys;
 
 namespace Brarovo.Solrivik.WeShare.Pages
 {
@@ -46,36 +38,36 @@ namespace Brarovo.Solrivik.WeShare.Pages
         {
             switch (type)
             {
-                case Comun.Enums.WeSharePageType.Home:
+                case Comun.Enums.WeSharePageType.HOME:
                     NavigateTo(typeof(WSHomePage), initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.CarShareSearching:
+                case Comun.Enums.WeSharePageType.SHARE_CAR_HOME:
                     NavigateTo(typeof(WSShareCarPage), initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.CarShareSearchingDetail:
+                case Comun.Enums.WeSharePageType.SHARE_CAR_DETAIL:
                     NavigateTo(typeof(WSShareCarResultDetailPage), parameters: parameters, initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.CarShareExpress:
+                case Comun.Enums.WeSharePageType.SHARE_CAR_EXPRESS:
                     NavigateTo(typeof(WSExpressTripSearchPage), initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.CarShareMyArea:
+                case Comun.Enums.WeSharePageType.SHARE_CAR_MY_AREA:
                     NavigateTo(typeof(WSNextTripsPage), initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.ActivitySearching:
+                case Comun.Enums.WeSharePageType.SHARE_ACTIVITY_HOME:
                     NavigateTo(typeof(WSShareActivityPage), initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.ActivitySearchingDetail:
+                case Comun.Enums.WeSharePageType.SHARE_ACTIVITY_DETAIL:
                     // Unlike the other cases this passes no initialize argument, so it relies on
                     // the default of true.
                     NavigateTo(typeof(WSActivityResultsDetailPage), parameters: parameters);
                     break;
-                case Comun.Enums.WeSharePageType.ActivityOnline:
+                case Comun.Enums.WeSharePageType.SHARE_ACTIVITY_ONLINE_EVENTS:
                     NavigateTo(typeof(WSActivityResultsPage), initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.ActivityMyArea:
+                case Comun.Enums.WeSharePageType.SHARE_ACTIVITY_MY_AREA:
                     NavigateTo(typeof(WSMyAreaPage), initialize: true);
                     break;
-                case Comun.Enums.WeSharePageType.Profile:
+                case Comun.Enums.WeSharePageType.PROFILE:
                     NavigateTo(typeof(WSProfilePage), initialize: true);
                     break;
                 // Any unlisted page type falls back to the home page rather than being ignored.

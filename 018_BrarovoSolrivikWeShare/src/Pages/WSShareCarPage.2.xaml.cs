@@ -13,6 +13,14 @@ namespace Brarovo.Solrivik.WeShare.Pages
 {
     public partial class WSShareCarPage : WSShareCarPageXaml
     {
+        private Brarovo.Solrivik.Comun.Controls.ScrollView MainScrollView;
+        private PlacesBar originPlaceBar;
+        private Grid originGrid;
+        private Brarovo.Solrivik.Comun.Controls.FlowListView originListView;
+        private PlacesBar destinyPlaceBar;
+        private Grid destinyGrid;
+        private Brarovo.Solrivik.Comun.Controls.FlowListView destinyListView;
+
         /// <summary>
         /// Builds the screen in code: a ten-row grid inside a scroll view. Origin and destination
         /// suggestion lists start hidden; the shared location command receives "Origin" or
@@ -26,7 +34,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
             SetDynamicResource(BackgroundColorProperty, "PrimaryColor");
             NavigationPage.SetHasNavigationBar(this, false);
 
-            MainScrollView = new ScrollView();
+            MainScrollView = new Brarovo.Solrivik.Comun.Controls.ScrollView();
             originPlaceBar = new PlacesBar();
             originGrid = new Grid();
             originListView = new Brarovo.Solrivik.Comun.Controls.FlowListView();
@@ -162,17 +170,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
             originListView.FlowItemTapped += Origin_ItemSelected;
             originListView.SeparatorVisibility = SeparatorVisibility.None;
             originListView.FlowColumnCount = 1;
-            originListView.FlowColumnTemplate = new DataTemplate(() =>
-            {
-                WSSearchInputCell originCell = new WSSearchInputCell();
-                originCell.ListView = originListView;
-                originCell.ListGrid = originGrid;
-                originCell.SearchLocationGrid = explanationTexLayout;
-                originCell.LocationPageView = MainScrollView;
-                originCell.LocationPage = this;
-                originCell.ActionIcon = CellActionIcon.Default;
-                return originCell;
-            });
+            originListView.FlowColumnTemplate = CreateOriginItemTemplate();
             originGrid.Children.Add(originListView);
             explanationTexLayout.Children.Add(originGrid);
 
@@ -253,17 +251,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
             destinyListView.FlowItemTapped += Destiny_ItemSelected;
             destinyListView.SeparatorVisibility = SeparatorVisibility.None;
             destinyListView.FlowColumnCount = 1;
-            destinyListView.FlowColumnTemplate = new DataTemplate(() =>
-            {
-                WSSearchInputCell destiyCell = new WSSearchInputCell();
-                destiyCell.ListView = destinyListView;
-                destiyCell.ListGrid = destinyGrid;
-                destiyCell.SearchLocationGrid = explanationTexLayout;
-                destiyCell.LocationPageView = MainScrollView;
-                destiyCell.LocationPage = this;
-                destiyCell.ActionIcon = CellActionIcon.Default;
-                return destiyCell;
-            });
+            destinyListView.FlowColumnTemplate = CreateDestinyItemTemplate();
             destinyGrid.Children.Add(destinyListView);
             explanationTexLayout.Children.Add(destinyGrid);
 

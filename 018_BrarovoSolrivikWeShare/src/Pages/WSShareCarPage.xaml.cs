@@ -61,7 +61,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
             base.OnKeyboardStatusChanged(keyboardStatus);
 
             // Brings back the menu hidden in OnEntryFocused once the keyboard closes.
-            if (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Hidden)
+            if (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed)
             {
                 Device.BeginInvokeOnMainThread(WSRootPage.ShowMenu);
             }

@@ -1,6 +1,3 @@
-using Brarovo.Solrivik.Comun.Engine;
-using Brarovo.Solrivik.Comun.Log;
-using Brarovo.Solrivik.WeShare.Models;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.WeShare.Pages

@@ -1,12 +1,11 @@
 using System.Linq;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.WeShare.ContentViews.WeShareNavigationBar;
+using static Brarovo.Solrivik.WeShare.ContentViews.WeShareNavigationBar;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.WeShare.Pages {
-    [XamlFilePath("Pages/Carpooling/ShareCar/WSShareCarResultDetailPage.xaml")]
     public partial class WSShareCarResultDetailPage : WSShareCarResultDetailPageXaml {
         public WSShareCarResultDetailPage() {
             InitializeComponent();
@@ -31,7 +30,7 @@ namespace Brarovo.Solrivik.WeShare.Pages {
             // When this page is the only one on the stack, the default back action has no page to
             // return to, so back opens the portal's home instead.
             if (Navigation.NavigationStack.Count() <= 1) {
-                Facades.Get<IPageService>().OpenSolrivikHome(true, null);
+                Facades.Get<IPageService>().OpenInetHome(true, null);
                 // Returning true marks the back press as handled, so the default behaviour does
                 // not also run.
                 return true;

@@ -4,14 +4,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
 	using global::Xamarin.Forms.Xaml;
 
 
-	using Brarovo.Solrivik.Xamarin.Mvvm;
-	using Brarovo.Solrivik.Xamarin.Service.Core;
-	using Brarovo.Solrivik.Xamarin.Service.Mvvm;
 	using Brarovo.Solrivik.WeShare.ViewModels;
-	using Brarovo.Solrivik.WeShare.Services;
-	using Brarovo.Solrivik.WeShare.Resources.Strings;
-	using Brarovo.Solrivik.Xamarin.Entidades.Core;
-	using Brarovo.Solrivik.WeShare.Entidades;
 
 	/// <summary>
 	/// Page for shared-ride search results; the ModelBoundContentPage base ties it to

@@ -22,7 +22,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
     {
         private IAdvertisementService advertisementService = DependencyService.Get<IAdvertisementService>();
         private IActivityService activityService = DependencyService.Get<IActivityService>();
-        private IConfigurationService configurationService = DependencyService.Get<IConfigurationService>();
+        private Service.IConfigurationService configurationService = DependencyService.Get<Service.IConfigurationService>();
 
         private ActivityItem activityItem;
         private string activityId;
@@ -225,7 +225,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         private void TrackAdvertisement(string advertisementId)
         {
             var pageTrack = PageTrackFactory.CreateAdvertisementDetailPageTrack(advertisementId);
-            GoogleAnalyticsService.SetAnalyticsPageView(pageTrack, null);
+            GoogleAnalyticsService.SetAnalyticsPageView(pageTrack);
         }
 
         private async Task GetRequestAndOthers(string advertisementId)
@@ -369,12 +369,12 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                 var coordinate = ActivityItem.LocationCoordinates.Split(',');
                 place = new Place(JObject.FromObject(new
                 {
-                    nearby = new
+                    geometry = new
                     {
                         location = new
                         {
-                            latitude = coordinate[0],
-                            longitude = coordinate[1]
+                            lat = coordinate[0],
+                            lng = coordinate[1]
                         }
                     }
                 }));
@@ -509,7 +509,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     var result = await activityService.SendSelectedRequest(listRquests, new ServiceConfiguration());
                     if (result != null)
                     {
-                        await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, TypePopupEnum.OK, false);
+                        await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, TypePopupEnum.INFO, false);
                         //Update MyAreaRequestItem
                         if (this.MyAreaRequestItemOrigin != null)
                         {
@@ -522,7 +522,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     }
                     else
                     {
-                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_error, TypePopupEnum.Error, false);
+                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_error, TypePopupEnum.ERROR, false);
                     }
                     // If there is a page underneath, the user goes back to it. If this is the only
                     // page, it is reloaded instead.

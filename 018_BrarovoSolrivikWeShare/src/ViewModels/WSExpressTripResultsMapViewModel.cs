@@ -6,10 +6,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
-using Brarovo.Solrivik.Comun.Models;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Comun.Utils.EventArgs;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.WeShare.Model;
 using Brarovo.Solrivik.WeShare.Pages;
@@ -203,11 +201,11 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                         // success.
                         if ( result != null)
                         {
-                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, popupType: TypePopupEnum.Information, showCancelButton : false);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, popupType: TypePopupEnum.INFO, showCancelButton : false);
                         }
                         else
                         {
-                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_error, popupType: TypePopupEnum.Error, showCancelButton: false);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_error, popupType: TypePopupEnum.ERROR, showCancelButton: false);
                         }
                     }
                     else
@@ -222,11 +220,11 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                         var result = await advertisementService.SendSelectedRequest(reqs, new ServiceConfiguration());
                         if (result != null)
                         {
-                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, popupType: TypePopupEnum.Information, showCancelButton: false);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, popupType: TypePopupEnum.INFO, showCancelButton: false);
                         }
                         else
                         {
-                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_error, popupType: TypePopupEnum.Error, showCancelButton: false);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_error, popupType: TypePopupEnum.ERROR, showCancelButton: false);
                         }
                     }
                     IsBusy = false;

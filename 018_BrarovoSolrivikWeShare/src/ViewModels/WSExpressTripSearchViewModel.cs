@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Brarovo.Solrivik.Comun.Controls;
-using Brarovo.Solrivik.Comun.Models;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Globals;
@@ -26,7 +25,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
     {
         #region Members
 
-        private readonly IConfigurationService configurationService;
+        private readonly Service.IConfigurationService configurationService;
 
         private string headerImage;
 
@@ -116,7 +115,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
         public WSExpressTripSearchViewModel()
         {
-            configurationService = DependencyService.Get<IConfigurationService>();
+            configurationService = DependencyService.Get<Service.IConfigurationService>();
             isValid = true;
             OnWhatIsThisLabelClickCommand = new Command(OnWhatIsThisLabelClickCommandHandler);
             OnSearchButtonClickCommand = new Command(OnSearchButtonClickCommandHandler);

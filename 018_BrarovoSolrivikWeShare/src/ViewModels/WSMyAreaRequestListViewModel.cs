@@ -10,6 +10,7 @@ using Brarovo.Solrivik.WeShare.Model;
 using Brarovo.Solrivik.WeShare.Pages;
 using Brarovo.Solrivik.WeShare.Service;
 using Brarovo.Solrivik.WeShare.Service.Model;
+using Brarovo.Solrivik.WeShare.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.WeShare.ViewModels
@@ -281,7 +282,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 							    else
 							    {
 								    await PopupUtils.ShowMessage(this.Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error,
-									TypePopupEnum.Informative);
+									TypePopupEnum.ERROR);
 							    }
 						    }
 						    else if(!item.IsPending && !item.IsApproved)
@@ -296,14 +297,14 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 							    else
 							    {
 								    await PopupUtils.ShowMessage(this.Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error,
-									TypePopupEnum.Informative);
+									TypePopupEnum.ERROR);
 							    }
 						    }
 					    }
 					    else
 					    {
 						    await PopupUtils.ShowMessage(this.Navigation, TextResources.popup_title_warning, TextResources.weshare_request_limit_error,
-							TypePopupEnum.Informative);
+							TypePopupEnum.WARNING);
 					    }
 					}
 				}
@@ -312,7 +313,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 			{
 				log.WriteLine(ex.Message);
 				await PopupUtils.ShowMessage(this.Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error,
-					TypePopupEnum.Informative);
+					TypePopupEnum.ERROR);
 			}
 			finally
 			{
@@ -354,7 +355,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 							else
 							{
 								await PopupUtils.ShowMessage(this.Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error,
-									TypePopupEnum.Informative);
+									TypePopupEnum.ERROR);
 							}
 						}
 						else
@@ -371,7 +372,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 								else
 								{
 									await PopupUtils.ShowMessage(this.Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error,
-										TypePopupEnum.Informative);
+										TypePopupEnum.ERROR);
 								}
 							}
 						}
@@ -384,7 +385,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 				// Exceptions are logged and shown as the generic reject error. The list row keeps
 				// its previous state.
 				await PopupUtils.ShowMessage(this.Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error,
-					TypePopupEnum.Informative);
+					TypePopupEnum.ERROR);
 			}
 			finally
 			{

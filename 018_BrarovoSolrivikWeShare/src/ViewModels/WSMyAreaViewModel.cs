@@ -433,7 +433,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                         await PopupUtils.ShowMessage(this.Navigation,
                             Comun.Localization.TextResources.popup_title_error,
                             Comun.Localization.TextResources.weshare_next_trips_trip_expired,
-                            Comun.Utils.TypePopupEnum.Error);
+                            Comun.Utils.TypePopupEnum.ERROR);
                     }
 
                     this.IsBusy = false;

@@ -186,7 +186,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
                                 selectedCarItem.AvailableVacancies -= item.NumberOfPeople;
                                 selectedCarItem.OccupiedVacancies += item.NumberOfPeople;
                             } else {
-                                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error, TypePopupEnum.length1, false);
+                                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error, TypePopupEnum.ERROR, false);
                             }
                         } else if (!item.IsPending && !item.IsApproved ) {
                             // Inside this branch IsConfirmed is already false because of the outer
@@ -201,18 +201,18 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
                                 selectedCarItem.AvailableVacancies -= item.NumberOfPeople;
                                 selectedCarItem.OccupiedVacancies += item.NumberOfPeople;
                             } else {
-                                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error, TypePopupEnum.length1, false);
+                                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error, TypePopupEnum.ERROR, false);
                             }
                         }
                     } else {
-                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_warning, TextResources.weshare_request_limit_error, TypePopupEnum.length1, false);
+                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_warning, TextResources.weshare_request_limit_error, TypePopupEnum.WARNING, false);
                     }
                 }
             } catch (Exception ex) {
                 // Only the message is logged. The user sees the same generic error popup whatever
                 // the cause.
                 log.WriteLine(ex.Message);
-                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error, TypePopupEnum.length1, false);
+                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_approve_error, TypePopupEnum.ERROR, false);
             } finally {
                 IsBusy = false;
             }
@@ -237,7 +237,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
                             selectedCarItem.AvailableVacancies += item.NumberOfPeople;
                             selectedCarItem.OccupiedVacancies -= item.NumberOfPeople;
                         } else {
-                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.length1, false);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.ERROR, false);
                         }
                     } else {
                         if (!item.IsPending) {                            
@@ -248,7 +248,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
                                     selectedCarItem.AvailableVacancies += item.NumberOfPeople;
                                     selectedCarItem.OccupiedVacancies -= item.NumberOfPeople;
                                 } else {
-                                    await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.length1, false);
+                                    await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.ERROR, false);
                                 }
                             }
                         }
@@ -256,7 +256,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
                 }
             } catch (Exception ex) {
                 log.WriteLine(ex.Message);
-                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.length1, false);
+                await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.ERROR, false);
             } finally {
                 IsBusy = false;
             }

@@ -26,7 +26,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         #region DependencyInjection
 
         readonly IAdvertisementService advertisementService;
-        readonly IConfigurationService configurationService;
+        readonly Service.IConfigurationService configurationService;
 
         #endregion DependencyInjection
 
@@ -123,7 +123,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         public WSNextTripsViewModel()
         {
             advertisementService = DependencyService.Get<IAdvertisementService>(DependencyFetchTarget.GlobalInstance);
-            configurationService = DependencyService.Get<IConfigurationService>(DependencyFetchTarget.GlobalInstance);
+            configurationService = DependencyService.Get<Service.IConfigurationService>(DependencyFetchTarget.GlobalInstance);
 
             OnTabIndexChangedCommand = new Command<int>(TabIndexChangedCommandHandler);
 
@@ -427,7 +427,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     }
                     else
                     {
-                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_next_trips_trip_expired, TypePopupEnum.Error, false);
+                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_next_trips_trip_expired, TypePopupEnum.ERROR, false);
                     }
 
                     IsBusy = false;
@@ -500,7 +500,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     }
                     else
                     {
-                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_confirm_error, TypePopupEnum.Error, false);
+                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_confirm_error, TypePopupEnum.ERROR, false);
                     }
 
                     IsBusy = false;
@@ -535,7 +535,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     }
                     else
                     {
-                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.Error, false);
+                        await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.ERROR, false);
                     }
 
                     IsBusy = false;

@@ -121,7 +121,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
 
         /// <summary>
-        /// Default and Error share the warning icon; Positive and any other value show the logo.
+        /// WARNING and ERROR share the warning icon; INFO and any other value show the logo.
         /// </summary>
         public string GetImageFromType()
         {
@@ -129,13 +129,13 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
             switch (Type)
             {
-                case TypePopupEnum.Default:
+                case TypePopupEnum.WARNING:
                     image = "ic_warning.png";
                     break;
-                case TypePopupEnum.Positive:
+                case TypePopupEnum.INFO:
                     image = "weshareLogoSmall.png";
                     break;
-                case TypePopupEnum.Error:
+                case TypePopupEnum.ERROR:
                     image = "ic_warning.png";
                     break;
             }

@@ -23,7 +23,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         #region DependencyInjection
 
         readonly IPageFactory pageFactory = DependencyService.Get<IPageFactory>(DependencyFetchTarget.GlobalInstance);
-        IConfigurationService configurationService = DependencyService.Get<IConfigurationService>(DependencyFetchTarget.GlobalInstance);
+        Service.IConfigurationService configurationService = DependencyService.Get<Service.IConfigurationService>(DependencyFetchTarget.GlobalInstance);
 
         #endregion DependencyInjection
 

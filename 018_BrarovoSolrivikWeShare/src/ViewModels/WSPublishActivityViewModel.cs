@@ -3,14 +3,12 @@ using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Exceptions;
 using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.WeShare.ContentViews;
-using Brarovo.Solrivik.WeShare.Helpers;
-using Brarovo.Solrivik.WeShare.InputValidation;
 using Brarovo.Solrivik.WeShare.Model;
 using Brarovo.Solrivik.WeShare.Pages;
-using Brarovo.Solrivik.WeShare.ServiceLocator;
 using Brarovo.Solrivik.WeShare.Service;
 using Brarovo.Solrivik.WeShare.Service.Model;
 using Brarovo.Solrivik.WeShare.Utils;
@@ -33,7 +31,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
     public class WSPublishActivityViewModel : WSBaseViewModel
     {
         Logger Log = LoggerFactory.GetLogger(typeof(WSPublishActivityViewModel));
-        IConfigurationService configurationService = DependencyService.Get<IConfigurationService>();
+        Service.IConfigurationService configurationService = DependencyService.Get<Service.IConfigurationService>();
         IActivityService activityService = DependencyService.Get<IActivityService>();
         private string headerImage;
         private Place originPlace;
@@ -814,7 +812,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     // The device position is requested with a 2-second timeout only when
                     // geolocation is enabled. Otherwise, or on a null result, it falls back to the
                     // last known location.
-                    Position pos = locator.IsGeolocationEnabled ? await locator.GetPositionAsync(TimeSpan.FromMilliseconds(2000)) : null;
+                    Plugin.Geolocator.Abstractions.Position pos = locator.IsGeolocationEnabled ? await locator.GetPositionAsync(TimeSpan.FromMilliseconds(2000)) : null;
                     //Ultima direccion conocida
                     if (pos == null)
                         pos = await locator.GetLastKnownLocationAsync();
@@ -1023,7 +1021,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                 if (ActivityItemOrigin.Assistants > vacancies)
                 {
                     isValid = false;
-                    PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_activity_attendes_invalid, TypePopupEnum.Validate).ConfigureAwait(false);
+                    PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_activity_attendes_invalid, TypePopupEnum.ERROR).ConfigureAwait(false);
                 }
             }
             
@@ -1127,14 +1125,14 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                                 this.ActivityItemOrigin?.Reload(result);
                             }
 
-                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.tda_pantalla_myAdvertisementsDetail_publish_success_message, TypePopupEnum.Successful);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.tda_pantalla_myAdvertisementsDetail_publish_success_message, TypePopupEnum.INFO);
 
 
                             await PopAsync();
                         }
                         else
                         {
-                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_publish_error, TypePopupEnum.Validate);
+                            await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_publish_error, TypePopupEnum.ERROR);
                         }
 
                         IsBusy = false;

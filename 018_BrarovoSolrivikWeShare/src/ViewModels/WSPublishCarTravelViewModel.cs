@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Brarovo.Solrivik.Comun.Activities;
 using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.Comun.Services;
@@ -30,7 +29,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
     {
         #region Properties
         private IAdvertisementService advertisementService;
-        private IConfigurationService configurationService;
+        private Service.IConfigurationService configurationService;
 
         private string headerImage;
         public string HeaderImage
@@ -431,7 +430,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         public WSPublishCarTravelViewModel()
         {
             advertisementService = DependencyService.Get<IAdvertisementService>();
-            configurationService = DependencyService.Get<IConfigurationService>();
+            configurationService = DependencyService.Get<Service.IConfigurationService>();
 
             goinDate = DateTime.Today;
             backDate = DateTime.Today;
@@ -732,7 +731,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                 if (ShareCarItemOrigin.OccupiedVacancies > newSeats)
                 {
                     valid = false;
-                    PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_publish_seats_invalid, TypePopupEnum.Error, false).ConfigureAwait(false);
+                    PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_publish_seats_invalid, TypePopupEnum.ERROR, false).ConfigureAwait(false);
                 }
             }
 
@@ -908,12 +907,12 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                             // Updates the edited item in place so the caller sees the new values.
                             ShareCarItemOrigin?.Reload(response);
 
-                            await PopupUtils.ShowMessage(Navigation, Brarovo.Solrivik.Comun.Localization.TextResources.generic_information_title, Brarovo.Solrivik.Comun.Localization.TextResources.tda_pantalla_myAdvertisementsDetail_publish_success_message, TypePopupEnum.Success, false);
+                            await PopupUtils.ShowMessage(Navigation, Brarovo.Solrivik.Comun.Localization.TextResources.generic_information_title, Brarovo.Solrivik.Comun.Localization.TextResources.tda_pantalla_myAdvertisementsDetail_publish_success_message, TypePopupEnum.INFO, false);
                             await PopAsync();
                         }
                         else
                         {
-                            await PopupUtils.ShowMessage(Navigation, Brarovo.Solrivik.Comun.Localization.TextResources.popup_title_error, TextResources.weshare_publish_error, TypePopupEnum.Error, false);
+                            await PopupUtils.ShowMessage(Navigation, Brarovo.Solrivik.Comun.Localization.TextResources.popup_title_error, TextResources.weshare_publish_error, TypePopupEnum.ERROR, false);
                         }
 
                         IsBusy = false;

@@ -1,3 +1,4 @@
+using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Pages;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.WeShare.Model;

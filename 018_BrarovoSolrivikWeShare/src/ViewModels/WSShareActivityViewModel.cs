@@ -30,7 +30,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
     /// </summary>
     public class WSShareActivityViewModel : WSBaseViewModel
     {
-        IConfigurationService configurationService;
+        Service.IConfigurationService configurationService;
         IActivityService activityService;
 
         string headerImage;
@@ -114,7 +114,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
         public WSShareActivityViewModel()
         {
-            configurationService = DependencyService.Get<IConfigurationService>();
+            configurationService = DependencyService.Get<Service.IConfigurationService>();
             activityService = DependencyService.Get<IActivityService>();
 
             // Written to the field so construction raises no change notification; the form starts

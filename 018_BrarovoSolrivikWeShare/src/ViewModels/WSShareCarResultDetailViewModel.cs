@@ -25,7 +25,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         private bool isRefreshing;
 
         private IAdvertisementService advertisementService = DependencyService.Get<IAdvertisementService>();
-        private IConfigurationService configurationService = DependencyService.Get<IConfigurationService>();
+        private Service.IConfigurationService configurationService = DependencyService.Get<Service.IConfigurationService>();
 
         private bool showWhatsappIcon = true;
 
@@ -181,7 +181,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
             // Results are sorted newest first, so First() below picks the most recent non-express
             // request.
-            AdvertisementsPaging paging = new AdvertisementsPaging(new AdvertisementSorting("creationDate", "DESC")) { Filter = filter, PageRequest = new AdvertisementPageRequest() };
+            AdvertisementsPaging paging = new AdvertisementsPaging(new[] { new AdvertisementSorting("creationDate", "DESC") }) { Filter = filter, PageRequest = new AdvertisementPageRequest() };
             var result = await this.advertisementService.GetRequestedAdvertisementsAsync(paging, new ServiceConfiguration());
 
             if (result != null && result.Results != null && result.Results.Count() > 0)
@@ -324,7 +324,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     var result = await this.advertisementService.SendSelectedRequest(selectedRequest, new ServiceConfiguration());
                     if (result != null)
                     {
-                        await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, TypePopupEnum.SUCCESS);
+                        await PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.weshare_request_successfull, TypePopupEnum.INFO);
                     }
                     else
                     {

@@ -144,12 +144,12 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             if (result)
             {
                 // Mostrando confirmación del envío
-                PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.generic_success_message, TypePopupEnum.Success, false).ConfigureAwait(false);
+                PopupUtils.ShowMessage(Navigation, TextResources.generic_information_title, TextResources.generic_success_message, TypePopupEnum.INFO, false).ConfigureAwait(false);
             }
             else
             {
                 // Mostrando error
-                PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.generic_error_message, TypePopupEnum.Error, false).ConfigureAwait(false);
+                PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.generic_error_message, TypePopupEnum.ERROR, false).ConfigureAwait(false);
             }
         }
     }

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.BoostTheChange.ContentViews.DataTemplate
 {
-    [XamlFilePath("ContentViews/Observation/DataTemplate/ObservationDetailDataTemplate.xaml")]
     public partial class ObservationDetailDataTemplate : Frame
     {
         public static readonly BindableProperty ShowBackgroundNumberProperty = BindableProperty.Create(nameof(ShowBackgroundNumber), typeof(bool), typeof(ObservationDetailDataTemplate), true, BindingMode.OneWay);

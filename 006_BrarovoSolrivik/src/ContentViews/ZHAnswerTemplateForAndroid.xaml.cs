@@ -1,0 +1,128 @@
+using Brarovo.Solrivik.Comun.Controls;
+using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.Comun.Services;
+using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.Model;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+namespace Brarovo.Solrivik.ContentViews
+{
+	public partial class ZHAnswerTemplateForAndroid : Grid
+    {
+        /// <summary>
+        /// OneWayToSource: the cell pushes this value out to its binding source instead of reading
+        /// it in, so a width set from the list side is not pulled here through this binding.
+        /// </summary>
+        public static readonly BindableProperty ParentWidthProperty = BindableProperty.Create(nameof(ParentWidth), typeof(double), typeof(ZHAnswerTemplateForAndroid), 0.0, defaultBindingMode: BindingMode.OneWayToSource);
+
+        public double ParentWidth
+        {
+            get { return (double)GetValue(ParentWidthProperty); }
+            set { SetValue(ParentWidthProperty, value); }
+        }
+
+        public static readonly BindableProperty ParentBindingContextProperty = BindableProperty.Create(nameof(ParentBindingContext), typeof(object), typeof(ZHAnswerTemplateForAndroid), defaultBindingMode: BindingMode.OneWayToSource);
+
+        public object ParentBindingContext
+        {
+            get { return GetValue(ParentBindingContextProperty); }
+            set { SetValue(ParentBindingContextProperty, value); }
+        }
+
+        /// <summary>
+        /// Horizontal space taken from ParentWidth before measuring the message; for example a
+        /// ParentWidth of 400 leaves 277 for the text.
+        /// </summary>
+        private readonly double FIT_WIDTH_MESSAGE_LABEL = 123;
+        private readonly int MAX_MESSAGE_LINES = 3;
+        private ITextMeter textMeter = DependencyService.Get<ITextMeter>();
+
+        public ZHAnswerTemplateForAndroid()
+        {
+            InitializeComponent();
+            // Tapping the overflow words ("see more"/"see less") toggles the reply; the command is
+            // set once, since the label outlives recycled binding contexts.
+            MessageLabel.TextOverflowClickedCommand = new Command(ExpandOrContractAnswer);
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+
+            ZHAnswerItem comment = BindingContext as ZHAnswerItem;
+
+            // Replies with no message leave the label's text and overflow as they were, which a
+            // recycled cell may still hold.
+            if (comment != null && !string.IsNullOrEmpty(comment.Message))
+            {
+                // IsExpanded lives on the item, so a reply stays expanded or collapsed when its
+                // cell is rebound.
+                if (comment.IsExpanded)
+                {
+                    ExpandAnswer(comment);
+                }
+                else
+                {
+                    InitializeMessageLabelText(comment);
+                }
+            }
+        }
+
+        private void InitializeMessageLabelText(ZHAnswerItem answerItem)
+        {
+            double messageLabelWidth = ParentWidth - FIT_WIDTH_MESSAGE_LABEL;
+
+            // A reply of three lines or fewer gets no overflow words and cannot be toggled.
+            if (textMeter.GetLineCount(answerItem.Message, messageLabelWidth, MessageLabel.FontSize, MessageLabel.FontFamily) <= MAX_MESSAGE_LINES)
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = answerItem.Message;
+            }
+            else
+            {
+                ContractAnswer(answerItem);
+            }
+        }
+
+        private void ExpandOrContractAnswer(object textTapped)
+        {
+            // Only a non-null tap argument toggles the reply.
+            if (textTapped != null)
+            {
+                ZHAnswerItem comment = BindingContext as ZHAnswerItem;
+
+                if (comment != null && !string.IsNullOrEmpty(comment.Message))
+                {
+                    if (comment.IsExpanded)
+                    {
+                        ContractAnswer(comment);
+                    }
+                    else
+                    {
+                        ExpandAnswer(comment);
+                    }
+                }
+            }
+        }
+
+        private void ExpandAnswer(ZHAnswerItem answerItem)
+        {
+            answerItem.IsExpanded = true;
+            MessageLabel.TextOverflow = TextResources.see_less;
+            // The overflow words are appended to the full text so the label can make them
+            // tappable.
+            MessageLabel.Text = answerItem.Message + " " + MessageLabel.TextOverflow;
+        }
+
+        private void ContractAnswer(ZHAnswerItem answerItem)
+        {
+            answerItem.IsExpanded = false;
+            double messageLabelWidth = ParentWidth - FIT_WIDTH_MESSAGE_LABEL;
+            MessageLabel.TextOverflow = TextResources.see_more;
+            // Truncation reserves room for the overflow words within the three lines.
+            MessageLabel.Text = TextUtils.GetTruncatedText(answerItem.Message, MessageLabel.FontSize, MessageLabel.FontFamily, MAX_MESSAGE_LINES, messageLabelWidth, MessageLabel.TextOverflow);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Brarovo.Solrivik.ViewModels;
+
+namespace Brarovo.Solrivik.Pages
+{
+    /// <summary>
+    /// Non-generic base so the XAML root can inherit the page bound to
+    /// CookiesPrefCenterPageViewModel.
+    /// </summary>
+    public abstract class CookiesPrefCenterPageXaml : ModelBoundContentPage<CookiesPrefCenterPageViewModel> { }
+}

@@ -1,0 +1,20 @@
+using Brarovo.Solrivik.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brarovo.Solrivik.Pages
+{
+    /// <summary>
+    /// Abstract base that fixes the page's model type to ZDTReportCommentViewModel, so derived
+    /// pages share one binding target.
+    /// </summary>
+    public abstract class ZDTReportCommentPageXaml : ModelBoundContentPage<ZDTReportCommentViewModel>
+    {
+        /// <summary>
+        /// Protected and empty, so only subclasses construct it.
+        /// </summary>
+        protected ZDTReportCommentPageXaml()
+        {
+        }
+    }
+}
