@@ -102,6 +102,11 @@ namespace Brarovo.Solrivik
             DependencyService.Register<Brarovo.Solrivik.InStories.Service.Services.IGecoUserService, Brarovo.Solrivik.InStories.Service.Services.GecoUserService>();
             DependencyService.Register<Brarovo.Solrivik.InStories.Service.Utils.IHeadersStore, Brarovo.Solrivik.InStories.Service.Utils.HeadersStore>();
 
+            // InStories (013)
+            DependencyService.Register<Brarovo.Solrivik.InStories.Services.IInStoriesUserService, Brarovo.Solrivik.InStories.Services.InStoriesUserService>();
+            DependencyService.Register<Brarovo.Solrivik.InStories.Services.IImpersonationService, Brarovo.Solrivik.InStories.Services.ImpersonationService>();
+            DependencyService.Register<Brarovo.Solrivik.InStories.Services.IMenuSettingsService, Brarovo.Solrivik.InStories.Services.MenuSettingsService>();
+
             // Tablon.Service (010)
             DependencyService.Register<Brarovo.Solrivik.Tablon.Service.IAdvertisementService, Brarovo.Solrivik.Tablon.Service.AdvertisementService>();
             DependencyService.Register<Brarovo.Solrivik.Tablon.Service.ITablonConfigurationService, Brarovo.Solrivik.Tablon.Service.TablonConfigurationService>();
@@ -120,6 +125,7 @@ namespace Brarovo.Solrivik
             // INET (006)
             DependencyService.Register<Brarovo.Solrivik.Comun.Pages.IPageFactory, Brarovo.Solrivik.Factory.PageFactory>();
             DependencyService.Register<Brarovo.Solrivik.Comun.Services.INavigationService, Brarovo.Solrivik.Services.InetNavigationService>();
+            DependencyService.Register<Brarovo.Solrivik.Comun.Services.IPageService, Brarovo.Solrivik.Services.PageService>();
             DependencyService.Register<Brarovo.Solrivik.Services.IAppStatus, Brarovo.Solrivik.Services.AppStatus>();
             DependencyService.Register<Brarovo.Solrivik.Services.IAppLinkService, Brarovo.Solrivik.Services.AppLinkService>();
             DependencyService.Register<Brarovo.Solrivik.Services.IFashionNavigationService, Brarovo.Solrivik.Services.FashionNavigationService>();

@@ -74,6 +74,29 @@ namespace Brarovo.Solrivik.Factory
                 }
             }
 
+            if (IsRoute(route, RoutesConstants.IN_STORIES_ROUTE))
+            {
+                var segments = SubRouteSegments(route, RoutesConstants.IN_STORIES_ROUTE);
+                var param = segments.Length > 1 ? string.Join("/", segments.Skip(1)) : null;
+                var pageType = InStoriesPageType.FEED;
+                switch (segments.Length > 0 ? segments[0] : string.Empty)
+                {
+                    case RoutesConstants.INSTORIES_SEARCH_ROUTE:
+                        pageType = InStoriesPageType.SEARCH;
+                        break;
+                    case RoutesConstants.INSTORIES_PROFILE_ROUTE:
+                        pageType = InStoriesPageType.PROFILE;
+                        break;
+                    case RoutesConstants.INSTORIES_DETAIL_FEED_ROUTE:
+                        pageType = InStoriesPageType.DETAIL_FEED;
+                        break;
+                    case RoutesConstants.INSTORIES_SHARE_IMAGE_ROUTE:
+                        pageType = InStoriesPageType.FILTER_PHOTO;
+                        break;
+                }
+                return OpenAsync(Facades.Get<IPageService>().OpenInStoriesAsync(pageType, navigationProperties.Title, route, false, param));
+            }
+
             if (IsRoute(route, RoutesConstants.WESHARE_ROUTE))
             {
                 var pageType = WeSharePageType.HOME;

@@ -44,8 +44,12 @@ namespace Brarovo.Solrivik.Comun.Factory
 
             // A cached client keeps the credentials it was built with, so Clear must run after
             // login details change.
-            if (httpClients.TryGetValue(cacheKey, out HttpClient httpClient))
-                return httpClient;
+            HttpClient httpClient;
+            lock (httpClients)
+            {
+                if (httpClients.TryGetValue(cacheKey, out httpClient))
+                    return httpClient;
+            }
 
             ICredentials networkCredentials;
 
@@ -90,8 +94,11 @@ namespace Brarovo.Solrivik.Comun.Factory
                 Timeout = timeoutMilliSeconds
             };
 
-            // Not thread safe; two concurrent first calls with the same key can make Add throw.
-            httpClients.Add(cacheKey, httpClient);
+            // Two concurrent first calls with the same key: the last client built is kept.
+            lock (httpClients)
+            {
+                httpClients[cacheKey] = httpClient;
+            }
 
             return httpClient;
         }

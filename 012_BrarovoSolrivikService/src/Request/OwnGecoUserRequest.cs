@@ -38,7 +38,7 @@ namespace Brarovo.Solrivik.Service.Request
                             countryIdList
                             countryList{ 
                                 countryId
-                                name
+                                country: name
                             }
                             businessUnit {
                               name
