@@ -141,6 +141,7 @@ namespace Brarovo.Solrivik
             }
 
             ConfigurationFacade.Init(environment);
+            FriendlyUrlsGoogleAnalyticsFacade.Init(environment);
         }
 
         async Task CheckAppStatusAndStartAsync()
@@ -200,10 +201,11 @@ namespace Brarovo.Solrivik
                 }
 
                 await LoadMenuAsync();
+                var legalAdviceContent = await DependencyService.Get<IInetGecoLegalService>().UserLegalAdvicesAsync();
 
                 Facades.Get<IPageService>().OpenInetHome(false);
 
-                await ShowFirstRunPagesAsync();
+                await ShowFirstRunPagesAsync(legalAdviceContent);
                 await OpenExternalUrlAsync();
             }
             catch (Exception e)
@@ -213,16 +215,27 @@ namespace Brarovo.Solrivik
         }
 
         /// <summary>
-        /// Over the home, once signed in: the legal terms the user has not accepted yet, the
-        /// onboarding until it has been viewed, and the cookie preferences the consent service asks
-        /// for when none are stored.
+        /// Over the home, once signed in: the legal terms the user has not accepted yet, then, once
+        /// they are closed, the onboarding until it has been viewed, and the cookie preferences the
+        /// consent service asks for when none are stored.
         /// </summary>
-        async Task ShowFirstRunPagesAsync()
+        async Task ShowFirstRunPagesAsync(Service.Model.GecoUserLegalAdviceContent legalAdviceContent)
         {
-            var legalAdviceContent = await DependencyService.Get<IInetGecoLegalService>().UserLegalAdvicesAsync();
             if (legalAdviceContent?.LegalAdvices != null && legalAdviceContent.LegalAdvices.Any())
             {
-                await RootPage.Instance().ShowModalAsync(new LegalPage { BindingContext = new LegalViewModel(false, legalAdviceContent) });
+                var legalPage = new LegalPage { BindingContext = new LegalViewModel(false, legalAdviceContent) };
+                var legalPageClosed = new TaskCompletionSource<bool>();
+                void OnModalPopped(object sender, ModalPoppedEventArgs e)
+                {
+                    if (e.Modal == legalPage)
+                    {
+                        ModalPopped -= OnModalPopped;
+                        legalPageClosed.TrySetResult(true);
+                    }
+                }
+                ModalPopped += OnModalPopped;
+                await RootPage.Instance().ShowModalAsync(legalPage);
+                await legalPageClosed.Task;
             }
 
             if (!PreferencesServiceFacade.GetKey<bool>(PreferencesServiceFacade.Enviroment, PreferencesKeys.ONBOARDING_VIEWED))

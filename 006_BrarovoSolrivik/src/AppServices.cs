@@ -127,6 +127,7 @@ namespace Brarovo.Solrivik
             DependencyService.Register<Brarovo.Solrivik.Comun.Services.INavigationService, Brarovo.Solrivik.Services.InetNavigationService>();
             DependencyService.Register<Brarovo.Solrivik.Comun.Services.IPageService, Brarovo.Solrivik.Services.PageService>();
             DependencyService.Register<Brarovo.Solrivik.Services.IAppStatus, Brarovo.Solrivik.Services.AppStatus>();
+            DependencyService.Register<Brarovo.Solrivik.Services.IActionableUriService, Brarovo.Solrivik.Services.ActionableUriService>();
             DependencyService.Register<Brarovo.Solrivik.Services.IAppLinkService, Brarovo.Solrivik.Services.AppLinkService>();
             DependencyService.Register<Brarovo.Solrivik.Services.IFashionNavigationService, Brarovo.Solrivik.Services.FashionNavigationService>();
             DependencyService.Register<Brarovo.Solrivik.Services.ILocalsNavigationService, Brarovo.Solrivik.Services.LocalsNavigationService>();

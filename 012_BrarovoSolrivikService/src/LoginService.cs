@@ -47,6 +47,7 @@ namespace Brarovo.Solrivik.Service
                     // refresh message is sent, only after a fresh load.
                     Comun.Utils.Globals.Globals.IsFranchisee = user.IsFranchisee;
                     SecureStorageServiceUtil.SetData("login-data", user);
+                    PreferencesServiceFacade.SetKey(PreferencesServiceFacade.Enviroment, PreferencesKeys.LOGIN_DATA, user);
                     MessagingCenter.Send(Application.Current, "MESSAGING_CENTER_UPDATE_AVATAR");
                 }
             }

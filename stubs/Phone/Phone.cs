@@ -1,5 +1,6 @@
 // Stand-in for the Android phone: the phone a test or a console user holds. Start runs the app on the phone's main
-// thread; Execute takes one typed command (show, tap, type, pick, open, back, wait, quit) and returns what it did.
+// thread; Execute takes one typed command (show, tap, type, pick, open, back, locate, push, wait, quit) and returns
+// what it did.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +24,7 @@ namespace Solrivik.Phone
         string pendingPickKind;
         bool off;
         bool hostsWatched;
+        Element typedInto;
 
         public Phone()
         {
@@ -100,6 +102,9 @@ namespace Solrivik.Phone
         // Unset, the URL is kept in ExternalUrl.
         public Action<string> OpenUrl { get; set; }
 
+        // `push <json>`: a push notification tapped (the intent its extras carry). Runs on the main thread.
+        public Action<string> PushTapped { get; set; }
+
         // `back`: the activity's own back handling (MainActivity.OnBackPressed before base.OnBackPressed); true when
         // handled. Unset, the top popup gets the key first. Either way, unhandled goes to the Forms platform.
         public Func<Task<bool>> BackPressed { get; set; }
@@ -126,16 +131,36 @@ namespace Solrivik.Phone
             {
                 Platform.Init(this);
                 Droid.DeviceServices.Register();
+                Droid.Geocoding.Register(this);
+                Renderers.Subscribe(this);
                 CreateActivity();
                 MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => dialogs.Add(args));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) => dialogs.Add(args));
                 PopupNavigation.Instance.PopAllAsync(false);
                 App = createApp();
+                App.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == nameof(Application.MainPage))
+                    {
+                        DropModalPages();
+                    }
+                };
                 PointAtServer();
                 Loop.Frame = Frame;
                 App.SendStart();
                 return 0;
             });
+        }
+
+        // A new main page is a new root for Android's platform (Platform.SetPage): the modal pages shown over the old
+        // main page go with it.
+        void DropModalPages()
+        {
+            var navigation = App.MainPage?.Navigation;
+            for (int count = navigation?.ModalStack.Count ?? 0; count > 0 && navigation.ModalStack.Count == count; count--)
+            {
+                navigation.PopModalAsync(false);
+            }
         }
 
         // What the activity does before the app is created (MainActivity.cs, with the app).
@@ -222,7 +247,20 @@ namespace Solrivik.Phone
                 {
                     result = "! crash: " + e;
                 }
-                if (!WaitIdle())
+                var idle = WaitIdle();
+                // The typed field keeps the keyboard until what the typing started is done (suggestions asked...).
+                if (typedInto != null)
+                {
+                    var field = typedInto;
+                    typedInto = null;
+                    Loop.Invoke(() =>
+                    {
+                        Screen.Unfocus(field);
+                        return 0;
+                    });
+                    idle = WaitIdle();
+                }
+                if (!idle)
                 {
                     result += $"\nstill busy after {WaitLimit.TotalSeconds:0}s";
                 }
@@ -237,6 +275,7 @@ namespace Solrivik.Phone
                 off = true;
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(this, "Xamarin.SendAlert");
                 MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet");
+                Renderers.Unsubscribe(this);
                 Loop.Stop();
                 if (Current == this)
                 {
@@ -259,9 +298,9 @@ namespace Solrivik.Phone
 
         string Run(string command, string rest)
         {
-            if (rest == "" && (command == "tap" || command == "type" || command == "pick" || command == "open"))
+            if (rest == "" && (command == "tap" || command == "type" || command == "pick" || command == "open" || command == "locate" || command == "push"))
             {
-                return "usage: tap <text|name>, type <name> <text>, pick <file>, open <url>";
+                return "usage: tap <text|name|kind#n>, type <name> <text>, pick <file>, open <url>, locate <lat> <lng> [address], push <json>";
             }
             switch (command)
             {
@@ -285,8 +324,17 @@ namespace Solrivik.Phone
                 case "back":
                     Back();
                     return "back";
+                case "locate":
+                    return Droid.Geocoding.Locate(rest);
+                case "push":
+                    if (PushTapped == null)
+                    {
+                        return "no app takes the notification";
+                    }
+                    PushTapped(rest);
+                    return "tapped the notification " + rest;
                 default:
-                    return "unknown command: " + command + " (show, tap, type, pick, open, back, wait, quit)";
+                    return "unknown command: " + command + " (show, tap, type, pick, open, back, locate, push, wait, quit)";
             }
         }
 
@@ -377,7 +425,12 @@ namespace Solrivik.Phone
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             var root = (Page)popup ?? Screen.ScreenRoot(App);
             var found = root == null || dialogs.Count > 0 ? null : Screen.FindInput(root, target);
-            return found == null ? "nothing to type into: " + target : Screen.Type(found, text);
+            if (found == null)
+            {
+                return "nothing to type into: " + target;
+            }
+            typedInto = found;
+            return Screen.Type(found, text);
         }
 
         string Pick(string file)

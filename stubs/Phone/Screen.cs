@@ -24,6 +24,10 @@ namespace Solrivik.Phone
         static readonly ConditionalWeakTable<ItemsView, List<KeyValuePair<object, View>>> ItemViewCache =
             new ConditionalWeakTable<ItemsView, List<KeyValuePair<object, View>>>();
 
+        // Cells built for the items of Comun's HorizontalListView (its renderer's RecyclerView builds them on Android).
+        static readonly ConditionalWeakTable<Brarovo.Solrivik.Comun.Controls.HorizontalListView, List<KeyValuePair<object, Cell>>> RowCache =
+            new ConditionalWeakTable<Brarovo.Solrivik.Comun.Controls.HorizontalListView, List<KeyValuePair<object, Cell>>>();
+
         static readonly ConditionalWeakTable<Cell, object> AppearedCells = new ConditionalWeakTable<Cell, object>();
 
         // The pages on screen, outermost first: the top modal page (else the main page), the current page of each
@@ -142,7 +146,7 @@ namespace Solrivik.Phone
             {
                 text.Append(indent).AppendLine(line);
             }
-            if (element is ListView || (element is ItemsView && !(element is Xamarin.Forms.CarouselView)))
+            if (element is ListView || element is Brarovo.Solrivik.Comun.Controls.HorizontalListView || (element is ItemsView && !(element is Xamarin.Forms.CarouselView)))
             {
                 int row = 0;
                 foreach (var child in Children(element))
@@ -150,7 +154,10 @@ namespace Solrivik.Phone
                     if (child is Cell || (element is ItemsView && ItemOf(child) != null))
                     {
                         var parts = Visible(child).Select(Line).Where(l => l != null);
-                        text.Append(indent).Append("  row ").Append(++row).Append(": ").AppendLine(string.Join(" | ", parts));
+                        // A row's context actions (Android: its long-press menu), tapped by their text.
+                        var actions = (child as Cell)?.ContextActions.Select(a => a.Text).ToList() ?? new List<string>();
+                        text.Append(indent).Append("  row ").Append(++row).Append(": ").Append(string.Join(" | ", parts))
+                            .AppendLine(actions.Count == 0 ? "" : " [" + string.Join(", ", actions) + "]");
                     }
                     else
                     {
@@ -194,6 +201,8 @@ namespace Solrivik.Phone
                     return new[] { list.HeaderElement }.Concat(cells).Concat(new[] { list.FooterElement }).Where(e => e != null);
                 case ItemsView items:
                     return ItemViews(items);
+                case Brarovo.Solrivik.Comun.Controls.HorizontalListView row:
+                    return RowCells(row);
                 case ViewCell cell:
                     return cell.View != null ? new Element[] { cell.View } : new Element[0];
                 case View view when IsCheckBox(view):
@@ -249,6 +258,31 @@ namespace Solrivik.Phone
             return shown;
         }
 
+        // The cells of a HorizontalListView, one per item of its ItemsSource, kept per item (as RecycleViewAdapter binds
+        // them: the template's ViewCell with the item as its binding context).
+        static IEnumerable<Element> RowCells(Brarovo.Solrivik.Comun.Controls.HorizontalListView view)
+        {
+            var items = view.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            var cache = RowCache.GetOrCreateValue(view);
+            var result = new List<KeyValuePair<object, Cell>>();
+            foreach (var item in items.Where(i => i != null))
+            {
+                var pair = cache.FirstOrDefault(p => Equals(p.Key, item) && !result.Contains(p));
+                if (pair.Value == null)
+                {
+                    var template = view.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, view.Parent) : view.ItemTemplate;
+                    var cell = template?.CreateContent() as Cell ?? new TextCell { Text = item.ToString() };
+                    cell.BindingContext = item;
+                    cell.Parent = view;
+                    pair = new KeyValuePair<object, Cell>(item, cell);
+                }
+                result.Add(pair);
+            }
+            cache.Clear();
+            cache.AddRange(result);
+            return result.Select(p => (Element)p.Value).ToList();
+        }
+
         static object ItemOf(Element element)
         {
             if (element?.Parent is ItemsView items && ItemViewCache.TryGetValue(items, out var cache))
@@ -261,6 +295,28 @@ namespace Solrivik.Phone
         static string Name(Element element) => element.StyleId ?? element.AutomationId;
 
         static string Head(string kind, Element element) => Name(element) == null ? kind : kind + " " + Name(element);
+
+        static bool IsInput(Element e) => e is InputView || e is Picker || e is DatePicker || e is TimePicker || e is Slider || e is Brarovo.Solrivik.Comun.Controls.RangeSlider;
+
+        // An input with no name of its own is called by the name of the nearest named view around it that holds no
+        // other input (a wrapping content view: <WSDatePicker x:Name="GoinDatePicker"/> around its date picker).
+        static string InputName(Element input)
+        {
+            if (Name(input) != null)
+            {
+                return Name(input);
+            }
+            for (var around = input.Parent; around != null && !(around is Page); around = around.Parent)
+            {
+                if (Name(around) != null)
+                {
+                    return Visible(around).Count(IsInput) == 1 ? Name(around) : null;
+                }
+            }
+            return null;
+        }
+
+        static string InputHead(string kind, Element element) => InputName(element) == null ? kind : kind + " " + InputName(element);
 
         // One line for a view the user can read or use; null for plain layouts.
         static string Line(Element element)
@@ -275,9 +331,9 @@ namespace Solrivik.Phone
                 case ImageButton button:
                     return Head("button", element) + ": " + Source(button.Source) + disabled;
                 case Entry entry:
-                    return Head("entry", element) + ": " + Input(entry.Text, entry.Placeholder) + (entry.IsPassword ? " (password)" : "") + disabled;
+                    return InputHead("entry", element) + ": " + Input(entry.Text, entry.Placeholder) + (entry.IsPassword ? " (password)" : "") + disabled;
                 case Editor editor:
-                    return Head("editor", element) + ": " + Input(editor.Text, editor.Placeholder) + disabled;
+                    return InputHead("editor", element) + ": " + Input(editor.Text, editor.Placeholder) + disabled;
                 case SearchBar search:
                     return Head("search", element) + ": " + Input(search.Text, search.Placeholder) + disabled;
                 case Switch toggle:
@@ -286,13 +342,23 @@ namespace Solrivik.Phone
                     return Head("checkbox", element) + ": " + (check.IsChecked ? "on" : "off") + disabled;
                 case Picker picker:
                     var selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : string.IsNullOrEmpty(picker.Title) ? "" : "(" + picker.Title + ")";
-                    return Head("picker", element) + ": " + selected + " [" + string.Join(", ", picker.Items) + "]" + disabled;
+                    return InputHead("picker", element) + ": " + selected + " [" + string.Join(", ", picker.Items) + "]" + disabled;
                 case DatePicker date:
-                    return Head("date", element) + ": " + date.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + disabled;
+                    return InputHead("date", element) + ": " + (date is Brarovo.Solrivik.Comun.Controls.NullableDatePicker nullable && nullable.NullableDate == null ? "(none) " : "") + date.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + disabled;
                 case TimePicker time:
-                    return Head("time", element) + ": " + time.Time.ToString(@"hh\:mm", CultureInfo.InvariantCulture) + disabled;
+                    return InputHead("time", element) + ": " + time.Time.ToString(@"hh\:mm", CultureInfo.InvariantCulture) + disabled;
+                case ZXing.Net.Mobile.Forms.ZXingBarcodeImageView barcode:
+                    return Head("barcode", element) + ": " + barcode.BarcodeValue + " (" + barcode.BarcodeFormat + ")";
                 case Image image:
                     return Head("image", element) + ": " + Source(image.Source);
+                case Brarovo.Solrivik.Comun.Controls.HybridWebView hybrid:
+                    return Head("web", element) + ": " + (hybrid.Uri?.ToString() ?? (hybrid.HtmlSource != null ? "(html)" : ""));
+                case Slider slider:
+                    return InputHead("slider", element) + ": " + slider.Value.ToString(CultureInfo.InvariantCulture)
+                        + " [" + slider.Minimum.ToString(CultureInfo.InvariantCulture) + ".." + slider.Maximum.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
+                case Brarovo.Solrivik.Comun.Controls.RangeSlider range:
+                    return InputHead("range", element) + ": " + range.LowerValue.ToString(CultureInfo.InvariantCulture) + "-" + range.UpperValue.ToString(CultureInfo.InvariantCulture)
+                        + " [" + range.MinimumValue.ToString(CultureInfo.InvariantCulture) + ".." + range.MaximumValue.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
                 case ActivityIndicator busy:
                     return busy.IsRunning ? Head("busy", element) : null;
                 case WebView web:
@@ -303,6 +369,8 @@ namespace Solrivik.Phone
                     return item.Text ?? Source(item.IconImageSource);
                 case ListView list:
                     return Head("list", element) + ": " + ((ITemplatedItemsView<Cell>)list).TemplatedItems.Count + " rows";
+                case Brarovo.Solrivik.Comun.Controls.HorizontalListView row:
+                    return Head("list", element) + ": " + Count(row.ItemsSource) + " items";
                 case Xamarin.Forms.CarouselView carousel:
                     return Head("carousel", element) + ": " + (carousel.Position + 1) + "/" + Count(carousel.ItemsSource);
                 case ItemsView items:
@@ -364,6 +432,10 @@ namespace Solrivik.Phone
         static IEnumerable<string> Texts(Element element)
         {
             yield return Name(element);
+            if (Name(element) == null && IsInput(element))
+            {
+                yield return InputName(element);
+            }
             switch (element)
             {
                 case Label label:
@@ -405,7 +477,8 @@ namespace Solrivik.Phone
             }
         }
 
-        // "name", "text" or "text#2" (the second match). Exact matches first, then ignoring case.
+        // "name", "text" or "text#2" (the second match). Exact matches first, then ignoring case; when no text
+        // matches, "kind" or "kind#2": the views of that kind, the word `show` prints first (image#2: the second image).
         static Element Match(IEnumerable<Element> candidates, string target)
         {
             int nth = 1;
@@ -424,7 +497,14 @@ namespace Solrivik.Phone
                     return matches.Count >= nth ? matches[nth - 1] : null;
                 }
             }
-            return null;
+            var kinds = list.Where(e => Kind(e) == target).ToList();
+            return kinds.Count >= nth ? kinds[nth - 1] : null;
+        }
+
+        static string Kind(Element element)
+        {
+            var line = Line(element);
+            return line?.Substring(0, line.IndexOfAny(new[] { ' ', ':' }) is int end && end >= 0 ? end : line.Length);
         }
 
         // A view of root, a toolbar item or a tab of the shown pages.
@@ -432,6 +512,7 @@ namespace Solrivik.Phone
         {
             var leaf = path == null ? root : ScreenRootOf(path);
             var candidates = Visible(leaf)
+                .Concat(Visible(leaf).OfType<Cell>().SelectMany(c => c.ContextActions))
                 .Concat((path ?? new List<Page> { root }).SelectMany(p => p.ToolbarItems))
                 .Concat((path ?? new List<Page>()).OfType<TabbedPage>().SelectMany(t => t.Children));
             return Match(candidates, target);
@@ -439,7 +520,7 @@ namespace Solrivik.Phone
 
         public static Element FindInput(Page root, string target)
         {
-            var inputs = Visible(root).Where(e => e is InputView || e is Picker || e is DatePicker || e is TimePicker);
+            var inputs = Visible(root).Where(IsInput);
             return Match(inputs, target);
         }
 
@@ -457,6 +538,11 @@ namespace Solrivik.Phone
                 }
                 switch (element)
                 {
+                    // 011 MenuUserInteractionDetectorRenderer: a short press on a menu tile that ends where it began.
+                    case Brarovo.Solrivik.ContentViews.MenuItemContentView tile:
+                        MessagingCenter.Send(tile, Brarovo.Solrivik.ContentViews.MenuItemContentView.EVENT_ITEM_LONG_TAPPED_CANCEL);
+                        MessagingCenter.Send(tile, Brarovo.Solrivik.ContentViews.MenuItemContentView.EVENT_ITEM_TAPPED);
+                        return "tapped menu item " + (Visible(tile).OfType<Label>().FirstOrDefault()?.Text ?? tile.MenuItemId.ToString());
                     case IButtonController button:
                         button.SendPressed();
                         button.SendReleased();
@@ -521,7 +607,8 @@ namespace Solrivik.Phone
             return "nothing happens on tapping " + (Line(target) ?? target.GetType().Name);
         }
 
-        // Types text into an input (or chooses it in a picker), then presses Enter and leaves the field.
+        // Types text into an input (or chooses it in a picker, sets a date, a slider), then presses Enter. The field
+        // keeps the focus (the keyboard) until Unfocus.
         public static string Type(Element element, string text)
         {
             var controller = (IElementController)element;
@@ -530,41 +617,66 @@ namespace Solrivik.Phone
                 return "disabled: " + Line(element);
             }
             controller.SetValueFromRenderer(IsFocusedKey, true);
-            try
+            switch (element)
             {
-                switch (element)
-                {
-                    case Picker picker:
-                        int index = picker.Items.IndexOf(text);
-                        if (index < 0)
-                        {
-                            index = picker.Items.ToList().FindIndex(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase));
-                        }
-                        if (index < 0)
-                        {
-                            return "no " + text + " in " + Line(element);
-                        }
-                        controller.SetValueFromRenderer(Picker.SelectedIndexProperty, index);
-                        break;
-                    case DatePicker _:
-                        controller.SetValueFromRenderer(DatePicker.DateProperty, DateTime.Parse(text, CultureInfo.InvariantCulture));
-                        break;
-                    case TimePicker _:
-                        controller.SetValueFromRenderer(TimePicker.TimeProperty, TimeSpan.Parse(text, CultureInfo.InvariantCulture));
-                        break;
-                    case InputView _:
-                        controller.SetValueFromRenderer(InputView.TextProperty, text);
-                        (element as Entry)?.SendCompleted();
-                        (element as Editor)?.SendCompleted();
-                        (element as SearchBar)?.OnSearchButtonPressed();
-                        break;
-                }
-            }
-            finally
-            {
-                controller.SetValueFromRenderer(IsFocusedKey, false);
+                case Picker picker:
+                    int index = picker.Items.IndexOf(text);
+                    if (index < 0)
+                    {
+                        index = picker.Items.ToList().FindIndex(i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase));
+                    }
+                    if (index < 0)
+                    {
+                        return "no " + text + " in " + Line(element);
+                    }
+                    controller.SetValueFromRenderer(Picker.SelectedIndexProperty, index);
+                    // Comun's CustomPicker (a PickerPopup on Android): the popup's choice sets its SelectedItem.
+                    if (picker is Brarovo.Solrivik.Comun.Controls.CustomPicker custom)
+                    {
+                        custom.SelectedItem = picker.ItemsSource != null ? picker.ItemsSource[index] : picker.Items[index];
+                    }
+                    break;
+                case DatePicker _:
+                    var date = DateTime.Parse(text, CultureInfo.InvariantCulture);
+                    controller.SetValueFromRenderer(DatePicker.DateProperty, date);
+                    // Comun's NullableDatePicker: the calendar's Done sets NullableDate.
+                    if (element is Brarovo.Solrivik.Comun.Controls.NullableDatePicker nullable)
+                    {
+                        nullable.NullableDate = date;
+                    }
+                    break;
+                case Slider _:
+                    controller.SetValueFromRenderer(Slider.ValueProperty, double.Parse(text, CultureInfo.InvariantCulture));
+                    break;
+                case Brarovo.Solrivik.Comun.Controls.RangeSlider range:
+                    // "lower upper", or one number: the upper value.
+                    var values = text.Split(new[] { ' ', '-' }, StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToList();
+                    if (values.Count > 1)
+                    {
+                        range.LowerValue = values[0];
+                    }
+                    range.UpperValue = values.Last();
+                    break;
+                case TimePicker _:
+                    controller.SetValueFromRenderer(TimePicker.TimeProperty, TimeSpan.Parse(text, CultureInfo.InvariantCulture));
+                    break;
+                case InputView _:
+                    controller.SetValueFromRenderer(InputView.TextProperty, text);
+                    (element as Entry)?.SendCompleted();
+                    (element as Editor)?.SendCompleted();
+                    (element as SearchBar)?.OnSearchButtonPressed();
+                    break;
             }
             return "typed into " + Line(element);
+        }
+
+        // The field loses the focus (the keyboard closes) if it still has it.
+        public static void Unfocus(Element element)
+        {
+            if (element is VisualElement visual && visual.IsFocused)
+            {
+                ((IElementController)element).SetValueFromRenderer(IsFocusedKey, false);
+            }
         }
 
         // The end of the outer chain of the shown pages (the pages after it are inside its page containers).
@@ -585,7 +697,7 @@ namespace Solrivik.Phone
                 changed = true;
             }
             var children = ((IElementController)element).LogicalChildren.AsEnumerable();
-            if (element is ListView || element is ItemsView || element is PageViewContainer)
+            if (element is ListView || element is ItemsView || element is PageViewContainer || element is Brarovo.Solrivik.Comun.Controls.HorizontalListView)
             {
                 children = children.Concat(Children(element));
             }
@@ -603,11 +715,13 @@ namespace Solrivik.Phone
             {
                 return;
             }
-            var rows = Visible(page).OfType<Cell>().Where(c => c.Parent is ListView && !AppearedCells.TryGetValue(c, out _)).ToList();
+            var rows = Visible(page).OfType<Cell>()
+                .Where(c => (c.Parent is ListView || c.Parent is Brarovo.Solrivik.Comun.Controls.HorizontalListView) && !AppearedCells.TryGetValue(c, out _)).ToList();
             foreach (var cell in rows)
             {
                 AppearedCells.Add(cell, null);
-                ((ListView)cell.Parent).SendCellAppearing(cell);
+                (cell.Parent as ListView)?.SendCellAppearing(cell);
+                (cell.Parent as Brarovo.Solrivik.Comun.Controls.HorizontalListView)?.SendCellAppearing(cell);
             }
         }
 

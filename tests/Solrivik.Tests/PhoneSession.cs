@@ -96,15 +96,18 @@ namespace Solrivik.Tests
         }
 
         // After signing in: the home (past the onboarding a first sign-in shows).
-        public string ShowHome()
+        public string ShowHome() => ShowAfterSignIn("HomePage");
+
+        // After signing in: the page the app opens (past the onboarding a first sign-in shows over it).
+        public string ShowAfterSignIn(string page)
         {
-            var screen = ShowWhenAny("page HomePage", "page OnBoardingPage");
+            var screen = ShowWhenAny("page " + page, "page OnBoardingPage");
             if (screen.Contains("page OnBoardingPage"))
             {
                 Do("tap CloseButton");
-                screen = ShowWhen("page HomePage");
+                screen = ShowWhen("page " + page);
             }
-            Assert.Contains("page HomePage", screen);
+            Assert.Contains("page " + page, screen);
             return screen;
         }
 

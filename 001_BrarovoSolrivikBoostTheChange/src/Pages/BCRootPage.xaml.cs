@@ -259,6 +259,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
             OverwriteContent(new BCHomePage { BindingContext = new BCHomeViewModel() });
 
+            // A project item takes its category from the global categories when it is built.
+            await LoadGlobalCategoriesTask;
             Page page = null;
             switch (pageType)
             {

@@ -27,8 +27,8 @@ namespace Brarovo.Solrivik.Model
             foreach (var form in content.Content.Where(c => c?.Content?.ContentFields != null))
             {
                 var fields = form.Content.ContentFields;
-                var name = fields.FirstOrDefault(f => f?.Path == CHALLENGE_PATH)?.Value?.FirstOrDefault();
-                var status = fields.FirstOrDefault(f => f?.Path == STATUS_PATH)?.Value?.FirstOrDefault();
+                var name = fields.FirstOrDefault(f => f?.Path == CHALLENGE_PATH)?.SelectedOptions?.FirstOrDefault()?.FirstOrDefault();
+                var status = fields.FirstOrDefault(f => f?.Path == STATUS_PATH)?.SelectedOptions?.FirstOrDefault()?.FirstOrDefault();
                 if (!string.IsNullOrEmpty(name) && Enum.TryParse(status, true, out ChallengeFormStatus formStatus))
                 {
                     ChallengeStatus[name] = formStatus;

@@ -31,7 +31,7 @@ namespace Brarovo.Solrivik.Pages
 
         private int extraRows = 0;
 
-        private static Logger log;
+        private static Logger log = LoggerFactory.GetLogger(typeof(ArticleDetailPage));
 
         public ArticleDetailPage()
         {

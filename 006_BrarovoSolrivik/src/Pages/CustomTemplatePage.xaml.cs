@@ -13,6 +13,7 @@ namespace Brarovo.Solrivik.Pages
         protected override void OnFirstAppearing()
         {
             base.OnFirstAppearing();
+            BindingContext?.InitializeAsync().ConfigureAwait(false);
         }
 
         protected override void OnDisappearing()

@@ -102,6 +102,9 @@ namespace Brarovo.Solrivik.Pages
         {
             var root = Instance();
             root.GoHome();
+            // The home has the menu bar, which the pages of another area may have hidden (the
+            // BoostTheChange pages hide it when they appear).
+            root.ShowSlideUpMenu();
 
             if (page != null)
             {

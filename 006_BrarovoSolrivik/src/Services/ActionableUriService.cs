@@ -23,7 +23,7 @@ namespace Brarovo.Solrivik.Services
                                                                           ActionableUriServiceConstants.MAIL_SCHEME,
                                                                           ActionableUriServiceConstants.MARKET_SCHEME);
 
-        bool ContainsDownloadableFile(Uri uri) => uri.ToString().Contains(ActionableUriServiceConstants.DOWNLOADABLE_FILE);
+        public bool ContainsDownloadableFile(Uri uri) => uri.ToString().Contains(ActionableUriServiceConstants.DOWNLOADABLE_FILE);
 
         public static class ActionableUriServiceConstants
         {

@@ -21,7 +21,7 @@ using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.ViewModels
 {
-    public class LocalsArticleDetailViewModel : BaseViewModel
+    public class LocalsArticleDetailViewModel : BaseViewModel, IFriendlyUrl
     {
 
 		public const string OPEN_KEYBOARD_TO_ANSWER_COMMENT = "OPEN_KEYBOARD_TO_ANSWER_COMMENT";

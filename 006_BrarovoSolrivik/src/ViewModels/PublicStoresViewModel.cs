@@ -166,7 +166,7 @@ namespace Brarovo.Solrivik.ViewModels
             IsBusy = true;
             try
             {
-                var page = await publicLandingService.GetStoresAsync(SelectedBrand.Id, SelectedCountry.CountryId, SearchTerm?.Trim(), StorePageItem.StoreList.Count, PAGE_SIZE);
+                var page = await publicLandingService.GetStoresAsync(SelectedBrand.Id, SelectedCountry.CountryId, SearchTerm?.Trim() ?? string.Empty, StorePageItem.StoreList.Count, PAGE_SIZE);
                 foreach (var store in page?.StoreList ?? Enumerable.Empty<PublicStore>())
                 {
                     StorePageItem.StoreList.Add(new PublicStoreItem(store));

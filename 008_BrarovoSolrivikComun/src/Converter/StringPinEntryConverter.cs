@@ -17,9 +17,13 @@ namespace Brarovo.Solrivik.Comun.Converter
             return index < text.Length ? text[index].ToString() : string.Empty;
         }
 
+        /// <summary>
+        /// The boxes bind two-way by default (InetPinEntry.Text); a box's digit never goes back to
+        /// the PIN.
+        /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotSupportedException();
+            return Binding.DoNothing;
         }
     }
 }

@@ -5465,6 +5465,12 @@ namespace Brarovo.Solrivik.Comun.Localization {
             }
         }
         
+        public static string generic_participate {
+            get {
+                return ResourceManager.GetString("generic_participate", resourceCulture);
+            }
+        }
+        
         public static string bc_participation_finish {
             get {
                 return ResourceManager.GetString("bc_participation_finish", resourceCulture);

@@ -36,6 +36,9 @@ namespace Solrivik.Phone.Droid
             DependencyService.Register<ITextMeter, TextMeter>();
             DependencyService.Register<IFontUtils, FontUtils>();
             DependencyService.Register<IReadMediaPermission, ReadMediaPermission>();
+            DependencyService.Register<IStatusBarStyleManager, StatusBarStyleManager>();
+            DependencyService.Register<Brarovo.Solrivik.Services.IPassbookHelpers, PassbookHelpers>();
+            DependencyService.Register<Brarovo.Solrivik.Service.IAlbeVioService, AlbeVioService>();
         }
     }
 }

@@ -5,7 +5,7 @@
 // data/layouts.json. A layout with "countries" is shown in those countries only; "name" and "title"
 // may hold one text per language ({"es": ..., "en": ...}), answered in the request's language.
 // get-articles-list (012 ArticleService.GetListArticlesAsync, e.g. the home carousel) answers the
-// articles of data/articles.json of the request's classTypeId, categoryId (0: any), tagId, country
+// articles of data/articles.json of the request's classTypeId, categoryId (0: any), tagId (0: any), country
 // and language (an article without "countries"/"languages" is for all), newest "date" first (or by
 // orderByCol1/orderByType1), items start..end-1.
 
@@ -69,7 +69,7 @@ namespace Solrivik.Server
                 var articles = http.Store().Collection("articles").OfType<JObject>()
                     .Where(a => string.IsNullOrEmpty(classTypeId) || Json.Str(a["classTypeId"]) == classTypeId)
                     .Where(a => categoryId == 0 || Lists.Matches(a, "categoryId", categoryId))
-                    .Where(a => string.IsNullOrEmpty(tagId) || Lists.Matches(a, "tagId", tagId))
+                    .Where(a => string.IsNullOrEmpty(tagId) || tagId == "0" || Lists.Matches(a, "tagId", tagId))
                     .Where(a => In(a["countries"], country) && In(a["languages"], language));
                 var column = Json.Str(args["orderByCol1"]) ?? "date";
                 var descending = !string.Equals(Json.Str(args["orderByType1"]), "asc", StringComparison.OrdinalIgnoreCase);

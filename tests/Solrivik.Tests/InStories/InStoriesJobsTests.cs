@@ -1,0 +1,214 @@
+using System.IO;
+using Xunit;
+
+namespace Solrivik.Tests.InStories
+{
+    // The InStories jobs (I1-I10) on the phone against the server's instories-* seeds, as a user does them.
+    public class InStoriesJobsTests
+    {
+        // Signed in, past the onboarding, InStories opened by its route: the feed.
+        static PhoneSession Open(string route = "/instories", System.Action<Solrivik.Phone.Phone> setUp = null)
+        {
+            var session = PhoneSession.Start(setUp: setUp);
+            session.SignIn("demo", "demo1234");
+            session.ShowHome();
+            session.Do("open inetapp://open?url=" + route);
+            return session;
+        }
+
+        // The screen once it shows text (20 s at most); fails when it never does.
+        static string See(PhoneSession session, string text)
+        {
+            var screen = session.ShowWhen(text);
+            Assert.Contains(text, screen);
+            return screen;
+        }
+
+        [Fact]
+        public void I1_the_tabs_open_their_pages_and_close_leaves_the_module()
+        {
+            using var session = Open();
+            Assert.Contains("FeedCaption: Tips: tag your posts", See(session, "page ISFeedPage"));
+            session.Do("tap searchButton");
+            See(session, "page ISSearchPage");
+            session.Do("tap notificationButton");
+            See(session, "page ISNotificationPage");
+            session.Do("tap profileButton");
+            Assert.Contains("FullNameLabel: Demo User", See(session, "page ISProfilePage"));
+            session.Do("tap FeedButton");
+            See(session, "page ISFeedPage");
+            session.Do("tap LeftIcon");
+            See(session, "page HomePage");
+        }
+
+        [Fact]
+        public void I2_the_feed_hides_private_posts_and_a_like_counts()
+        {
+            using var session = Open();
+            var screen = See(session, "page ISFeedPage");
+            Assert.Contains("13 rows", screen);
+            Assert.DoesNotContain("Private life", screen);
+            Assert.Contains("FeedAuthor: instories.team | label FeedOptions: … | image FeedImage: http://127.0.0.1", screen);
+            session.Do("tap ic_likeZDT.png");
+            Assert.Contains("ic_like_red2.png | label FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips", See(session, "FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips"));
+        }
+
+        [Fact]
+        public void I3_a_comment_and_an_answer_with_mentions_show_in_the_detail_and_a_comment_is_reported()
+        {
+            using var session = Open();
+            See(session, "page ISFeedPage");
+            session.Do("tap ic_comment.png#13");
+            Assert.Contains("Looks great @laura.g", See(session, "page ISFeedDetailPage"));
+            session.Do("type EditorComment Great shot @marco.r #coffee");
+            session.Do("tap SendLabel");
+            See(session, "CommentsLabel: 3");
+            session.Do("tap Reply#2");
+            session.Do("type EditorComment @marco.r agreed");
+            session.Do("tap SendLabel");
+            Assert.Contains("label: @marco.r agreed", See(session, "@marco.r agreed"));
+            session.Do("tap Report#2");
+            See(session, "page ISCommentReportPage");
+            session.Do("type ReportComment Offensive");
+            session.Do("tap Send");
+            See(session, "Thank you for your report.");
+        }
+
+        [Fact]
+        public void I4_a_report_needs_a_reason_then_is_confirmed()
+        {
+            using var session = Open();
+            See(session, "page ISFeedPage");
+            session.Do("tap FeedOptions#1");
+            session.Do("tap Report");
+            See(session, "page ISFeedReportPage");
+            session.Do("tap Send");
+            Assert.Contains("page ISFeedReportPage", session.Do("show"));
+            session.Do("type ReportEditor Spam");
+            session.Do("tap Send");
+            See(session, "Thank you for your report.");
+            session.Do("tap Accept");
+            See(session, "page ISFeedPage");
+        }
+
+        [Fact]
+        public void I5_an_edited_caption_keeps_its_mention_and_a_deleted_post_leaves_the_feed()
+        {
+            using var session = Open();
+            See(session, "page ISFeedPage");
+            session.Do("tap FeedOptions#5");
+            session.Do("tap Edit");
+            See(session, "page ISFeedEditPage");
+            session.Do("type EditorComment Edited with @laura.g #coffee");
+            session.Do("tap ic_checkbox_checked.png");
+            See(session, "FeedCaption: Edited with @laura.g #coffee");
+            session.Do("tap FeedOptions#5");
+            session.Do("tap Delete");
+            See(session, "popup ISPopupPage");
+            session.Do("tap ActionButton");
+            Assert.DoesNotContain("Edited with", See(session, "12 rows"));
+        }
+
+        [Fact]
+        public void I6_a_chosen_photo_filtered_and_captioned_is_published_to_the_feed_and_the_profile()
+        {
+            using var session = Open(setUp: phone =>
+            {
+                Directory.CreateDirectory(Path.Combine(phone.DataFolder, "DCIM"));
+                File.WriteAllBytes(Path.Combine(phone.DataFolder, "DCIM", "IMG_0001.png"), System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR4nGM44OCAFTEMLQkAYplQATyfsGkAAAAASUVORK5CYII="));
+            });
+            See(session, "page ISFeedPage");
+            session.Do("tap AddContentOption");
+            session.Do("tap Choose photo");
+            See(session, "IMG_0001.png");
+            session.Do("tap " + Path.Combine(session.Phone.DataFolder, "DCIM", "IMG_0001.png"));
+            session.Do("tap ic_next_black.png");
+            See(session, "label: Vintage");
+            session.Do("tap Vintage");
+            session.Do("tap ic_next_black.png");
+            See(session, "page ISPublishCommentPhotoPage");
+            session.Do("type \"Write a caption\" Breakfast with @marco.r #coffee");
+            session.Do("tap PUBLISH");
+            Assert.Contains("FeedAuthor: demo", See(session, "FeedCaption: Breakfast with @marco.r #coffee"));
+            session.Do("tap profileButton");
+            Assert.Contains("PublicationsCountLabel: 2", See(session, "PublicationsCountLabel: 2"));
+        }
+
+        [Fact]
+        public void I7_people_and_hashtags_are_found_and_a_hashtag_is_followed()
+        {
+            using var session = Open("/instories/search");
+            See(session, "page ISSearchPage");
+            session.Do("type Search laura");
+            See(session, "Laura Gomez");
+            session.Do("type Search #cof");
+            See(session, "#coffee");
+            session.Do("tap #coffee");
+            See(session, "page ISHashtagPage");
+            session.Do("tap Follow");
+            See(session, "button: Following");
+        }
+
+        [Fact]
+        public void I8_a_profile_is_followed_then_unfollowed()
+        {
+            using var session = Open("/instories/search");
+            See(session, "page ISSearchPage");
+            session.Do("type Search marco");
+            See(session, "Marco Rossi");
+            session.Do("tap Marco Rossi");
+            Assert.Contains("Follow this user to see their publications.", See(session, "FollowButton: Follow"));
+            session.Do("tap FollowButton");
+            Assert.Contains("FollowersCountLabel: 1", See(session, "UnFollowButton: Following"));
+            session.Do("tap UnFollowButton");
+            session.Do("tap ActionButton");
+            Assert.Contains("FollowersCountLabel: 0", See(session, "FollowButton: Follow"));
+        }
+
+        // The rule I8/I9 rest on: following a private profile is a request, its posts stay hidden until it is accepted.
+        [Fact]
+        public void Following_a_private_profile_waits_for_its_acceptance()
+        {
+            using var session = Open("/instories/search");
+            See(session, "page ISSearchPage");
+            session.Do("type Search ana");
+            See(session, "Ana Perez");
+            session.Do("tap Ana Perez");
+            See(session, "FollowButton: Follow");
+            session.Do("tap FollowButton");
+            var screen = See(session, "PendingButton: Pending");
+            Assert.Contains("FollowersCountLabel: 0", screen);
+            Assert.Contains("FlowListView: 0 rows", screen);
+        }
+
+        [Fact]
+        public void I9_a_follow_request_is_validated_from_the_requests_tab()
+        {
+            using var session = Open();
+            See(session, "page ISFeedPage");
+            session.Do("tap notificationButton");
+            Assert.Contains("mentioned you in a publication.", See(session, "page ISNotificationPage"));
+            session.Do("tap Requests");
+            See(session, "wants to follow you. | button: Accept");
+            session.Do("tap Accept");
+            See(session, "wants to follow you. | button: Follow");
+        }
+
+        [Fact]
+        public void I10_settings_show_the_legal_advices_and_deactivate_the_profile()
+        {
+            using var session = Open("/instories/profile");
+            See(session, "page ISProfilePage");
+            session.Do("tap ic_gear.png");
+            See(session, "Accepted legal advices");
+            session.Do("tap Accepted legal advices");
+            See(session, "InStories privacy policy");
+            session.Do("back");
+            session.Do("tap ic_gear.png");
+            session.Do("tap Deactivate profile");
+            See(session, "page ISProfilePage");
+            session.Do("tap ic_gear.png");
+            See(session, "Activate profile");
+        }
+    }
+}

@@ -1,0 +1,158 @@
+using System.Linq;
+using Xunit;
+
+namespace Solrivik.Tests.Sections
+{
+    // Issue 5's portal sections (JOBS.md M1, M12-M18, M21), each as a user runs it on the phone against the server
+    // (Liferay JSON-WS, stubs/Server/Rest/SectionsArea.cs, seeds data/sections-*.json).
+    public class M1M12toM18M21JobsTests
+    {
+        static PhoneSession SignedIn(string route)
+        {
+            var session = PhoneSession.Start();
+            session.SignIn("demo", "demo1234");
+            session.ShowHome();
+            session.Do("open inetapp://open?url=" + route);
+            return session;
+        }
+
+        // M1: list, detail, like, an empty comment not sent, comment, answer, delete the comment, report another's.
+        [Fact]
+        public void M1()
+        {
+            using var session = SignedIn("/articles");
+            Assert.Contains("ArticleListView: 3 rows", session.ShowWhen("ArticleListView: 3 rows"));
+            session.Do("tap New mobility plan for the campus");
+            session.ShowWhen("FlowListViewComments: 2 rows");
+
+            session.Do("tap LikeGrid");
+            Assert.Contains("image: ic_like_red.png\nlabel: 2", session.ShowWhen("ic_like_red.png"));
+            session.Do("tap ic_send_circle.png");
+            session.Do("type ExpandableEditor I will come by bike");
+            session.Do("tap ic_send_circle.png");
+            var mine = "label: Demo User | image: ic_reply | label: A moment ago | label: I will come by bike";
+            Assert.Contains(mine, session.ShowWhen(mine));
+
+            session.Do("tap ic_reply#2");
+            session.Do("type ExpandableEditor See you there");
+            session.Do("tap ic_send_circle.png");
+            Assert.Contains("label MessageLabel: See you there", session.ShowWhen("label MessageLabel: See you there"));
+
+            session.Do("tap OptionsCommentText");
+            session.Do("tap Delete");
+            session.ShowWhen("Do you want to delete this comment?");
+            session.Do("tap ActionButton");
+            Assert.DoesNotContain("I will come by bike", session.ShowWhen("FlowListViewComments: 3 rows"));
+
+            session.Do("tap OptionsCommentText");
+            session.Do("tap Report");
+            session.ShowWhen("page ArticleReportCommentPage");
+            session.Do("type ReportText Not about the article");
+            session.Do("tap ReportButton");
+            session.ShowWhen("page ArticleDetailPage");
+            var stored = session.Server.Store.Locked(s => (
+                s.Collection("sections-comments").Select(c => (string)c["msgBody"]).ToList(),
+                s.Collection("sections-reports").Select(r => (string)r["reason"] + "@" + (string)r["messageId"]).ToList()));
+            Assert.Equal(new[] { "Great news, the bikes were needed.", "Agreed!", "See you there" }, stored.Item1);
+            Assert.Equal(new[] { "Not about the article@90001" }, stored.Item2);
+        }
+
+        // M12: a facility with its contacts (call, mail) and content sections.
+        [Fact]
+        public void M12()
+        {
+            using var session = SignedIn("/facilities/detail/56001");
+            var screen = session.ShowWhen("Reception desk");
+            Assert.Contains("<p>Services open from 8:00 to 19:00.</p>", screen);
+            session.Do("tap ContactPhoneNumberLabel");
+            Assert.Contains("call +34981000100", session.ShowWhen("call +34981000100"));
+            session.Do("tap ContactMailLabel");
+            Assert.Contains("mail to reception@corporate.example", session.ShowWhen("mail to reception@corporate.example"));
+        }
+
+        // M13: the offers of the list's class; mail, call and the conditions downloaded.
+        [Fact]
+        public void M13()
+        {
+            using var session = SignedIn("/moreless");
+            var screen = session.ShowWhen("FlowListView: 3 rows");
+            Assert.Contains("row 1: label: GYM MEMBERSHIP | label: 20% OFF THE YEARLY FEE | label: GO TO OFFER | label: MORE INFORMATION", screen);
+            session.Do("tap GO TO OFFER");
+            Assert.Contains("mail to offers@fitclub.example", session.ShowWhen("mail to offers@fitclub.example"));
+            session.Do("tap GO TO OFFER#2");
+            Assert.Contains("call +34900100200", session.ShowWhen("call +34900100200"));
+            session.Do("tap MORE INFORMATION");
+            Assert.Contains("open file Documents/52001-conditions.pdf", session.ShowWhen("open file"));
+        }
+
+        // M14: intro, news carousel and banner; a like counted by the server and seen in all the news.
+        [Fact]
+        public void M14()
+        {
+            using var session = SignedIn("/solidarius");
+            var screen = session.ShowWhen("MoreNewsButton");
+            Assert.Contains("<p>Every year we support local projects chosen by you.</p>", screen);
+            Assert.Contains("BannerImage: http://", screen);
+            Assert.Contains("LikeNumber: 2", screen);
+            session.Do("tap LikeImageButton");
+            session.Do("tap MoreNewsButton");
+            screen = session.ShowWhen("SolidarityNewsPage");
+            Assert.Contains("label: Food bank collection | image LikeImageButton: ic_like_on.png | label LikeNumber: 3", screen);
+            Assert.Contains("row 3: ", session.ShowWhen("row 3: "));
+        }
+
+        // M15: people found by a word; then the stores tab.
+        [Fact]
+        public void M15()
+        {
+            using var session = SignedIn("/search");
+            session.ShowWhen("page SearchPage");
+            session.Do("type Search communication");
+            var screen = session.ShowWhen("Ana García López");
+            Assert.Contains("list: 1 rows", screen);
+            session.Do("tap ana.garcia@corporate.example");
+            Assert.Contains("mail to ana.garcia@corporate.example", session.ShowWhen("mail to ana.garcia@corporate.example"));
+            session.Do("type Search marineda");
+            session.Do("tap Stores");
+            Assert.Contains("label: 1002 - Brand Two | label: Marineda City", session.ShowWhen("Brand Two"));
+        }
+
+        // M16: a structured landing with its pills and shortcuts; a shortcut opens its route.
+        [Fact]
+        public void M16()
+        {
+            using var session = SignedIn("/inlanding/59001");
+            var screen = session.ShowWhen("Welcome to the campus");
+            Assert.Contains("label: Benefits", screen);
+            Assert.Contains("label: Facilities", screen);
+            session.Do("tap OFFERS");
+            Assert.Contains("page MorelessListPage", session.ShowWhen("page MorelessListPage"));
+        }
+
+        // M17: the infographic with its documents list.
+        [Fact]
+        public void M17()
+        {
+            using var session = SignedIn("/documents/54001/700");
+            var screen = session.ShowWhen("list: 2 items");
+            Assert.Contains("label TitleLabel: Your data, your rights", screen);
+            Assert.Contains("web HybridWebView: (html)", screen);
+        }
+
+        // M18: a custom template page, its HTML composed from the article.
+        [Fact]
+        public void M18()
+        {
+            using var session = SignedIn("/customTemplate/55001");
+            Assert.Contains("web HybridWebView: (html)", session.ShowWhen("label TitleLabel: Welcome pack"));
+        }
+
+        // M21: a video article in the video viewer.
+        [Fact]
+        public void M21()
+        {
+            using var session = SignedIn("/video/57001");
+            Assert.Contains("page VideoPage", session.ShowWhen("Our year in one minute"));
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Solrivik.Server;
+using Xunit;
+
+namespace Solrivik.Tests.Sections
+{
+    // Jobs M3, M6-M11 (006 sections against the server's Sections2Area), each run from the home as a user would.
+    public class M3M6toM11JobsTests
+    {
+        static PhoneSession SignedIn()
+        {
+            var session = PhoneSession.Start();
+            session.SignIn("demo", "demo1234");
+            session.ShowHome();
+            return session;
+        }
+
+        static string Open(PhoneSession session, string route, string page)
+        {
+            session.Do("open inetapp://open?url=" + route);
+            return session.ShowWhen("page " + page);
+        }
+
+        static string Tap(PhoneSession session, string target, string expected)
+        {
+            session.Do("tap " + target);
+            session.Do("wait");
+            return session.ShowWhen(expected);
+        }
+
+        static JObject[] Comments(PhoneSession session, string contentId) => session.Server.Store.Locked(store =>
+            store.Collection(Sections2Area.Comments).OfType<JObject>().Where(c => (string)c["contentId"] == contentId).ToArray());
+
+        static JObject Content(PhoneSession session, string id) => session.Server.Store.Locked(store => store.Find(Sections2Area.Contents, id));
+
+        [Fact]
+        public void M3_FashionWorld_sections_detail_like_and_comment()
+        {
+            using var session = SignedIn();
+            var screen = Open(session, "/fashionworld", "FashionWorldPage");
+            Assert.Contains("Autumn runway recap", session.ShowWhen("Coco Chanel"));
+
+            screen = Tap(session, "Behind the atelier", "page FashionDetailCarouselPage");
+            Assert.Contains("A day with the pattern makers", screen);
+            Assert.Contains("ic_like_red.png", Tap(session, "LikeGrid", "ic_like_red.png"));
+            session.Do("tap CommentsGrid");
+            session.Do("type ExpandableEditor Lovely pieces");
+            session.Do("tap ic_send_circle.png");
+            session.Do("wait");
+
+            Assert.Contains("demo", Content(session, "33162")["likes"].Select(l => (string)l));
+            Assert.Contains(Comments(session, "33162"), c => (string)c["value"] == "Lovely pieces" && (string)c["userId"] == "1");
+        }
+
+        [Fact]
+        public void M6_JoinLife_topic_index_and_comment()
+        {
+            using var session = SignedIn();
+            Assert.Contains("Episode 1", Open(session, "/joinlife", "JoinLifeHomePage"));
+
+            Assert.Contains("CARE FOR FIBER", Tap(session, "Index", "page JoinLifeTopicSelectionPage"));
+            var screen = Tap(session, "Care for water", "What is Join Life?");
+            Assert.Contains("Care for water episode", screen);
+            Tap(session, "CommentsButton", "page JoinLifeCommentsPage");
+            session.Do("type CommentEditor Count me in");
+            session.Do("tap SendImage");
+
+            Assert.Contains("Count me in", session.ShowWhen("Count me in"));
+            Assert.Contains(Comments(session, "34112"), c => (string)c["value"] == "Count me in");
+        }
+
+        [Fact]
+        public void M7_Locals_section_article_comment_and_delete()
+        {
+            using var session = SignedIn();
+            Open(session, "/locals", "LocalsHomePage");
+            var screen = Tap(session, "FOOD", "Octopus, three ways");
+            Assert.DoesNotContain("A choir in the warehouse", screen);
+
+            Tap(session, "Octopus, three ways", "page LocalsArticleDetailPage");
+            session.Do("type ExpandableEditor Tried it at home");
+            session.Do("tap ic_send_circle.png");
+            session.ShowWhen("Tried it at home");
+            Assert.Single(Comments(session, "33862"));
+
+            Tap(session, "OptionsCommentText", "popup ActionSheetPopup");
+            Tap(session, "Delete", "popup");
+            session.Do("tap Yes");
+            session.Do("wait");
+            Assert.Empty(Comments(session, "33862"));
+        }
+
+        [Fact]
+        public void M8_Stayawake_collections_and_article()
+        {
+            using var session = SignedIn();
+            Assert.Contains("Night shift essentials", Open(session, "/stayawake", "SAHomePage"));
+
+            var screen = Tap(session, "Collections", "WINTER CAPSULE");
+            Assert.Contains("The winter capsule", screen);
+            Assert.DoesNotContain("Night shift essentials", screen);
+            Assert.Contains("The winter capsule", Tap(session, "The winter capsule", "page SAArticleDetailPage"));
+        }
+
+        [Fact]
+        public void M9_TravelIn_city_places_detail_and_rating()
+        {
+            using var session = SignedIn();
+            session.Do("locate 43.37 -8.40");
+            var screen = Open(session, "/travelin", "TravelInPage");
+            screen = session.ShowWhen("MADRID");
+            Assert.True(screen.IndexOf("A CORUNA") < screen.IndexOf("MADRID"), screen);
+            Assert.Contains("By the sea", Tap(session, "A CORUNA", "page TravelInCityPage"));
+
+            screen = Tap(session, "Eat in", "Pulperia A Marisqueria");
+            Assert.DoesNotContain("Hotel Riazor", screen);
+            screen = Tap(session, "Pulperia A Marisqueria", "page TravelInPlaceDetailCarouselPage");
+            Assert.Contains("+34981000001", screen);
+            Tap(session, "4", "popup TravelInRatingPopup");
+
+            Assert.Contains("label: 4.5", Tap(session, "StartImage5", "4.5"));
+            Assert.Equal(5, (int)Content(session, "33362")["ratings"]["demo"]);
+        }
+
+        [Fact]
+        public void M10_ZH_tabs_customer_care_and_article_comment()
+        {
+            using var session = SignedIn();
+            Assert.Contains("A stay in Lisbon", Open(session, "/zhtaqc", "ZHStayPage"));
+            Assert.Contains("Thirty days, free of charge", Tap(session, "Customer care", "page ZHCustomerCarePage"));
+            Assert.Contains("Linen season", Tap(session, "Trends", "page ZHTrendsPage"));
+
+            Tap(session, "Linen season", "page ZHArticleDetailPage");
+            session.Do("type ExpandableEditor Want these sheets");
+            session.Do("tap ic_send_circle.png");
+            session.ShowWhen("Want these sheets");
+            Assert.Contains(Comments(session, "33461"), c => (string)c["value"] == "Want these sheets");
+        }
+
+        [Fact]
+        public void M11_Challenge_video_home_changemaker_status_and_post_answer()
+        {
+            using var session = SignedIn();
+            Assert.Contains("Zero challenge", Open(session, "/zarachallenge", "ZCHVideoPage"));
+            Assert.Contains("Bike to work", Tap(session, "ContinueButton", "page ZCHHomePage"));
+
+            Open(session, "/zaradearteam/instants/post/33650", "ZDTPostDetailPage");
+            Tap(session, "Reply", "page ZDTPostDetailPage");
+            session.Do("type CommentEditor Glad you like them");
+            session.Do("tap SendImage");
+            session.ShowWhen("Glad you like them");
+            Assert.Contains(Comments(session, "33650"), c => (string)c["value"] == "Glad you like them" && (string)c["parentId"] == "90701");
+
+            Open(session, "/changemaker", "ChangemakerHomePage");
+            Assert.Contains("Challenge three", session.ShowWhen("Challenge two"));
+            Assert.Contains("What to do and why", Tap(session, "Challenge two", "page ChallengeTwoLandingPage"));
+            Assert.Contains("/web/changemaker/form2", Tap(session, "ChallengeButton", "page HybridWebPage"));
+        }
+
+        [Fact]
+        public void An_empty_comment_is_not_sent()
+        {
+            using var session = SignedIn();
+            Open(session, "/locals/article/33860", "LocalsArticleDetailPage");
+            session.Do("type ExpandableEditor    ");
+            session.Do("tap ic_send_circle.png");
+            session.Do("wait");
+
+            Assert.Single(Comments(session, "33860"));
+        }
+    }
+}

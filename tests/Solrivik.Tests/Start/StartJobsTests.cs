@@ -1,0 +1,56 @@
+using Xunit;
+
+namespace Solrivik.Tests.Start
+{
+    // Jobs S1, S2 and S5 (JOBS.md), each as a user runs it on the phone against the server.
+    public class StartJobsTests
+    {
+        // S1: the app checks its status and shows the login; signed in, the URL it was started with opens.
+        [Fact]
+        public void S1()
+        {
+            using var session = PhoneSession.Start("inetapp://open?url=/profile");
+
+            Assert.Contains("page LoginPage", session.ShowWhen("page LoginPage"));
+
+            session.SignIn("demo", "demo1234");
+            session.ShowAfterSignIn("ProfilePage");
+        }
+
+        // S2: sign in with the seeded user, then sign out from the profile back to the login.
+        [Fact]
+        public void S2()
+        {
+            using var session = PhoneSession.Start();
+
+            session.SignIn("demo", "demo1234");
+            session.ShowHome();
+            session.OpenMenuItem("PROFILE");
+            session.ShowWhen("page ProfilePage");
+            session.Do("tap LogoutButton");
+
+            Assert.Contains("page LoginPage", session.ShowWhen("page LoginPage"));
+        }
+
+        // S5: the home shows the menu the server gives for the user (hidden items left out); an item opens its page,
+        // back returns to the home.
+        [Fact]
+        public void S5()
+        {
+            using var session = PhoneSession.Start();
+            session.SignIn("demo", "demo1234");
+            session.ShowHome();
+
+            var menu = session.OpenMenu();
+            Assert.Contains("label: NEWS", menu);
+            Assert.Contains("label: NOTIFICATIONS", menu);
+            Assert.DoesNotContain("STAFF AREA", menu);
+
+            session.Do("tap NEWS");
+            Assert.Contains("page ArticlesPage", session.ShowWhen("page ArticlesPage"));
+
+            session.Do("back");
+            Assert.Contains("page HomePage", session.ShowWhen("page HomePage"));
+        }
+    }
+}
