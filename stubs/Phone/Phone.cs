@@ -408,6 +408,10 @@ namespace Solrivik.Phone
                 return "no page";
             }
             var found = Screen.Find(root, popup == null ? shownPages : null, target);
+            if (found == null && Screen.TapWord(root, popup == null ? shownPages : null, target) is string word)
+            {
+                return word;
+            }
             if (found == null)
             {
                 if (popup != null && target == "background")

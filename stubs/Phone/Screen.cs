@@ -518,6 +518,22 @@ namespace Solrivik.Phone
             return Match(candidates, target);
         }
 
+        // A #hashtag / @mention (or the overflow text) inside a visible WordClickableLabel, tapped as on the phone's
+        // screen: the label's WordClickedMethod with that word. Null when no label shows it.
+        public static string TapWord(Page root, List<Page> path, string word)
+        {
+            var leaf = path == null ? root : ScreenRootOf(path);
+            foreach (var label in Visible(leaf).OfType<Brarovo.Solrivik.Comun.Controls.WordClickableLabel>().ToList())
+            {
+                if (label.GetClickableWords().Any(m => m.Value == word) || (label.TextOverflow != null && label.TextOverflow == word))
+                {
+                    label.WordClickedMethod(word);
+                    return "tapped " + word + " in " + Line(label);
+                }
+            }
+            return null;
+        }
+
         public static Element FindInput(Page root, string target)
         {
             var inputs = Visible(root).Where(IsInput);

@@ -358,10 +358,11 @@ namespace Brarovo.Solrivik.Comun.Services
             // screen whichever path is taken.
             await loadingPopupService.CloseIndicatorAsync();
 
-            if (serviceConfiguration.AvoidExceptionHandling)
+            if (serviceConfiguration.AvoidExceptionHandling
+                || (serviceConfiguration.AvoidBackendExceptionHandling && exception is BackendException))
             {
                 // With AvoidExceptionHandling the caller gets the original exception and no popup
-                // is shown.
+                // is shown; with AvoidBackendExceptionHandling, server errors only.
                 throw exception;
             }
 

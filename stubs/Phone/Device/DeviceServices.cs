@@ -39,6 +39,8 @@ namespace Solrivik.Phone.Droid
             DependencyService.Register<IStatusBarStyleManager, StatusBarStyleManager>();
             DependencyService.Register<Brarovo.Solrivik.Services.IPassbookHelpers, PassbookHelpers>();
             DependencyService.Register<Brarovo.Solrivik.Service.IAlbeVioService, AlbeVioService>();
+            DependencyService.Register<ISharedImageService, SharedImageService>();
+            DependencyService.Register<IDownloadManager, DownloadManager>();
         }
     }
 }

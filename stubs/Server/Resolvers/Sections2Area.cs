@@ -312,7 +312,7 @@ namespace Solrivik.Server
                 answer.Remove();
             }
             comment.Remove();
-            return id;
+            return true;
         }
 
         // like {contentId} likes a content, like {targetEntityId} a comment or answer; liking again takes it back.

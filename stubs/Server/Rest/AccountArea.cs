@@ -9,11 +9,11 @@
 //   the JSON of the filter), recuperar-password, categorias get-mercados/-regiones/-provincias/-ciudades/-prefijos
 //   (account-candidates-places: each place names its kind and parent).
 // - GraphQL (siteId inet): contents(searchTerms {structureId}) and content(id) of account-contents (other structures
-//   go on to the areas chained before), userLegalAdvices (the caller's advices not accepted yet; document links absolute),
-//   userAcceptsLegalAdvices(userLegalAdviceId), updateUserPhoto(photoMedia {id}) (multipart upload: the file kept by
-//   the upload endpoint is served at /inetgeco/1/media/profile/{id}).
+//   go on to the areas chained before), userLegalAdvices (the caller's advices not accepted yet; document links
+//   absolute), userAcceptsLegalAdvices(userLegalAdviceId), updateUserPhoto(photoMedia {id}) (multipart upload: the
+//   file BoostTheChangeArea's endpoint kept in <siteId>-media is served at /inetgeco/1/media/profile/{id}.{siteId}).
 // - Push inbox (016 PushManager, push.messagingUrl): /{version}/app/{appKey}/device/{deviceKey}/notification GET
-//   (max, page = the next offset, isRead=false: the unread ones only), PUT ?notificationKey (read), DELETE
+//   (max, page = the next offset, isRead=false: the unread ones only, else all), PUT ?notificationKey (read), DELETE
 //   ?notificationKey (removed); POST /{version}/app/{appKey}/device registers a device (its deviceKey).
 // - Public area (no sign-in): /inet/public/landing-{lang}.json, about-us-{lang}.json, /inet/public/stores (brandId,
 //   countryId, term, offset, count) and the public news /inetgeco/1/public/graphql/content/list and /content.
@@ -74,10 +74,12 @@ namespace Solrivik.Server
             schema.Mutation("updateUserPhoto", call =>
             {
                 var user = call.User;
-                var mediaId = Json.Str((call.Arg("photoMedia") as JObject)?["id"]);
-                var media = call.Store.Collection("inetgeco-media").OfType<JObject>().FirstOrDefault(m => Json.Str(m["id"]) == mediaId)
+                // The app's MediaInfo has no JSON name: its field arrives as "Id".
+                var input = call.Arg("photoMedia") as JObject;
+                var mediaId = Json.Str(input?.GetValue("id", StringComparison.OrdinalIgnoreCase));
+                var media = call.Store.Collection(MediaOf(call.Caller.Http)).OfType<JObject>().FirstOrDefault(m => Json.Str(m["id"]) == mediaId)
                     ?? throw new GraphQLFault("Argument \"photoMedia\" names no uploaded file.");
-                var photo = new JObject { ["id"] = mediaId, ["url"] = PhotoPath + mediaId + Path.GetExtension(Json.Str(media["fileName"]) ?? ".jpg") };
+                var photo = new JObject { ["id"] = mediaId, ["url"] = Absolute(call.Caller.Http, PhotoPath + mediaId + "." + (call.Caller.Http?.Request.Headers["siteId"].ToString() is string site && site != "" ? site : "inetgeco")) };
                 user["photoMediaId"] = mediaId;
                 user["photoMedia"] = photo;
                 return Users.Public(user);
@@ -104,12 +106,17 @@ namespace Solrivik.Server
                 var advice = http.Store().Collection(Advices).OfType<JObject>().FirstOrDefault(a => Json.Str(a["media"]?["url"])?.EndsWith("/" + file) == true);
                 return advice == null ? Results.NotFound() : Results.Bytes(Pdf($"{advice["legalAdvice"]?["typeDescription"]} (version {advice["version"]})"), "application/pdf", file);
             });
+            // A profile photo: {media id}.{site} (the upload kept in the <site>-media collection).
             app.MapGet(PhotoPath + "{file}", (HttpContext http, string file) =>
             {
-                var media = http.Store().Collection("inetgeco-media").OfType<JObject>().FirstOrDefault(m => Json.Str(m["id"]) == Path.GetFileNameWithoutExtension(file));
+                var media = http.Store().Collection(Path.GetExtension(file).TrimStart('.') + "-media").OfType<JObject>().FirstOrDefault(m => Json.Str(m["id"]) == Path.GetFileNameWithoutExtension(file));
                 return media == null ? Results.NotFound() : Results.Bytes(Convert.FromBase64String(Json.Str(media["data"])), Json.Str(media["mimetype"]) ?? "image/jpeg");
             });
         }
+
+        // The collection BoostTheChangeArea's multipart endpoint keeps a site's uploads in.
+        static string MediaOf(HttpContext http) =>
+            (http?.Request.Headers["siteId"].ToString() is string site && site != "" ? site : "inetgeco") + "-media";
 
         // A path on the host the request came to, as a full address (the documents' links are absolute).
         static string Absolute(HttpContext http, string path) =>

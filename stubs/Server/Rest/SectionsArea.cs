@@ -22,6 +22,7 @@
 //   (sections-stores) or NOTICIAS (the index's articles), every word of texto found, page cur (1-based) of delta;
 //   buscar-todos: the first page of each.
 // - /documents/sections/{name}: the documents of data/sections-documents.json (downloads of Moreless, documents).
+// GraphQL: the content sites boards and journal are answered by Sections2Area (see Resolvers below).
 
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -42,7 +43,7 @@ namespace Solrivik.Server
         // their contents, categories and comments are seeded in data/sections-contents.json, -categories.json and
         // -gql-comments.json and join Sections2Area's collections at start. Boards also asks the site's category tree
         // (categories with their subcategories).
-        public static readonly string[] ContentSites = { "boards", "inquietos", "journal" };
+        public static readonly string[] ContentSites = { "boards", "journal" };
 
         public void Resolvers(Schema schema)
         {
@@ -62,6 +63,27 @@ namespace Solrivik.Server
                     copy["subcategories"] = new JArray(own.Where(s => Json.Same(s["parentId"], c["id"])).Select(s => s.DeepClone()));
                     return copy;
                 }));
+            });
+
+            // Journal's search adds " AND terms: 'text'" to the structure clause of contentsAdvancedSearch: the contents
+            // of those structures whose texts hold every word, then paged.
+            schema.Queries.TryGetValue("contentsAdvancedSearch", out var advanced);
+            schema.Query("contentsAdvancedSearch", call =>
+            {
+                var query = call.Str("query") ?? "";
+                var terms = System.Text.RegularExpressions.Regex.Match(query, @"\s+AND\s+terms\s*:\s*'((?:[^'\\]|\\.)*)'");
+                if (call.Caller.Http?.Request.Headers["siteId"].ToString() != "journal" || !terms.Success || advanced == null)
+                {
+                    return advanced != null ? advanced(call) : call.Default();
+                }
+                var paging = new JObject { ["count"] = call.Args["count"], ["offset"] = call.Args["offset"] };
+                call.Args.Remove("count");
+                call.Args.Remove("offset");
+                call.Args["query"] = query.Remove(terms.Index, terms.Length);
+                var all = advanced(call);
+                var text = System.Text.RegularExpressions.Regex.Unescape(terms.Groups[1].Value);
+                var found = ((all as JObject)?["nodes"] as JArray ?? all as JArray ?? new JArray()).Where(c => Lists.TextMatches(c["contentVersionScope"], text)).ToList();
+                return Lists.Shape(Lists.Query(found, paging), all is JObject);
             });
         }
 

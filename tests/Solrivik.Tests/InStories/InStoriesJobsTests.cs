@@ -4,8 +4,11 @@ using Xunit;
 namespace Solrivik.Tests.InStories
 {
     // The InStories jobs (I1-I10) on the phone against the server's instories-* seeds, as a user does them.
-    public class InStoriesJobsTests
+    public class InStoriesJobsTests : System.IDisposable
     {
+        // ISRootPage puts the site header of every later GraphQL call to "instories"; a new process starts without it.
+        public void Dispose() => Brarovo.Solrivik.Comun.Utils.SiteHeadersGlobals.CurrentSiteValue = null;
+
         // Signed in, past the onboarding, InStories opened by its route: the feed.
         static PhoneSession Open(string route = "/instories", System.Action<Solrivik.Phone.Phone> setUp = null)
         {
@@ -72,6 +75,19 @@ namespace Solrivik.Tests.InStories
             session.Do("type ReportComment Offensive");
             session.Do("tap Send");
             See(session, "Thank you for your report.");
+        }
+
+        // The rule I3/I6 rest on: a text with a forbidden word is refused with its code (1200), nothing is added.
+        [Fact]
+        public void A_comment_with_a_forbidden_word_gets_the_error_and_is_not_added()
+        {
+            using var session = Open("/instories/detail/1");
+            See(session, "CommentsLabel: 2");
+            session.Do("type EditorComment you idiot");
+            session.Do("tap SendLabel");
+            Assert.Contains("The text contains forbidden words", See(session, "Error 1200"));
+            session.Do("tap OK");
+            Assert.DoesNotContain("label: you idiot", See(session, "CommentsLabel: 2"));
         }
 
         [Fact]

@@ -57,6 +57,27 @@ namespace Solrivik.Tests.Sections
             Assert.Equal(new[] { "Not about the article@90001" }, stored.Item2);
         }
 
+        // M2: boards by category, a board article with its gallery and documents, a comment; a board event.
+        [Fact]
+        public void M2()
+        {
+            using var session = SignedIn("/boards");
+            session.ShowWhen("Warehouse safety week");
+            session.Do("type Picker Logistics");
+            Assert.Contains("list ScrollView: 1 rows", session.ShowWhen("ScrollView: 1 rows"));
+            session.Do("type Picker Head office");
+            session.ShowWhen("Spring concert");
+            session.Do("tap New parking rules");
+            Assert.Contains("label: Parking map", session.ShowWhen("page BoardArticlePage"));
+            session.Do("type ExpandableEditor Where do motorbikes go?");
+            session.Do("tap ic_send_circle.png");
+            Assert.Contains("label: Demo User | image: ic_reply", session.ShowWhen("label: Where do motorbikes go?"));
+            Assert.Equal("Where do motorbikes go?", session.Server.Store.Locked(s => (string)s.Find(Solrivik.Server.Sections2Area.Comments, "contentId", "34101")["value"]));
+            session.Do("back");
+            session.Do("tap Spring concert");
+            Assert.Contains("label: Auditorium", session.ShowWhen("page BoardEventPage"));
+        }
+
         // M12: a facility with its contacts (call, mail) and content sections.
         [Fact]
         public void M12()

@@ -87,7 +87,7 @@ namespace Solrivik.Tests.Sections
             Tap(session, "OptionsCommentText", "popup ActionSheetPopup");
             Tap(session, "Delete", "popup");
             session.Do("tap Yes");
-            session.Do("wait");
+            Assert.Contains("ArticleFlowListView: 0 rows", session.ShowWhen("ArticleFlowListView: 0 rows"));
             Assert.Empty(Comments(session, "33862"));
         }
 
