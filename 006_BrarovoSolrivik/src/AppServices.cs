@@ -34,6 +34,7 @@ namespace Brarovo.Solrivik
             DependencyService.Register<Brarovo.Solrivik.Service.IChangemakerService, Brarovo.Solrivik.Service.Services.ChangemakerService>();
             DependencyService.Register<Brarovo.Solrivik.Service.IDownloadService, Brarovo.Solrivik.Service.DownloadService>();
             DependencyService.Register<Brarovo.Solrivik.Service.IFacilityService, Brarovo.Solrivik.Service.FacilityService>();
+            DependencyService.Register<Brarovo.Solrivik.Service.Services.IFormsService, Brarovo.Solrivik.Service.Services.FormsService>();
             DependencyService.Register<Brarovo.Solrivik.Service.IFashionService, Brarovo.Solrivik.Service.FashionService>();
             DependencyService.Register<Brarovo.Solrivik.Service.IGecoUserService, Brarovo.Solrivik.Service.GecoUserService>();
             DependencyService.Register<Brarovo.Solrivik.Service.IInLandingService, Brarovo.Solrivik.Service.InLandingService>();

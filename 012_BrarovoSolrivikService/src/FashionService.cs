@@ -20,7 +20,7 @@ namespace Brarovo.Solrivik.Service
         readonly string CONTENT_NODE = "content";
         readonly string CONTENTS_NODE = "contents";
         readonly string DELETE_COMMENT_NODE = "deleteComment";
-        readonly string CREATE_REPORT_NODE = "createCommentReport";
+        readonly string CREATE_REPORT_NODE = "reportComment";
         readonly string ANSWERS_NODE = "answers";
         readonly string ANSWER_NODE = "answer";
         readonly string DELETE_ANSWER_NODE = "deleteAnswer";

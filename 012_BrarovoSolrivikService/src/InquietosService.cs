@@ -26,7 +26,7 @@ namespace Brarovo.Solrivik.Service
 
         readonly string DELETE_ANSWER_NODE = "deleteAnswer";
         readonly string DELETE_COMMENT_NODE = "deleteComment";
-        readonly string CREATE_REPORT_NODE = "createCommentReport";
+        readonly string CREATE_REPORT_NODE = "reportComment";
 
         public Task<InquietoDetail> GetInquietosDetailAsync(InquietosDetailRequest request, bool invalidateCache = false)
         {

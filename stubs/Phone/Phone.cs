@@ -321,6 +321,8 @@ namespace Solrivik.Phone
                         ExternalUrl = rest;
                     }
                     return "opened " + rest;
+                case "swipe":
+                    return Swipe(rest);
                 case "back":
                     Back();
                     return "back";

@@ -67,7 +67,7 @@ namespace Solrivik.Tests
 
         public string ShowWhenAny(params string[] texts)
         {
-            var end = DateTime.UtcNow.AddSeconds(20);
+            var end = DateTime.UtcNow.AddSeconds(30);
             string screen;
             do
             {

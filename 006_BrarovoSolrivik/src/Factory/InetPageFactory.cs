@@ -77,7 +77,8 @@ namespace Brarovo.Solrivik.Factory
             if (IsRoute(route, RoutesConstants.IN_STORIES_ROUTE))
             {
                 var segments = SubRouteSegments(route, RoutesConstants.IN_STORIES_ROUTE);
-                var param = segments.Length > 1 ? string.Join("/", segments.Skip(1)) : null;
+                // The parameter keeps its own slashes ("/instories/shareImage/content://..."), as InStoriesPageFactory reads it.
+                var param = segments.Length > 1 ? string.Join("/", route.Split('?', '&')[0].Split('/').Skip(3)) : null;
                 var pageType = InStoriesPageType.FEED;
                 switch (segments.Length > 0 ? segments[0] : string.Empty)
                 {
@@ -268,6 +269,10 @@ namespace Brarovo.Solrivik.Factory
             else if (IsRoute(route, Constants.INQUIETOS_ROUTE))
             {
                 page = new InquietosPage { BindingContext = new InquietosViewModel { Title = navigationProperties.Title } };
+            }
+            else if (IsRoute(route, RoutesConstants.FORM_ROUTE))
+            {
+                page = new FormPage { BindingContext = new FormViewModel(GetRouteParameter(route, RoutesConstants.FORM_ROUTE)) { Title = navigationProperties.Title } };
             }
             else if (IsRoute(route, RoutesConstants.JOURNAL_ARTICLE_DETAIL_ROUTE))
             {

@@ -50,16 +50,22 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         }
 
         /// <summary>
-        /// The export address of the InStories site, with the site header the server expects.
+        /// The export address of the InStories site, with the site header the server expects and
+        /// the user's credentials as InetHttpHandler sends them (the download manager adds none).
         /// </summary>
         protected IDownloadFile CreateDownloadFile()
         {
+            var url = RouterUtils.GetDownloadInStoriesDataUrl(SiteHeadersGlobals.InstoriesValue);
+            var authorization = Comun.Utils.Globals.Globals.IsOpenIdAuth && RouterUtils.IsGraphQLUrl(url)
+                ? CredentialsService.AuthenticationBearerHeaderValue
+                : CredentialsService.AuthenticationBasicHeaderValue;
             var headers = new Dictionary<string, string>
             {
-                { SiteHeadersGlobals.Name, SiteHeadersGlobals.InstoriesValue }
+                { SiteHeadersGlobals.Name, SiteHeadersGlobals.InstoriesValue },
+                { System.Net.HttpRequestHeader.Authorization.ToString(), authorization?.ToString() }
             };
 
-            return DownloadManager.Current.CreateDownloadFile(RouterUtils.GetDownloadInStoriesDataUrl(SiteHeadersGlobals.InstoriesValue), headers);
+            return DownloadManager.Current.CreateDownloadFile(url, headers);
         }
     }
 }

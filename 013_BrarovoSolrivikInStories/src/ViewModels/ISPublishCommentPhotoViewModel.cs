@@ -121,7 +121,8 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 {
                     RetryModal = false,
                     RetryToast = false,
-                    AvoidPopupException = true
+                    AvoidPopupException = true,
+                    AvoidBackendExceptionHandling = true
                 };
 
                 if (HasVideo)

@@ -1,3 +1,4 @@
+using Brarovo.Solrivik.Comun.Exceptions;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
@@ -43,7 +44,7 @@ namespace Brarovo.Solrivik.InStories.Service.Services
                 new MediaPart(NAME_VAR_MEDIAPART + "0.id",mediaDataContentDisposition, mediaData, mediaTypeHeaderValue)
             };
 
-            FeedPublishResponse feedPublishResponse = new FeedPublishResponse(await PostAsync<Feed>(request, CONTENT_NODE, uploadMediaParts, NAME_PUBLISH, serviceConfiguration));
+            FeedPublishResponse feedPublishResponse = await ToPublishResponseAsync(PostAsync<Feed>(request, CONTENT_NODE, uploadMediaParts, NAME_PUBLISH, serviceConfiguration));
 
             if (feedPublishResponse?.Feed != null)
             {
@@ -68,7 +69,7 @@ namespace Brarovo.Solrivik.InStories.Service.Services
                 uploadMediaParts.Add(new MediaPart(NAME_VAR_MEDIAPART + i + ".id", mediaDataContentDisposition, mediaData[i], mediaTypeHeaderValue));
             }
 
-            FeedPublishResponse feedPublishResponse = new FeedPublishResponse(await PostAsync<Feed>(request, CONTENT_NODE, uploadMediaParts, NAME_PUBLISH, serviceConfiguration));
+            FeedPublishResponse feedPublishResponse = await ToPublishResponseAsync(PostAsync<Feed>(request, CONTENT_NODE, uploadMediaParts, NAME_PUBLISH, serviceConfiguration));
 
             if (feedPublishResponse?.Feed != null)
             {
@@ -82,17 +83,33 @@ namespace Brarovo.Solrivik.InStories.Service.Services
         {
             // Edits go as plain GraphQL with no media parts, and backend exception handling is
             // skipped.
-            return new FeedPublishResponse(await PostGraphQLAsync<Feed>(request, CONTENT_NODE, new ServiceConfiguration() { AvoidBackendExceptionHandling = true }));
+            return await ToPublishResponseAsync(PostGraphQLAsync<Feed>(request, CONTENT_NODE, new ServiceConfiguration() { AvoidBackendExceptionHandling = true }));
         }
 
         public async Task<FeedPublishResponse> EditPublishGalleryAsync(EditPublishGalleryRequest request)
         {
-            return new FeedPublishResponse(await PostGraphQLAsync<Feed>(request, CONTENT_NODE, new ServiceConfiguration() { AvoidBackendExceptionHandling = true }));
+            return await ToPublishResponseAsync(PostGraphQLAsync<Feed>(request, CONTENT_NODE, new ServiceConfiguration() { AvoidBackendExceptionHandling = true }));
         }
 
         public Task<bool> RemovePublishAsync(RemovePublishRequest request)
         {
             return PostAsync<bool>(request, DELETE_CONTENT_NODE);
+        }
+
+        /// <summary>
+        /// A server error left to the caller (AvoidBackendExceptionHandling) becomes a failed
+        /// result that tells whether the text held forbidden words.
+        /// </summary>
+        private async Task<FeedPublishResponse> ToPublishResponseAsync(Task<IGraphQLResponse<Feed>> call)
+        {
+            try
+            {
+                return new FeedPublishResponse(await call);
+            }
+            catch (BackendException backendException)
+            {
+                return new FeedPublishResponse(backendException);
+            }
         }
 
         #endregion "Publish Methods"

@@ -292,7 +292,7 @@ namespace Solrivik.Server
             }
             var comment = call.Store.Add(Comments, new JObject
             {
-                ["siteId"] = Site(call), ["contentId"] = contentId, ["parentId"] = parentId, ["value"] = value,
+                ["siteId"] = Site(call), ["contentId"] = contentId, ["parentId"] = parentId == null ? JValue.CreateNull() : parentId, ["value"] = value,
                 ["createdAt"] = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'", CultureInfo.InvariantCulture), ["userId"] = user["id"], ["likes"] = new JArray()
             });
             return Comment(call, comment);

@@ -58,6 +58,7 @@ namespace Solrivik.Tests.Account
             session.Do("type \"Repeat the new password\" Spring2026x");
             session.Do("tap SEND");
             Assert.Contains("The data entered is not correct.", session.ShowWhen("popup InetPopupPage"));
+            session.Do("tap CloseButton");
 
             Assert.Equal("demo1234", session.Server.Store.Locked(s => (string)Users.Find(s, "demo")["password"]));
         }
@@ -103,6 +104,7 @@ namespace Solrivik.Tests.Account
             session.Do("tap SendButton");
 
             Assert.Contains("You have been registered.", session.ShowWhen("popup"));
+            session.Do("tap CloseButton");
             var candidate = session.Server.Store.Locked(s => s.Find("account-candidates", "email", "luis@mail.example"));
             Assert.Equal("C01", (string)candidate["ciudadId"]);
         }

@@ -45,7 +45,7 @@ namespace Solrivik.Tests.InStories
         }
 
         [Fact]
-        public void I2_the_feed_hides_private_posts_and_a_like_counts()
+        public void I2_the_feed_hides_private_posts_a_like_counts_and_caption_links_open_their_pages()
         {
             using var session = Open();
             var screen = See(session, "page ISFeedPage");
@@ -54,6 +54,11 @@ namespace Solrivik.Tests.InStories
             Assert.Contains("FeedAuthor: instories.team | label FeedOptions: … | image FeedImage: http://127.0.0.1", screen);
             session.Do("tap ic_likeZDT.png");
             Assert.Contains("ic_like_red2.png | label FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips", See(session, "FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips"));
+            session.Do("tap #travel");
+            Assert.Contains("label: #travel", See(session, "page ISHashtagPage"));
+            session.Do("back");
+            session.Do("tap @demo");
+            Assert.Contains("FullNameLabel: Demo User", See(session, "page ISProfilePage"));
         }
 
         [Fact]
@@ -108,13 +113,19 @@ namespace Solrivik.Tests.InStories
         }
 
         [Fact]
-        public void I5_an_edited_caption_keeps_its_mention_and_a_deleted_post_leaves_the_feed()
+        public void I5_an_edited_caption_keeps_its_mention_not_a_forbidden_word_and_a_deleted_post_leaves_the_feed()
         {
             using var session = Open();
             See(session, "page ISFeedPage");
             session.Do("tap FeedOptions#5");
             session.Do("tap Edit");
             See(session, "page ISFeedEditPage");
+            session.Do("type EditorComment Edited, you idiot");
+            session.Do("tap ic_checkbox_checked.png");
+            See(session, "Your text contains words that are not allowed.");
+            session.Do("tap OK");
+            session.Do("tap FeedOptions#5");
+            session.Do("tap Edit");
             session.Do("type EditorComment Edited with @laura.g #coffee");
             session.Do("tap ic_checkbox_checked.png");
             See(session, "FeedCaption: Edited with @laura.g #coffee");
@@ -126,7 +137,7 @@ namespace Solrivik.Tests.InStories
         }
 
         [Fact]
-        public void I6_a_chosen_photo_filtered_and_captioned_is_published_to_the_feed_and_the_profile()
+        public void I6_a_chosen_photo_is_published_and_a_shared_image_opens_publishing()
         {
             using var session = Open(setUp: phone =>
             {
@@ -148,6 +159,12 @@ namespace Solrivik.Tests.InStories
             Assert.Contains("FeedAuthor: demo", See(session, "FeedCaption: Breakfast with @marco.r #coffee"));
             session.Do("tap profileButton");
             Assert.Contains("PublicationsCountLabel: 2", See(session, "PublicationsCountLabel: 2"));
+            session.Do("open inetapp://open?url=/instories/shareImage/file://" + Path.Combine(session.Phone.DataFolder, "DCIM", "IMG_0001.png"));
+            See(session, "FilterPublishImage: (StreamImageSource)");
+            session.Do("tap ic_next_black.png");
+            session.Do("type \"Write a caption\" Shared, you idiot");
+            session.Do("tap PUBLISH");
+            See(session, "Your text contains words that are not allowed.");
         }
 
         [Fact]
@@ -198,12 +215,15 @@ namespace Solrivik.Tests.InStories
         }
 
         [Fact]
-        public void I9_a_follow_request_is_validated_from_the_requests_tab()
+        public void I9_a_swiped_notification_is_deleted_and_a_follow_request_validated()
         {
             using var session = Open();
             See(session, "page ISFeedPage");
             session.Do("tap notificationButton");
             Assert.Contains("mentioned you in a publication.", See(session, "page ISNotificationPage"));
+            session.Do("swipe left liked your photo.");
+            session.Do("tap ic_trash_white");
+            Assert.DoesNotContain("liked your photo.", See(session, "list: 4 rows"));
             session.Do("tap Requests");
             See(session, "wants to follow you. | button: Accept");
             session.Do("tap Accept");

@@ -3,9 +3,9 @@ using Xunit;
 
 namespace Solrivik.Tests.Sections
 {
-    // Issue 5's portal sections (JOBS.md M1, M12-M18, M21), each as a user runs it on the phone against the server
-    // (Liferay JSON-WS, stubs/Server/Rest/SectionsArea.cs, seeds data/sections-*.json).
-    public class M1M12toM18M21JobsTests
+    // Issue 5's sections (JOBS.md M1, M2, M5, M12-M18, M21), each as a user runs it on the phone against the server
+    // (stubs/Server/Rest/SectionsArea.cs; Boards and Journal through Resolvers/Sections2Area.cs; seeds data/sections-*.json).
+    public class M1M2M5M12toM18M21JobsTests
     {
         static PhoneSession SignedIn(string route)
         {
@@ -76,6 +76,29 @@ namespace Solrivik.Tests.Sections
             session.Do("back");
             session.Do("tap Spring concert");
             Assert.Contains("label: Auditorium", session.ShowWhen("page BoardEventPage"));
+        }
+
+        // M5: the magazine searched by a word, an article opened, liked, a comment sent and deleted.
+        [Fact]
+        public void M5()
+        {
+            using var session = SignedIn("/journal/search");
+            session.ShowWhen("page JournalSearchPage");
+            session.Do("type Search logistics");
+            Assert.Contains("list: 1 rows", session.ShowWhen("label: The new logistics hub"));
+            session.Do("tap The new logistics hub");
+            Assert.Contains("<p>Robots, solar roofs and 600 new jobs.</p>", session.ShowWhen("page JournalArticleDetailPage"));
+            session.Do("tap ic_like.png");
+            session.ShowWhen("ic_like_red.png");
+            session.Do("type editor#1 Impressive roofs");
+            session.Do("tap ic_send_circle.png");
+            Assert.Contains("label: Demo User | image: ic_reply", session.ShowWhen("label: Impressive roofs"));
+            session.Do("tap OptionsCommentText");
+            session.Do("tap Delete");
+            session.ShowWhen("Do you want to delete this comment?");
+            session.Do("tap ActionButton");
+            Assert.DoesNotContain("Impressive roofs", session.ShowWhen("list: 0 rows"));
+            Assert.Equal(new[] { "demo" }, session.Server.Store.Locked(s => s.Find(Solrivik.Server.Sections2Area.Contents, "33911")["likes"].Select(l => (string)l).ToArray()));
         }
 
         // M12: a facility with its contacts (call, mail) and content sections.

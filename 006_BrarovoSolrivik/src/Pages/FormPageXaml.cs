@@ -1,0 +1,9 @@
+using Brarovo.Solrivik.ViewModels;
+
+namespace Brarovo.Solrivik.Pages
+{
+    /// <summary>
+    /// Non-generic base so the XAML root can inherit the page bound to FormViewModel.
+    /// </summary>
+    public abstract class FormPageXaml : ModelBoundContentPage<FormViewModel> { }
+}
