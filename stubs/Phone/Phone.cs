@@ -124,6 +124,10 @@ namespace Solrivik.Phone
             Directory.CreateDirectory(DataFolder);
             // The stand-ins of Xamarin.Essentials and Akavache keep their files in the same folder.
             Environment.SetEnvironmentVariable("SOLRIVIK_PHONE_DATA", DataFolder);
+            // Android's Personal folder (Environment.SpecialFolder.Personal, where the app keeps its documents) is
+            // the app's files folder: <data>/files.
+            Directory.CreateDirectory(Path.Combine(DataFolder, "files"));
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.Combine(DataFolder, "files"));
             HttpWatch.Start();
             Loop = new MainLoop();
             Loop.Crashed += e => { lock (crashes) crashes.Add(e); };

@@ -380,7 +380,7 @@ namespace Solrivik.Phone
                 case CardsView cards:
                     return Head("cards", element) + ": " + (cards.SelectedIndex + 1) + "/" + cards.ItemsCount;
                 case View view when IsCheckBox(view):
-                    return Head("checkbox", element) + ": " + (Checked(view) ? "on" : "off") + disabled;
+                    return Head("checkbox", element) + ": " + (Checked(view) ? "on" : "off") + disabled + LabelsIn(view);
                 case View view when Name(view) != null && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     return Head("tappable", element);
                 default:
@@ -395,6 +395,10 @@ namespace Solrivik.Phone
 
             bool Contains(View inner) => CheckedProperty(inner) != null || ((IElementController)inner).LogicalChildren.OfType<View>().Any(Contains);
         }
+
+        // The texts a check box shows beside it (its own labels: a radio button's option).
+        static string LabelsIn(View view) =>
+            string.Concat(Descendants(view).OfType<Label>().Where(l => l.IsVisible && !string.IsNullOrEmpty(l.Text)).Select(l => " " + OneLine(l.Text)));
 
         static IEnumerable<Element> Descendants(Element element) =>
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));

@@ -24,6 +24,9 @@ namespace Solrivik.Tests
             Directory.CreateDirectory(folder);
             FreshProcess();
             Phone = new Solrivik.Phone.Phone { ServerUrl = server.BaseUrl, DataFolder = folder, Locale = "en-US" };
+            // A phone on which the cookie banner was answered before; a test that wants it asked clears this in setUp.
+            Environment.SetEnvironmentVariable("SOLRIVIK_PHONE_DATA", folder);
+            Xamarin.Essentials.Preferences.Set(Solrivik.Phone.Droid.SolviTroService.PREFERENCE_CONSENT_FROM_BANNER, "1");
             setUp?.Invoke(Phone);
             Phone.Start(Solrivik.Phone.Program.AppFactory, startUrl);
             Phone.Execute("wait");

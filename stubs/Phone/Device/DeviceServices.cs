@@ -41,6 +41,7 @@ namespace Solrivik.Phone.Droid
             DependencyService.Register<Brarovo.Solrivik.Service.IAlbeVioService, AlbeVioService>();
             DependencyService.Register<ISharedImageService, SharedImageService>();
             DependencyService.Register<IDownloadManager, DownloadManager>();
+            DependencyService.Register<ISolviTroService, SolviTroService>();
         }
     }
 }

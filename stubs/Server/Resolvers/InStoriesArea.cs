@@ -13,7 +13,7 @@
 //                       BoostTheChangeArea's multipart endpoint), instories-legal, document instories-pagetree.
 // "@username" and "#tag" words of a text are its mentions (notifiedUsers, MENTION notifications) and tags (made
 // when new). The header X-Impersonation-Id (one of the caller's channels) makes that channel the acting user.
-// Export of the user's data: GET /inetgeco/1/instories/data (a JSON file of the caller's posts, comments, follows).
+// Export of the user's data: GET /inetgeco/1/instories/data (a zip holding a JSON file of the caller's posts, comments, follows).
 
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -222,8 +222,14 @@ namespace Solrivik.Server
                     ["answers"] = new JArray(store.Collection(AnswersName).OfType<JObject>().Where(c => Json.Str(c["authorId"]) == me)),
                     ["follows"] = new JArray(Follows(store).Where(f => Json.Str(f["userOriginId"]) == me || Json.Str(f["userDestinationId"]) == me))
                 };
-                http.Response.Headers.ContentDisposition = "attachment; filename=\"instories-data-" + me + ".json\"";
-                return Results.Text(data.ToString(), "application/json");
+                var zip = new MemoryStream();
+                using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+                using (var entry = new StreamWriter(archive.CreateEntry("instories-data.json").Open()))
+                {
+                    entry.Write(data.ToString());
+                }
+                http.Response.Headers.ContentDisposition = "attachment; filename=\"instories-data-" + me + ".zip\"";
+                return Results.Bytes(zip.ToArray(), "application/zip");
             });
         }
 

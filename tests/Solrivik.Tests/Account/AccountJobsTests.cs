@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
@@ -120,7 +121,7 @@ namespace Solrivik.Tests.Account
             Assert.Contains("The legal document could not be loaded.", session.ShowWhen("popup"));
             session.Do("tap CloseButton");
             session.Do("tap Open document");
-            Assert.Contains("open file Documents/terms-of-use.pdf", session.ShowWhen("open file"));
+            Assert.Contains("open file " + Path.Combine(session.Phone.DataFolder, "files", "Documents", "terms-of-use.pdf"), session.ShowWhen("open file"));
             session.ShowWhen("page LegalPage");
             session.Do("tap switch");
             session.Do("tap AcceptButton");
@@ -217,23 +218,15 @@ namespace Solrivik.Tests.Account
         [Fact]
         public void S7_L3_the_cookie_preferences_asked_after_sign_in_are_saved_as_a_consent_receipt()
         {
-            ConsentPlatform.Enabled = true;
-            try
-            {
-                using var session = PhoneSession.Start(setUp: phone => Xamarin.Forms.DependencyService.Register<ISolviTroService, ConsentPlatform>());
-                session.SignIn("demo", "demo1234");
+            using var session = PhoneSession.Start(setUp: phone => Xamarin.Essentials.Preferences.Set(Solrivik.Phone.Droid.SolviTroService.PREFERENCE_CONSENT_FROM_BANNER, null));
+            session.SignIn("demo", "demo1234");
 
-                Assert.Contains("Analytics cookies", session.ShowAfterSignIn("CookiesPrefCenterPage"));
-                session.Do("tap AcceptAllButton");
+            Assert.Contains("Analytics cookies", session.ShowAfterSignIn("CookiesPrefCenterPage"));
+            session.Do("tap AcceptAllButton");
 
-                session.ShowWhen("page HomePage");
-                var receipt = session.Server.Store.Locked(s => s.Collection("account-consent-receipts").Single());
-                Assert.True((bool)receipt["consents"]["C0002"]);
-            }
-            finally
-            {
-                ConsentPlatform.Enabled = false;
-            }
+            session.ShowWhen("page HomePage");
+            var receipt = session.Server.Store.Locked(s => s.Collection("account-consent-receipts").Single());
+            Assert.True((bool)receipt["consents"]["C0002"]);
         }
 
         [Fact]

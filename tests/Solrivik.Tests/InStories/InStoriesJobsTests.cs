@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Solrivik.Tests.InStories
@@ -168,6 +169,22 @@ namespace Solrivik.Tests.InStories
         }
 
         [Fact]
+        public void I6_a_photo_taken_with_the_camera_goes_to_the_filters()
+        {
+            using var session = Open();
+            See(session, "page ISFeedPage");
+            session.Do("tap AddContentOption");
+            session.Do("tap Take photo");
+            See(session, "page ISPublishTakePhotoPage");
+            session.Do("tap TakePhotoButton");
+            See(session, "picker: choose a photo");
+            var photo = Path.Combine(session.Phone.DataFolder, "shot.png");
+            File.WriteAllBytes(photo, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR4nGM44OCAFTEMLQkAYplQATyfsGkAAAAASUVORK5CYII="));
+            session.Do("pick " + photo);
+            Assert.Contains("label: Vintage", See(session, "page ISPublishFilterPhotoPage"));
+        }
+
+        [Fact]
         public void I7_people_and_hashtags_are_found_and_a_hashtag_is_followed()
         {
             using var session = Open("/instories/search");
@@ -231,7 +248,7 @@ namespace Solrivik.Tests.InStories
         }
 
         [Fact]
-        public void I10_settings_show_the_legal_advices_and_deactivate_the_profile()
+        public void I10_settings_show_the_legal_advices_deactivate_the_profile_and_export_its_data()
         {
             using var session = Open("/instories/profile");
             See(session, "page ISProfilePage");
@@ -245,6 +262,13 @@ namespace Solrivik.Tests.InStories
             See(session, "page ISProfilePage");
             session.Do("tap ic_gear.png");
             See(session, "Activate profile");
+            session.Do("tap Export my data");
+            session.Do("tap Export");
+            session.Do("tap Download data");
+            var export = See(session, "downloaded: ").Split('\n').Single(l => l.StartsWith("downloaded: ")).Substring("downloaded: ".Length).Trim();
+            Assert.StartsWith(Path.Combine(session.Phone.DataFolder, "files", "InStories"), export);
+            using var zip = System.IO.Compression.ZipFile.OpenRead(export);
+            Assert.Contains("\"username\": \"demo\"", new StreamReader(zip.GetEntry("instories-data.json").Open()).ReadToEnd());
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -126,7 +127,7 @@ namespace Solrivik.Tests.Sections
             session.Do("tap GO TO OFFER#2");
             Assert.Contains("call +34900100200", session.ShowWhen("call +34900100200"));
             session.Do("tap MORE INFORMATION");
-            Assert.Contains("open file Documents/52001-conditions.pdf", session.ShowWhen("open file"));
+            Assert.Contains("open file " + Path.Combine(session.Phone.DataFolder, "files", "Documents", "52001-conditions.pdf"), session.ShowWhen("open file"));
         }
 
         // M14: intro, news carousel and banner; a like counted by the server and seen in all the news.
