@@ -1,0 +1,9 @@
+namespace Brarovo.Solrivik.ContentViews
+{
+    /// <summary>
+    /// The answer row of the ZDT comments on Android: JoinLifeAnswerTemplate, whose layout and handlers it shares.
+    /// </summary>
+    public class ZDTAnswerTemplateForAndroid : JoinLifeAnswerTemplate
+    {
+    }
+}
