@@ -221,9 +221,10 @@ namespace Brarovo.Solrivik
         /// </summary>
         async Task ShowFirstRunPagesAsync(Service.Model.GecoUserLegalAdviceContent legalAdviceContent)
         {
-            if (legalAdviceContent?.LegalAdvices != null && legalAdviceContent.LegalAdvices.Any())
+            var pendingAdvices = legalAdviceContent?.LegalAdvices?.Where(advice => !advice.Accepted).ToList();
+            if (pendingAdvices != null && pendingAdvices.Any())
             {
-                var legalPage = new LegalPage { BindingContext = new LegalViewModel(false, legalAdviceContent) };
+                var legalPage = new LegalPage { BindingContext = new LegalViewModel(false, new Service.Model.GecoUserLegalAdviceContent { LegalAdvices = pendingAdvices }) };
                 var legalPageClosed = new TaskCompletionSource<bool>();
                 void OnModalPopped(object sender, ModalPoppedEventArgs e)
                 {

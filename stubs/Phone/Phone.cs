@@ -1,5 +1,5 @@
 // Stand-in for the Android phone: the phone a test or a console user holds. Start runs the app on the phone's main
-// thread; Execute takes one typed command (show, tap, type, pick, open, back, locate, push, wait, quit) and returns
+// thread; Execute takes one typed command (show, tap, type, pick, open, swipe, back, locate, push, wait, quit) and returns
 // what it did.
 using System;
 using System.Collections.Generic;
@@ -340,7 +340,7 @@ namespace Solrivik.Phone
                     PushTapped(rest);
                     return "tapped the notification " + rest;
                 default:
-                    return "unknown command: " + command + " (show, tap, type, pick, open, back, locate, push, wait, quit)";
+                    return "unknown command: " + command + " (show, tap, type, pick, open, swipe, back, locate, push, wait, quit)";
             }
         }
 

@@ -15,6 +15,9 @@ namespace Brarovo.Solrivik.Service.Model
 		[JsonProperty("Id")]
 		public string Id { get; set; }
 
+		[JsonProperty("accepted")]
+		public bool Accepted { get; set; }
+
 		[JsonProperty("userId")]
 		public string UserId { get; set; }
 

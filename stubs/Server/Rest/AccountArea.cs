@@ -9,7 +9,7 @@
 //   the JSON of the filter), recuperar-password, categorias get-mercados/-regiones/-provincias/-ciudades/-prefijos
 //   (account-candidates-places: each place names its kind and parent).
 // - GraphQL (siteId inet): contents(searchTerms {structureId}) and content(id) of account-contents (other structures
-//   go on to the areas chained before), userLegalAdvices (the caller's advices not accepted yet; document links
+//   go on to the areas chained before), userLegalAdvices (the caller's advices with their accepted state; document links
 //   absolute), userAcceptsLegalAdvices(userLegalAdviceId), updateUserPhoto(photoMedia {id}) (multipart upload: the
 //   file BoostTheChangeArea's endpoint kept in <siteId>-media is served at /inetgeco/1/media/profile/{id}.{siteId}).
 // - Push inbox (016 PushManager, push.messagingUrl): /{version}/app/{appKey}/device/{deviceKey}/notification GET
@@ -56,7 +56,7 @@ namespace Solrivik.Server
             schema.Query("userLegalAdvices", call =>
             {
                 var me = Json.Str(call.User["id"]);
-                return new JArray(call.Store.Collection(Advices).OfType<JObject>().Where(a => Json.Str(a["userId"]) == me && Json.Bool(a["accepted"]) != true)
+                return new JArray(call.Store.Collection(Advices).OfType<JObject>().Where(a => Json.Str(a["userId"]) == me)
                     .Select(a => { var copy = (JObject)a.DeepClone(); copy["media"]["url"] = Absolute(call.Caller.Http, Json.Str(a["media"]["url"])); return copy; }));
             });
             schema.Mutation("userAcceptsLegalAdvices", call =>

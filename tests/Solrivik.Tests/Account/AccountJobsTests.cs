@@ -213,6 +213,12 @@ namespace Solrivik.Tests.Account
             session.ShowWhen("page LanguagePage");
             session.Do("tap Automatic");
             session.ShowWhen("PROFILE");
+
+            // The accepted legal documents are listed in the profile, with their PDFs.
+            session.Do("open inetapp://open?url=/profile");
+            session.ShowWhen("Legal documents");
+            session.Do("tap Legal documents");
+            Assert.Contains("list TermsList: 2 rows", session.ShowWhen("page LegalPage"));
         }
 
         [Fact]

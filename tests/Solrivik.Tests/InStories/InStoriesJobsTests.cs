@@ -46,7 +46,7 @@ namespace Solrivik.Tests.InStories
         }
 
         [Fact]
-        public void I2_the_feed_hides_private_posts_a_like_counts_and_caption_links_open_their_pages()
+        public void I2_the_feed_pages_and_refreshes_hides_private_posts_a_like_counts_and_caption_links_open_their_pages()
         {
             using var session = Open();
             var screen = See(session, "page ISFeedPage");
@@ -55,6 +55,10 @@ namespace Solrivik.Tests.InStories
             Assert.Contains("FeedAuthor: instories.team | label FeedOptions: … | image FeedImage: http://127.0.0.1", screen);
             session.Do("tap ic_likeZDT.png");
             Assert.Contains("ic_like_red2.png | label FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips", See(session, "FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips"));
+            // Pulled down, the feed is read again: a post edited meanwhile shows its new caption.
+            session.Server.Store.Locked(s => s.Find("instories-contents", "1")["body"] = "Morning tea with the team @demo");
+            session.Do("swipe down FeedFlowListView");
+            See(session, "FeedCaption: Morning tea with the team @demo");
             session.Do("tap #travel");
             Assert.Contains("label: #travel", See(session, "page ISHashtagPage"));
             session.Do("back");
@@ -152,7 +156,7 @@ namespace Solrivik.Tests.InStories
             session.Do("tap " + Path.Combine(session.Phone.DataFolder, "DCIM", "IMG_0001.png"));
             session.Do("tap ic_next_black.png");
             See(session, "label: Vintage");
-            session.Do("tap Vintage");
+            session.Do("tap (StreamImageSource)#3"); // the Vintage thumbnail: the filter is tapped on its image
             session.Do("tap ic_next_black.png");
             See(session, "page ISPublishCommentPhotoPage");
             session.Do("type \"Write a caption\" Breakfast with @marco.r #coffee");
