@@ -28,6 +28,9 @@ namespace Solrivik.Tests.Sections
 
             session.Do("tap LikeGrid");
             Assert.Contains("image: ic_like_red.png\nlabel: 2", session.ShowWhen("ic_like_red.png"));
+            // The comment count goes down to the comments and shows the comment box (it follows the first comment
+            // only once the header has loaded, so it may not show by itself yet).
+            session.Do("tap CommentsGrid");
             session.Do("tap ic_send_circle.png");
             session.Do("type ExpandableEditor I will come by bike");
             session.Do("tap ic_send_circle.png");
