@@ -64,13 +64,13 @@ namespace Solrivik.Phone.Droid
             }
         }
 
-        public void AcceptAllCookiesBanner() => Save(groups.ToDictionary(g => g, g => true));
+        public void AcceptAllCookiesBanner() => AcceptAllCookiesPrefCenter();
 
         public void AcceptAllCookiesPrefCenter() => Save(groups.ToDictionary(g => g, g => true));
 
         public void CloseBanner() => Preferences.Set(PREFERENCE_CONSENT_FROM_BANNER, "1");
 
-        public void RejectAllCookiesBanner() => Save(groups.ToDictionary(g => g, g => false));
+        public void RejectAllCookiesBanner() => RejectAllCookiesPrefCenter();
 
         public void RejectAllCookiesPrefCenter() => Save(groups.ToDictionary(g => g, g => false));
 
