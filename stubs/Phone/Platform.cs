@@ -1,13 +1,17 @@
 // Stand-in for the Android phone: the Xamarin.Forms platform (what Forms.Init sets up on Android, as the Android
-// head's Services/MockForms.cs does): device info, platform services on the phone's main thread, system resources.
+// head's Services/MockForms.cs does): device info, platform services on the phone's main thread, system resources,
+// the store of Application.Properties.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -24,6 +28,7 @@ namespace Solrivik.Phone
             Device.PlatformServices = new PhonePlatformServices(phone);
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
+            DependencyService.Register<IDeserializer, PhoneDeserializer>();
         }
 
         sealed class PhoneDeviceInfo : DeviceInfo
@@ -113,6 +118,38 @@ namespace Solrivik.Phone
                 string text = (view as Label)?.Text ?? (view as Button)?.Text ?? (view as Entry)?.Text;
                 var size = text != null ? new Size(Math.Min(text.Length * 8, double.IsInfinity(widthConstraint) ? 10000 : widthConstraint), 20) : new Size(40, 40);
                 return new SizeRequest(size);
+            }
+        }
+
+        // Application.Properties, kept as Android's Forms platform keeps them: a binary XML dictionary in the app's private
+        // storage (PropertyStore.forms, here <phone data>/isolated).
+        sealed class PhoneDeserializer : IDeserializer
+        {
+            static string File => Path.Combine(Phone.DataFolderNow, "isolated", "PropertyStore.forms");
+
+            public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+            {
+                if (!System.IO.File.Exists(File))
+                {
+                    return Task.FromResult<IDictionary<string, object>>(null);
+                }
+                using (var stream = System.IO.File.OpenRead(File))
+                using (var reader = XmlDictionaryReader.CreateBinaryReader(stream, XmlDictionaryReaderQuotas.Max))
+                {
+                    var serializer = new DataContractSerializer(typeof(Dictionary<string, object>));
+                    return Task.FromResult((IDictionary<string, object>)serializer.ReadObject(reader));
+                }
+            }
+
+            public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(File));
+                using (var stream = System.IO.File.Create(File))
+                using (var writer = XmlDictionaryWriter.CreateBinaryWriter(stream))
+                {
+                    new DataContractSerializer(typeof(Dictionary<string, object>)).WriteObject(writer, properties);
+                }
+                return Task.CompletedTask;
             }
         }
 
