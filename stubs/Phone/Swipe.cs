@@ -2,8 +2,8 @@
 // SwipeGestureGridRenderer reports it: Comun SwipeGestureGrid.OnSwipeLeft/OnSwipeRight on the nearest swipe grid
 // around the view (InStories notifications show their delete button on a left swipe). Written by ISJ2 for I9.
 // `swipe down <text|x:Name|kind#n>`: the list pulled down to refresh, as the Android head's refresh layouts report it:
-// the nearest ListView (IsPullToRefreshEnabled: BeginRefresh) or Comun PullToRefreshLayout around the view (while
-// enabled: IsRefreshing set, RefreshCommand run).
+// the nearest ListView (IsPullToRefreshEnabled: BeginRefresh), Forms RefreshView (while enabled: IsRefreshing set, which
+// runs its Command) or Comun PullToRefreshLayout around the view (while enabled: IsRefreshing set, RefreshCommand run).
 using System;
 using System.Linq;
 using Brarovo.Solrivik.Comun.Controls;
@@ -54,6 +54,11 @@ namespace Solrivik.Phone
                 if (found is ListView list && list.IsPullToRefreshEnabled)
                 {
                     list.BeginRefresh();
+                    return "pulled down to refresh " + what;
+                }
+                if (found is RefreshView refresh && refresh.IsEnabled)
+                {
+                    ((IElementController)refresh).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true);
                     return "pulled down to refresh " + what;
                 }
                 if (found is PullToRefreshLayout layout && layout.IsPullToRefreshEnabled)
