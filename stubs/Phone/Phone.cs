@@ -327,6 +327,8 @@ namespace Solrivik.Phone
                     return "opened " + rest;
                 case "swipe":
                     return Swipe(rest);
+                case "drag":
+                    return Drag(rest);
                 case "back":
                     Back();
                     return "back";
@@ -340,7 +342,7 @@ namespace Solrivik.Phone
                     PushTapped(rest);
                     return "tapped the notification " + rest;
                 default:
-                    return "unknown command: " + command + " (show, tap, type, pick, open, swipe, back, locate, push, wait, quit)";
+                    return "unknown command: " + command + " (show, tap, type, pick, open, swipe, drag, back, locate, push, wait, quit)";
             }
         }
 

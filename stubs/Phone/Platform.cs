@@ -181,18 +181,33 @@ namespace Solrivik.Phone
                 Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
-        // There is no screen to animate on: every animation jumps to its end at once.
+        // There is no screen to animate on: every animation jumps to its end at once; one started while others end (an
+        // animation that repeats from its finished callback) ends on the next turn of the main loop, as a frame later.
         sealed class PhoneTicker : Ticker
         {
-            public override bool SystemEnabled => false;
+            bool enabled;
+
+            public override bool SystemEnabled => true;
 
             protected override void EnableTimer()
             {
+                enabled = true;
                 SendFinish();
+                if (enabled)
+                {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        if (enabled)
+                        {
+                            EnableTimer();
+                        }
+                    });
+                }
             }
 
             protected override void DisableTimer()
             {
+                enabled = false;
             }
         }
     }
