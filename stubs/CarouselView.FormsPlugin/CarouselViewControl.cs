@@ -9,7 +9,7 @@ namespace CarouselView.FormsPlugin.Abstractions
     // Content is the view of the current item: ItemTemplate's content with the item as its
     // BindingContext, or the item itself when it is a View and there is no template. Setting
     // Position is a swipe: it shows that item, then raises Scrolled (100), PositionSelected and
-    // PositionSelectedCommand.
+    // PositionSelectedCommand; so does its first layout (without Scrolled).
     public class CarouselViewControl : ContentView
     {
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(
@@ -50,6 +50,7 @@ namespace CarouselView.FormsPlugin.Abstractions
 
         private object currentItem;
         private bool shiftingPosition;
+        private bool laidOut;
 
         public event System.EventHandler<PositionSelectedEventArgs> PositionSelected;
 
@@ -179,6 +180,22 @@ namespace CarouselView.FormsPlugin.Abstractions
             }
 
             ShowCurrentItem(false);
+        }
+
+        // Once laid out (the first time it has a height, as the Android renderer then builds its pager), the carousel
+        // raises PositionSelected and PositionSelectedCommand for its position.
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            if (!laidOut && height > 0)
+            {
+                laidOut = true;
+                PositionSelected?.Invoke(this, new PositionSelectedEventArgs { NewValue = Position });
+                if (PositionSelectedCommand?.CanExecute(Position) == true)
+                {
+                    PositionSelectedCommand.Execute(Position);
+                }
+            }
         }
 
         private void OnPositionChanged()
