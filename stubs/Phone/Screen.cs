@@ -549,6 +549,11 @@ namespace Solrivik.Phone
         {
             for (var element = target; element != null; element = element.Parent)
             {
+                // An input-transparent view lets the finger through to the view under it.
+                if (element is VisualElement { InputTransparent: true })
+                {
+                    continue;
+                }
                 var controller = (IElementController)element;
                 var what = Line(element) ?? element.GetType().Name;
                 if (element is View disabled && !disabled.IsEnabled
