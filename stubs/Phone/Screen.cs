@@ -296,7 +296,8 @@ namespace Solrivik.Phone
 
         static string Head(string kind, Element element) => Name(element) == null ? kind : kind + " " + Name(element);
 
-        static bool IsInput(Element e) => e is InputView || e is Picker || e is DatePicker || e is TimePicker || e is Slider || e is Brarovo.Solrivik.Comun.Controls.RangeSlider;
+        static bool IsInput(Element e) => e is InputView || e is Picker || e is DatePicker || e is TimePicker || e is Slider || e is Brarovo.Solrivik.Comun.Controls.RangeSlider
+            || e is Xamarin.CommunityToolkit.UI.Views.RangeSlider;
 
         // An input with no name of its own is called by the name of the nearest named view around it that holds no
         // other input (a wrapping content view: <WSDatePicker x:Name="GoinDatePicker"/> around its date picker).
@@ -357,6 +358,9 @@ namespace Solrivik.Phone
                     return InputHead("slider", element) + ": " + slider.Value.ToString(CultureInfo.InvariantCulture)
                         + " [" + slider.Minimum.ToString(CultureInfo.InvariantCulture) + ".." + slider.Maximum.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
                 case Brarovo.Solrivik.Comun.Controls.RangeSlider range:
+                    return InputHead("range", element) + ": " + range.LowerValue.ToString(CultureInfo.InvariantCulture) + "-" + range.UpperValue.ToString(CultureInfo.InvariantCulture)
+                        + " [" + range.MinimumValue.ToString(CultureInfo.InvariantCulture) + ".." + range.MaximumValue.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
+                case Xamarin.CommunityToolkit.UI.Views.RangeSlider range:
                     return InputHead("range", element) + ": " + range.LowerValue.ToString(CultureInfo.InvariantCulture) + "-" + range.UpperValue.ToString(CultureInfo.InvariantCulture)
                         + " [" + range.MinimumValue.ToString(CultureInfo.InvariantCulture) + ".." + range.MaximumValue.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
                 case ActivityIndicator busy:
@@ -676,6 +680,15 @@ namespace Solrivik.Phone
                         range.LowerValue = values[0];
                     }
                     range.UpperValue = values.Last();
+                    break;
+                case Xamarin.CommunityToolkit.UI.Views.RangeSlider range:
+                    // "lower upper", or one number: the upper value.
+                    var bounds = text.Split(new[] { ' ', '-' }, StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToList();
+                    if (bounds.Count > 1)
+                    {
+                        range.LowerValue = bounds[0];
+                    }
+                    range.UpperValue = bounds.Last();
                     break;
                 case TimePicker _:
                     controller.SetValueFromRenderer(TimePicker.TimeProperty, TimeSpan.Parse(text, CultureInfo.InvariantCulture));

@@ -189,14 +189,17 @@ namespace Xamarin.CommunityToolkit.UI.Views
             thumb.GestureRecognizers.Add(pan);
         }
 
+        // A part of the track: its share of the width, or no width at all (Forms' grid gives NaN for a column of 0 stars).
+        private static GridLength Part(double share) => share > 0 ? new GridLength(share, GridUnitType.Star) : new GridLength(0);
+
         private void UpdateLook()
         {
             double range = MaximumValue - MinimumValue;
             double lower = range > 0 ? Math.Max(0, Math.Min(1, (LowerValue - MinimumValue) / range)) : 0;
             double upper = range > 0 ? Math.Max(lower, Math.Min(1, (UpperValue - MinimumValue) / range)) : 1;
-            grid.ColumnDefinitions[0].Width = new GridLength(lower, GridUnitType.Star);
-            grid.ColumnDefinitions[1].Width = new GridLength(upper - lower, GridUnitType.Star);
-            grid.ColumnDefinitions[2].Width = new GridLength(1 - upper, GridUnitType.Star);
+            grid.ColumnDefinitions[0].Width = Part(lower);
+            grid.ColumnDefinitions[1].Width = Part(upper - lower);
+            grid.ColumnDefinitions[2].Width = Part(1 - upper);
             track[0].Color = TrackColor;
             track[1].Color = TrackHighlightColor;
             track[2].Color = TrackColor;
