@@ -567,6 +567,10 @@ namespace Solrivik.Phone
                         MessagingCenter.Send(tile, Brarovo.Solrivik.ContentViews.MenuItemContentView.EVENT_ITEM_LONG_TAPPED_CANCEL);
                         MessagingCenter.Send(tile, Brarovo.Solrivik.ContentViews.MenuItemContentView.EVENT_ITEM_TAPPED);
                         return "tapped menu item " + (Visible(tile).OfType<Label>().FirstOrDefault()?.Text ?? tile.MenuItemId.ToString());
+                    // 011 SwipeGestureGridRenderer: a single tap that no view inside the grid took (OnSingleTapConfirmed).
+                    case Brarovo.Solrivik.Comun.Controls.SwipeGestureGrid grid:
+                        grid.OnTapped(null);
+                        return "tapped " + what;
                     case IButtonController button:
                         button.SendPressed();
                         button.SendReleased();
