@@ -588,7 +588,7 @@ namespace Solrivik.Phone
                     case Page page when page.Parent is TabbedPage tabs:
                         tabs.CurrentPage = page;
                         return "tapped tab " + page.Title;
-                    case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !IsCheckBox(view):
                         foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                         {
                             tap.SendTapped(view);
@@ -614,8 +614,9 @@ namespace Solrivik.Phone
                         }
                         return "tapped an item of " + Line(items);
                     case View box when IsCheckBox(box):
-                        // As a finger on the box: its own tap handler, else the box toggles.
-                        var handler = Descendants(box).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+                        // As a finger on the box: its own tap handler (inside it before one on the box itself, as a list's
+                        // tap on a FlowListView row whose root is the box), else the box toggles.
+                        var handler = Descendants(box).Skip(1).Append(box).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
                         if (handler != null)
                         {
                             foreach (var tap in handler.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
