@@ -1,6 +1,7 @@
 // Stand-in for the Android head's renderers where they answer the app's messages (011 Renderers/*): the camera
 // view's shutter (CameraViewRenderer: "TakePhotoEvent" -> the photo taken, here the file `pick <file>` gives) and
-// the cropper (CropperViewRenderer: "CropImageEvent" -> the cropped picture, here the whole picture at FilePath).
+// the cropper (CropperViewRenderer: "CropImageEvent" -> the cropped picture, here the whole picture at FilePath),
+// and, from the view's first drawing on, the crop view (CropViewRenderer: CroppedImage -> the crop in ImageAsBytes).
 using System.IO;
 using Brarovo.Solrivik.Comun.Controls;
 using Xamarin.Forms;
@@ -27,6 +28,18 @@ namespace Solrivik.Phone
                     cropper.ImageCropped();
                 }
             });
+        }
+
+        // A view the platform draws for the first time (011 makes its renderer).
+        public static void Drawn(VisualElement view)
+        {
+            switch (view)
+            {
+                case CropView crop:
+                    // CropViewRenderer.CropImageHandler: the crop frame (CropperAspectRatioX:Y) over the picture in ImageAsBytes.
+                    crop.CroppedImage += (sender, e) => crop.ImageAsBytes = Droid.Bitmaps.Crop(crop.ImageAsBytes, crop.CropperAspectRatioX, crop.CropperAspectRatioY);
+                    break;
+            }
         }
 
         public static void Unsubscribe(Phone phone)

@@ -733,6 +733,7 @@ namespace Solrivik.Phone
             {
                 visual.IsPlatformEnabled = true;
                 changed = true;
+                Renderers.Drawn(visual);
             }
             var children = ((IElementController)element).LogicalChildren.AsEnumerable();
             if (element is ListView || element is ItemsView || element is PageViewContainer || element is Brarovo.Solrivik.Comun.Controls.HorizontalListView)
