@@ -1,7 +1,8 @@
 // Stand-in for the Android head's renderers where they answer the app's messages (011 Renderers/*): the camera
 // view's shutter (CameraViewRenderer: "TakePhotoEvent" -> the photo taken, here the file `pick <file>` gives) and
 // the cropper (CropperViewRenderer: "CropImageEvent" -> the cropped picture, here the whole picture at FilePath),
-// and, from the view's first drawing on, the crop view (CropViewRenderer: CroppedImage -> the crop in ImageAsBytes).
+// and, from the view's first drawing on, the crop view (CropViewRenderer: CroppedImage -> the crop in ImageAsBytes)
+// and the map (ExtendedMapRenderer: map ready, region changed).
 using System.IO;
 using Brarovo.Solrivik.Comun.Controls;
 using Xamarin.Forms;
@@ -38,6 +39,22 @@ namespace Solrivik.Phone
                 case CropView crop:
                     // CropViewRenderer.CropImageHandler: the crop frame (CropperAspectRatioX:Y) over the picture in ImageAsBytes.
                     crop.CroppedImage += (sender, e) => crop.ImageAsBytes = Droid.Bitmaps.Crop(crop.ImageAsBytes, crop.CropperAspectRatioX, crop.CropperAspectRatioY);
+                    break;
+                case ExtendedMap map:
+                    // ExtendedMapRenderer: once the map is ready, OnMapReadyFromRenderer; then a camera change when the
+                    // camera settles on the map's region and after each move (MoveToRegion), OnRegionChangedFromRenderer.
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        map.OnMapReadyFromRenderer();
+                        map.OnRegionChangedFromRenderer();
+                        map.PropertyChanged += (sender, e) =>
+                        {
+                            if (e.PropertyName == nameof(map.VisibleRegion))
+                            {
+                                Device.BeginInvokeOnMainThread(map.OnRegionChangedFromRenderer);
+                            }
+                        };
+                    });
                     break;
             }
         }

@@ -205,6 +205,8 @@ namespace Solrivik.Phone
                     return RowCells(row);
                 case ViewCell cell:
                     return cell.View != null ? new Element[] { cell.View } : new Element[0];
+                case Xamarin.Forms.Maps.Map map:
+                    return map.Pins;
                 case View view when IsCheckBox(view):
                     return new Element[0];
                 case Label _:
@@ -363,6 +365,8 @@ namespace Solrivik.Phone
                 case Xamarin.CommunityToolkit.UI.Views.RangeSlider range:
                     return InputHead("range", element) + ": " + range.LowerValue.ToString(CultureInfo.InvariantCulture) + "-" + range.UpperValue.ToString(CultureInfo.InvariantCulture)
                         + " [" + range.MinimumValue.ToString(CultureInfo.InvariantCulture) + ".." + range.MaximumValue.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
+                case Xamarin.Forms.Maps.Pin pin:
+                    return Head("pin", element) + ": " + pin.Label;
                 case ActivityIndicator busy:
                     return busy.IsRunning ? Head("busy", element) : null;
                 case WebView web:
@@ -476,6 +480,9 @@ namespace Solrivik.Phone
                 case TextCell cell:
                     yield return cell.Text;
                     break;
+                case Xamarin.Forms.Maps.Pin pin:
+                    yield return pin.Label;
+                    break;
                 case MenuItem item:
                     yield return item.Text;
                     break;
@@ -570,6 +577,10 @@ namespace Solrivik.Phone
                     // 011 SwipeGestureGridRenderer: a single tap that no view inside the grid took (OnSingleTapConfirmed).
                     case Brarovo.Solrivik.Comun.Controls.SwipeGestureGrid grid:
                         grid.OnTapped(null);
+                        return "tapped " + what;
+                    // 011 ExtendedMapRenderer: a marker clicked is its pin tapped.
+                    case Xamarin.Forms.Maps.Pin pin:
+                        (pin.Parent as Brarovo.Solrivik.Comun.Controls.ExtendedMap)?.OnPinTappedFromRenderer(pin as Brarovo.Solrivik.Comun.Controls.ExtendedPin);
                         return "tapped " + what;
                     case IButtonController button:
                         button.SendPressed();

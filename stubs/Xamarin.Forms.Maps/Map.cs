@@ -9,7 +9,8 @@ namespace Xamarin.Forms.Maps
         Street
     }
 
-    public class Pin
+    // An element of its map (its Parent), as in Xamarin.Forms.Maps.
+    public class Pin : Element
     {
         public Position Position { get; set; }
 
@@ -32,9 +33,16 @@ namespace Xamarin.Forms.Maps
 
         public Map()
         {
+            Pins.CollectionChanged += (sender, e) =>
+            {
+                foreach (Pin pin in e.NewItems ?? new Pin[0])
+                {
+                    pin.Parent = this;
+                }
+            };
         }
 
-        public Map(MapSpan region)
+        public Map(MapSpan region) : this()
         {
             MoveToRegion(region);
         }
