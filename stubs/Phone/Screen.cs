@@ -205,6 +205,8 @@ namespace Solrivik.Phone
                     return RowCells(row);
                 case ViewCell cell:
                     return cell.View != null ? new Element[] { cell.View } : new Element[0];
+                case Xamarin.Forms.Maps.Map map:
+                    return map.Pins;
                 case View view when IsCheckBox(view):
                     return new Element[0];
                 case Label _:
@@ -296,7 +298,8 @@ namespace Solrivik.Phone
 
         static string Head(string kind, Element element) => Name(element) == null ? kind : kind + " " + Name(element);
 
-        static bool IsInput(Element e) => e is InputView || e is Picker || e is DatePicker || e is TimePicker || e is Slider || e is Brarovo.Solrivik.Comun.Controls.RangeSlider;
+        static bool IsInput(Element e) => e is InputView || e is Picker || e is DatePicker || e is TimePicker || e is Slider || e is Brarovo.Solrivik.Comun.Controls.RangeSlider
+            || e is Xamarin.CommunityToolkit.UI.Views.RangeSlider;
 
         // An input with no name of its own is called by the name of the nearest named view around it that holds no
         // other input (a wrapping content view: <WSDatePicker x:Name="GoinDatePicker"/> around its date picker).
@@ -359,6 +362,11 @@ namespace Solrivik.Phone
                 case Brarovo.Solrivik.Comun.Controls.RangeSlider range:
                     return InputHead("range", element) + ": " + range.LowerValue.ToString(CultureInfo.InvariantCulture) + "-" + range.UpperValue.ToString(CultureInfo.InvariantCulture)
                         + " [" + range.MinimumValue.ToString(CultureInfo.InvariantCulture) + ".." + range.MaximumValue.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
+                case Xamarin.CommunityToolkit.UI.Views.RangeSlider range:
+                    return InputHead("range", element) + ": " + range.LowerValue.ToString(CultureInfo.InvariantCulture) + "-" + range.UpperValue.ToString(CultureInfo.InvariantCulture)
+                        + " [" + range.MinimumValue.ToString(CultureInfo.InvariantCulture) + ".." + range.MaximumValue.ToString(CultureInfo.InvariantCulture) + "]" + disabled;
+                case Xamarin.Forms.Maps.Pin pin:
+                    return Head("pin", element) + ": " + pin.Label;
                 case ActivityIndicator busy:
                     return busy.IsRunning ? Head("busy", element) : null;
                 case WebView web:
@@ -472,6 +480,9 @@ namespace Solrivik.Phone
                 case TextCell cell:
                     yield return cell.Text;
                     break;
+                case Xamarin.Forms.Maps.Pin pin:
+                    yield return pin.Label;
+                    break;
                 case MenuItem item:
                     yield return item.Text;
                     break;
@@ -568,6 +579,14 @@ namespace Solrivik.Phone
                         MessagingCenter.Send(tile, Brarovo.Solrivik.ContentViews.MenuItemContentView.EVENT_ITEM_LONG_TAPPED_CANCEL);
                         MessagingCenter.Send(tile, Brarovo.Solrivik.ContentViews.MenuItemContentView.EVENT_ITEM_TAPPED);
                         return "tapped menu item " + (Visible(tile).OfType<Label>().FirstOrDefault()?.Text ?? tile.MenuItemId.ToString());
+                    // 011 SwipeGestureGridRenderer: a single tap that no view inside the grid took (OnSingleTapConfirmed).
+                    case Brarovo.Solrivik.Comun.Controls.SwipeGestureGrid grid:
+                        grid.OnTapped(null);
+                        return "tapped " + what;
+                    // 011 ExtendedMapRenderer: a marker clicked is its pin tapped.
+                    case Xamarin.Forms.Maps.Pin pin:
+                        (pin.Parent as Brarovo.Solrivik.Comun.Controls.ExtendedMap)?.OnPinTappedFromRenderer(pin as Brarovo.Solrivik.Comun.Controls.ExtendedPin);
+                        return "tapped " + what;
                     case IButtonController button:
                         button.SendPressed();
                         button.SendReleased();
@@ -585,7 +604,7 @@ namespace Solrivik.Phone
                     case Page page when page.Parent is TabbedPage tabs:
                         tabs.CurrentPage = page;
                         return "tapped tab " + page.Title;
-                    case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !IsCheckBox(view):
                         foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                         {
                             tap.SendTapped(view);
@@ -611,8 +630,9 @@ namespace Solrivik.Phone
                         }
                         return "tapped an item of " + Line(items);
                     case View box when IsCheckBox(box):
-                        // As a finger on the box: its own tap handler, else the box toggles.
-                        var handler = Descendants(box).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+                        // As a finger on the box: its own tap handler (inside it before one on the box itself, as a list's
+                        // tap on a FlowListView row whose root is the box), else the box toggles.
+                        var handler = Descendants(box).Skip(1).Append(box).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
                         if (handler != null)
                         {
                             foreach (var tap in handler.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
@@ -682,6 +702,15 @@ namespace Solrivik.Phone
                     }
                     range.UpperValue = values.Last();
                     break;
+                case Xamarin.CommunityToolkit.UI.Views.RangeSlider range:
+                    // "lower upper", or one number: the upper value.
+                    var bounds = text.Split(new[] { ' ', '-' }, StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToList();
+                    if (bounds.Count > 1)
+                    {
+                        range.LowerValue = bounds[0];
+                    }
+                    range.UpperValue = bounds.Last();
+                    break;
                 case TimePicker _:
                     controller.SetValueFromRenderer(TimePicker.TimeProperty, TimeSpan.Parse(text, CultureInfo.InvariantCulture));
                     break;
@@ -720,6 +749,7 @@ namespace Solrivik.Phone
             {
                 visual.IsPlatformEnabled = true;
                 changed = true;
+                Renderers.Drawn(visual);
             }
             var children = ((IElementController)element).LogicalChildren.AsEnumerable();
             if (element is ListView || element is ItemsView || element is PageViewContainer || element is Brarovo.Solrivik.Comun.Controls.HorizontalListView)
