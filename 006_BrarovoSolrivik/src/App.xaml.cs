@@ -187,8 +187,9 @@ namespace Brarovo.Solrivik
         }
 
         /// <summary>
-        /// Loads the signed-in user and the menu, shows the home and then the URL the app was opened
-        /// with. A session whose user cannot be loaded goes back to the login.
+        /// Loads the signed-in user and the menu, shows the home (registering the device for push
+        /// notifications) and then the URL the app was opened with. A session whose user cannot be
+        /// loaded goes back to the login.
         /// </summary>
         public async Task GoToHomeAsync()
         {
@@ -204,6 +205,7 @@ namespace Brarovo.Solrivik
                 var legalAdviceContent = await DependencyService.Get<IInetGecoLegalService>().UserLegalAdvicesAsync();
 
                 Facades.Get<IPageService>().OpenInetHome(false);
+                PlatformService.RegisterForRemoteNotifications();
 
                 await ShowFirstRunPagesAsync(legalAdviceContent);
                 await OpenExternalUrlAsync();
@@ -354,10 +356,11 @@ namespace Brarovo.Solrivik
         }
 
         /// <summary>
-        /// Signs out: forgets the credentials, the tokens and the user's data, and shows the login.
+        /// Signs out: unregisters the device for push notifications, forgets the credentials, the tokens and the user's data, and shows the login.
         /// </summary>
         public void Logout()
         {
+            PlatformService.UnRegisterForRemoteNotifications();
             CredentialsService.SetCredentials(null, null);
             CredentialsService.AccessToken = null;
             CredentialsService.IdToken = null;

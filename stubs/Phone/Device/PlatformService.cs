@@ -1,6 +1,8 @@
 // Stand-in for the Android head's Services/PlatformService.cs: what the phone tells about itself (app version, model,
 // folders, orientation) and does for the app. The phone has no other apps: a mail, call, share, store, map or
-// file-opening request becomes a notice for the next `show`. Every permission is granted.
+// file-opening request becomes a notice for the next `show`. Every permission is granted. The push listener's part
+// (011's CrossPushNotificationListener): registering registers the phone for the signed-in user with the push service
+// (016's IPushManager.UpdateDevice) and keeps the key it gets under REGISTER_DEVICE; unregistering deletes it there.
 using System;
 using System.Globalization;
 using System.IO;
@@ -9,6 +11,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
+using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.Service.Model;
+using GarroRia.Plugin.PushNotification;
+using GarroRia.Plugin.PushNotification.Data;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 
@@ -71,9 +77,48 @@ namespace Solrivik.Phone.Droid
 
         public bool NotificationPermissionsIsGranted() => true;
 
-        public void RegisterForRemoteNotifications() => Phone.RemoteNotificationsRegistered = true;
+        public void RegisterForRemoteNotifications()
+        {
+            Phone.RemoteNotificationsRegistered = true;
+            _ = RegisterDeviceAsync();
+        }
 
-        public void UnRegisterForRemoteNotifications() => Phone.RemoteNotificationsRegistered = false;
+        public void UnRegisterForRemoteNotifications()
+        {
+            Phone.RemoteNotificationsRegistered = false;
+            var registered = PreferencesServiceFacade.GetKey<RegisterDevice>(PreferencesServiceFacade.Enviroment, PreferencesKeys.REGISTER_DEVICE);
+            PreferencesServiceFacade.Enviroment.RemoveKey(PreferencesKeys.REGISTER_DEVICE);
+            if (registered != null)
+            {
+                _ = PushManager().DeleteDevice(Notification("appKey"), registered.DeviceKey, Notification("version"));
+            }
+        }
+
+        async Task RegisterDeviceAsync()
+        {
+            var registered = PreferencesServiceFacade.GetKey<RegisterDevice>(PreferencesServiceFacade.Enviroment, PreferencesKeys.REGISTER_DEVICE);
+            var device = new GarroRia.Plugin.PushNotification.Data.Device
+            {
+                Key = registered?.DeviceKey,
+                Alias = CredentialsService.Username,
+                Token = GetDeviceUid(),
+                Brand = GetDeviceManufacturer(),
+                Model = GetDeviceModel(),
+                OS = OsType.android,
+                OSVersion = GetOSVersion(),
+                Language = Phone.Locale
+            };
+            var result = await PushManager().UpdateDevice(Notification("appKey"), device, Notification("version"));
+            PreferencesServiceFacade.SetKey(PreferencesServiceFacade.Enviroment, PreferencesKeys.REGISTER_DEVICE, new RegisterDevice(true, result.DeviceKey));
+        }
+
+        static string Notification(string key) => ConfigurationFacade.Configuration.Notification[key].ToString();
+
+        static IPushManager PushManager()
+        {
+            GarroRia.Plugin.PushNotification.PushManager.BaseAddress = new Uri(ConfigurationFacade.Configuration.Push[ConfigurationKeys.PUSH_MESSAGING_URL].ToString());
+            return GarroRia.Plugin.PushNotification.PushManager.GetPushManager(EnvironmentOfWork.Production);
+        }
 
         public void UpdateBadgeNumberNotifications(int unReadNotifications)
         {

@@ -14,7 +14,9 @@
 //   file BoostTheChangeArea's endpoint kept in <siteId>-media is served at /inetgeco/1/media/profile/{id}.{siteId}).
 // - Push inbox (016 PushManager, push.messagingUrl): /{version}/app/{appKey}/device/{deviceKey}/notification GET
 //   (max, page = the next offset, isRead=false: the unread ones only, else all), PUT ?notificationKey (read), DELETE
-//   ?notificationKey (removed); POST /{version}/app/{appKey}/device registers a device (its deviceKey).
+//   ?notificationKey (removed); POST /{version}/app/{appKey}/device registers a device for the user its alias names
+//   (its deviceKey; a known key is registered again), DELETE .../device/{deviceKey} removes it. A device is given the
+//   notifications of the user it was registered for (account-notifications' userId).
 // - Public area (no sign-in): /inet/public/landing-{lang}.json, about-us-{lang}.json, /inet/public/stores (brandId,
 //   countryId, term, offset, count) and the public news /inetgeco/1/public/graphql/content/list and /content.
 // - Consent (cookie preferences, 011 SolviTroService's CMP SDK, solviTro.android): GET /consent/{domainIdentifier}/
@@ -39,6 +41,7 @@ namespace Solrivik.Server
         const string Candidates = "account-candidates";
         const string Places = "account-candidates-places";
         const string Notifications = "account-notifications";
+        const string Devices = "account-devices";
         const string Stores = "account-stores";
         const string PhotoPath = "/inetgeco/1/media/profile/";
         static readonly Random Random = new Random();
@@ -365,10 +368,19 @@ namespace Solrivik.Server
             app.MapPost(Device, async (HttpContext http, string appKey) =>
             {
                 var device = await Rest.Body(http) as JObject ?? new JObject();
-                device["deviceKey"] = "device-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+                var known = Registered(http, appKey, Json.Str(device["key"]));
+                known?.Remove();
+                device["deviceKey"] = known != null ? known["deviceKey"] : "device-" + Guid.NewGuid().ToString("N").Substring(0, 12);
                 device["appKey"] = appKey;
-                http.Store().Collection("account-devices").Add(device);
+                http.Store().Collection(Devices).Add(device);
                 return Rest.Json(device);
+            });
+
+            app.MapDelete(Device + "/{deviceKey}", (HttpContext http, string appKey, string deviceKey) =>
+            {
+                var known = Registered(http, appKey, deviceKey);
+                known?.Remove();
+                return known == null ? Results.NotFound() : Results.Ok();
             });
 
             app.MapGet(Device + "/{deviceKey}/notification", (HttpContext http, string appKey, string deviceKey) =>
@@ -378,7 +390,7 @@ namespace Solrivik.Server
                     .OrderByDescending(n => Json.Str(n["deliveryDate"])).ToList();
                 var from = int.TryParse(query["page"], out var page) ? page : 0;
                 var max = int.TryParse(query["max"], out var m) ? m : 25;
-                var items = mine.Skip(from).Take(max).Select(n => { var copy = (JObject)n.DeepClone(); copy.Remove("deviceKey"); copy.Remove("appKey"); return copy; });
+                var items = mine.Skip(from).Take(max).Select(n => { var copy = (JObject)n.DeepClone(); copy.Remove("userId"); copy.Remove("appKey"); return copy; });
                 return Rest.Json(new JObject
                 {
                     ["notifications"] = new JArray(items),
@@ -401,8 +413,14 @@ namespace Solrivik.Server
             });
         }
 
-        static IEnumerable<JObject> Mine(HttpContext http, string appKey, string deviceKey) =>
-            http.Store().Collection(Notifications).OfType<JObject>().Where(n => Json.Str(n["appKey"]) == appKey && Json.Str(n["deviceKey"]) == deviceKey);
+        static JObject Registered(HttpContext http, string appKey, string deviceKey) =>
+            http.Store().Collection(Devices).OfType<JObject>().FirstOrDefault(d => Json.Str(d["appKey"]) == appKey && Json.Str(d["deviceKey"]) == deviceKey);
+
+        static IEnumerable<JObject> Mine(HttpContext http, string appKey, string deviceKey)
+        {
+            var user = Users.Find(http.Store(), Json.Str(Registered(http, appKey, deviceKey)?["alias"]));
+            return http.Store().Collection(Notifications).OfType<JObject>().Where(n => Json.Str(n["appKey"]) == appKey && user != null && Json.Str(n["userId"]) == Json.Str(user["id"]));
+        }
 
         static List<JObject> Keyed(HttpContext http, string appKey, string deviceKey)
         {

@@ -1,8 +1,5 @@
 using System.IO;
 using System.Linq;
-using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Service.Model;
 using Newtonsoft.Json.Linq;
 using Solrivik.Server;
 using Xunit;
@@ -178,11 +175,6 @@ namespace Solrivik.Tests.Account
         public void S7_the_profile_shows_the_user_its_inbox_reads_and_deletes_and_the_language_changes_on_the_server()
         {
             using var session = SignedIn();
-            session.OnPhone(() =>
-            {
-                PreferencesServiceFacade.SetKey(PreferencesServiceFacade.Enviroment, PreferencesKeys.REGISTER_DEVICE, new RegisterDevice(true, "demo-phone"));
-                return System.Threading.Tasks.Task.FromResult(0);
-            });
             session.Do("open inetapp://open?url=/profile");
             Assert.Contains("Demo", session.ShowWhen("label UserName: Demo"));
             var photo = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "acc-photo.png");
