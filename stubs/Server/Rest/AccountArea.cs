@@ -22,7 +22,11 @@
 // - Consent (cookie preferences, 011 SolviTroService's CMP SDK, solviTro.android): GET /consent/{domainIdentifier}/
 //   {language}?deviceId (account-consent-<domain>: banner, preferenceCenter) and POST /consent/{domain}/receipts.
 // - Legal documents: GET /documents/inet/legal/{file} (an advice's media.url) is a one-page PDF of that advice.
-// - QR pass: GET /inet/pass/{file} (the qr content's pkpassUrl) builds the caller's .pkpass from account-passes.
+// - QR pass: GET /inet/pass/{file} (the qr content's pkpassUrl) builds the caller's .pkpass from account-passes, its
+//   webServiceURL the pass web service (015 PassBookRest, authorization "AndroidPass <the pass's authenticationToken>")
+//   under /inet/pass: POST|DELETE /v1/devices/{device}/registrations/{passType}/{serial} (account-pass-registrations),
+//   GET /v1/devices/{device}/registrations/{passType}?passesUpdatedSince={tag} (the serial numbers of the device's
+//   passes when their tag, a hash of their content, is not that tag; 204 when none), GET /v1/passes/{passType}/{serial}.
 // - Profile menu: the items of account-layouts (My card, /qr, PIN-protected) join LiferayArea's layouts at start.
 
 using System.Text.RegularExpressions;
@@ -237,26 +241,70 @@ namespace Solrivik.Server
             {
                 var user = http.Caller().RequireUser();
                 var pass = http.Store().Collection("account-passes").OfType<JObject>().FirstOrDefault(p => Json.Str(p["userId"]) == Json.Str(user["id"]) && Json.Str(p["file"]) == file);
-                if (pass == null)
-                {
-                    return Results.NotFound();
-                }
-                var json = (JObject)pass["pass"].DeepClone();
-                var files = new Dictionary<string, byte[]> { ["pass.json"] = System.Text.Encoding.UTF8.GetBytes(json.ToString()) };
-                var manifest = new JObject(files.Select(f => new JProperty(f.Key, Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(f.Value)).ToLowerInvariant())));
-                files["manifest.json"] = System.Text.Encoding.UTF8.GetBytes(manifest.ToString());
-                files["signature"] = Sign(files["manifest.json"], Json.Str(json["passTypeIdentifier"]), Json.Str(json["teamIdentifier"]));
-                using var zip = new MemoryStream();
-                using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
-                {
-                    foreach (var f in files)
-                    {
-                        using var entry = archive.CreateEntry(f.Key).Open();
-                        entry.Write(f.Value);
-                    }
-                }
-                return Results.Bytes(zip.ToArray(), "application/vnd.apple.pkpass");
+                return pass == null ? Results.NotFound() : Pkpass(http, pass);
             });
+
+            const string Registration = "/inet/pass/v1/devices/{device}/registrations/{passType}/{serial}";
+            app.MapPost(Registration, (HttpContext http, string device, string passType, string serial) =>
+            {
+                if (Authorized(http, passType, serial) == null)
+                {
+                    return Results.Unauthorized();
+                }
+                var known = Registrations(http, device, passType).Any(r => Json.Str(r["serialNumber"]) == serial);
+                if (!known)
+                {
+                    http.Store().Collection("account-pass-registrations").Add(new JObject { ["deviceId"] = device, ["passTypeIdentifier"] = passType, ["serialNumber"] = serial });
+                }
+                return Results.StatusCode(known ? StatusCodes.Status200OK : StatusCodes.Status201Created);
+            });
+            app.MapDelete(Registration, (HttpContext http, string device, string passType, string serial) =>
+            {
+                if (Authorized(http, passType, serial) == null)
+                {
+                    return Results.Unauthorized();
+                }
+                Registrations(http, device, passType).Where(r => Json.Str(r["serialNumber"]) == serial).ToList().ForEach(r => r.Remove());
+                return Results.Ok();
+            });
+            app.MapGet("/inet/pass/v1/devices/{device}/registrations/{passType}", (HttpContext http, string device, string passType) =>
+            {
+                var serials = Registrations(http, device, passType).Select(r => Json.Str(r["serialNumber"])).ToList();
+                var passes = http.Store().Collection("account-passes").OfType<JObject>().Where(p => Json.Str(p["pass"]["passTypeIdentifier"]) == passType && serials.Contains(Json.Str(p["pass"]["serialNumber"]))).ToList();
+                var tag = Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(string.Concat(passes.Select(p => p["pass"].ToString()))))).ToLowerInvariant();
+                return passes.Count == 0 || tag == http.Request.Query["passesUpdatedSince"] ? Results.NoContent()
+                    : Rest.Json(new JObject { ["serialNumbers"] = new JArray(passes.Select(p => p["pass"]["serialNumber"])), ["lastUpdated"] = tag });
+            });
+            app.MapGet("/inet/pass/v1/passes/{passType}/{serial}", (HttpContext http, string passType, string serial) =>
+                Authorized(http, passType, serial) is JObject pass ? Pkpass(http, pass) : Results.Unauthorized());
+        }
+
+        static IEnumerable<JObject> Registrations(HttpContext http, string device, string passType) =>
+            http.Store().Collection("account-pass-registrations").OfType<JObject>().Where(r => Json.Str(r["deviceId"]) == device && Json.Str(r["passTypeIdentifier"]) == passType);
+
+        // The pass of that type and serial number when the request carries its authentication token, else null.
+        static JObject Authorized(HttpContext http, string passType, string serial) =>
+            http.Store().Collection("account-passes").OfType<JObject>().FirstOrDefault(p => Json.Str(p["pass"]["passTypeIdentifier"]) == passType && Json.Str(p["pass"]["serialNumber"]) == serial
+                && http.Request.Headers.Authorization.ToString() == "AndroidPass " + Json.Str(p["pass"]["authenticationToken"]));
+
+        static IResult Pkpass(HttpContext http, JObject pass)
+        {
+            var json = (JObject)pass["pass"].DeepClone();
+            json["webServiceURL"] = Absolute(http, "/inet/pass");
+            var files = new Dictionary<string, byte[]> { ["pass.json"] = System.Text.Encoding.UTF8.GetBytes(json.ToString()) };
+            var manifest = new JObject(files.Select(f => new JProperty(f.Key, Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(f.Value)).ToLowerInvariant())));
+            files["manifest.json"] = System.Text.Encoding.UTF8.GetBytes(manifest.ToString());
+            files["signature"] = Sign(files["manifest.json"], Json.Str(json["passTypeIdentifier"]), Json.Str(json["teamIdentifier"]));
+            using var zip = new MemoryStream();
+            using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+            {
+                foreach (var f in files)
+                {
+                    using var entry = archive.CreateEntry(f.Key).Open();
+                    entry.Write(f.Value);
+                }
+            }
+            return Results.Bytes(zip.ToArray(), "application/vnd.apple.pkpass");
         }
 
         static byte[] Sign(byte[] manifest, string passTypeId, string team)

@@ -236,6 +236,8 @@ namespace Solrivik.Tests.Account
             session.Do("tap CONTINUE");
 
             Assert.Contains("barcode QRCode: E0001 (QR_CODE)", session.ShowWhen("barcode QRCode"));
+            session.Do("wait");
+            Assert.Equal("E0001-2026", session.Server.Store.Locked(s => (string)s.Collection("account-pass-registrations").Single()["serialNumber"]));
         }
 
         [Fact]
