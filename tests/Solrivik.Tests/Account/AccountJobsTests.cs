@@ -211,6 +211,13 @@ namespace Solrivik.Tests.Account
             session.ShowWhen("Legal documents");
             session.Do("tap Legal documents");
             Assert.Contains("list TermsList: 2 rows", session.ShowWhen("page LegalPage"));
+
+            // Signing out unregisters the phone from the push inbox.
+            session.Do("back");
+            session.Do("tap LogoutButton");
+            session.ShowWhen("page LoginPage");
+            session.Do("wait");
+            Assert.Empty(session.Server.Store.Locked(s => s.Collection("account-devices")));
         }
 
         [Fact]
@@ -228,7 +235,7 @@ namespace Solrivik.Tests.Account
         }
 
         [Fact]
-        public void M19_the_QR_card_downloads_the_signed_pass_of_the_user_and_shows_its_code()
+        public void M19_L2_the_QR_card_downloads_the_signed_pass_of_the_user_registers_it_and_its_refresh_brings_a_changed_pass()
         {
             using var session = SignedIn();
             session.Do("open inetapp://open?url=/qr");
@@ -238,6 +245,11 @@ namespace Solrivik.Tests.Account
             Assert.Contains("barcode QRCode: E0001 (QR_CODE)", session.ShowWhen("barcode QRCode"));
             session.Do("wait");
             Assert.Equal("E0001-2026", session.Server.Store.Locked(s => (string)s.Collection("account-pass-registrations").Single()["serialNumber"]));
+
+            // The pass changes on the server: the page's refresh brings it.
+            session.Server.Store.Locked(s => s.Collection("account-passes")[0]["pass"]["barcode"]["message"] = "E0001-B");
+            session.Do("swipe down QRCode");
+            Assert.Contains("barcode QRCode: E0001-B (QR_CODE)", session.ShowWhen("E0001-B"));
         }
 
         [Fact]
