@@ -142,12 +142,13 @@ namespace Solrivik.Tests
         }
 
         // A new app process starts with empty static caches; in this test process the phones follow one another, so
-        // what the app keeps in memory (the credentials of CredentialsService, the services held by Facades) is
-        // dropped as a process end would drop it.
+        // what the app keeps in memory (the credentials of CredentialsService, the services held by Facades, the push
+        // client made for the first server) is dropped as a process end would drop it.
         static void FreshProcess()
         {
             Facades.Rebind();
             var fields = BindingFlags.NonPublic | BindingFlags.Static;
+            typeof(GarroRia.Plugin.PushNotification.PushManager).GetField("instance", fields).SetValue(null, null);
             var cache = (Dictionary<string, string>)typeof(CredentialsService).GetField("values", fields).GetValue(null);
             lock (typeof(CredentialsService).GetField("locker", fields).GetValue(null))
             {
