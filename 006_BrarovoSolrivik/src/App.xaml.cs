@@ -356,7 +356,8 @@ namespace Brarovo.Solrivik
         }
 
         /// <summary>
-        /// Signs out: unregisters the device for push notifications, forgets the credentials, the tokens and the user's data, and shows the login.
+        /// Signs out: unregisters the device for push notifications, forgets the credentials, the
+        /// tokens and the user's data, and shows the login.
         /// </summary>
         public void Logout()
         {
