@@ -1,8 +1,5 @@
 using System.IO;
 using System.Linq;
-using Brarovo.Solrivik.Comun.Services;
-using Brarovo.Solrivik.Comun.Utils;
-using Brarovo.Solrivik.Service.Model;
 using Newtonsoft.Json.Linq;
 using Solrivik.Server;
 using Xunit;
@@ -178,11 +175,6 @@ namespace Solrivik.Tests.Account
         public void S7_the_profile_shows_the_user_its_inbox_reads_and_deletes_and_the_language_changes_on_the_server()
         {
             using var session = SignedIn();
-            session.OnPhone(() =>
-            {
-                PreferencesServiceFacade.SetKey(PreferencesServiceFacade.Enviroment, PreferencesKeys.REGISTER_DEVICE, new RegisterDevice(true, "demo-phone"));
-                return System.Threading.Tasks.Task.FromResult(0);
-            });
             session.Do("open inetapp://open?url=/profile");
             Assert.Contains("Demo", session.ShowWhen("label UserName: Demo"));
             var photo = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "acc-photo.png");
@@ -219,6 +211,13 @@ namespace Solrivik.Tests.Account
             session.ShowWhen("Legal documents");
             session.Do("tap Legal documents");
             Assert.Contains("list TermsList: 2 rows", session.ShowWhen("page LegalPage"));
+
+            // Signing out unregisters the phone from the push inbox.
+            session.Do("back");
+            session.Do("tap LogoutButton");
+            session.ShowWhen("page LoginPage");
+            session.Do("wait");
+            Assert.Empty(session.Server.Store.Locked(s => s.Collection("account-devices")));
         }
 
         [Fact]
@@ -236,7 +235,7 @@ namespace Solrivik.Tests.Account
         }
 
         [Fact]
-        public void M19_the_QR_card_downloads_the_signed_pass_of_the_user_and_shows_its_code()
+        public void M19_L2_the_QR_card_downloads_the_signed_pass_of_the_user_registers_it_and_its_refresh_brings_a_changed_pass()
         {
             using var session = SignedIn();
             session.Do("open inetapp://open?url=/qr");
@@ -244,6 +243,13 @@ namespace Solrivik.Tests.Account
             session.Do("tap CONTINUE");
 
             Assert.Contains("barcode QRCode: E0001 (QR_CODE)", session.ShowWhen("barcode QRCode"));
+            session.Do("wait");
+            Assert.Equal("E0001-2026", session.Server.Store.Locked(s => (string)s.Collection("account-pass-registrations").Single()["serialNumber"]));
+
+            // The pass changes on the server: the page's refresh brings it.
+            session.Server.Store.Locked(s => s.Collection("account-passes")[0]["pass"]["barcode"]["message"] = "E0001-B");
+            session.Do("swipe down QRCode");
+            Assert.Contains("barcode QRCode: E0001-B (QR_CODE)", session.ShowWhen("E0001-B"));
         }
 
         [Fact]
