@@ -14,6 +14,7 @@
 //   comment holds its first numElementosRespuesta answers (existenRegistros: more exist).
 //   add-comentario-articulo adds a comment (an answer with messageId); an empty body is a 400.
 //   mbmessage/delete-discussion-message removes a message of the caller (403 for another's) and its answers.
+//   A comment's screenname is its writer's employee id (the app's screen name).
 //   reportar-comentario-articulo keeps the report (collection sections-reports).
 // - brarovoratings get-article-ratings / update-article-rating: the article's "voters" (user names).
 // - brarovojournalarticles/get-landing: the landing of data/sections-inlandings.json by articleId, with its
@@ -178,7 +179,7 @@ namespace Solrivik.Server
                     ["msgBody"] = body,
                     ["userId"] = Json.Long(user["id"]) ?? 0,
                     ["userName"] = $"{Json.Str(user["firstName"])} {Json.Str(user["lastName"])}".Trim(),
-                    ["screenname"] = Json.Str(user["username"]),
+                    ["screenname"] = Json.Str(user["employeeId"]),
                     ["urlFoto"] = Json.Str((user["photoMedia"] as JObject)?["url"]),
                     ["createDate"] = now.ToUnixTimeMilliseconds(),
                     ["createDateFormatted"] = now.ToString("dd/MM/yyyy HH:mm")
@@ -192,7 +193,7 @@ namespace Solrivik.Server
                 var store = http.Store();
                 var message = store.Find(Comments, "messageId", Json.Long(args["messageId"]) ?? 0)
                     ?? throw new LiferayFault(StatusCodes.Status404NotFound, $"No MBMessage exists with the primary key {Json.Str(args["messageId"])}");
-                if (Json.Str(message["screenname"]) != Json.Str(user["username"]))
+                if (Json.Str(message["screenname"]) != Json.Str(user["employeeId"]))
                 {
                     throw new LiferayFault(StatusCodes.Status403Forbidden, "You do not have permission to delete this message.");
                 }
