@@ -7,7 +7,8 @@
 // get-articles-list (012 ArticleService.GetListArticlesAsync, e.g. the home carousel) answers the
 // articles of data/articles.json of the request's classTypeId, categoryId (0: any), tagId (0: any), country
 // and language (an article without "countries"/"languages" is for all), newest "date" first (or by
-// orderByCol1/orderByType1), items start..end-1.
+// orderByCol1/orderByType1), items start..end-1; getRatingsInfo adds the caller's rating (haVotado, totalScore:
+// the article's "voters") and the comment count (numero_comentarios, data/sections-comments.json).
 
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -59,7 +60,7 @@ namespace Solrivik.Server
         {
             app.MapGet(Base + "/inet-apimobile-web-portlet.brarovojournalarticlesindex/get-articles-list", async (HttpContext http) =>
             {
-                http.Caller().RequireUser();
+                var user = http.Caller().RequireUser();
                 var args = await Rest.Args(http);
                 var classTypeId = Json.Str(args["classTypeId"]);
                 var categoryId = Json.Long(args["categoryId"]) ?? 0;
@@ -79,7 +80,19 @@ namespace Solrivik.Server
                     .ToList();
                 var start = (int)Math.Clamp(Json.Long(args["start"]) ?? 0, 0, ordered.Count);
                 var end = (int)Math.Clamp(Json.Long(args["end"]) ?? ordered.Count, start, ordered.Count);
-                return Rest.Json(new JArray(ordered.GetRange(start, end - start).Select(a => Localized(a, language))));
+                var comments = http.Store().Collection("sections-comments").OfType<JObject>().ToList();
+                return Rest.Json(new JArray(ordered.GetRange(start, end - start).Select(a =>
+                {
+                    var copy = Localized(a, language);
+                    if (Json.Bool(args["getRatingsInfo"]) == true)
+                    {
+                        var voters = (a["voters"] as JArray ?? new JArray()).Select(Json.Str).ToList();
+                        copy["haVotado"] = voters.Contains(Json.Str(user["username"]));
+                        copy["totalScore"] = voters.Count;
+                        copy["numero_comentarios"] = comments.Count(c => Json.Same(c["resourcePrimKey"], a["resourcePrimKey"]));
+                    }
+                    return copy;
+                })));
             });
         }
 

@@ -17,12 +17,12 @@ namespace Solrivik.Tests.Sections
             return session;
         }
 
-        // M1: list, detail, like, an empty comment not sent, comment, answer, delete the comment, report another's.
+        // M1: list (likes, comments), detail, like, an empty comment not sent, comment, answer, reopened: delete the comment, report another's.
         [Fact]
         public void M1()
         {
             using var session = SignedIn("/articles");
-            Assert.Contains("ArticleListView: 3 rows", session.ShowWhen("ArticleListView: 3 rows"));
+            Assert.Contains("Title: New mobility plan for the campus | label Inlet: Shuttle buses and bike parking from May. | image: ic_like.png | label: 1 | image: ic_comments.png | label: 2", session.ShowWhen("ArticleListView: 3 rows"));
             session.Do("tap New mobility plan for the campus");
             session.ShowWhen("FlowListViewComments: 2 rows");
 
@@ -41,6 +41,10 @@ namespace Solrivik.Tests.Sections
             session.Do("type ExpandableEditor See you there");
             session.Do("tap ic_send_circle.png");
             Assert.Contains("label MessageLabel: See you there", session.ShowWhen("label MessageLabel: See you there"));
+            // Reopened, one's own comment comes from the server and still offers Delete.
+            session.Do("back");
+            session.Do("tap New mobility plan for the campus");
+            session.ShowWhen("FlowListViewComments: 4 rows");
 
             session.Do("tap OptionsCommentText");
             session.Do("tap Delete");
