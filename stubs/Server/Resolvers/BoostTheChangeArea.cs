@@ -426,8 +426,11 @@ namespace Solrivik.Server
                     : Results.Bytes(Png.Solid(id), "image/png");
             });
 
-            // The site's documents named by the configuration: home animations (an empty Lottie scene) and pictures.
-            app.MapGet("/inetgeco/1/media/documents/boostthechange/{file}", (string file) => file.EndsWith(".json")
+            // The sites' documents: those of the document library (data/sections-documents.json, e.g. the sections'),
+            // else the ones named by the configuration: home animations (an empty Lottie scene) and pictures.
+            app.MapGet("/inetgeco/1/media/documents/{folder}/{file}", (HttpContext http, string folder, string file) => http.Store().Find("sections-documents", "path", $"/documents/{folder}/{file}") is JObject document
+                ? Results.File(Encoding.UTF8.GetBytes(Json.Str(document["text"]) ?? ""), Json.Str(document["mimetype"]), file)
+                : file.EndsWith(".json")
                 ? Rest.Json(new JObject { ["v"] = "5.5.2", ["fr"] = 30, ["ip"] = 0, ["op"] = 60, ["w"] = 100, ["h"] = 100, ["nm"] = file, ["ddd"] = 0, ["assets"] = new JArray(), ["layers"] = new JArray() })
                 : Results.Bytes(Png.Solid(file), "image/png"));
         }

@@ -22,7 +22,8 @@
 // - brarovobuscador/buscar-categoria: tipoResultadoStr PERSONAS (sections-people), TIENDAS_Y_CENTROS
 //   (sections-stores) or NOTICIAS (the index's articles), every word of texto found, page cur (1-based) of delta;
 //   buscar-todos: the first page of each.
-// - /documents/sections/{name}: the documents of data/sections-documents.json (downloads of Moreless, documents).
+// - /documents/sections/{name}: the documents of data/sections-documents.json (downloads of Moreless, documents);
+//   the GraphQL sites' media address (/inetgeco/1/media/documents/sections/{name}) is BoostTheChangeArea's route.
 // GraphQL: the content sites boards and journal are answered by Sections2Area (see Resolvers below).
 
 using Microsoft.AspNetCore.Builder;

@@ -65,7 +65,7 @@ namespace Solrivik.Tests.Sections
             Assert.Equal(new[] { "Not about the article@90001" }, stored.Item2);
         }
 
-        // M2: boards by category, a board article with its gallery and documents, a comment; a board event.
+        // M2: boards by category, a board article with its gallery and documents (one downloaded), a comment; a board event.
         [Fact]
         public void M2()
         {
@@ -77,6 +77,8 @@ namespace Solrivik.Tests.Sections
             session.ShowWhen("Spring concert");
             session.Do("tap New parking rules");
             Assert.Contains("label: Parking map", session.ShowWhen("page BoardArticlePage"));
+            session.Do("tap Parking map");
+            Assert.Contains("Documents/parking-map.pdf", session.ShowWhen("open file"));
             session.Do("type ExpandableEditor Where do motorbikes go?");
             session.Do("tap ic_send_circle.png");
             Assert.Contains("label: Demo User | image: ic_reply", session.ShowWhen("label: Where do motorbikes go?"));
