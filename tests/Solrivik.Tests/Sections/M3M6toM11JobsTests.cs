@@ -51,6 +51,9 @@ namespace Solrivik.Tests.Sections
 
             Assert.Contains("demo", Content(session, "33162")["likes"].Select(l => (string)l));
             Assert.Contains(Comments(session, "33162"), c => (string)c["value"] == "Lovely pieces" && (string)c["userId"] == "1");
+
+            Open(session, "/fashionworld/summary/33190", "FashionSummaryPage");
+            Assert.Contains("label TitleLabel: Autumn runway recap", Tap(session, "Read article", "page FashionDetailCarouselPage"));
         }
 
         [Fact]
