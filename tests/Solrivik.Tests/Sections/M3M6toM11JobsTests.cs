@@ -81,7 +81,8 @@ namespace Solrivik.Tests.Sections
             var screen = Tap(session, "FOOD", "Octopus, three ways");
             Assert.DoesNotContain("A choir in the warehouse", screen);
 
-            Tap(session, "Octopus, three ways", "page LocalsArticleDetailPage");
+            var text = "label: Locals\nlabel HtmlContent: <p>Octopus, three ways, told by colleagues.</p>";
+            Assert.Contains(text, Tap(session, "Octopus, three ways", text));
             session.Do("type ExpandableEditor Tried it at home");
             session.Do("tap ic_send_circle.png");
             session.ShowWhen("Tried it at home");
@@ -104,6 +105,8 @@ namespace Solrivik.Tests.Sections
             Assert.Contains("The winter capsule", screen);
             Assert.DoesNotContain("Night shift essentials", screen);
             Assert.Contains("The winter capsule", Tap(session, "The winter capsule", "page SAArticleDetailPage"));
+            session.Do("back");
+            Assert.DoesNotContain("The winter capsule", Tap(session, "RESORT", "SAArticlesFlowListView: 0 rows"));
         }
 
         [Fact]
