@@ -490,9 +490,8 @@ namespace Brarovo.Solrivik.ViewModels
 
 
         /// <summary>
-        /// Only a different sub-category triggers a reload. The reload runs with invalidateCache
-        /// false unless a refresh is pending, so it can be served from cache. A null argument
-        /// throws here.
+        /// Only a different sub-category triggers a reload, a refresh of the page that bypasses
+        /// the cache. A null argument throws here.
         /// </summary>
         private void CollectionSectionChangedCommandHandler(SACollectionSectionItem newSectionItemSelected)
         {
@@ -502,7 +501,7 @@ namespace Brarovo.Solrivik.ViewModels
                 //we save new CategoryId for the future
                 initialCollectionCategorySectionId = newSectionItemSelected.CategoryId;
                 //the we Refresh page
-                _ = InitializePageAsync().ConfigureAwait(false);
+                _ = RefreshAsync().ConfigureAwait(false);
                 // Tracks at once, before the reload finishes; GetTrackUrl reads the new id, which
                 // was already stored.
                 TrackPage();
