@@ -53,7 +53,7 @@ namespace Solrivik.Tests.Sections
             Assert.Contains(Comments(session, "33162"), c => (string)c["value"] == "Lovely pieces" && (string)c["userId"] == "1");
 
             Open(session, "/fashionworld/summary/33190", "FashionSummaryPage");
-            Assert.Contains("label TitleLabel: Autumn runway recap", Tap(session, "Read article", "page FashionDetailCarouselPage"));
+            Assert.Contains("label TitleLabel: Autumn runway recap", Tap(session, "Read article", "Loved the oversized coats"));
         }
 
         [Fact]
