@@ -164,8 +164,8 @@ namespace Brarovo.Solrivik.ViewModels
 
         /// <summary>
         /// Same toggle as on the news list. The service receives the inverted vote, then local
-        /// state and the count follow by ±1. The detail fields (LikeButtonSource, NumberLikeText)
-        /// are not updated here.
+        /// state and the count follow by ±1, and so do the detail fields (LikeButtonSource,
+        /// NumberLikeText) while that item is the one shown.
         /// </summary>
         public async Task SendLikeSolidarityAsync(int _solidarityId)
         {
@@ -183,6 +183,12 @@ namespace Brarovo.Solrivik.ViewModels
             else
             {
                 --_solidarityItem.Likes;
+            }
+
+            if (SolidarityId == _solidarityId)
+            {
+                LikeButtonSource = _solidarityItem.ImgLike;
+                NumberLikeText = _solidarityItem.Likes.ToString();
             }
         }
 
