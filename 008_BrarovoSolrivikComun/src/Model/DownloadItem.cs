@@ -2,7 +2,7 @@ namespace Brarovo.Solrivik.Comun.Model
 {
     /// <summary>
     /// A document to download: its server path (which gives the file name) and its address; a
-    /// listed document also has a title and a MIME type.
+    /// listed document also has a title, the name it is listed by and a MIME type.
     /// </summary>
     public class DownloadItem : ObservableObject
     {
@@ -13,6 +13,8 @@ namespace Brarovo.Solrivik.Comun.Model
         public string Url { get; }
 
         public string MimeType { get; }
+
+        public string OriginalName { get; }
 
         public string FileName => string.IsNullOrEmpty(Path) ? null : System.IO.Path.GetFileName(Path);
 
@@ -25,6 +27,7 @@ namespace Brarovo.Solrivik.Comun.Model
         public DownloadItem(string title, string path, string url, string mimeType) : this(path, url)
         {
             Title = title;
+            OriginalName = path;
             MimeType = mimeType;
         }
     }
