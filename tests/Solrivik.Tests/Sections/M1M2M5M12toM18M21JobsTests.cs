@@ -143,6 +143,7 @@ namespace Solrivik.Tests.Sections
             Assert.Contains("BannerImage: http://", screen);
             Assert.Contains("LikeNumber: 2", screen);
             session.Do("tap LikeImageButton");
+            Assert.Contains("image LikeImageButton: ic_like_on.png\nlabel LikeNumber: 3", session.ShowWhen("LikeNumber: 3"));
             session.Do("tap MoreNewsButton");
             screen = session.ShowWhen("SolidarityNewsPage");
             Assert.Contains("label: Food bank collection | image LikeImageButton: ic_like_on.png | label LikeNumber: 3", screen);
@@ -165,7 +166,8 @@ namespace Solrivik.Tests.Sections
             Assert.Contains("label: 1002 - Brand Two | label: Marineda City", session.ShowWhen("Brand Two"));
         }
 
-        // M16: a structured landing with its pills and shortcuts; a shortcut opens its route.
+        // M16: a structured landing with its pills and shortcuts; a shortcut opens its route, its video the player;
+        // the landing cards of a menu item's class.
         [Fact]
         public void M16()
         {
@@ -175,6 +177,13 @@ namespace Solrivik.Tests.Sections
             Assert.Contains("label: Facilities", screen);
             session.Do("tap OFFERS");
             Assert.Contains("page MorelessListPage", session.ShowWhen("page MorelessListPage"));
+            session.Do("back");
+            session.ShowWhen("page InLandingPage");
+            session.Do("tap ic_play.png");
+            Assert.Contains("page VideoPage", session.ShowWhen("page VideoPage"));
+            session.Do("back");
+            session.OpenMenuItem("CAMPUS");
+            Assert.Contains("LandingListView: 2 rows", session.ShowWhen("LandingListView: 2 rows"));
         }
 
         // M17: the infographic with its documents list.
@@ -184,6 +193,7 @@ namespace Solrivik.Tests.Sections
             using var session = SignedIn("/documents/54001/700");
             var screen = session.ShowWhen("list: 2 items");
             Assert.Contains("label TitleLabel: Your data, your rights", screen);
+            Assert.Contains("row 1: image Image: ic_pdf | label: Privacy policy", screen);
             Assert.Contains("web HybridWebView: (html)", screen);
         }
 
