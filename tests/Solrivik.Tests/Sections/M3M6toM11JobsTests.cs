@@ -128,6 +128,8 @@ namespace Solrivik.Tests.Sections
         {
             using var session = SignedIn();
             Assert.Contains("A stay in Lisbon", Open(session, "/zhtaqc", "ZHStayPage"));
+            Assert.Contains("ZHStayArticlesFlowListView: 1 rows", session.ShowWhen("A stay in Lisbon"));
+            Assert.DoesNotContain("A stay in Lisbon", Tap(session, "Hotels", "Hotel suites we love"));
             Assert.Contains("Thirty days, free of charge", Tap(session, "Customer care", "page ZHCustomerCarePage"));
             Assert.Contains("Linen season", Tap(session, "Trends", "page ZHTrendsPage"));
 
