@@ -371,21 +371,23 @@ namespace Solrivik.Server
             return report;
         }
 
-        // content(content: {structureId, version{contentFields}}): a form the user sends (Changemaker/ZCH terms).
+        // content(content: {structureId, version{title, contentFields}}): a form the user sends (Changemaker/ZCH terms;
+        // their Version and fields come capitalised).
         static JToken AddForm(Call call, JObject input)
         {
             var user = call.User;
             var structure = Json.Str(input?["structureId"]) ?? throw new GraphQLFault("Argument \"structureId\" is required.");
             var fields = new JObject();
-            foreach (var f in (input["version"]?["contentFields"] as JArray ?? new JArray()).OfType<JObject>())
+            var version = input["version"] as JObject;
+            foreach (var f in (version?.GetValue("contentFields", StringComparison.OrdinalIgnoreCase) as JArray ?? new JArray()).OfType<JObject>())
             {
-                fields[Json.Str(f["path"]) ?? "value"] = new JArray(Values(f["value"]));
+                fields[Json.Str(f.GetValue("path", StringComparison.OrdinalIgnoreCase)) ?? "value"] = new JArray(Values(f.GetValue("value", StringComparison.OrdinalIgnoreCase)));
             }
             var form = call.Store.Add(Contents, new JObject
             {
                 ["siteId"] = Site(call), ["structureId"] = structure, ["structureType"] = "FORM", ["authorId"] = user["id"],
                 ["publishDate"] = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture),
-                ["title"] = input["version"]?["title"], ["fields"] = fields
+                ["title"] = version?.GetValue("title", StringComparison.OrdinalIgnoreCase), ["fields"] = fields
             });
             return Expand(call, form);
         }

@@ -158,6 +158,13 @@ namespace Solrivik.Tests.Sections
             Assert.Contains("Challenge three", session.ShowWhen("Challenge two"));
             Assert.Contains("What to do and why", Tap(session, "Challenge two", "page ChallengeTwoLandingPage"));
             Assert.Contains("/web/changemaker/form2", Tap(session, "ChallengeButton", "page HybridWebPage"));
+
+            session.Do("back");
+            Open(session, "/changemaker/challenge3/34013", "ChallengeThreeLandingPage");
+            Assert.Contains("/web/changemaker/form3", Tap(session, "ChallengeButton", "/web/changemaker/form3"));
+            var terms = session.Server.Store.Locked(store => store.Collection(Sections2Area.Contents).OfType<JObject>().Single(c => (string)c["structureId"] == "34004"));
+            Assert.Matches(@"-\d{14}$", (string)terms["title"]);
+            Assert.Equal("true", (string)terms["fields"]["accepted"][0]);
         }
 
         [Fact]
