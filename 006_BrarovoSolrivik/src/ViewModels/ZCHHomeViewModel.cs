@@ -15,7 +15,8 @@ using Xamarin.Forms;
 namespace Brarovo.Solrivik.ViewModels
 {
     /// <summary>
-    /// The challenge home shown after the intro video: the landing and the list of challenges.
+    /// The challenge home shown after the intro video: the landing and the list of challenges; a
+    /// challenge opens its comments.
     /// </summary>
     public class ZCHHomeViewModel : BaseViewModel
     {
@@ -52,6 +53,8 @@ namespace Brarovo.Solrivik.ViewModels
 
         public ICommand RefreshCommand { get; }
 
+        public ICommand ChallengeTappedCommand { get; }
+
         /// <summary>
         /// Without a landing from the video page, the landing is loaded here too.
         /// </summary>
@@ -59,6 +62,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             LogoNavigationBar = RouterUtils.GetGraphQLUrlImage(ConfigurationFacade.Configuration.ZCH["imageNavigationBar"].ToString());
             RefreshCommand = new Command(() => RefreshAsync().ConfigureAwait(false));
+            ChallengeTappedCommand = new Command<ZCHChallengeItem>(challenge => Navigation.PushAsync(new Pages.ZCHCommentsPage { BindingContext = new ZCHCommentsViewModel(challenge) }).ConfigureAwait(false));
             InitializeAsync().ConfigureAwait(false);
         }
 

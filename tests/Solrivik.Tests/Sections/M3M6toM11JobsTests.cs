@@ -146,6 +146,7 @@ namespace Solrivik.Tests.Sections
             using var session = SignedIn();
             Assert.Contains("Zero challenge", Open(session, "/zarachallenge", "ZCHVideoPage"));
             Assert.Contains("Bike to work", Tap(session, "ContinueButton", "page ZCHHomePage"));
+            Assert.Contains("label: Ana Lopez | label: Day 3 and going strong", Tap(session, "No plastic week", "Day 3 and going strong"));
 
             Open(session, "/zaradearteam/instants/post/33650", "ZDTPostDetailPage");
             Tap(session, "Reply", "page ZDTPostDetailPage");

@@ -1,0 +1,13 @@
+using Xamarin.Forms.Xaml;
+
+namespace Brarovo.Solrivik.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ZCHCommentsPage : ZCHCommentsPageXaml
+    {
+        public ZCHCommentsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
