@@ -134,6 +134,8 @@ namespace Solrivik.Tests.Sections
         {
             using var session = SignedIn();
             Assert.Contains("A stay in Lisbon", Open(session, "/zhtaqc", "ZHStayPage"));
+            Assert.Contains("ZHStayArticlesFlowListView: 1 rows", session.ShowWhen("A stay in Lisbon"));
+            Assert.DoesNotContain("A stay in Lisbon", Tap(session, "Hotels", "Hotel suites we love"));
             Assert.Contains("Thirty days, free of charge", Tap(session, "Customer care", "page ZHCustomerCarePage"));
             Assert.Contains("Linen season", Tap(session, "Trends", "page ZHTrendsPage"));
 
@@ -150,6 +152,7 @@ namespace Solrivik.Tests.Sections
             using var session = SignedIn();
             Assert.Contains("Zero challenge", Open(session, "/zarachallenge", "ZCHVideoPage"));
             Assert.Contains("Bike to work", Tap(session, "ContinueButton", "page ZCHHomePage"));
+            Assert.Contains("label: Ana Lopez | label: Day 3 and going strong", Tap(session, "No plastic week", "Day 3 and going strong"));
 
             Open(session, "/zaradearteam/instants/post/33650", "ZDTPostDetailPage");
             Tap(session, "Reply", "page ZDTPostDetailPage");
@@ -162,6 +165,13 @@ namespace Solrivik.Tests.Sections
             Assert.Contains("Challenge three", session.ShowWhen("Challenge two"));
             Assert.Contains("What to do and why", Tap(session, "Challenge two", "page ChallengeTwoLandingPage"));
             Assert.Contains("/web/changemaker/form2", Tap(session, "ChallengeButton", "page HybridWebPage"));
+
+            session.Do("back");
+            Open(session, "/changemaker/challenge3/34013", "ChallengeThreeLandingPage");
+            Assert.Contains("/web/changemaker/form3", Tap(session, "ChallengeButton", "/web/changemaker/form3"));
+            var terms = session.Server.Store.Locked(store => store.Collection(Sections2Area.Contents).OfType<JObject>().Single(c => (string)c["structureId"] == "34004"));
+            Assert.Matches(@"-\d{14}$", (string)terms["title"]);
+            Assert.Equal("true", (string)terms["fields"]["accepted"][0]);
         }
 
         [Fact]
