@@ -185,7 +185,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 {
                     ISFeedDetailPage feedDetailPage = new ISFeedDetailPage
                     {
-                        BindingContext = new ISFeedDetailViewModel(feedItem, false)
+                        BindingContext = new ISFeedDetailViewModel(feedItem.IdFeed)
                     };
                     await this.PushAsync(feedDetailPage);
                 }
