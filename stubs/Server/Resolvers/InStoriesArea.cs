@@ -502,7 +502,7 @@ namespace Solrivik.Server
         static void Words(Call call, JObject item, string text, string contentId)
         {
             var tags = Regex.Matches(text ?? "", @"#([\p{L}\p{N}_]+)").Select(m => m.Groups[1].Value.ToLowerInvariant()).Distinct().Select(name =>
-                Id(Tags(call.Store).FirstOrDefault(t => Json.Str(t["name"]) == name) ?? call.Store.Add(TagsName, new JObject { ["id"] = "is-tag-" + call.Store.NextId(TagsName), ["name"] = name, ["followers"] = new JArray() })));
+                Id(Tags(call.Store).FirstOrDefault(t => Json.Str(t["name"]) == name) ?? call.Store.Add(TagsName, new JObject { ["id"] = "is-tag-" + (Tags(call.Store).Count() + 1), ["name"] = name, ["followers"] = new JArray() })));
             item["tagIds"] = new JArray(tags.ToList());
             var before = (item["notifiedUserIds"] as JArray ?? new JArray()).Select(Json.Str).ToList();
             var mentioned = Regex.Matches(text ?? "", @"@([\w.\-]+)").Select(m => AllUsers(call.Store).FirstOrDefault(u => Json.Str(u["username"]) == m.Groups[1].Value)).Where(u => u != null).Select(Id).Distinct().ToList();
