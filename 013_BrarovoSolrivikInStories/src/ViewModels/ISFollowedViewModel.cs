@@ -202,6 +202,10 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                     // the call throws.
                     userItem.FollowingRequestSent();
                     await followService.FollowAsync(new FollowRequest(userItem.IdGecoUser));
+                    // As on the profile: the real state (following, or pending for a private user)
+                    // comes back from the reload, once the server has applied the follow.
+                    await TaskUtils.WaitForServerUpdatesData();
+                    userItem.Reload(await DependencyService.Get<IGecoUserService>().GetGecoUserAsync(new GecoUserRequest(userItem.IdGecoUser), true));
                     IsBusy = false;
                 }
             }

@@ -186,9 +186,13 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 if (!IsBusy)
                 {
                     IsBusy = true;
-                    // The item is marked before the request and stays marked if the request fails.
+                    // The item is marked before the request.
                     userItem.FollowingRequestSent();
                     await followService.FollowAsync(new FollowRequest(userItem.IdGecoUser));
+                    // As on the profile: the real state (following, or pending for a private user)
+                    // comes back from the reload, once the server has applied the follow.
+                    await TaskUtils.WaitForServerUpdatesData();
+                    userItem.Reload(await DependencyService.Get<IGecoUserService>().GetGecoUserAsync(new GecoUserRequest(userItem.IdGecoUser), true));
                     IsBusy = false;
                 }
             }

@@ -27,6 +27,7 @@ namespace Brarovo.Solrivik.InStories.Service.Request
                               firstName
                               middleName
                               lastName
+                              followingState
                               myFollow {
                                 id
                                 validated
