@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.InStories.ContentViews;
 using Brarovo.Solrivik.InStories.Model;
 using Xamarin.Forms;
@@ -40,10 +41,13 @@ namespace Brarovo.Solrivik.InStories.Pages
         }
 
         /// <summary>
-        /// The selected tab's text and underline are highlighted.
+        /// The selected tab's text and underline are highlighted. The All tab binds the list again:
+        /// the Requests trigger, on leaving, puts back the list it replaced, not its binding.
         /// </summary>
         private void SelectTab(bool allTab)
         {
+            if (allTab)
+                NotificationListView.SetBinding(FlowListView.FlowItemsSourceProperty, "AllNotificationItems");
             textTabAll.SetDynamicResource(Label.TextColorProperty, allTab ? "SecondaryColor" : "GrayColor");
             textTabRequests.SetDynamicResource(Label.TextColorProperty, allTab ? "GrayColor" : "SecondaryColor");
             gridTabAll.Children.OfType<BoxView>().Last().Opacity = allTab ? OPTION_BORDER_OPACITY_SELECTED : OPTION_BORDER_OPACITY_DEFEULT;
