@@ -5,6 +5,8 @@ using Brarovo.Solrivik.Comun.Enums;
 using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.InStories.Factory;
+using Brarovo.Solrivik.InStories.Pages;
 using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.Pages;
 using Brarovo.Solrivik.Service.Model;
@@ -94,6 +96,10 @@ namespace Brarovo.Solrivik.Factory
                     case RoutesConstants.INSTORIES_SHARE_IMAGE_ROUTE:
                         pageType = InStoriesPageType.FILTER_PHOTO;
                         break;
+                    case RoutesConstants.INSTORIES_HASHTAG_FEED_ROUTE:
+                    case RoutesConstants.INSTORIES_EXPORT_DATA_ROUTE:
+                    case RoutesConstants.INSTORIES_ACCEPTED_LEGAL_ADVICES_ROUTE:
+                        return OpenAsync(OpenInStoriesPageAsync(navigationProperties.Title, route.Split('?', '&')[0]));
                 }
                 return OpenAsync(Facades.Get<IPageService>().OpenInStoriesAsync(pageType, navigationProperties.Title, route, false, param));
             }
@@ -164,6 +170,16 @@ namespace Brarovo.Solrivik.Factory
         {
             await openArea;
             return true;
+        }
+
+        /// <summary>
+        /// A page of InStories that is no tab (hashtag, export data, accepted legal advices): the
+        /// feed, then the page of the route pushed on it, as the settings menu pushes them.
+        /// </summary>
+        static async Task OpenInStoriesPageAsync(string title, string route)
+        {
+            await Facades.Get<IPageService>().OpenInStoriesAsync(InStoriesPageType.FEED, title, route);
+            await ((NavigationPage)ISRootPage.CurrentRootPage.BindingContext.CurrentPage).PushAsync(await InStoriesPageFactory.CreateFromRoute(route, title, route));
         }
 
         /// <summary>
