@@ -52,7 +52,7 @@ namespace Solrivik.Tests.InStories
             var screen = See(session, "page ISFeedPage");
             Assert.Contains("13 rows", screen);
             Assert.DoesNotContain("Private life", screen);
-            Assert.Contains("FeedAuthor: instories.team | label FeedOptions: … | image FeedImage: http://127.0.0.1", screen);
+            Assert.Contains("FeedAuthor: instories_team | label FeedOptions: … | image FeedImage: http://127.0.0.1", screen);
             session.Do("tap ic_likeZDT.png");
             Assert.Contains("ic_like_red2.png | label FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips", See(session, "FeedLikes: 2 | image: ic_comment.png | label FeedComments: 0 | label FeedCaption: Tips"));
             // Pulled down, the feed is read again: a post edited meanwhile shows its new caption.
@@ -72,14 +72,14 @@ namespace Solrivik.Tests.InStories
             using var session = Open();
             See(session, "page ISFeedPage");
             session.Do("tap ic_comment.png#13");
-            Assert.Contains("Looks great @laura.g", See(session, "page ISFeedDetailPage"));
-            session.Do("type EditorComment Great shot @marco.r #coffee");
+            Assert.Contains("Looks great @laura_g", See(session, "page ISFeedDetailPage"));
+            session.Do("type EditorComment Great shot @marco_r #coffee");
             session.Do("tap SendLabel");
             See(session, "CommentsLabel: 3");
             session.Do("tap Reply#2");
-            session.Do("type EditorComment @marco.r agreed");
+            session.Do("type EditorComment @marco_r agreed");
             session.Do("tap SendLabel");
-            Assert.Contains("label: @marco.r agreed", See(session, "@marco.r agreed"));
+            Assert.Contains("label: @marco_r agreed", See(session, "@marco_r agreed"));
             session.Do("tap Report#2");
             See(session, "page ISCommentReportPage");
             session.Do("type ReportComment Offensive");
@@ -131,9 +131,9 @@ namespace Solrivik.Tests.InStories
             session.Do("tap OK");
             session.Do("tap FeedOptions#5");
             session.Do("tap Edit");
-            session.Do("type EditorComment Edited with @laura.g #coffee");
+            session.Do("type EditorComment Edited with @laura_g #coffee");
             session.Do("tap ic_checkbox_checked.png");
-            See(session, "FeedCaption: Edited with @laura.g #coffee");
+            See(session, "FeedCaption: Edited with @laura_g #coffee");
             session.Do("tap FeedOptions#5");
             session.Do("tap Delete");
             See(session, "popup ISPopupPage");
@@ -159,9 +159,9 @@ namespace Solrivik.Tests.InStories
             session.Do("tap (StreamImageSource)#3"); // the Vintage thumbnail: the filter is tapped on its image
             session.Do("tap ic_next_black.png");
             See(session, "page ISPublishCommentPhotoPage");
-            session.Do("type \"Write a caption\" Breakfast with @marco.r #coffee");
+            session.Do("type \"Write a caption\" Breakfast with @marco_r #coffee");
             session.Do("tap PUBLISH");
-            Assert.Contains("FeedAuthor: demo", See(session, "FeedCaption: Breakfast with @marco.r #coffee"));
+            Assert.Contains("FeedAuthor: demo", See(session, "FeedCaption: Breakfast with @marco_r #coffee"));
             session.Do("tap profileButton");
             Assert.Contains("PublicationsCountLabel: 2", See(session, "PublicationsCountLabel: 2"));
             session.Do("open inetapp://open?url=/instories/shareImage/file://" + Path.Combine(session.Phone.DataFolder, "DCIM", "IMG_0001.png"));
