@@ -85,6 +85,10 @@ namespace Solrivik.Tests.InStories
             session.Do("type ReportComment Offensive");
             session.Do("tap Send");
             See(session, "Thank you for your report.");
+            session.Do("open inetapp://open?url=/instories/hashtag/coffee");
+            See(session, "label: #coffee");
+            session.Do("tap ImageLeft");
+            Assert.Contains("AuthorLabel: laura_g", See(session, "CaptionLabel: Friday #coffee"));
         }
 
         // The rule I3/I6 rest on: a text with a forbidden word is refused with its code (1200), nothing is added.
@@ -159,9 +163,14 @@ namespace Solrivik.Tests.InStories
             session.Do("tap (StreamImageSource)#3"); // the Vintage thumbnail: the filter is tapped on its image
             session.Do("tap ic_next_black.png");
             See(session, "page ISPublishCommentPhotoPage");
-            session.Do("type \"Write a caption\" Breakfast with @marco_r #coffee");
+            session.Do("type \"Write a caption\" Breakfast with @marco_r #volunteering");
             session.Do("tap PUBLISH");
-            Assert.Contains("FeedAuthor: demo", See(session, "FeedCaption: Breakfast with @marco_r #coffee"));
+            Assert.Contains("FeedAuthor: demo", See(session, "FeedCaption: Breakfast with @marco_r #volunteering"));
+            session.Do("tap #volunteering");
+            Assert.Contains("label: #volunteering", See(session, "page ISHashtagPage"));
+            session.Do("back");
+            session.Do("tap @marco_r");
+            See(session, "FullNameLabel: Marco Rossi");
             session.Do("tap profileButton");
             Assert.Contains("PublicationsCountLabel: 2", See(session, "PublicationsCountLabel: 2"));
             session.Do("open inetapp://open?url=/instories/shareImage/file://" + Path.Combine(session.Phone.DataFolder, "DCIM", "IMG_0001.png"));
@@ -217,6 +226,11 @@ namespace Solrivik.Tests.InStories
             session.Do("tap UnFollowButton");
             session.Do("tap ActionButton");
             Assert.Contains("FollowersCountLabel: 0", See(session, "FollowButton: Follow"));
+            session.Do("tap profileButton");
+            session.Do("tap FollowersCountLabel");
+            Assert.Contains("laura_g | button: Following", See(session, "marco_r | button: Follow"));
+            session.Do("tap Follow");
+            See(session, "marco_r | button: Following");
         }
 
         // The rule I8/I9 rest on: following a private profile is a request, its posts stay hidden until it is accepted.
@@ -249,6 +263,9 @@ namespace Solrivik.Tests.InStories
             See(session, "wants to follow you. | button: Accept");
             session.Do("tap Accept");
             See(session, "wants to follow you. | button: Follow");
+            session.Do("tap All");
+            session.Do("swipe down Laura Gomez");
+            Assert.DoesNotContain("wants to follow you.", See(session, "Ana Perez | label Description: started following you."));
         }
 
         [Fact]
