@@ -27,8 +27,9 @@ namespace Brarovo.Solrivik
 {
     /// <summary>
     /// The INET application. The constructor registers the app's services and loads the
-    /// configuration of the stored environment and the culture; OnStart checks the app status and
-    /// then shows the login or, signed in, the home, and opens the URL the app was started with.
+    /// configuration of the stored environment and the culture; OnStart merges the server's
+    /// configuration into it, checks the app status and then shows the login or, signed in, the
+    /// home, and opens the URL the app was started with.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : Application
@@ -84,6 +85,7 @@ namespace Brarovo.Solrivik
                 InitializeAnalytics(null);
             }
 
+            await DependencyService.Get<IConfigurationService>().UpdateConfigurationAsync();
             await CheckAppStatusAndStartAsync();
         }
 

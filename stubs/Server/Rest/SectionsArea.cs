@@ -4,7 +4,8 @@
 // - The portal's article index is one: at start the items of data/sections-articles.json join the store
 //   collection "articles", the one LiferayArea's get-articles-list (brarovojournalarticlesindex) answers from.
 // - brarovojournalarticles/get-article: any article by articleId (infographic, custom template, facility,
-//   video, solidarity intro...), in the request's language; get-article-paginated-comments: the same with the
+//   video, solidarity intro...), in the request's language (to a caller not signed in as well when the article says
+//   "guest": true: the app's configuration in data/articles.json); get-article-paginated-comments: the same with the
 //   caller's rating (haVotado, totalScore) and the comment count.
 // - brarovojournalarticles/get-articles-list (documents): the articles of classTypeId/tagId/categoryId
 //   (0: any), items start..end-1.
@@ -100,7 +101,15 @@ namespace Solrivik.Server
 
             Documents(app);
 
-            Get(app, Journal + "/get-article", (http, args, user) => Localized(Article(http, args), Json.Str(args["language"])));
+            Get(app, Journal + "/get-article", (http, args, user) =>
+            {
+                var article = Article(http, args);
+                if (user == null && Json.Bool(article["guest"]) != true)
+                {
+                    http.Caller().RequireUser();
+                }
+                return Localized(article, Json.Str(args["language"]));
+            }, guest: true);
 
             Get(app, Journal + "/get-article-paginated-comments", (http, args, user) =>
             {
@@ -299,11 +308,12 @@ namespace Solrivik.Server
             public int Status { get; }
         }
 
-        private static void Get(IEndpointRouteBuilder app, string path, Func<HttpContext, JObject, JObject, JToken> answer)
+        // With guest, a caller not signed in is answered too (its user is null).
+        private static void Get(IEndpointRouteBuilder app, string path, Func<HttpContext, JObject, JObject, JToken> answer, bool guest = false)
         {
             app.MapGet(path, async (HttpContext http) =>
             {
-                var user = http.Caller().RequireUser();
+                var user = guest ? http.Caller().User : http.Caller().RequireUser();
                 var args = await Rest.Args(http);
                 // Parameter names are matched ignoring the case of their first letter (012 FacilityDetailFilter sends "ArticleId").
                 foreach (var property in args.Properties().Where(p => char.IsUpper(p.Name[0])).ToList())

@@ -5,13 +5,16 @@ namespace Solrivik.Tests.Start
     // Jobs S1, S2 and S5 (JOBS.md), each as a user runs it on the phone against the server.
     public class StartJobsTests
     {
-        // S1: the app checks its status and shows the login; signed in, the URL it was started with opens.
+        // S1: the app merges the server's configuration, checks its status and shows the login (its legal conditions
+        // are the configuration's); signed in, the URL it was started with opens.
         [Fact]
         public void S1()
         {
             using var session = PhoneSession.Start("inetapp://open?url=/profile");
 
             Assert.Contains("page LoginPage", session.ShowWhen("page LoginPage"));
+            session.Do("tap LinkLabel");
+            Assert.Contains("/documents/inet/legal-conditions-2024", session.ShowWhen("opened: "));
 
             session.SignIn("demo", "demo1234");
             session.ShowAfterSignIn("ProfilePage");
