@@ -291,8 +291,8 @@ namespace Brarovo.Solrivik
                 Title = scheme.WebTitle,
                 OrientationIsUnlocked = scheme.AllowRotation,
                 PinIsRequired = scheme.PinIsRequired,
-                IsInternalWebview = !scheme.IsAppRoute,
-                IsExternalWebview = false
+                IsInternalWebview = !scheme.IsAppRoute && !scheme.IsExternal,
+                IsExternalWebview = scheme.IsExternal
             });
         }
 

@@ -37,6 +37,10 @@ namespace Brarovo.Solrivik.Model
             get; private set;
         }
 
+        public bool IsExternal {
+            get; private set;
+        }
+
         public string Url {
             get; private set;
         }
@@ -70,7 +74,8 @@ namespace Brarovo.Solrivik.Model
             Url = parsedUrl;
             IsValid = true;
 			// The first '&' segment is the target and is skipped. The rest are options. Example:
-			// "/news&title=Home&auth=true" gives Url "/news", WebTitle "Home", PinIsRequired true.
+			// "/news&title=Home&auth=true" gives Url "/news", WebTitle "Home", PinIsRequired true;
+			// "&external=true" opens the link outside the app (as NavigationPropertiesUtils reads it).
 			var arrayOfProperties = parsedUrl.Split('&');
             foreach (string property in arrayOfProperties.SubArray(1, arrayOfProperties.Length-1))
             {
@@ -91,6 +96,10 @@ namespace Brarovo.Solrivik.Model
                             break;
                         case "auth":
                             PinIsRequired = keyValue[1].Equals("true");
+                            Url = Url.Replace("&"+keyValue[0]+"="+keyValue[1], "");
+                            break;
+                        case "external":
+                            IsExternal = keyValue[1].Equals("true");
                             Url = Url.Replace("&"+keyValue[0]+"="+keyValue[1], "");
                             break;
                     }

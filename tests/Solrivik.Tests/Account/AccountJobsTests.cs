@@ -172,6 +172,9 @@ namespace Solrivik.Tests.Account
 
             session.Do("push {\"route\": \"/language\"}");
             Assert.Contains("page LanguagePage", session.ShowWhen("page LanguagePage"));
+
+            session.Do("open inetapp://open?url=https://www.example.org/x&external=true");
+            Assert.Contains("opened: https://www.example.org/x", session.ShowWhen("opened: "));
         }
 
         [Fact]
