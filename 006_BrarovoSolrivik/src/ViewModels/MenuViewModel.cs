@@ -80,6 +80,12 @@ namespace Brarovo.Solrivik.ViewModels
                 {
                     listaFav = PreferencesServiceFacade.GetKey<IList<long>>(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_USER_FAVORITES);
 
+                    // The stored favourites take their slots (1 to 4) as positions, the other items 0.
+                    foreach (var item in InetGlobals.Menu)
+                    {
+                        item.Position = listaFav.IndexOf(item.Id) + 1;
+                    }
+
                     foreach (var itemId in listaFav)
                     {
                         // An id with no matching entry yields null, which is still added to the

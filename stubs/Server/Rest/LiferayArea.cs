@@ -2,7 +2,8 @@
 // general.inetmobileKey + domain + general.liferay). get-all-layouts (012 MenuService: the main menu
 // under menu.layoutId, the profile menu under menu.profileLayoutId) answers every layout below
 // parentLayoutId, level by level, each level by "position", from the store collection
-// data/layouts.json. A layout with "countries" is shown in those countries only; "name" and "title"
+// data/layouts.json (006 MenuViewModel reads a main menu item's "position" as its favourite slot:
+// 1 to 4, or 0 for none). A layout with "countries" is shown in those countries only; "name" and "title"
 // may hold one text per language ({"es": ..., "en": ...}), answered in the request's language.
 // get-articles-list (012 ArticleService.GetListArticlesAsync, e.g. the home carousel) answers the
 // articles of data/articles.json of the request's classTypeId, categoryId (0: any), tagId (0: any), country
