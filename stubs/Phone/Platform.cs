@@ -1,13 +1,17 @@
 // Stand-in for the Android phone: the Xamarin.Forms platform (what Forms.Init sets up on Android, as the Android
-// head's Services/MockForms.cs does): device info, platform services on the phone's main thread, system resources.
+// head's Services/MockForms.cs does): device info, platform services on the phone's main thread, system resources,
+// the store of Application.Properties.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -24,6 +28,7 @@ namespace Solrivik.Phone
             Device.PlatformServices = new PhonePlatformServices(phone);
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
+            DependencyService.Register<IDeserializer, PhoneDeserializer>();
         }
 
         sealed class PhoneDeviceInfo : DeviceInfo
@@ -116,6 +121,38 @@ namespace Solrivik.Phone
             }
         }
 
+        // Application.Properties, kept as Android's Forms platform keeps them: a binary XML dictionary in the app's private
+        // storage (PropertyStore.forms, here <phone data>/isolated).
+        sealed class PhoneDeserializer : IDeserializer
+        {
+            static string File => Path.Combine(Phone.DataFolderNow, "isolated", "PropertyStore.forms");
+
+            public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+            {
+                if (!System.IO.File.Exists(File))
+                {
+                    return Task.FromResult<IDictionary<string, object>>(null);
+                }
+                using (var stream = System.IO.File.OpenRead(File))
+                using (var reader = XmlDictionaryReader.CreateBinaryReader(stream, XmlDictionaryReaderQuotas.Max))
+                {
+                    var serializer = new DataContractSerializer(typeof(Dictionary<string, object>));
+                    return Task.FromResult((IDictionary<string, object>)serializer.ReadObject(reader));
+                }
+            }
+
+            public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(File));
+                using (var stream = System.IO.File.Create(File))
+                using (var writer = XmlDictionaryWriter.CreateBinaryWriter(stream))
+                {
+                    new DataContractSerializer(typeof(Dictionary<string, object>)).WriteObject(writer, properties);
+                }
+                return Task.CompletedTask;
+            }
+        }
+
         sealed class PhoneIsolatedStorage : IIsolatedStorageFile
         {
             static string Full(string path)
@@ -144,18 +181,33 @@ namespace Solrivik.Phone
                 Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
-        // There is no screen to animate on: every animation jumps to its end at once.
+        // There is no screen to animate on: every animation jumps to its end at once; one started while others end (an
+        // animation that repeats from its finished callback) ends on the next turn of the main loop, as a frame later.
         sealed class PhoneTicker : Ticker
         {
-            public override bool SystemEnabled => false;
+            bool enabled;
+
+            public override bool SystemEnabled => true;
 
             protected override void EnableTimer()
             {
+                enabled = true;
                 SendFinish();
+                if (enabled)
+                {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        if (enabled)
+                        {
+                            EnableTimer();
+                        }
+                    });
+                }
             }
 
             protected override void DisableTimer()
             {
+                enabled = false;
             }
         }
     }
