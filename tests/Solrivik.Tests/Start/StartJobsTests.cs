@@ -36,7 +36,7 @@ namespace Solrivik.Tests.Start
         }
 
         // S5: the home shows the menu the server gives for the user (hidden items left out); an item opens its page,
-        // back returns to the home.
+        // back returns to the home; a tile dropped on a favourite's slot trades places with it.
         [Fact]
         public void S5()
         {
@@ -54,6 +54,11 @@ namespace Solrivik.Tests.Start
 
             session.Do("back");
             Assert.Contains("page HomePage", session.ShowWhen("page HomePage"));
+
+            menu = session.OpenMenu();
+            session.Do("drag WESHARE NEWS");
+            var dropped = session.Do("show");
+            Assert.NotEqual(menu.IndexOf("label: NEWS") < menu.IndexOf("label: WESHARE"), dropped.IndexOf("label: NEWS") < dropped.IndexOf("label: WESHARE"));
         }
     }
 }
