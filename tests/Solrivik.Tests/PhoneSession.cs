@@ -149,6 +149,8 @@ namespace Solrivik.Tests
             Facades.Rebind();
             var fields = BindingFlags.NonPublic | BindingFlags.Static;
             typeof(GarroRia.Plugin.PushNotification.PushManager).GetField("instance", fields).SetValue(null, null);
+            // A new process has no messaging-center subscribers: the last session's pages and view models stay behind otherwise.
+            typeof(Xamarin.Forms.MessagingCenter).GetMethod("ClearSubscribers", fields).Invoke(null, null);
             var cache = (Dictionary<string, string>)typeof(CredentialsService).GetField("values", fields).GetValue(null);
             lock (typeof(CredentialsService).GetField("locker", fields).GetValue(null))
             {
