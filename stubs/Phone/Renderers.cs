@@ -1,8 +1,8 @@
 // Stand-in for the Android head's renderers where they answer the app's messages (011 Renderers/*): the camera
 // view's shutter (CameraViewRenderer: "TakePhotoEvent" -> the photo taken, here the file `pick <file>` gives) and
 // the cropper (CropperViewRenderer: "CropImageEvent" -> the cropped picture, here the whole picture at FilePath),
-// and, from the view's first drawing on, the crop view (CropViewRenderer: CroppedImage -> the crop in ImageAsBytes)
-// and the map (ExtendedMapRenderer: map ready, region changed).
+// and, from the view's first drawing on, the crop view (CropViewRenderer: CroppedImage -> the crop in ImageAsBytes),
+// the map (ExtendedMapRenderer: map ready, region changed) and the HTML text (HtmlLabelRendererContent: text built).
 using System.IO;
 using Brarovo.Solrivik.Comun.Controls;
 using Xamarin.Forms;
@@ -55,6 +55,23 @@ namespace Solrivik.Phone
                             }
                         };
                     });
+                    break;
+                case HtmlLabelContent html:
+                    // HtmlLabelRendererContent.CreateAttributedString: once drawn and after each change of Text, Color or
+                    // ColorLinks, the text (when there is one) is built, then OnHtmlCreationFinished.
+                    if (html.Text != null)
+                    {
+                        html.RaiseOnHtmlCreationFinished();
+                    }
+                    html.PropertyChanged += (sender, e) =>
+                    {
+                        if (html.Text != null && (e.PropertyName == Label.TextProperty.PropertyName
+                            || e.PropertyName == HtmlLabelContent.ColorProperty.PropertyName
+                            || e.PropertyName == HtmlLabelContent.ColorLinksProperty.PropertyName))
+                        {
+                            html.RaiseOnHtmlCreationFinished();
+                        }
+                    };
                     break;
             }
         }
