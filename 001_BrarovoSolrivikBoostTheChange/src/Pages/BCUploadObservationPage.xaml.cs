@@ -30,6 +30,7 @@ public partial class BCUploadObservationPage : BCUploadObservationPageXaml
         BindingContext.PropertyChanged += IsPublishingPropertyChanged;
 
         MessagingCenter.Subscribe<ObservationBaseItem>(this, "MESSAGING_CENTER_BOOST_THE_CHANGE_VIEW_MORE", BindingContext.SeeMore);
+        MessagingCenter.Subscribe<ObservationBaseItem>(this, "MESSAGING_CENTER_BOOST_THE_CHANGE_OBSERVATION_SELECTED", BindingContext.SelectObservation);
     }
 
     // This is a particular behavior of this page. Will remove all translations when page is close
@@ -39,6 +40,7 @@ public partial class BCUploadObservationPage : BCUploadObservationPageXaml
         BindingContext.PropertyChanged -= IsPublishingPropertyChanged;
         
         MessagingCenter.Unsubscribe<ObservationBaseItem>(this, "MESSAGING_CENTER_BOOST_THE_CHANGE_VIEW_MORE");
+        MessagingCenter.Unsubscribe<ObservationBaseItem>(this, "MESSAGING_CENTER_BOOST_THE_CHANGE_OBSERVATION_SELECTED");
 
         // The collection may be null if the page is left before data loaded; only the two known
         // card types carry translations, other items are left as they are.

@@ -32,7 +32,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             // create page for the same category.
             Navigation.PushAsync(new BCCreateObservationPage(false)
             {
-                BindingContext = new BCCreateObservationViewModel(item, null, false)
+                BindingContext = new BCCreateObservationViewModel(new CategoryItem(item), null, false)
             });
         }
 

@@ -66,10 +66,6 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             ContinueCommand = new Command(ContinueCommandHandler);
             LoadMoreObservationsCommand = new Command(LoadMoreObservationsCommandHandler);
 
-            // Unsubscribing first keeps a re-created view model from stacking a second handler.
-            MessagingCenter.Unsubscribe<ObservationBaseItem>(this, "MESSAGING_CENTER_BOOST_THE_CHANGE_OBSERVATION_SELECTED");
-            MessagingCenter.Subscribe<ObservationBaseItem>(this, "MESSAGING_CENTER_BOOST_THE_CHANGE_OBSERVATION_SELECTED", SelectObservation);
-
             LoadObservations();
         }
 
@@ -112,7 +108,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
         /// <summary>
         /// A radio button chooses its group; choosing the chosen one again clears the choice.
         /// </summary>
-        private void SelectObservation(ObservationBaseItem observation)
+        public void SelectObservation(ObservationBaseItem observation)
         {
             if (observation == null || ObservationPageItem == null)
             {

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brarovo.Solrivik.BoostTheChange.Service.Model;
 using Brarovo.Solrivik.BoostTheChange.Service.Request;
+using Brarovo.Solrivik.Comun.Exceptions;
+using Brarovo.Solrivik.Comun.Model;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using ServiceConfiguration = Brarovo.Solrivik.Comun.Services.ServiceConfiguration;
@@ -37,7 +39,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
             var fileName = $"MediaFile_{1}_{GenericUtils.GetTimestampUnix()}{MimeType.GetExtensionByMimeType(mediaTypeHeaderValue)}";
             mediaParts.Add(new MediaPart($"{NAME_VAR_MEDIAPART}{1}.id", fileName, mediaData, mediaTypeHeaderValue));
             // A multipart upload, prefixed so creations are told apart from editions.
-            return new ContentPublishResponse(await PostAsync<PostContent>(request, CONTENT_NODE, mediaParts, NAME_PUBLISH, serviceConfiguration));
+            return await ToPublishResponseAsync(PostAsync<PostContent>(request, CONTENT_NODE, mediaParts, NAME_PUBLISH, serviceConfiguration));
         }
 
         public async Task<ContentPublishResponse> AddEditObservationAsync(EditObservationRequest request, byte[] mediaData, string mediaTypeHeaderValue, ServiceConfiguration serviceConfiguration)
@@ -45,18 +47,34 @@ namespace Brarovo.Solrivik.BoostTheChange.Service.Services
             IList<MediaPart> mediaParts = new List<MediaPart>();
             var fileName = $"MediaFile_{1}_{GenericUtils.GetTimestampUnix()}{MimeType.GetExtensionByMimeType(mediaTypeHeaderValue)}";
             mediaParts.Add(new MediaPart($"{NAME_VAR_MEDIAPART}{1}.id", fileName, mediaData, mediaTypeHeaderValue));
-            return new ContentPublishResponse(await PostAsync<PostContent>(request, CONTENT_NODE, mediaParts, NAME_PUBLISH_EDITION, serviceConfiguration));
+            return await ToPublishResponseAsync(PostAsync<PostContent>(request, CONTENT_NODE, mediaParts, NAME_PUBLISH_EDITION, serviceConfiguration));
         }
 
         public async Task<ContentPublishResponse> AddCreateIdeaAsync(BCCreateIdeaRequest request, ServiceConfiguration serviceConfiguration)
         {
             // Ideas carry no media, so a plain GraphQL post is enough.
-            return new ContentPublishResponse(await PostGraphQLAsync<PostContent>(request, CONTENT_NODE, serviceConfiguration));
+            return await ToPublishResponseAsync(PostGraphQLAsync<PostContent>(request, CONTENT_NODE, serviceConfiguration));
         }
         
         public async Task<ContentPublishResponse> AddEditIdeaAsync(BCEditIdeaRequest request, ServiceConfiguration serviceConfiguration)
         {
-            return new ContentPublishResponse(await PostGraphQLAsync<PostContent>(request, CONTENT_NODE, serviceConfiguration));
+            return await ToPublishResponseAsync(PostGraphQLAsync<PostContent>(request, CONTENT_NODE, serviceConfiguration));
+        }
+
+        /// <summary>
+        /// A refusal of the server (a coded error, e.g. 1200 for forbidden words) becomes a failed
+        /// result.
+        /// </summary>
+        private async Task<ContentPublishResponse> ToPublishResponseAsync(Task<IGraphQLResponse<PostContent>> call)
+        {
+            try
+            {
+                return new ContentPublishResponse(await call);
+            }
+            catch (BackendException backendException)
+            {
+                return new ContentPublishResponse(backendException);
+            }
         }
 
         public async Task<Tags> PublishTagAsync(TagContentRequest request, ServiceConfiguration serviceConfiguration)

@@ -186,6 +186,23 @@ namespace Solrivik.Tests.BoostTheChange
             var observation = Last(session, "boostthechange-contents");
             Assert.Equal("The changing room has no mirror", Text(observation, "description"));
             Assert.Contains(observation["tagIds"], t => ((string)t).StartsWith("boostthechange."));
+
+            // A second observation starts with no subcategory chosen, joins a similar group, and a refused text says so.
+            session.Do("tap HomeTab");
+            session.Do("tap PlusButton");
+            session.Do("tap SPACES");
+            TakePhoto(session);
+            session.Do("type ExpandableEditor A stupid mirror");
+            session.Do("tap ButtonNext");
+            Assert.Contains("page BCCreateObservationPage", session.Do("show"));
+            session.Do("tap OFFICES");
+            session.Do("tap ButtonNext");
+            session.ShowWhen("page BCUploadObservationPage");
+            session.Do("tap ic_circle_bc_white");
+            session.Do("tap RightLabel");
+            session.ShowWhen("page BCJoinObservationUploadingPage");
+            session.Do("tap ButtonPublish");
+            Assert.Contains("The form could not be sent. Please try again.", session.ShowWhen("page BCPopupPage"));
         }
 
         [Fact]
@@ -243,6 +260,12 @@ namespace Solrivik.Tests.BoostTheChange
             session.Do("tap ic_options_bc_white");
             session.Do("tap EDIT IDEA");
             session.Do("tap Folding benches along the corridor");
+            session.Do("type Placeholder Folding stupid benches");
+            session.Do("tap SaveButton");
+            session.Do("tap UploadButton");
+            Assert.Contains("The form could not be sent. Please try again.", session.ShowWhen("page BCPopupPage"));
+            session.Do("tap CloseButton");
+            session.Do("tap Folding stupid benches");
             session.Do("type Placeholder Folding benches and two tables");
             session.Do("tap SaveButton");
             session.Do("tap UploadButton");
