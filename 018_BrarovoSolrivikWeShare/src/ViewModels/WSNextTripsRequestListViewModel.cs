@@ -231,11 +231,6 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
                         advertisement = await advertisementService.SendRejectRequest(item.AdvertisementId, config);
                         if (advertisement != null) {
                             UpdateRequestData(item, new NextTripRequestItem(advertisement));                            
-                            // On rejection the party's seats go back to the free count. This also
-                            // happens for a request that was still pending, although approving it
-                            // never took those seats.
-                            selectedCarItem.AvailableVacancies += item.NumberOfPeople;
-                            selectedCarItem.OccupiedVacancies -= item.NumberOfPeople;
                         } else {
                             await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.weshare_request_reject_error, TypePopupEnum.ERROR, false);
                         }

@@ -94,13 +94,13 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             // Email must be non-empty and pass the entry control's own validation. This requires
             // EmailFriendEntry to be assigned before Send runs, or a NullReferenceException is
             // thrown.
-            IsEmail = !Email.IsNullOrEmpty() &&
-                      EmailFriendEntry.Validate();
+            IsEmail = EmailFriendEntry.Validate() &&
+                      !Email.IsNullOrEmpty();
 
             // Both checks always run, even when the email fails, so both error flags are updated
             // in a single attempt.
-            IsComment = !Comment.IsNullOrEmpty() &&
-                        CommentEditor.Validate();
+            IsComment = CommentEditor.Validate() &&
+                        !Comment.IsNullOrEmpty();
             return IsEmail && IsComment;
         }
 

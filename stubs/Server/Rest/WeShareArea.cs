@@ -5,7 +5,8 @@
 // control or the downloader, when the file is WeShare's) and is tried before Tablon's. The app keeps one CSRF token
 // for both modules: every answer carries Tablon's (TablonArea.CsrfToken) and a POST/PUT/DELETE without it gets 403.
 // Store (seeds data/weshare-*.json):
-//   weshare-users            the WeShare profile of each sign-in name ("username"); made from users.json on first call
+//   weshare-users            the WeShare profile of each sign-in name ("username"); made from users.json on first call;
+//                            its "image" is the user's INET photo (updateUserPhoto)
 //   weshare-advertisements   trips (category weshare.carpoolingCategoryId) and activities (activityCategoryId) with
 //                            their additionalFields [{field {key, type}, data, options}], vacancies, expiryDate,
 //                            creationUser {id}; seats taken, free seats, "expired" and the caller's request "state"
@@ -211,11 +212,13 @@ namespace Solrivik.Server
             var name = Json.Str(user["username"]);
             if (store.Find("weshare-users", "username", name) is JObject me)
             {
+                me["image"] = Photo(store, me);
                 return me;
             }
             var country = Json.Str((user["countryIdList"] as JArray)?.FirstOrDefault()) ?? "ES";
             return store.Add("weshare-users", new JObject
             {
+                ["image"] = Photo(store, user),
                 ["username"] = name,
                 ["name"] = $"{user["firstName"]} {user["lastName"]}".Trim(),
                 ["firstName"] = user["firstName"],
@@ -227,6 +230,9 @@ namespace Solrivik.Server
         }
 
         static JObject User(Store store, JToken id) => store.Find("weshare-users", id);
+
+        /// <summary>WeShare users are employees: their image is the INET profile photo (updateUserPhoto).</summary>
+        static JToken Photo(Store store, JObject user) => (Users.Find(store, Json.Str(user?["username"]))?["photoMedia"] as JObject)?["url"];
 
         // ---- answers
 
@@ -243,7 +249,7 @@ namespace Solrivik.Server
             }
             var creator = User(store, ad["creationUser"]?["id"]);
             view["creationUser"] = creator?.DeepClone() ?? ad["creationUser"]?.DeepClone();
-            view["userImage"] = creator?["image"];
+            view["userImage"] = Photo(store, creator);
             var taken = Taken(store, ad);
             view["occupiedVacancies"] = taken;
             view["availablesVacancies"] = (Json.Int(ad["vacancies"]) ?? 0) - taken;
@@ -262,7 +268,7 @@ namespace Solrivik.Server
             var view = (JObject)book.DeepClone();
             var requester = User(store, book["userId"]);
             view["userName"] = requester?["name"];
-            view["userImage"] = requester?["image"];
+            view["userImage"] = Photo(store, requester);
             var ad = store.Find(Ads, book["advertisementId"]);
             view["advertisement"] = ad == null ? null : View(store, ad, me);
             return view;

@@ -63,6 +63,14 @@ namespace Solrivik.Tests.WeShare
 
             Assert.Contains("Your request has been sent.", session.ShowWhen("Your request has been sent."));
             Assert.Equal("PENDING", (string)Book(session, "5")["state"]);
+            session.Do("tap CloseButton");
+            session.Do("tap Demo User");
+            session.ShowWhen("DeleteRequestButton");
+            session.Do("tap DeleteRequestButton");
+            session.Do("tap REMOVE");
+
+            Assert.Contains("RequestTripButton", session.ShowWhen("RequestTripButton"));
+            Assert.Null(Book(session, "5"));
         }
 
         [Fact]
@@ -105,6 +113,12 @@ namespace Solrivik.Tests.WeShare
             using var session = Open("/weshare/sharecar/myarea", "WSNextTripsPage");
             session.Do("tap Thu 20 Jun, 08:00");
             session.ShowWhen("Luis Perez");
+            session.Do("tap ic_request_trip_denied_pending");
+            session.Do("wait");
+            session.Do("tap ic_close");
+            Assert.Contains("3/3 seats", session.ShowWhen("3/3 seats"));
+            session.Do("tap Thu 20 Jun, 08:00");
+            session.ShowWhen("Luis Perez");
             session.Do("tap ic_request_trip_accepted_pending");
             session.ShowWhen("ic_request_trip_accepted ");
             session.Do("tap ic_close");
@@ -126,6 +140,14 @@ namespace Solrivik.Tests.WeShare
 
             Assert.Contains("Your request has been sent.", session.ShowWhen("Your request has been sent."));
             Assert.Equal("6", (string)Book(session, "5")["advertisementId"]);
+            session.Do("tap CloseButton");
+            session.Do("tap English-Spanish tandem");
+            session.ShowWhen("ShareFriendButton");
+            session.Do("tap ShareFriendButton");
+            session.ShowWhen("page WSShareFriendPage");
+            session.Do("tap SEND");
+
+            Assert.Contains("label: This field is required", session.Do("show"));
         }
 
         [Fact]
@@ -149,11 +171,17 @@ namespace Solrivik.Tests.WeShare
             session.ShowWhen("GalleryListView");
             session.Do("tap RecurrenceButton");
             session.ShowWhen("page WSPublishActivityRecurrencePage");
-            session.Do("type Recurrence One-off");
-            session.Do("type StartDatePicker 2030-01-12");
-            session.Do("type EndDatePicker 2030-01-12");
+            session.Do("type Recurrence Recurring");
+            session.Do("type StartDatePicker 2030-01-07");
+            session.Do("type EndDatePicker 2030-02-07");
+            session.Do("type DayPicker Wednesday");
+            session.Do("type StartHourPicker 18:00");
+            session.Do("type EndHourPicker 20:00");
+            session.Do("tap AddDayButton");
+            session.Do("type DayPicker Saturday");
             session.Do("type StartHourPicker 10:00");
             session.Do("type EndHourPicker 12:00");
+            session.Do("tap AddDayButton");
             session.Do("tap ApplyButton");
             session.ShowWhen("page WSPublishActivityPage");
             session.Do("tap PublishButton");
@@ -162,6 +190,14 @@ namespace Solrivik.Tests.WeShare
             var activity = LastAd(session);
             Assert.Equal("sport", (string)activity["subcategory"]["key"]);
             Assert.NotNull(session.Server.Store.Locked(s => s.Find("weshare-images", activity["images"]["collection"][0])));
+            session.Do("tap CloseButton");
+            session.Do("open inetapp://open?url=/weshare/shareactivity");
+            Place(session, "originPlaceBar", "coru", "A Coruña, Spain");
+            session.Do("tap SEARCH");
+            session.ShowWhen("Beach volleyball");
+            session.Do("tap Beach volleyball");
+
+            Assert.Contains("row 1: label: We 18:00 - 20:00\n  row 2: label: Sa 10:00 - 12:00", session.ShowWhen("Sa 10:00 - 12:00"));
         }
 
         [Fact]
@@ -181,11 +217,23 @@ namespace Solrivik.Tests.WeShare
         [Fact]
         public void W9_profile_and_photo_popup()
         {
+            var photo = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(photo, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
             using var session = Open("/weshare/sharecar/profile", "WSProfilePage");
             Assert.Contains("612345678", session.ShowWhen("Terms of use"));
             session.Do("tap (none)");
 
             Assert.Contains("Change profile image", session.ShowWhen("popup ImageProfilePopupPage"));
+            session.Do("tap AccessButton");
+            session.ShowWhen("page ProfilePage");
+            session.Do("tap ProfileImage");
+            session.Do("tap Choose from gallery");
+            session.Do("pick " + photo);
+            session.Do("tap AcceptButton");
+            session.ShowWhen("/media/profile/");
+            session.Do("open inetapp://open?url=/weshare/sharecar/profile");
+
+            Assert.Contains("/media/profile/", session.ShowWhen("label: Demo User"));
         }
 
         [Fact]
