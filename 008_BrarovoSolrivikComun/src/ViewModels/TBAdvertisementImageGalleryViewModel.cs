@@ -147,9 +147,10 @@ namespace Brarovo.Solrivik.Comun.ViewModels
             if (this.FormEnabled)
             {
                 // The crop is applied first and the cropped bytes are then written back into the
-                // previewed image.
+                // previewed image, marked to be sent again.
                 this.CropView.OnCroppedImage();
                 this.PreviewImage.ImageAsBytes = this.CropView.ImageAsBytes;
+                this.PreviewImage.Dirty = true;
             }
         }
 

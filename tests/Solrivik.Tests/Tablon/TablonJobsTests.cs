@@ -171,6 +171,17 @@ namespace Solrivik.Tests.Tablon
             Assert.Equal("computers", (string)ad["subcategory"]["key"]);
             var image = (string)ad["images"]["collection"][0];
             Assert.NotNull(session.Server.Store.Locked(s => s.Find("tablon-images", image)));
+
+            // The stored photo cropped: the edit sends it again (its stored copy emptied meanwhile to tell).
+            session.Do("tap CloseButton");
+            session.Do("tap (StreamImageSource)");
+            session.ShowWhen("page TBAdvertisementImageGalleryPage");
+            session.Do("tap SaveButton");
+            session.Do("tap LeftIconContent");
+            session.Server.Store.Locked(s => s.Find("tablon-images", image)["data"] = "");
+            session.Do("tap SubmitButton");
+            Assert.Contains("InfoLabel", session.ShowWhen("InfoLabel"));
+            Assert.NotEmpty((string)session.Server.Store.Locked(s => s.Find("tablon-images", image))["data"]);
         }
 
         [Fact]
