@@ -26,6 +26,8 @@ namespace Solrivik.Phone
         {
             Device.Info = new PhoneDeviceInfo();
             Device.PlatformServices = new PhonePlatformServices(phone);
+            // A new phone's animations start on a new clock (the last phone's may have stopped with some running).
+            Ticker.SetDefault(new PhoneTicker());
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
             DependencyService.Register<IDeserializer, PhoneDeserializer>();
