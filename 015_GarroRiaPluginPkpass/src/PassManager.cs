@@ -533,7 +533,7 @@ namespace GarroRia.Plugin.Pkpass
 
             return result;
         }
-        private static async void Update(Db.Pass original, Db.Pass newPass)
+        private static void Update(Db.Pass original, Db.Pass newPass)
         {
             //update en insert siginificaria tener acceso a la clave  de setState para hacer un update
             //separado en la actualziación usando un Clone en lugar del getChange.
@@ -552,7 +552,8 @@ namespace GarroRia.Plugin.Pkpass
             original.Locales = newPass.Locales;
 
             var localDatabase = new LocalDatabase(Configuration.DataBasePath);
-            await localDatabase.Update(original).ConfigureAwait(false);
+            // Written before the caller reads the pass again (a refresh shows the new version).
+            localDatabase.Update(original).Wait();
             DeleteForderAsync(tempFolder);
         }
         private static async void DeleteForderAsync(string tempFolder)
