@@ -85,9 +85,6 @@ namespace Solrivik.Phone
 
         public bool StatusBarVisible { get; set; } = true;
 
-        // Whether the app registered the phone for push notifications.
-        public bool RemoteNotificationsRegistered { get; set; }
-
         // The URL of the intent that started the app, or of the last `open` when OpenUrl is not set.
         public string ExternalUrl { get; set; }
 

@@ -79,13 +79,11 @@ namespace Solrivik.Phone.Droid
 
         public void RegisterForRemoteNotifications()
         {
-            Phone.RemoteNotificationsRegistered = true;
             _ = RegisterDeviceAsync();
         }
 
         public void UnRegisterForRemoteNotifications()
         {
-            Phone.RemoteNotificationsRegistered = false;
             var registered = PreferencesServiceFacade.GetKey<RegisterDevice>(PreferencesServiceFacade.Enviroment, PreferencesKeys.REGISTER_DEVICE);
             PreferencesServiceFacade.Enviroment.RemoveKey(PreferencesKeys.REGISTER_DEVICE);
             if (registered != null)
