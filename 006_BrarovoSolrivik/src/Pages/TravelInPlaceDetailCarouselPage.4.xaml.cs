@@ -1,4 +1,5 @@
 using Brarovo.Solrivik.Comun.Controls;
+using Brarovo.Solrivik.Comun.Localization;
 using Brarovo.Solrivik.ContentViews;
 using FFImageLoading.Forms;
 using Xamarin.Forms;
@@ -74,6 +75,14 @@ namespace Brarovo.Solrivik.Pages
 				header.Children.Add(CreateLabel<InetLabel>("TravelInPlaceItem.AmbassadorUsername"));
 				header.Children.Add(CreateLabel<InetLabel>("TravelInPlaceItem.AmbassadorDescription"));
 				header.Children.Add(CreateLabel<InetLabel>("TravelInPlaceItem.CountComments"));
+
+				// Shown while the place allows comments and has none: a tap opens the page's comment box.
+				var firstOpinion = new InetLabel { Margin = new Thickness(20, 0), HorizontalTextAlignment = TextAlignment.Center, Text = TextResources.inet_place_detail_first_opinion };
+				firstOpinion.SetBinding(VisualElement.IsVisibleProperty, "NoComments");
+				var firstOpinionTap = new TapGestureRecognizer();
+				firstOpinionTap.Tapped += root.OnFirstOpinionTapped;
+				firstOpinion.GestureRecognizers.Add(firstOpinionTap);
+				header.Children.Add(firstOpinion);
 
 				placeListView.Header = header;
 				return placeListView;

@@ -140,6 +140,11 @@ namespace Brarovo.Solrivik.Pages
             }
         }
 
+        private void OnFirstOpinionTapped(object sender, EventArgs e)
+        {
+            ShowTextCommentGrid();
+        }
+
         private async void SendCommentOrAnswer(object sender, EventArgs e)
         {
             var commentOrAnswer = CommentEditor.Text;
