@@ -127,6 +127,18 @@ namespace Solrivik.Tests.Sections
 
             Assert.Contains("label: 4.5", Tap(session, "StartImage5", "4.5"));
             Assert.Equal(5, (int)Content(session, "33362")["ratings"]["demo"]);
+
+            // A place without comments: its line opens the comment box, and the first comment sent replaces it.
+            Open(session, "/travelin", "TravelInPage");
+            Assert.Contains("The capital", Tap(session, "MADRID", "page TravelInCityPage"));
+            Tap(session, "Feel in", "Museo del Prado");
+            screen = Tap(session, "Museo del Prado", "label: Be the first to give your opinion");
+            Assert.DoesNotContain("ic_send_circle.png", screen);
+            Assert.Contains("ic_send_circle.png", Tap(session, "Be the first to give your opinion", "ic_send_circle.png"));
+            session.Do("type editor Loved the Goyas");
+            screen = Tap(session, "ic_send_circle.png", "label: Loved the Goyas");
+            Assert.Contains(Comments(session, "33364"), c => (string)c["value"] == "Loved the Goyas");
+            Assert.DoesNotContain("Be the first to give your opinion", screen);
         }
 
         [Fact]
