@@ -183,7 +183,8 @@ namespace Solrivik.Tests.WeShare
             session.Do("type EndHourPicker 12:00");
             session.Do("tap AddDayButton");
             session.Do("tap ApplyButton");
-            session.ShowWhen("page WSPublishActivityPage");
+
+            Assert.Contains("row 1: label: Wednesday | label: 18:00-20:00\n  row 2: label: Saturday | label: 10:00-12:00", session.ShowWhen("page WSPublishActivityPage"));
             session.Do("tap PublishButton");
 
             Assert.Contains("Your ad has been published.", session.ShowWhen("Your ad has been published."));
