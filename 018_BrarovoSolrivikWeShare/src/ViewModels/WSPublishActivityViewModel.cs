@@ -738,7 +738,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                         IsPunctualActivity = IsPunctualActivity,
                         IsRecurrentActivity = IsRecurrentActivity,
                         WeekDayKey = item.WeekDaysKeys != null ? item.WeekDaysKeys[0] : "",
-                        PickerItemSelected = RecurrenceSelectedTitle
+                        PickerItemSelected = IsPunctualActivity ? "isPunctual" : "isRecurrent"
                     };
                 }
                 catch(Exception e)
