@@ -315,11 +315,11 @@ namespace Solrivik.Server
             return true;
         }
 
-        // like {contentId} likes a content, like {targetEntityId} a comment or answer; liking again takes it back.
+        // like {contentId} likes a content, like {targetEntityId} (ZH and ZCH: {entityId}) a comment or answer; liking again takes it back.
         static JToken Like(Call call, JObject input)
         {
             var user = Json.Str(call.User["username"]);
-            var id = Json.Str(input?["contentId"]) ?? Json.Str(input?["targetEntityId"]) ?? throw new GraphQLFault("Argument \"like\" is required.");
+            var id = Json.Str(input?["contentId"]) ?? Json.Str(input?["targetEntityId"]) ?? Json.Str(input?["entityId"]) ?? throw new GraphQLFault("Argument \"like\" is required.");
             var target = Own(call, Contents).Concat(Own(call, Comments)).FirstOrDefault(c => Json.Str(c["id"]) == id) ?? throw new GraphQLFault(404, "Not found");
             if (target["likes"] is not JArray likes)
             {
