@@ -13,12 +13,18 @@ namespace Brarovo.Solrivik.Model
         private const string IMAGE_PATH = "image";
         private const string DESCRIPTION_PATH = "description";
 
+        private int countComments;
+
         public string IdChallenge { get; }
         public string Title { get; }
         public string Description { get; }
         public string ImageUrl { get; }
         public int CountLikes { get; }
-        public int CountComments { get; }
+        public int CountComments
+        {
+            get => countComments;
+            set => SetProperty(ref countComments, value);
+        }
 
         public ZCHChallengeItem(ZCHContent content)
         {

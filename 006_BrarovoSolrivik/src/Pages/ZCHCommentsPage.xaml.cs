@@ -1,3 +1,9 @@
+using System;
+using System.Threading.Tasks;
+using Brarovo.Solrivik.Comun.Model;
+using Brarovo.Solrivik.Comun.Utils;
+using Brarovo.Solrivik.ViewModels;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Brarovo.Solrivik.Pages
@@ -5,9 +11,55 @@ namespace Brarovo.Solrivik.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ZCHCommentsPage : ZCHCommentsPageXaml
     {
+        /// <summary>
+        /// Set by a reply tap; the next send answers this comment instead of posting a new one.
+        /// </summary>
+        private string commentIdToAnswer;
+
         public ZCHCommentsPage()
         {
             InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            MessagingCenter.Instance.SubscribeOnThreadSafe<string>(this, JoinLifeCommentsViewModel.OPEN_KEYBOARD_TO_ANSWER_COMMENT, commentId =>
+                OpenKeyboardToAnswerAsync(commentId).ConfigureAwait(false));
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+
+            MessagingCenter.Instance.UnsubscribeOnThreadSafe<string>(this, JoinLifeCommentsViewModel.OPEN_KEYBOARD_TO_ANSWER_COMMENT);
+        }
+
+        private async void SendCommentOrAnswer(object sender, EventArgs e)
+        {
+            ICommentRow commentRow = string.IsNullOrEmpty(commentIdToAnswer) ? await BindingContext.SendCommentAsync() : await BindingContext.SendAnswerAsync(commentIdToAnswer);
+
+            // Nothing posted (empty text or a failed send) keeps the text and the reply target.
+            if (commentRow != null)
+            {
+                commentIdToAnswer = null;
+                CommentsFlowListView.FlowScrollTo(commentRow, ScrollToPosition.End, true);
+            }
+        }
+
+        private async Task OpenKeyboardToAnswerAsync(string commentId)
+        {
+            CommentEditor.Focus();
+            commentIdToAnswer = commentId;
+
+            var comment = BindingContext?.Comments?.GetParentComment(commentId);
+            // Lets the keyboard open before the list scrolls to the answered comment.
+            await Task.Delay(350);
+            if (comment != null)
+            {
+                CommentsFlowListView.FlowScrollTo(comment, ScrollToPosition.MakeVisible, true);
+            }
         }
     }
 }
