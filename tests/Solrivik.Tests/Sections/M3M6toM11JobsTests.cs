@@ -152,7 +152,32 @@ namespace Solrivik.Tests.Sections
             using var session = SignedIn();
             Assert.Contains("Zero challenge", Open(session, "/zarachallenge", "ZCHVideoPage"));
             Assert.Contains("Bike to work", Tap(session, "ContinueButton", "page ZCHHomePage"));
-            Assert.Contains("label: Ana Lopez | label: Day 3 and going strong", Tap(session, "No plastic week", "Day 3 and going strong"));
+            var screen = Tap(session, "No plastic week", "label MessageLabel: Same here, no bottles at my desk");
+            Assert.Contains("label: Ana Lopez | tappable GridOptionsCommentButton | label OptionsCommentText: … | label: Day 3 and going strong", screen);
+            // An empty comment is not sent; one written is listed and counted, a reply answers Ana's comment.
+            session.Do("tap SendImage");
+            session.Do("type CommentEditor Refill stations on every floor");
+            session.Do("tap SendImage");
+            Assert.Contains("label: No plastic week\nlabel: 3", session.ShowWhen("Refill stations on every floor"));
+            session.Do("tap Reply#2");
+            session.Do("type CommentEditor Good luck with day 4");
+            session.Do("tap SendImage");
+            session.ShowWhen("label MessageLabel: Good luck with day 4");
+            Assert.Contains("ic_like_red.png | label: 20/11/2026 | label: · | label LikesCounter: 1 like", Tap(session, "LikeImage#2", "LikesCounter: 1 like"));
+            // Demo's own comment is deleted through its options; Ana's is reported.
+            Tap(session, "OptionsCommentText", "popup ActionSheetPopup");
+            Tap(session, "Delete", "Do you want to delete this comment?");
+            Assert.DoesNotContain("I bring my own cup now", Tap(session, "ActionButton", "label: No plastic week\nlabel: 2"));
+            Tap(session, "OptionsCommentText", "popup ActionSheetPopup");
+            Tap(session, "Report", "page ZCHReportCommentPage");
+            session.Do("type ReportEditor Not about the challenge");
+            Tap(session, "ReportButton", "page ZCHCommentsPage");
+            Assert.Equal(new[] { "Day 3 and going strong@", "Same here, no bottles at my desk@90601", "Refill stations on every floor@", "Good luck with day 4@90601" },
+                Comments(session, "33710").Select(c => (string)c["value"] + "@" + (string)c["parentId"]));
+            var stored = session.Server.Store.Locked(s => (s.Find(Sections2Area.Comments, "90601")["likes"].Select(l => (string)l).ToList(),
+                s.Collection(Sections2Area.Reports).Select(r => (string)r["siteId"] + "@" + (string)r["entityId"] + "@" + (string)r["text"]).ToList()));
+            Assert.Equal(new[] { "demo" }, stored.Item1);
+            Assert.Equal(new[] { "zch@90601@Not about the challenge" }, stored.Item2);
 
             Open(session, "/zaradearteam/instants/post/33650", "ZDTPostDetailPage");
             Tap(session, "Reply", "page ZDTPostDetailPage");
