@@ -164,7 +164,7 @@ namespace Solrivik.Tests.Sections
             using var session = SignedIn();
             Assert.Contains("Zero challenge", Open(session, "/zarachallenge", "ZCHVideoPage"));
             Assert.Contains("Bike to work", Tap(session, "ContinueButton", "page ZCHHomePage"));
-            var screen = Tap(session, "No plastic week", "label MessageLabel: Same here, no bottles at my desk");
+            var screen = Tap(session, "No plastic week", "thisJoinLifeAnswerTemplate | image: ic_profile.png | label: Luis Perez");
             Assert.Contains("label: Ana Lopez | tappable GridOptionsCommentButton | label OptionsCommentText: … | label: Day 3 and going strong", screen);
             // An empty comment is not sent; one written is listed and counted, a reply answers Ana's comment.
             session.Do("tap SendImage");
