@@ -193,10 +193,14 @@ namespace Solrivik.Tests.Sections
 
             Open(session, "/zaradearteam/instants/post/33650", "ZDTPostDetailPage");
             Tap(session, "Reply", "page ZDTPostDetailPage");
-            session.Do("type CommentEditor Glad you like them");
+            var answer = "Glad you like them, they took three weeks of work and many late nights in the studio, and the colours came out the way we planned";
+            session.Do("type CommentEditor " + answer);
             session.Do("tap SendImage");
-            session.ShowWhen("Glad you like them");
-            Assert.Contains(Comments(session, "33650"), c => (string)c["value"] == "Glad you like them" && (string)c["parentId"] == "90701");
+            Assert.DoesNotContain(answer, session.ShowWhen("See more"));
+            // A long answer opens on "See more" and folds again on "See less".
+            Assert.Contains(answer + " See less", Tap(session, "See more", "See less"));
+            Assert.DoesNotContain(answer, Tap(session, "See less", "See more"));
+            Assert.Contains(Comments(session, "33650"), c => (string)c["value"] == answer && (string)c["parentId"] == "90701");
 
             Open(session, "/changemaker", "ChangemakerHomePage");
             Assert.Contains("Challenge three", session.ShowWhen("Challenge two"));
