@@ -130,6 +130,9 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     ManageException.LogExceptionAppCenter(e);
                 }
 
+                if (paso == null)
+                    continue;
+
                 //Si he creado o he cogido una copia me la traigo y grabo las calificaciones
                 if (paso.Ideas.Find(f => f.IdeaBase == copyIdea.IdeaBase) == null)
                     paso.Ideas.Add(copyIdea);
