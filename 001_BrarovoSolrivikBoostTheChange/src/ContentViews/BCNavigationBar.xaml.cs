@@ -265,7 +265,12 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                  returnType: typeof(bool),
                  declaringType: typeof(BCNavigationBar),
                  defaultValue: false,
-                 defaultBindingMode: BindingMode.OneWay
+                 defaultBindingMode: BindingMode.OneWay,
+                 propertyChanged: (bindableObject, oldValue, newValue) =>
+                 {
+                     // Runs the CLR setter so bindings and SetValue apply the same effect logic.
+                     ((BCNavigationBar)bindableObject).WindowLimitsDroid = (bool)newValue;
+                 }
              );
 
         public bool WindowLimitsDroid
@@ -277,9 +282,9 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
             set
             {
                 // The status-bar padding is removed only when this is true on Android. In every
-                // other case the setter makes sure one StatusBar padding effect is present. This
-                // logic lives only in the CLR setter; a binding or a direct SetValue on
-                // WindowLimitsDroidProperty stores the value without touching the effects.
+                // other case the setter makes sure one StatusBar padding effect is present. A
+                // binding or a direct SetValue on WindowLimitsDroidProperty reaches this logic
+                // through the property's propertyChanged callback.
                 if (value && Device.RuntimePlatform == Device.Android)
                 {
                     SafeAreaPaddingEffect effect =
