@@ -121,9 +121,9 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
 
             SetValue(CategoryItemProperty, observationBaseItem.SelectedCategory);
             SetValue(ButtonItemProperty, observationBaseItem.ButtonItem);
-            // This passes through the same validation, so an item whose TagItems is null does not
-            // replace the current list.
-            SetValue(TagItemsProperty, observationBaseItem.TagItems);
+            // An item whose TagItems is null does not replace the current list.
+            if (observationBaseItem.TagItems != null)
+                SetValue(TagItemsProperty, observationBaseItem.TagItems);
         }
 
         async void DeleteTapped(object sender, System.EventArgs e)
