@@ -94,6 +94,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     observationItem.TranslatedDescription = translation.TranslatedList.FirstOrDefault();
                 }
             }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
             finally
             {
                 // The half-second hold keeps a second tap from starting another toggle or request
