@@ -154,7 +154,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
             };
             Grid.SetRow(unselectedImage, 0);
             Grid.SetColumn(unselectedImage, 2);
-            unselectedImage.SetBinding(VisualElement.IsVisibleProperty, new Binding("Observation.Selected", converter: inverseBooleanConverter));
+            unselectedImage.SetBinding(VisualElement.IsVisibleProperty, new Binding("Selected", converter: inverseBooleanConverter));
             var unselectedTap = new TapGestureRecognizer();
             unselectedTap.Tapped += RadioButton_Tapped;
             unselectedImage.GestureRecognizers.Add(unselectedTap);
