@@ -81,6 +81,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     observationItem.TranslatedDescription = translatedStringDictionary.TranslatedList?.FirstOrDefault();
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the description untranslated.
+            }
             finally
             {
                 // Hold the busy flag for half a second after every outcome, including the early
