@@ -72,6 +72,8 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                 isTranslating = true;
 
                 var observationItem = BindingContext as ObservationSummaryItem;
+                if (observationItem == null)
+                    return;
                 if (observationItem?.TranslatedTitle != null)
                 {
                     observationItem.TranslatedTitle = null;
