@@ -81,6 +81,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     }
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the card showing the text it already had.
+            }
             finally
             {
                 // Holding the flag for another half second after the request finishes swallows
