@@ -85,6 +85,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     observationItem.TranslatedTitle = translationItem.TranslatedList.FirstOrDefault();
                 }
             }
+            catch (Exception)
+            {
+                // The translation could not be fetched, so the original Title stays shown.
+            }
             finally
             {
                 // Runs on every path, including the revert, so further taps stay blocked for half
