@@ -73,7 +73,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Model
         public GoalItem(BCGoal goal)
         {
             // Category stays null when the first category entry is null.
-            if (goal.Categories.First() != null)
+            if (goal.Categories.FirstOrDefault() != null)
             {
                 Category = new Category();
                 Category.CategoryId = goal.Categories.First().CategoryId;
