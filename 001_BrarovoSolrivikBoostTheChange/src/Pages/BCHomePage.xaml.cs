@@ -65,6 +65,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             // ManualRefresh is set back to true here. Navigating to a detail page sets it to false
             // first.
             BindingContext.ManualRefresh = true;
+            // A refresh started from a detail page reloads the first page without RefreshPage.
+            lastPositionLoaded = 0;
 
             LoadAnimations();
 
@@ -114,6 +116,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
         private void RefreshPage(object sender, EventArgs e)
         {
+            lastPositionLoaded = 0;
             LoadAnimations();
         }
 
@@ -177,14 +180,14 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             // gives 8.
             var actualPosition = (int)(position / elementSize);
             
-            // More items load only when the first visible card is the third from last, e.g. index
-            // 7 of 10 items. lastPositionLoaded stops repeated Scrolled events at that same index
-            // from starting a second page load.
+            // More items load once the first visible card reaches the third from last, e.g. index
+            // 7 of 10 items. lastPositionLoaded holds the item count of the last load, which stops
+            // repeated Scrolled events from starting a second load for the same page.
             if (BindingContext.ObservationSummaryPageItem.HasMoreItems &&
-                actualPosition == BindingContext.ObservationSummaryPageItem.ObservationItems.Count - 3 &&
-                lastPositionLoaded != actualPosition)
+                actualPosition >= BindingContext.ObservationSummaryPageItem.ObservationItems.Count - 3 &&
+                lastPositionLoaded != BindingContext.ObservationSummaryPageItem.ObservationItems.Count)
             {
-                lastPositionLoaded = actualPosition;
+                lastPositionLoaded = BindingContext.ObservationSummaryPageItem.ObservationItems.Count;
                 await BindingContext.LoadMorePriorityObservationsSummariesAsync();
             }
         }
