@@ -71,7 +71,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             // original text and a tap translates rather than toggles off.
             if (BindingContext.IdeaPageItem?.IdeaItems != null)
             {
-                Parallel.ForEach(BindingContext.IdeaPageItem.IdeaItems, idea =>
+                foreach (var idea in BindingContext.IdeaPageItem.IdeaItems)
                 {
                     idea.TranslatedSolution = null;
                     idea.TranslatedImpact = null;
@@ -81,7 +81,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     idea.TranslatedWho = null;
                     idea.TranslatedTime = null;
                     idea.TranslatedRisks = null;
-                });
+                }
             }
             base.OnDisappearing();
         }
@@ -229,17 +229,21 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 
                 var list = new List<Task>
                 {
-                    Task.Run(async () => this.idea.TranslatedSolution = await this.TranslateField(this.idea.TranslatedSolution, "solution")),
-                    Task.Run(async () => this.idea.TranslatedImpact = await this.TranslateField(this.idea.TranslatedImpact, "impact")),
-                    Task.Run(async () => this.idea.TranslatedInspiration = await this.TranslateField(this.idea.TranslatedInspiration, "inspiration")),
-                    Task.Run(async () => this.idea.TranslatedNeeds = await this.TranslateField(this.idea.TranslatedNeeds, "needs")),
-                    Task.Run(async () => this.idea.TranslatedBudget = await this.TranslateField(this.idea.TranslatedBudget, "budget")),
-                    Task.Run(async () => this.idea.TranslatedWho = await this.TranslateField(this.idea.TranslatedWho, "who")),
-                    Task.Run(async () => this.idea.TranslatedTime = await this.TranslateField(this.idea.TranslatedTime, "time")),
-                    Task.Run(async () => this.idea.TranslatedRisks = await this.TranslateField(this.idea.TranslatedRisks, "risks"))
+                    new Func<Task>(async () => this.idea.TranslatedSolution = await this.TranslateField(this.idea.TranslatedSolution, "solution"))(),
+                    new Func<Task>(async () => this.idea.TranslatedImpact = await this.TranslateField(this.idea.TranslatedImpact, "impact"))(),
+                    new Func<Task>(async () => this.idea.TranslatedInspiration = await this.TranslateField(this.idea.TranslatedInspiration, "inspiration"))(),
+                    new Func<Task>(async () => this.idea.TranslatedNeeds = await this.TranslateField(this.idea.TranslatedNeeds, "needs"))(),
+                    new Func<Task>(async () => this.idea.TranslatedBudget = await this.TranslateField(this.idea.TranslatedBudget, "budget"))(),
+                    new Func<Task>(async () => this.idea.TranslatedWho = await this.TranslateField(this.idea.TranslatedWho, "who"))(),
+                    new Func<Task>(async () => this.idea.TranslatedTime = await this.TranslateField(this.idea.TranslatedTime, "time"))(),
+                    new Func<Task>(async () => this.idea.TranslatedRisks = await this.TranslateField(this.idea.TranslatedRisks, "risks"))()
                 };
 
                 await Task.WhenAll(list);
+            }
+            catch (Exception)
+            {
+                // A failed translation leaves the card showing the text it already had.
             }
             finally
             {
