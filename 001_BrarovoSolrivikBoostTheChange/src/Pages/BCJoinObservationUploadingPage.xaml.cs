@@ -8,6 +8,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BCJoinObservationUploadingPage : BCJoinObservationUploadingPageXaml
     {
+        private bool observationsCountSet;
         public BCJoinObservationUploadingPage()
         {
             InitializeComponent();
@@ -26,6 +27,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             // The join flow shows three progress steps and the other flow four. In both, only the
             // last column gets the indicator colour, marking the current step. For example, the
             // join flow has three equal star columns with index 2 highlighted.
+            ProgressBar.Children.Clear();
+            ProgressBar.ColumnDefinitions.Clear();
             if (BindingContext.FromJoinObservation)
             {
                 ProgressBar.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
@@ -67,6 +70,11 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     ProgressBar.Children.Add(boxView);
                 }
             }
+            if (observationsCountSet)
+            {
+                return;
+            }
+            observationsCountSet = true;
             // An existing text is parsed as an integer and raised by one. int.Parse throws if it
             // is not numeric.
             if (ObservationsCount.Text != null)
@@ -80,7 +88,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 string observationsCount = (BindingContext.ObservationGroup != null) ? BindingContext.ObservationGroup.GroupTag.ObservationsCount : BindingContext.ObservationSummary.GroupTag.ObservationsCount;
                 ObservationsCount.Text = int.TryParse(observationsCount, out int count)
                                          ? (count + 1).ToString()
-                                         : observationsCount + 1.ToString();
+                                         : observationsCount;
             }
         }
 
