@@ -268,9 +268,9 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             {
                 // GroupTag counts arrive as strings and go through int.Parse, so a non-numeric or
                 // out-of-range value throws here. MainObservation takes precedence; the summary is
-                // read only when MainObservation is null, and that path assumes the summary's
+                // read only when MainObservation has no count, and that path assumes the summary's
                 // GroupTag is present.
-                observationsCount = BindingContext.MainObservation != null
+                observationsCount = BindingContext.MainObservation?.GroupTag?.ObservationsCount != null
                                         ? int.Parse(BindingContext.MainObservation.GroupTag.ObservationsCount)
                                         : int.Parse(BindingContext.ObservationSummary.GroupTag.ObservationsCount);
             }
@@ -278,7 +278,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             if (BindingContext.MainObservation?.GroupTag?.IdeasCount != null ||
                 BindingContext.ObservationSummary?.GroupTag?.IdeasCount != null)
             {
-                ideasCount = BindingContext.MainObservation != null
+                ideasCount = BindingContext.MainObservation?.GroupTag?.IdeasCount != null
                                  ? int.Parse(BindingContext.MainObservation.GroupTag.IdeasCount)
                                  : int.Parse(BindingContext.ObservationSummary.GroupTag.IdeasCount);
             }
