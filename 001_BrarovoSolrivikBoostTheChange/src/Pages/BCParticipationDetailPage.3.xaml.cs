@@ -194,7 +194,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         {
             try
             {
-                if (!(BindingContext is Participation participation))
+                if (!(((sender as BindableObject)?.BindingContext ?? BindingContext) is Participation participation))
                 {
                     return;
                 }
@@ -212,7 +212,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         {
             try
             {
-                if (!(BindingContext is Participation participation))
+                if (!(((sender as BindableObject)?.BindingContext ?? BindingContext) is Participation participation))
                 {
                     return;
                 }
