@@ -72,7 +72,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             {
                 BindingContext.ProjectItem.TranslatedScope = null;
             }
-            if (BindingContext.InspiredObservations != null)
+            if (BindingContext.InspiredObservations?.ObservationItems != null)
             {
                 foreach (var observation in BindingContext.InspiredObservations.ObservationItems)
                 {
