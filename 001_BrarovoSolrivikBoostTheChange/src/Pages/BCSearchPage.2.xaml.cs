@@ -43,7 +43,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
         async void OnTerm(object sender, TextChangedEventArgs args)
         {
             var currentTime = DateTime.Now;
-            var elapsedTime = (lastSearch - currentTime).Milliseconds;
+            var elapsedTime = (currentTime - lastSearch).TotalMilliseconds;
             if (elapsedTime < ScrollWaitTimeout && searchBar.Text.Length < 3 &&
                 !SolrivikDefine.IsDesignMode)
                 return;
