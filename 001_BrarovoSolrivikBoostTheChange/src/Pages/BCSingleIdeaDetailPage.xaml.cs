@@ -141,6 +141,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     Task.Run(async () => idea.TranslatedRisks = await TranslateField(idea.TranslatedRisks, "risks"))
                 });
             }
+            catch (Exception)
+            {
+                // A failed request leaves the answers it could not load as they were.
+            }
             finally
             {
                 // The flag stays set for 500 ms after all requests finish or one fails, so a quick
