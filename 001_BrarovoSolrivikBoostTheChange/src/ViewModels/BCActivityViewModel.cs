@@ -442,6 +442,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 
                 if (ContributionsShown)
                 {
+                    int? fetchedCount = null;
                     if (incrementPage)
                     {
                         // LoadMore
@@ -460,6 +461,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                                 // The same rule applies: appending requires an existing
                                 // ContributionsPageItem.
                                 ContributionsPageItem.Add(itemList, GenericUtils.GetPageSize());
+                                fetchedCount = itemList?.Count;
                             }
                         }
                     }
@@ -475,14 +477,14 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                         }
                     }
 
-                    // Any list shorter than one page size means the server has nothing more. With
+                    // Any fetched page shorter than one page size means the server has nothing more. With
                     // a page size of 20, a first page of 12 items clears the flag, and LoadMore
                     // then makes no request.
-                    if (ContributionsPageItem?.Items?.Count < GenericUtils.GetPageSize())
+                    if ((fetchedCount ?? ContributionsPageItem?.Items?.Count) < GenericUtils.GetPageSize())
                     {
                         MoreContributions = false;
                     }
-                    else
+                    else if (fetchedCount != null || !incrementPage)
                     {
                         MoreContributions = true;
                     }
@@ -490,6 +492,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                 }
                 else
                 {
+                    int? fetchedCount = null;
                     if (incrementPage)
                     {
                         // LoadMore
@@ -504,6 +507,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                                 // refresh. Otherwise the call throws, and the exception is
                                 // swallowed below.
                                 NotificationsPageItem.Add(itemList, GenericUtils.GetPageSize());
+                                fetchedCount = itemList?.Count;
                             }
                         }
                     }
@@ -521,11 +525,11 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                     // its previous value.
                     if (NotificationsPageItem != null)
                     {
-                        if (NotificationsPageItem.Items?.Count < GenericUtils.GetPageSize())
+                        if ((fetchedCount ?? NotificationsPageItem.Items?.Count) < GenericUtils.GetPageSize())
                         {
                             MoreNotifications = false;
                         }
-                        else
+                        else if (fetchedCount != null || !incrementPage)
                         {
                             MoreNotifications = true;
                         }
