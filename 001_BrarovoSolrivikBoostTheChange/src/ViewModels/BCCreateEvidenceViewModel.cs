@@ -86,9 +86,9 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             get => imageBytes;
             set
             {
-                // Only a cleared image flags sendImage here; a newly picked image in edit mode
-                // does not set it.
-                if (value == null)
+                // A cleared image or a newly picked image flags sendImage here, so the new image
+                // is uploaded in edit mode too.
+                if (value == null || value != imageBytes)
                 {
                     sendImage = true;
                 }
@@ -160,7 +160,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             EvidenceItem = evidence;
 
             // In edit mode the existing description and remote image are shown, and sendImage
-            // stays false so the stored image is reused unless ImageBytes is later set to null.
+            // stays false so the stored image is reused unless ImageBytes is later set.
             if (editEvidence && evidence != null)
             {
                 this.Description = evidence.Description;
