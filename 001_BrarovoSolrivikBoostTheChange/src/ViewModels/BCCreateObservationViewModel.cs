@@ -456,6 +456,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 		// success, so later taps do nothing.
 		if (!IsPublishing && MainObservation != null)
 		{
+		  IsPublishing = true;
 		  try
 		  {
 			try
@@ -488,7 +489,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 			  
 			  // The subcategory id list begins with the main subcategory and the parent category
 			  // id, which may be null. The selected where, when and who ids follow.
-			  List<string> subcategories = new List<string> { MainObservation.SubCategoryItem.SubCategoryId, MainObservation.SelectedCategory.CategoryParent?.SubCategoryId };
+			  List<string> subcategories = new List<string> { (SubCategoryPageItem?.SubCategoryItems?.Where(elemento => elemento.Selected).FirstOrDefault() ?? MainObservation.SubCategoryItem).SubCategoryId, MainObservation.SelectedCategory.CategoryParent?.SubCategoryId };
 			  
 			  foreach (SubCategoryItem subCategoryItem in WhereCategoryPageItem.SubCategoryItems)
 			  {
