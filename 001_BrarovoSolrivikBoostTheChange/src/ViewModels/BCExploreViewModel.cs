@@ -345,7 +345,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 				// A selected real subcategory wins; otherwise the category's parent id is used,
 				// and View all sends an empty id meaning no subcategory filter.
 				var subcatId = SelectedSubcategoryItems?.FirstOrDefault(x => x.Selected && x.Name != BCExploreCategoryTemplateSelector.VIEW_ALL_ITEM)?.SubCategoryId;
-				subcatId ??= SelectedCategoryItem.ContentId == BCExploreCategoryTemplateSelector.VIEW_ALL_ITEM ? string.Empty : SelectedCategoryItem.CategoryParent.SubCategoryId;
+				subcatId ??= SelectedCategoryItem.ContentId == BCExploreCategoryTemplateSelector.VIEW_ALL_ITEM ? string.Empty : SelectedCategoryItem.CategoryParent?.SubCategoryId ?? string.Empty;
 				// Both observation structures are queried for the list, while the count below uses
 				// only observationStructureId.
 				observationsRequest = new ObservationsRequest(new string[2] { observationStructureId, observationSummaryStructureId }, new string[1] { tagmain }, new string[1] { subcatId });
@@ -362,7 +362,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 		{
 			var observationStructureId = ((Dictionary<string, object>)ConfigurationFacade.Configuration.BoostTheChange)["observationStructureId"].ToString();
 			var subcatId = SelectedSubcategoryItems?.FirstOrDefault(x => x.Selected && x.Name != BCExploreCategoryTemplateSelector.VIEW_ALL_ITEM)?.SubCategoryId;
-			subcatId ??= SelectedCategoryItem.ContentId == BCExploreCategoryTemplateSelector.VIEW_ALL_ITEM ? string.Empty : SelectedCategoryItem.CategoryParent.SubCategoryId;
+			subcatId ??= SelectedCategoryItem.ContentId == BCExploreCategoryTemplateSelector.VIEW_ALL_ITEM ? string.Empty : SelectedCategoryItem.CategoryParent?.SubCategoryId ?? string.Empty;
 			var bcStructureCategoryCountRequest = new BCStructureCategoryCountRequest(observationStructureId, subcatId);
 			return exploreService.GetStructureCategoryCount(bcStructureCategoryCountRequest);
 		}
