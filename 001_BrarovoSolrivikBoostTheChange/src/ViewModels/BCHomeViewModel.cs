@@ -208,7 +208,14 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                     this.ManualRefresh = true;
                 }
 
-                await this.InitializePageAsync();
+                try
+                {
+                    await this.InitializePageAsync();
+                }
+                catch (Exception e)
+                {
+                    log.WriteLine(e);
+                }
                 IsRefreshing = false;
             })();
         }
@@ -270,24 +277,27 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
         private async Task LoadMoreProjectsAsync()
         {
             // Null until LoadProjects has run, so load-more before the first page does nothing.
-            if (this.projectsRequest != null)
+            BCProjectsRequest request = this.projectsRequest;
+            if (request != null)
             {
                 try
                 {
                     // The lock serialises page loads so two quick load-more requests cannot
                     // increment the page twice or append the same page twice.
-                    await this.projectsRequest.Lock.WaitAsync();
+                    await request.Lock.WaitAsync();
                     // MoreLeft turns false only when a page comes back with an empty, non-null
                     // Content; a null page or null Content leaves it true so a later request
                     // retries the next page.
-                    if (this.projectsRequest.MoreLeft)
+                    if (request.MoreLeft)
                     {
                         // The page is incremented before the fetch, so a failed request still
                         // advances the page and that page is skipped.
-                        this.projectsRequest.IncrementPage();
-                        BCProjectPage projectPage = await this.bcProjectService.GetProjects(this.projectsRequest);
+                        request.IncrementPage();
+                        BCProjectPage projectPage = await this.bcProjectService.GetProjects(request);
                         if (projectPage?.Content?.Any() == true)
                         {
+                            if (request != this.projectsRequest)
+                                return;
                             foreach (BCBaseElement baseElement in projectPage.Content)
                             {
                                 // Assumes ProjectList was set by LoadProjects; if the first page
@@ -298,7 +308,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                         }
                         else if (projectPage?.Content != null && !projectPage.Content.Any())
                         {
-                            this.projectsRequest.MoreLeft = false;
+                            request.MoreLeft = false;
                         }
                     }
                 }
@@ -310,7 +320,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                 {
                     // Released in finally so a failed fetch does not leave later load-more
                     // requests waiting forever.
-                    this.projectsRequest.Lock.Release();
+                    request.Lock.Release();
                 }
             }
         }
