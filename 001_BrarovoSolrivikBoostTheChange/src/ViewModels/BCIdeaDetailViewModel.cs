@@ -352,7 +352,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             {
                 _ = this.Navigation.PushAsync(new BCCreateIdeaPage(false) { BindingContext = new BCCreateIdeaViewModel(this.MainObservation, this.MainObservation.HasGroup, (pickedItem.CommandParameter) as IdeaItem, false, allGoals) });
             }
-            else 
+            else if (this.ObservationSummary != null)
             {
                 _ = this.Navigation.PushAsync(new BCCreateIdeaPage(false) { BindingContext = new BCCreateIdeaViewModel(this.ObservationSummary, this.ObservationSummary.HasGroup, (pickedItem.CommandParameter) as IdeaItem, false, allGoals) });
             }
