@@ -371,7 +371,7 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             {
                 await BCRootPage.RootPageInstance.PopToLastSubprocessPage(cancelProcess: true);
 
-            }, Observation.SelectedCategory.PopUpImage,
+            }, Observation?.SelectedCategory?.PopUpImage,
                     TextResources.bc_popup,
                     TextResources._continue.ToUpper(),
                     TextResources.bc_give_up.ToUpper());
