@@ -55,9 +55,15 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             // void, that exception goes unobserved by the caller.
             var request = new NewSubcategoryRequest(((System.Collections.Generic.Dictionary<string, object>)ConfigurationFacade.Configuration.BoostTheChange)["formNewCategory"].ToString(), SugestionItem.Suggestion, BCGlobals.SiteLanguage, SugestionItem.ParentName);
 
-            await observationService.SendNewCategorySuggestionAsync(request);
+            try
+            {
+                await observationService.SendNewCategorySuggestionAsync(request);
+            }
+            catch (Exception)
+            {
+            }
 
-            // The popup closes only after the request finishes without throwing.
+            // The popup closes once the request has finished, whether or not it succeeded.
             if (PopupClose != null)
                 PopupClose(this, new EventArgs());
         }
