@@ -60,7 +60,14 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             // it.
             var request = new NewSubcategoryRequest(((System.Collections.Generic.Dictionary<string, object>)ConfigurationFacade.Configuration.BoostTheChange)["formNewCategory"].ToString(), SuggestionItem.Suggestion, BCGlobals.SiteLanguage, SuggestionItem.ParentName);
 
-            await observationService.SendNewCategorySuggestionAsync(request);
+            try
+            {
+                await observationService.SendNewCategorySuggestionAsync(request);
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
             // Tracks only when both the parent and the suggestion are non-empty. Both appear raw
             // in the path, for example "/btc/{parent}/suggestion/{text}".
