@@ -233,6 +233,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                         else
                         {
                             //Load more data
+                            if (projectsByCategoryRequest is null || ProjectPageItem is null)
+                            {
+                                return;
+                            }
                             projectsByCategoryRequest.IncrementPage();
                             // Load-more appends to the current page item, so ProjectPageItem must
                             // already hold a first page for this filter.
@@ -253,6 +257,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             else
             {
                 //Load more data
+                if (projectsRequest is null || ProjectPageItem is null)
+                {
+                    return;
+                }
                 projectsRequest.IncrementPage();
                 ProjectPageItem.Add(await bcProjectService.GetProjects(projectsRequest));
             }
