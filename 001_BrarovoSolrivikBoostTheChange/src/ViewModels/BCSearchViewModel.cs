@@ -188,6 +188,8 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
 
         private CancellationTokenSource searchCancellationSource;
 
+        private bool loadMoreInProgress;
+
         #endregion
 
         #region Session Data
@@ -358,9 +360,12 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
         /// </summary>
         async System.Threading.Tasks.Task UpdateCurrentFilterResults(bool incrementPage = false)
         {
+            if (incrementPage && loadMoreInProgress) { return; }
+
             searchCancellationSource?.Cancel();
             searchCancellationSource = new CancellationTokenSource();
             var token = searchCancellationSource.Token;
+            loadMoreInProgress = incrementPage;
 
             NoResultsFoundVisible = false;
 
@@ -398,6 +403,8 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             // Checked after the await, since a newer search may have started while this one was in
             // flight.
             if (token.IsCancellationRequested) { return; }
+
+            loadMoreInProgress = false;
 
             // A missing PageInfo counts as 0 results.
             TotalResults = string.Format(TextResources.bc_search_results_count, results.PageInfo?.TotalElements ?? 0);
