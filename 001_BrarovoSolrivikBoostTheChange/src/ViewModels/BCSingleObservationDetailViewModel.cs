@@ -102,6 +102,8 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
         /// </summary>
         private async void Init(string contentId)
         {
+            try
+            {
             BCBaseElement bcElement = await this.observationService.GetObservation(new Service.Request.ObservationRequest(contentId));
             this.Observation = new ObservationItem(bcElement);
             // Start from the observation's own category; a main observation or summary found below
@@ -153,6 +155,11 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
             {
                 PageTrackFactory.SetAnalyticsPageView($"/btc/{(this.MainObservation != null ? this.MainObservation.UuidNoSite : this.ObservationSummary.UuidNoSite)}/observation/detail/{contentId}",
                                                       "BoostTheChange: Observations Detail");
+            }
+            }
+            catch (Exception)
+            {
+                // Loading failed; the view keeps whatever it already shows.
             }
         }
 
