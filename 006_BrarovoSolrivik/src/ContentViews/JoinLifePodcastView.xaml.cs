@@ -112,6 +112,15 @@ namespace Brarovo.Solrivik.ContentViews
 			Device.StartTimer(TimeSpan.FromSeconds(0.1), UpdatePosition);
 		}
 
+		protected override void OnParentSet()
+		{
+			base.OnParentSet();
+			if (Parent == null)
+			{
+				DisposeAudio(Application.Current, true);
+			}
+		}
+
 		void DisposeAudio(Application sender, bool isDispose)
 		{
 			AudioPlayerService.OnPreparedAudio -= UpdateSeekBar;
