@@ -43,11 +43,14 @@ namespace Brarovo.Solrivik.ContentViews
         static void OnRatingChangedCommandChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var view = bindable as RatingView;
-            if (view != null)
+            if (view != null && newValue != null && !view.tapGesturesAdded)
             {
+                view.tapGesturesAdded = true;
                 view.AddTapGestures();
             }
         }
+
+        private bool tapGesturesAdded;
         #endregion
 
         #region Rating Property
