@@ -244,13 +244,17 @@ namespace Brarovo.Solrivik.Model
 
         /// <summary>
         /// Initializes a new instance of the <see cref="T:Brarovo.Inet.Model.ArticleItem"/> class.
-        /// Carga un artículo normal
+        /// Comprueba si es un artículo corporativo
         /// </summary>
         /// <param name="article">Article.</param>
         public ArticleItem(Article article) {
-            // This overload never checks the class type, so a corporate Article passed here is
-            // loaded as an ordinary one.
-            LoadArticleProperties(article);
+            // This overload checks the class type like the one taking a user, but leaves UserImg
+            // unset.
+            if (IsCorporativeArticle(article?.ClassTypeId)) {
+                LoadCorporativeArticleProperties(article);
+            } else {
+                LoadArticleProperties(article);
+            }
         }
 
         /// <summary>
