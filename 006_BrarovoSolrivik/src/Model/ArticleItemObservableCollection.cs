@@ -12,7 +12,7 @@ namespace Brarovo.Solrivik.Model
 	/// </summary>
 	public class ArticleItemObservableCollection : ObservableCollection<ArticleItem>
 	{
-        public ArticleItemObservableCollection(IEnumerable<ArticleSlr> articles) : base(articles != null ? articles.Where(a => a != null).Select(a => new ArticleItem(a)) : null)
+        public ArticleItemObservableCollection(IEnumerable<ArticleSlr> articles) : base(articles != null ? articles.Where(a => a != null).Select(a => new ArticleItem(a)) : Enumerable.Empty<ArticleItem>())
 		{
             
         }
