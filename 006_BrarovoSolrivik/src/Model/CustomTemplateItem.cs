@@ -34,10 +34,10 @@ namespace Brarovo.Solrivik.Model
         private const String REGEXP_HTML_ATAG_NGHREF_TEL = @"\bng-href\s*\=\s*[\x27\x22]tel:(?<Url>[^\x27\x22]*)[\x27\x22]";
 
         /// <summary>
-        /// Greedy ".*" and "[^&gt;]*" mean a style block whose CSS contains "&gt;" (child
+        /// The "[^&gt;]*" capture means a style block whose CSS contains "&gt;" (child
         /// selectors) is not matched and stays in the HTML.
         /// </summary>
-        private const String REGEXP_HTML_STYLETAG_CSS = @"<style.*>(?<Css>[^>]*)<\/style>";
+        private const String REGEXP_HTML_STYLETAG_CSS = @"<style[^>]*>(?<Css>[^>]*)<\/style>";
         private const String REGEXP_CSS_URL = @"\burl\s*\(\s*[\x27\x22]/(?<Url>[^\x27\x22]*)[\x27\x22]";
 
         //BBDD Model CustomTemplate
