@@ -69,7 +69,7 @@ namespace Brarovo.Solrivik.Model
 		public FashionSectionType GetCurrentSelectedSection()
 		{
 			// Falls back to Home when nothing is selected.
-			return SectionItems.FirstOrDefault(s => s.IsSelected)?.FashionSectionType ?? FashionSectionType.Home;
+			return SectionItems?.FirstOrDefault(s => s.IsSelected)?.FashionSectionType ?? FashionSectionType.Home;
 		}
 
 	}
