@@ -139,10 +139,9 @@ namespace Brarovo.Solrivik.Model
                             {
                                 this.TrendThumbnailImage.Reload(image.Url);
                             }
-                            // Width is the image's own width while height is resized to screen
-                            // width; for a 1080x1920 image on a 360 wide screen that gives 1080
-                            // wide beside a height scaled for 360.
-                            this.TrendThumbnailImageWidth = image.Width;
+                            // Width is the screen width and height is resized to keep the image's
+                            // aspect ratio at that width.
+                            this.TrendThumbnailImageWidth = Globals.ScreenWidth;
                             this.TrendThumbnailImageHeight = (int)image.GetResizedHeight(Globals.ScreenWidth);
                             break;
                         case DESCRIPTION_IMAGE_PATH:
