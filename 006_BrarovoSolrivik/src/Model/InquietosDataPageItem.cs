@@ -45,11 +45,10 @@ namespace Brarovo.Solrivik.Model
         {
             if (inquietos == null) return;
 
-            // The backing field is set directly, so no property change is raised for the first
-            // collection.
+            // The first collection is set through the property, so a property change is raised for it.
             if (inquietosDetailItems == null)
             {
-                inquietosDetailItems = new ObservableCollection<InquietosDetailItem>();
+                InquietosDetailItems = new ObservableCollection<InquietosDetailItem>();
             }
             
            // Entries that are null or have no Content are skipped.
