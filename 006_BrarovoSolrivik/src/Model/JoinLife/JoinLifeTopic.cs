@@ -17,7 +17,7 @@ namespace Brarovo.Solrivik.Model.JoinLife
         public string Title
         {
             // The text is stored as given and upper-cased on every read.
-            get => title.ToUpperInvariant();
+            get => title?.ToUpperInvariant();
             set => SetProperty(ref title, value);
         }
 
