@@ -206,7 +206,7 @@ namespace Brarovo.Solrivik.Model
                                 {
                                     // Gallery entries are nested lists, so they are flattened,
                                     // skipping null groups, before looking at each field's media.
-                                    foreach (ContentField imageSection in gallerySection.ContentFields.Where(c => c != null).SelectMany(c => c))
+                                    foreach (ContentField imageSection in gallerySection.ContentFields.Where(c => c != null).SelectMany(c => c).Where(f => f?.Media != null))
                                     {
                                         foreach (Media video in imageSection.Media.Where(m => m != null))
                                         {
