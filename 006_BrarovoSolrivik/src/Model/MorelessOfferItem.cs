@@ -113,7 +113,7 @@ namespace Brarovo.Solrivik.Model
             catch (Exception e)
             {
                 Console.WriteLine(e);
-                return new Uri("https://" + route);
+                return Uri.TryCreate("https://" + route, UriKind.Absolute, out var fallback) ? fallback : null;
             }
         }
     }
