@@ -57,13 +57,16 @@ namespace Brarovo.Solrivik.Model
 			if (SectionItems == null)
 				return;
 
-			// Adds 40 for every section, not just those before the selected one, so with 5
-			// sections this always ends at 200.
+			// Adds 40 for every section before the selected one.
 			CurrentScrollX = 0;
+			var selectedFound = false;
 			foreach (var section in SectionItems)
 			{
 				section.IsSelected = section.CategoryId == categoryId;
-				CurrentScrollX += 40;
+				if (section.IsSelected)
+					selectedFound = true;
+				if (!selectedFound)
+					CurrentScrollX += 40;
 			}
 		}
 
