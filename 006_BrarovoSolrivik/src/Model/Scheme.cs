@@ -80,7 +80,7 @@ namespace Brarovo.Solrivik.Model
             foreach (string property in arrayOfProperties.SubArray(1, arrayOfProperties.Length-1))
             {
                 var keyValue = property.Split('=');
-                if (keyValue.Length > 0)
+                if (keyValue.Length > 1)
                     switch (keyValue[0])
                     {
                         case "title":
