@@ -44,7 +44,7 @@ namespace Brarovo.Solrivik.Model
         /// Last page once the loaded count reaches Total. For example, Total 25 with 25 items
         /// loaded gives true.
         /// </summary>
-        public bool IsLastPage => (total - newsDataItems.Count) <= 0;
+        public bool IsLastPage => (total - (newsDataItems?.Count ?? 0)) <= 0;
 
         public SearchNewsDataItem(SearchNewsData searchNewsData)
         {
