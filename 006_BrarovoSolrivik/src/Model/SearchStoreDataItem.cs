@@ -48,7 +48,7 @@ namespace Brarovo.Solrivik.Model {
     /// </summary>
     public bool IsLastPage {
       get {
-        return Total - storeDataItems.Count <= 0;
+        return Total - (storeDataItems?.Count ?? 0) <= 0;
       }
     }
 
