@@ -89,12 +89,12 @@ namespace Brarovo.Solrivik.Pages
                 {
                     if (extraRows != 0)
                     {
-                        for (int i = 0; i < extraRows; i++)
+                        for (int i = extraRows - 1; i >= 0; i--)
                         {
                             // Rows added by CreateGridBody and the corporate CreateGridLinks sit
-                            // from row 8 onward, so the removal index rises with i. Removal walks
-                            // forward, so each RemoveAt shifts the later children down before the
-                            // next index is used.
+                            // from row 8 onward, so the removal index follows i. Removal walks
+                            // backward, so each RemoveAt leaves the lower indices still to be
+                            // used unshifted.
                             Header.Children.RemoveAt(8 + i);
                         }
 
