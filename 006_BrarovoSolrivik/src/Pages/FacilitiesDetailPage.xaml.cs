@@ -3,6 +3,7 @@ using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Model;
 using Brarovo.Solrivik.ViewModels;
 using System;
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,6 +12,8 @@ namespace Brarovo.Solrivik.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FacilitiesDetailPage : FacilitiesDetailPageXaml
     {
+        private readonly List<View> contentViews = new List<View>();
+        private readonly List<RowDefinition> contentRows = new List<RowDefinition>();
         /// <summary>
         /// Page that lists a facility's content sections as tappable rows under the contact and
         /// title entries of the list header.
@@ -33,11 +36,17 @@ namespace Brarovo.Solrivik.Pages
 
         /// <summary>
         /// Each content item gets its own row in MainGrid, starting at row 1 because row 0 holds
-        /// the BindableStackLayout. Runs on every OnAppearing, so coming back to the page appends
-        /// the same rows again.
+        /// the BindableStackLayout. Runs on every OnAppearing, so rows from a previous run are
+        /// removed before the current ones are added.
         /// </summary>
         private void CreateContentsViewData()
         {
+            foreach (var view in contentViews)
+                this.MainGrid.Children.Remove(view);
+            foreach (var rowDefinition in contentRows)
+                this.MainGrid.RowDefinitions.Remove(rowDefinition);
+            contentViews.Clear();
+            contentRows.Clear();
             if (BindingContext.ContentItems == null)
                 return;
 
@@ -45,7 +54,9 @@ namespace Brarovo.Solrivik.Pages
             int row = 1;
             foreach(ContentItem item in BindingContext.ContentItems)
             {
-                this.MainGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
+                var contentRow = new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) };
+                contentRows.Add(contentRow);
+                this.MainGrid.RowDefinitions.Add(contentRow);
 
                 // The item travels as the gesture's CommandParameter and comes back as
                 // TappedEventArgs.Parameter in the handler.
@@ -63,6 +74,7 @@ namespace Brarovo.Solrivik.Pages
 
                 gridTemporal.Children.Add(innerGrid, 0, 0);
 
+                contentViews.Add(gridTemporal);
                 this.MainGrid.Children.Add(gridTemporal, 0, row);
 
                 row++;
