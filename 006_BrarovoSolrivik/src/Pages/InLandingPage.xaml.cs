@@ -368,8 +368,8 @@ namespace Brarovo.Solrivik.Pages
                 }
 
                 // The response checks run in order and each one ends the flow: a "false" status, a
-                // typed story page from GetResponse, a string message, then, for HTTP 200, the
-                // success flag and the response type.
+                // typed story page with stories from GetResponse (opens the viewer), a string
+                // message, then, for HTTP 200, the success flag and the response type.
                 if (repository.Status == "false")
                 {
                     await App.Current.MainPage.DisplayAlert(Titles.Coincidencia,
@@ -380,10 +380,9 @@ namespace Brarovo.Solrivik.Pages
 
                 var repositoryResponse = repository.GetResponse<StoryBbInetPage>();
 
-                if (repositoryResponse != null)
+                if (repositoryResponse != null && repositoryResponse.Stories != null && repositoryResponse.Stories.Length > 0)
                 {
-                    await App.Current.MainPage.DisplayAlert(Titles.Coincidencia,
-                        ScriptErrorConstants.DispositivoNoRegistradoRootID, Titles.Cerrar);
+                    await Navigation.PushModalAsync(new InStoryPage(repositoryResponse));
 
                     return;
                 }
