@@ -53,7 +53,13 @@ namespace Brarovo.Solrivik.Pages
 
             BindingContext
                 .LoadDataAsync()
-                .ContinueWith(t => FinishLoad());
+                .ContinueWith(t =>
+                {
+                    if (t.Status == TaskStatus.RanToCompletion)
+                    {
+                        Device.BeginInvokeOnMainThread(FinishLoad);
+                    }
+                });
         }
 
         protected override void OnAppearing()
