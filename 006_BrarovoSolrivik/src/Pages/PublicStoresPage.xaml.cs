@@ -51,10 +51,9 @@ namespace Brarovo.Solrivik.Pages
 
         private async void SetupLanguage()
         {
-            // The setters run on a thread-pool thread, not the UI thread, and the task is neither
-            // awaited nor observed, so an exception here is never caught by the constructor's try
-            // block.
-            Task.Run(() =>
+            // The setters are posted to the UI thread and run after the constructor returns, so an
+            // exception here is never caught by the constructor's try block.
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 // These values override the Placeholder and TextError already set through
                 // i18n:Translate in the XAML.
