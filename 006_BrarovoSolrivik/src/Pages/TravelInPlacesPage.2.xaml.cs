@@ -23,7 +23,7 @@ namespace Brarovo.Solrivik.Pages
             NavigationBar = this.FindByName<InetNavigationBar>(ConstantsView.NavigationBar);
             CarouselViewControl = this.FindByName<CarouselCardsView>(ConstantsView.CarouselView);
             // Navigation
-            await ((TravelInPlacesPageViewModel)BindingContext).CargarRuta().ConfigureAwait(false);
+            await ((TravelInPlacesPageViewModel)BindingContext).CargarRuta();
             // Take(1) only assigns the first non-null Navigation value; later changes to
             // Navigation are not pushed to the bar.
             this.WhenAnyValue(x => ((TravelInPlacesPageViewModel)BindingContext).Navigation)
@@ -36,7 +36,7 @@ namespace Brarovo.Solrivik.Pages
             NavigationBar.NavigationTheme = Theme.Light;
             // Clearing the bar's own binding context makes it inherit the page's context, so the
             // Title and OnMapTappedCommand bindings below resolve against the page view model.
-            NavigationBar.SetValue(InetNavigationBar.BindingContextProperty, null);
+            NavigationBar.ClearValue(InetNavigationBar.BindingContextProperty);
             NavigationBar.SetBinding(InetNavigationBar.TitleProperty, new Binding("Title"));
             NavigationBar.SetValue(InetNavigationBar.LeftIconActionProperty, InetNavigationBar.NavigationAction.Back);
             NavigationBar.SetValue(InetNavigationBar.RightIconImageProperty, "ic_location_gray");
