@@ -53,6 +53,7 @@ namespace Brarovo.Solrivik.Services
             }
 
             var pageToNavigate = GetOrCreatePage(fashionHeaderItem.GetCurrentSelectedSection(), fashionHeaderItem, title, friendlyUrl);
+            if (pageToNavigate == currentPage) return;
             await navigation.PushAsync(pageToNavigate);            
 
             // The old page is removed only after the push completes, so the stack never goes empty
