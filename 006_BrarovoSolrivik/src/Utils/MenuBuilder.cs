@@ -139,14 +139,14 @@ namespace Brarovo.Solrivik.Utils
 
                 var menuItem = items[i];
 
-                // Views are cached by menu item id and only new ids are added to the grid. The
-                // grid was just cleared, so an id that is already cached is not placed back on it.
+                // Views are cached by menu item id and only new ids get a new view. The grid was
+                // just cleared, so every item's view, new or cached, is placed back on it.
                 if (!MenuItemContentViews.ContainsKey(menuItem.Id))
                 {
                     var newItem = BuildMenuItemContentView(menuItem, size, isRoot);
                     MenuItemContentViews.Add(menuItem.Id, newItem);
-                    grid.Children.Add(newItem, column, row);
                 }
+                grid.Children.Add(MenuItemContentViews[menuItem.Id], column, row);
             }
         }
 
