@@ -110,7 +110,9 @@ namespace Brarovo.Solrivik.ViewModels
 
         public void GetArticleListAsync(int categoryId)
         {
-            GetArticleListAsync(this.ClassTypeId, categoryId).ConfigureAwait(false);
+            GetArticleListAsync(this.ClassTypeId, categoryId).ContinueWith(
+                t => log.WriteLine(t.Exception),
+                TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
