@@ -192,14 +192,16 @@ namespace Brarovo.Solrivik.ViewModels
 
                 ChallengesStatusItem = new ChangemakerChellengesStatusItem(challengesStatusContent);
 
-                // The dictionary indexer throws KeyNotFoundException for an item whose Name has no
-                // status entry, which ends the loop; items after it keep their default flags.
+                // An item whose Name has no status entry is skipped and keeps its default flags.
                 foreach (var item in StatusItems)
                 {
                     // Only for opened challenges step
                     if (item.Status == ChallengeStatus.opened)
                     {
-                        var formStatus = ChallengesStatusItem.ChallengeStatus[item.Name];
+                        if (!ChallengesStatusItem.ChallengeStatus.TryGetValue(item.Name, out var formStatus))
+                        {
+                            continue;
+                        }
 
                         switch (formStatus)
                         {
