@@ -92,14 +92,17 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async Task InitializeAsync()
         {
-            // Always loads the first item, not the one at DetailsPosition; the view is tracked
-            // only when swiping is off, since swiping triggers its own tracking through
-            // LoadNextDetailCommand.
-            await FullLoadAsync(FashionDetails?.FirstOrDefault(), !CanSwipeBetweenDetails);
+            // Loads the item at DetailsPosition, or the first item when that position is outside
+            // the list; the view is tracked only when swiping is off, since swiping triggers its
+            // own tracking through LoadNextDetailCommand.
+            await FullLoadAsync(CurrentFashionDetail ?? FashionDetails?.FirstOrDefault(), !CanSwipeBetweenDetails);
         }
 
         public async Task<ICommentRow> SendCommentAsync()
         {
+            if (isSubmittingComment)
+                return null;
+
             try
             {
                 // isSubmittingComment blocks a second submit while one is awaiting; the finally
@@ -128,6 +131,9 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async Task<ICommentRow> SendAnswerAsync(string commentId)
         {
+            if (isSubmittingComment)
+                return null;
+
             try
             {
                 if (string.IsNullOrWhiteSpace(CommentText) || isSubmittingComment || string.IsNullOrEmpty(commentId))
