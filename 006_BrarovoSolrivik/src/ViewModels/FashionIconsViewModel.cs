@@ -31,6 +31,8 @@ namespace Brarovo.Solrivik.ViewModels
         /// and page requests after a refresh always ask the service to skip its cache.
         /// </summary>
         private bool invalidateCache;
+
+        private bool isLoadingPage;
         
         #region Bindable Properties
 
@@ -169,6 +171,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             try
             {
+                isLoadingPage = true;
                 var response = await fashionService.GetFashionPageAsync(request, invalidateCache);
 
                 if (response?.Content?.Count() > 0)
@@ -191,10 +194,20 @@ namespace Brarovo.Solrivik.ViewModels
             {
                 log.WriteLine(ex);
             }
+            finally
+            {
+                isLoadingPage = false;
+            }
         }
         
         private async Task RefreshDataAsync()
         {
+            if (FashionItemList == null || request == null)
+            {
+                IsRefreshing = false;
+                return;
+            }
+
             IsRefreshing = true;
             invalidateCache = true;
             
@@ -281,7 +294,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             // Ignored when the last page was short, so scrolling past the end sends no further
             // requests.
-            if (HasMoreItems)
+            if (HasMoreItems && !isLoadingPage)
             {
                 // The page is advanced before the load; a failed load is not rolled back, so the
                 // next attempt asks for the following page.
