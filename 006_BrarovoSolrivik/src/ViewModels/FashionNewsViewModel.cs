@@ -67,6 +67,8 @@ namespace Brarovo.Solrivik.ViewModels
         public string FriendlyUrl { get; set; }
         #endregion
 
+        private bool isLoadingMore;
+
         public ICommand RefreshDataCommand { get; set; }
         public ICommand LoadMoreElementsCommand { get; set; }
         public ICommand SectionChangedCommand { get; }
@@ -195,6 +197,12 @@ namespace Brarovo.Solrivik.ViewModels
             IsRefreshing = true;
             invalidateCache = true;
             
+            if (FashionItemList == null || request == null)
+            {
+                IsRefreshing = false;
+                return;
+            }
+            
             // Cleared before reset so old items never mix with page one of the fresh results.
             FashionItemList.Clear();
             
@@ -277,12 +285,25 @@ namespace Brarovo.Solrivik.ViewModels
         {
             // Ignored when the last page was short, so scrolling past the end sends no further
             // requests.
-            if (HasMoreItems)
+            if (HasMoreItems && !isLoadingMore)
             {
+                isLoadingMore = true;
                 // The page is advanced before the load; a failed load is not rolled back, so the
                 // next attempt asks for the following page.
                 request.IncrementPage();
-                LoadFashionPageAsync().ConfigureAwait(false);
+                LoadMorePageAsync().ConfigureAwait(false);
+            }
+        }
+
+        private async Task LoadMorePageAsync()
+        {
+            try
+            {
+                await LoadFashionPageAsync();
+            }
+            finally
+            {
+                isLoadingMore = false;
             }
         }
         
