@@ -44,7 +44,7 @@ namespace Brarovo.Solrivik.ViewModels
         /// </summary>
         public async Task ReportCommentAsync()
         {
-            if (this.CanSendReportComment())
+            if (!this.IsBusy && this.CanSendReportComment())
             {
                 this.IsBusy = true;
                 try
