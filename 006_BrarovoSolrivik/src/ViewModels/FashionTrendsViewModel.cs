@@ -30,6 +30,7 @@ namespace Brarovo.Solrivik.ViewModels
         private ObservableCollection<FashionDetailBase> fashionItemList;
         private bool isRefreshing;
         private bool isDataLoaded;
+        private bool isLoadingPage;
         private FashionRequest request;
         private readonly IFashionNavigationService fashionNavigationService;
 
@@ -156,6 +157,7 @@ namespace Brarovo.Solrivik.ViewModels
         
         private async Task LoadFashionPageAsync() 
         {
+            this.isLoadingPage = true;
             try{
                 var response = await this.fashionService.GetFashionPageAsync(this.request, this.invalidateCache);
 
@@ -178,16 +180,25 @@ namespace Brarovo.Solrivik.ViewModels
             {
                 this.log.WriteLine(error);
             }
+            finally
+            {
+                this.isLoadingPage = false;
+            }
         }
 
         private async Task RefreshDataAsync()
         {
+            if(this.FashionItemList == null || this.request == null || this.isLoadingPage)
+            {
+                this.IsRefreshing = false;
+                return;
+            }
             this.IsRefreshing = true;
             // Once set, the cache stays bypassed for all later page and header requests on this
             // view model.
             this.invalidateCache = true;
-            // Assumes the first load created the list and request; RefreshDataAsync relies on both
-            // being non-null.
+            // Runs only once the first load created the list and request and no page load is in
+            // flight.
             this.FashionItemList.Clear();
             this.request.Reset();
             await this.LoadFashionPageAsync();
@@ -263,10 +274,9 @@ namespace Brarovo.Solrivik.ViewModels
         
         private void LoadMoreElementsCommandHandler()
         {
-            if(this.HasMoreItems)
+            if(this.HasMoreItems && !this.isLoadingPage)
             {
-                // Advances the page before loading; nothing here prevents two overlapping loads of
-                // successive pages when scrolling fast.
+                // Advances the page before loading; skipped while another page load is in flight.
                 this.request.IncrementPage();
                 LoadFashionPageAsync().ConfigureAwait(false);
             }
