@@ -11,6 +11,7 @@ using Brarovo.Solrivik.Service.Request;
 using Brarovo.Solrivik.Services;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -82,6 +83,8 @@ namespace Brarovo.Solrivik.ViewModels
                            "' OR structureId:'" + ConfigurationFacade.Configuration.Fashion["hashtagStructureId"].ToString() +
                            "' OR structureId: '" + ConfigurationFacade.Configuration.Fashion["iconStructureId"].ToString() + "')";
         FashionAdvanceRequest request;
+
+        private readonly SemaphoreSlim loadLock = new SemaphoreSlim(1, 1);
 
         private IFashionService fashionService = DependencyService.Get<IFashionService>();
         private readonly IFashionNavigationService fashionNavigationService;
@@ -160,6 +163,7 @@ namespace Brarovo.Solrivik.ViewModels
 
         private async Task FirstLoadFashionPageAsync()
         {
+            await loadLock.WaitAsync();
             try
             {
                 // A fresh collection and request restart paging from the request's first page.
@@ -171,6 +175,26 @@ namespace Brarovo.Solrivik.ViewModels
             catch (Exception e)
             {
                 log.WriteLine(e);
+            }
+            finally
+            {
+                loadLock.Release();
+            }
+        }
+
+        private async Task LoadNextFashionPageAsync()
+        {
+            try
+            {
+                if (HasMoreItems)
+                {
+                    request.IncrementPage();
+                    await LoadFashionPageAsync();
+                }
+            }
+            finally
+            {
+                loadLock.Release();
             }
         }
 
@@ -223,17 +247,27 @@ namespace Brarovo.Solrivik.ViewModels
         async Task RefreshDataAsync()
         {
             IsRefreshing = true;
+            await loadLock.WaitAsync();
             invalidateCache = true;
 
             // Clear and reset before loading so the reloaded first page replaces the old items
             // instead of being appended to them.
-            FashionItemList.Clear();
-            request.Reset();
+            if (FashionItemList == null || request == null)
+            {
+                FashionItemList = new ObservableCollection<FashionDetailBase>();
+                request = new FashionAdvanceRequest(advanceQuery);
+            }
+            else
+            {
+                FashionItemList.Clear();
+                request.Reset();
+            }
 
             // LoadFashionPageAsync catches its own exceptions, so IsRefreshing is always cleared
             // afterwards.
             await LoadFashionPageAsync();
 
+            loadLock.Release();
             IsRefreshing = false;
         }
 
@@ -280,12 +314,11 @@ namespace Brarovo.Solrivik.ViewModels
 
         void LoadMoreElementsCommandHandler()
         {
-            // The page number is advanced before loading; nothing blocks a second tap while a load
-            // is running, so pages are requested in tap order.
-            if (HasMoreItems)
+            // The page number is advanced before loading; a tap while a load is running is
+            // ignored, so pages are requested one at a time.
+            if (HasMoreItems && loadLock.Wait(0))
             {
-                request.IncrementPage();
-                LoadFashionPageAsync().ConfigureAwait(false);
+                LoadNextFashionPageAsync().ConfigureAwait(false);
             }
         }
 
