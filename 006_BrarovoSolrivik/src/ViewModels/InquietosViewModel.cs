@@ -122,9 +122,19 @@ namespace Brarovo.Solrivik.ViewModels
 			// Stays true after the first refresh, so every later page and reload also asks the
 			// service to bypass its cache.
 			invalidateCache = true;
-			await GetInquietosListAsync();
-			// Skipped if the load throws, leaving IsRefreshing true.
-			IsRefreshing = false;
+			try
+			{
+				await GetInquietosListAsync();
+			}
+			catch (Exception ex)
+			{
+				log.WriteLine(ex);
+			}
+			finally
+			{
+				// Runs even if the load throws, so IsRefreshing is always cleared.
+				IsRefreshing = false;
+			}
 		}
 
 		void ItemTapped(InquietosDetailItem inquietoDetailItem)
