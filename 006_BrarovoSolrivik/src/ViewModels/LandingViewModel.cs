@@ -28,6 +28,7 @@ namespace Brarovo.Solrivik.ViewModels
         private LandingFilter filter;
 
         private bool canLoadMoreLandings;
+        private int pagesAdvanced;
         private bool invalidateCache;
 
         private long classTypeId;
@@ -92,6 +93,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             // A new load sets paging back to page one of a new filter and allows paging again.
             canLoadMoreLandings = true;
+            pagesAdvanced = 0;
             filter = new LandingFilter(classTypeId, categoryId, tagId);
 
             try
@@ -121,10 +123,13 @@ namespace Brarovo.Solrivik.ViewModels
                 // Paging needs a first page already loaded and no empty page seen yet.
                 if (!LandingItems.IsNullOrEmpty() && canLoadMoreLandings)
                 {
-                    // The page is increased before the call, so a page that throws is skipped on
-                    // the next call.
-                    filter.IncrementPage();
-                    var requestedLandings = await landingeService.GetListLandingAsync(filter, invalidateCache);
+                    // The next page is requested on a separate filter, which replaces the current one
+                    // only after the call succeeds.
+                    var nextFilter = new LandingFilter(classTypeId, categoryId, tagId);
+                    for (int i = 0; i <= pagesAdvanced; i++) nextFilter.IncrementPage();
+                    var requestedLandings = await landingeService.GetListLandingAsync(nextFilter, invalidateCache);
+                    filter = nextFilter;
+                    pagesAdvanced++;
 
                     if (requestedLandings.IsNullOrEmpty())
                     {
