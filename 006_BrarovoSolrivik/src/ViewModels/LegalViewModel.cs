@@ -97,22 +97,33 @@ namespace Brarovo.Solrivik.ViewModels
 
         private async Task LoadDataAsync(GecoUserLegalAdviceContent legalAdviceContent)
         {
-            // Must finish first: TermsItem is built with LegalContent.Documents, so LegalContent
-            // must not be null.
-            await GetDataContent();
-            if (legalAdviceContent != null && legalAdviceContent.LegalAdvices.IsNotNullOrEmpty())
+            try
             {
-                TermsItems = new ObservableCollection<TermsItem>(legalAdviceContent.LegalAdvices.Select(f => new TermsItem(f,LegalContent.Documents)));
-                HeightRequest = HeightRow * TermsItems.Count;
+                // Must finish first: TermsItem is built with LegalContent.Documents, so LegalContent
+                // must not be null.
+                await GetDataContent();
+                if (legalAdviceContent != null && legalAdviceContent.LegalAdvices.IsNotNullOrEmpty())
+                {
+                    TermsItems = new ObservableCollection<TermsItem>(legalAdviceContent.LegalAdvices.Select(f => new TermsItem(f,LegalContent.Documents)));
+                    HeightRequest = HeightRow * TermsItems.Count;
+                }
+                else
+                {
+                    // Fixed height used when the terms are fetched here, because their count is not
+                    // yet known.
+                    HeightRequest = 500;
+                    // TermsItems is replaced when the fetch ends and HeightRequest stays
+                    // 500.
+                    await GetLegalConditionsAsync();
+                }
             }
-            else
+            catch (Exception ex)
             {
-                // Fixed height used when the terms are fetched here, because their count is not
-                // yet known.
-                HeightRequest = 500;
-                // Not awaited; TermsItems is replaced when the fetch ends and HeightRequest stays
-                // 500.
-                GetLegalConditionsAsync().ConfigureAwait(false);
+                log.WriteLine(ex);
+                await PopupUtils.ShowMessage(Navigation,
+                                                    TextResources.popup_title_error,
+                                                    TextResources.legal_document_error,
+                                                    TypePopupEnum.ERROR);
             }
         }
 
@@ -206,7 +217,7 @@ namespace Brarovo.Solrivik.ViewModels
 
         private async Task GetLegalConditionsAsync()
         {
-            // Errors here are not caught, and the caller does not await this task.
+            // Errors here are not caught here; the caller awaits this task and handles them.
             var legalAdviceContent = await DependencyService.Get<IInetGecoLegalService>().UserLegalAdvicesAsync();
             if (legalAdviceContent != null && legalAdviceContent.LegalAdvices.IsNotNullOrEmpty())
             {
