@@ -78,12 +78,12 @@ namespace Brarovo.Solrivik.ViewModels
         }
 
         /// <summary>
-        /// localsNavigationService is never assigned on this path, so the section-change command
-        /// reaches NavigateToSectionAsync with a null service and the resulting exception is caught
-        /// and logged there.
+        /// Opens the page with the given section marked as selected; section changes navigate
+        /// through the same navigation service as the parameterless constructor.
         /// </summary>
         public LocalsHomeViewModel(String categorySectionId) : this(false)
         {
+            localsNavigationService = DependencyService.Get<ILocalsNavigationService>(DependencyFetchTarget.NewInstance);
             SelectedSectionId = categorySectionId;
             InitializePageAsync().ConfigureAwait(false);
         }
