@@ -89,17 +89,23 @@ namespace Brarovo.Solrivik.ViewModels
         }
         private async Task<AppStatusItem> GetAppStatusAsync()
         {
-            // If the service call throws, the line that clears IsRefreshing is skipped and it
-            // stays true.
+            // IsRefreshing is cleared in the finally block, even if the service call throws.
             IsRefreshing = true;
-            // Retries, modals and basic auth are all turned off for this status check.
-            var _appStatusItem = new AppStatusItem(await appStatusService.GetAppStatusAsync(new ServiceConfiguration
+            AppStatusItem _appStatusItem;
+            try
             {
-                RetryToast = false,
-                RetryModal = false,
-                BasicAuthInet = false
-            }));
-            IsRefreshing = false;
+                // Retries, modals and basic auth are all turned off for this status check.
+                _appStatusItem = new AppStatusItem(await appStatusService.GetAppStatusAsync(new ServiceConfiguration
+                {
+                    RetryToast = false,
+                    RetryModal = false,
+                    BasicAuthInet = false
+                }));
+            }
+            finally
+            {
+                IsRefreshing = false;
+            }
 
             return _appStatusItem;
         }
