@@ -229,9 +229,16 @@ namespace Brarovo.Solrivik.ViewModels
                         // caught by the surrounding try.
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            newProfileImage = await selectImageAction();
-                            UpdateImage(newProfileImage);
-                            GoogleAnalyticsService.SetAnalyticsPageView(new PageTrack(ConfigurationFacade.Configuration.GoogleAnalytics["pageChangePicture"].ToString(), TextResources.inet_profile_title));
+                            try
+                            {
+                                newProfileImage = await selectImageAction();
+                                UpdateImage(newProfileImage);
+                                GoogleAnalyticsService.SetAnalyticsPageView(new PageTrack(ConfigurationFacade.Configuration.GoogleAnalytics["pageChangePicture"].ToString(), TextResources.inet_profile_title));
+                            }
+                            catch (Exception ex)
+                            {
+                                log.WriteLine(ex);
+                            }
                         });
                 }
             }
