@@ -89,16 +89,16 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async System.Threading.Tasks.Task<Brarovo.Solrivik.Comun.Model.ICommentRow> SendCommentAsync()
         {
+            // The isSubmitting flag drops a second send while one is still awaiting the
+            // service. Comments and answers share the flag, so only one of either can be in
+            // flight at a time.
+            if (string.IsNullOrWhiteSpace(this.CommentText) || this.isSubmitting)
+            {
+                return null;
+            }
+
             try
             {
-                // The isSubmitting flag drops a second send while one is still awaiting the
-                // service. Comments and answers share the flag, so only one of either can be in
-                // flight at a time.
-                if (string.IsNullOrWhiteSpace(this.CommentText) || this.isSubmitting)
-                {
-                    return null;
-                }
-
                 this.isSubmitting = true;
                 var responseComment = await this.travelInService.SendCommentAsync(new Brarovo.Solrivik.Service.Request.ArticleAddCommentRequest(this.TravelInArticleItem.IdArticle, this.CommentText.Trim()));
                 if (responseComment != null)
@@ -123,8 +123,7 @@ namespace Brarovo.Solrivik.ViewModels
             finally
             {
                 // The flag is cleared in finally so a thrown service call does not block later
-                // sends. An early return for empty text also passes through here, which is
-                // harmless because the flag was never set.
+                // sends. Early returns happen before the try, so they never reach here.
                 this.isSubmitting = false;
             }
 
@@ -133,15 +132,15 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async System.Threading.Tasks.Task<Brarovo.Solrivik.Comun.Model.ICommentRow> SendAnswerAsync(string commentId)
         {
+            // An answer also needs the id of the comment it replies to. A null or empty id
+            // returns null without calling the service.
+            if (string.IsNullOrWhiteSpace(this.CommentText) || this.isSubmitting || string.IsNullOrEmpty(commentId))
+            {
+                return null;
+            }
+
             try
             {
-                // An answer also needs the id of the comment it replies to. A null or empty id
-                // returns null without calling the service.
-                if (string.IsNullOrWhiteSpace(this.CommentText) || this.isSubmitting || string.IsNullOrEmpty(commentId))
-                {
-                    return null;
-                }
-
                 this.isSubmitting = true;
                 var responseComment = await this.travelInService.SendAnswerToCommentAsync(new Brarovo.Solrivik.Service.Request.ArticleAddAnswerToCommentRequest(commentId, this.CommentText.Trim()));
                 if (responseComment != null)
@@ -448,7 +447,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // When the friendly-URL lookup returns the URL unchanged, the article id in the
                 // path is swapped for the title so the tracked path stays readable. For example,
                 // "/travelin/article/42" becomes "/travelin/article/" followed by the title.
-                if (googleAnalyticsUrl.Equals(url))
+                if (googleAnalyticsUrl.Equals(url) && !string.IsNullOrEmpty(this.TravelInArticleItem?.IdArticle))
                 {
                     googleAnalyticsUrl = googleAnalyticsUrl.Replace(this.TravelInArticleItem?.IdArticle, this.TravelInArticleItem?.TitleContent);
                 }
