@@ -257,7 +257,7 @@ namespace Brarovo.Solrivik.ViewModels
                 var friendly = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(absoluteUril, parentRoutes, CityItem?.TitleContent);
                 // If the facade returns the path unchanged, the id is swapped for the title, so
                 // "/travelin/city/42" with title "Lima" becomes "/travelin/city/Lima".
-                if (friendly.Equals(absoluteUril))
+                if (friendly.Equals(absoluteUril) && !string.IsNullOrEmpty(CityItem?.IdCity))
                 {
                     friendly = friendly.Replace(CityItem?.IdCity, CityItem?.TitleContent);
                 }
