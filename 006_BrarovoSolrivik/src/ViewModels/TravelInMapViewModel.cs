@@ -282,7 +282,7 @@ namespace Brarovo.Solrivik.ViewModels
             CenterMap(placeItemPin.Data);
 
             // Tracks the selected place as a sub-path of the map page.
-            GoogleAnalyticsService.SetAnalyticsPageView(new PageTrack(GetTrackUrl() + "/" + SelectedTravelInPlaceItem.TitleContent, this.cityItem.TitleContent));
+            GoogleAnalyticsService.SetAnalyticsPageView(new PageTrack(GetTrackUrl() + "/" + SelectedTravelInPlaceItem.TitleContent, this.cityItem?.TitleContent));
         }
 
         private void CenterMap(TravelInPlaceItem placeItem)
