@@ -38,6 +38,7 @@ namespace Brarovo.Solrivik.ViewModels
         private bool dataHasBeenInitialized = false;
         private bool isResfreshing = false;
         private bool noComments = false;
+        private bool retryCommentsPage = false;
 
         private TravelInPlaceItem travelInPlaceItem;
         private CommentsObservableCollection _comments;
@@ -230,6 +231,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // comments instead of adding a second copy of the first page.
                 Comments?.Clear();
                 commentsRequest.Reset();
+                retryCommentsPage = false;
                 var comments = await travelInService.GetCommentsAsync(commentsRequest);
                 if (comments != null)
                     Comments.AddRange(comments.Select(c => new TravelInCommentItem(c, currentUser)).ToList<IParentCommentRow>());
@@ -296,13 +298,18 @@ namespace Brarovo.Solrivik.ViewModels
                 // answers are not counted here, so loaded answers do not end paging early.
                 if (Comments != null && Comments.ParentCommentsCount < TravelInPlaceItem.CountComments)
                 {
-                    // The page is advanced before the request, so a failed request still leaves
-                    // the page moved on and the next call asks for the page after it.
-                    commentsRequest.IncrementPage();
+                    // The page is advanced before the request unless the previous request
+                    // failed, in which case the same page is asked for again.
+                    if (!retryCommentsPage)
+                        commentsRequest.IncrementPage();
+                    retryCommentsPage = true;
 
                     var comments = await travelInService.GetCommentsAsync(commentsRequest);
                     if (comments != null)
+                    {
+                        retryCommentsPage = false;
                         Comments.AddRange(comments.Select(c => new TravelInCommentItem(c, currentUser)).ToList<IParentCommentRow>());
+                    }
                 }
             }
             catch (Exception ex)
