@@ -121,7 +121,7 @@ namespace Brarovo.Solrivik.ViewModels
 
             // IndexOf gives -1 when no section is selected, which equals the initial position and
             // so triggers nothing.
-            CarouselPosition = TravelInSectionItems.IndexOf(SelectedTravelInSectionItem);
+            CarouselPosition = TravelInSectionItems?.IndexOf(SelectedTravelInSectionItem) ?? -1;
             await LoadAllTravelInPlacesAsync();
         }
 
@@ -267,9 +267,12 @@ namespace Brarovo.Solrivik.ViewModels
 
         private async Task OnCarouselPositionChanged(int newPosition)
         {
-            if (TravelInSectionItems.IsNotNullOrEmpty() && TravelInSectionItems.Count > newPosition && SelectedTravelInSectionItem != TravelInSectionItems[newPosition])
+            if (TravelInSectionItems.IsNotNullOrEmpty() && newPosition >= 0 && TravelInSectionItems.Count > newPosition && SelectedTravelInSectionItem != TravelInSectionItems[newPosition])
             {
-                SelectedTravelInSectionItem.IsSelected = false;
+                if (SelectedTravelInSectionItem != null)
+                {
+                    SelectedTravelInSectionItem.IsSelected = false;
+                }
                 TravelInSectionItems[newPosition].IsSelected = true;
             }
             // Page views are sent only when the selected section differs from the last tracked
@@ -288,7 +291,10 @@ namespace Brarovo.Solrivik.ViewModels
                 if (SelectedTravelInSectionItem?.TravelInSectionType == TravelInSectionType.VisitIn)
                 {
                     await NavigateToVisitInDetailAsync();
-                    CarouselPosition = TravelInSectionItems.IndexOf(currentLastSectionChanged);
+                    if (currentLastSectionChanged != null)
+                    {
+                        CarouselPosition = TravelInSectionItems.IndexOf(currentLastSectionChanged);
+                    }
                 }
             }
         }
