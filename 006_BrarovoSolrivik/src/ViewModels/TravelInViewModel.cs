@@ -24,6 +24,8 @@ namespace Brarovo.Solrivik.ViewModels
         private readonly ITravelInService travelInService = DependencyService.Get<ITravelInService>();
         private TravelInCitiesRequest citiesRequest;
         private TravelInArticlesRequest articleRequest;
+        private bool retryCitiesPage;
+        private bool retryArticlesPage;
 
         private bool isRefreshing;
 
@@ -137,6 +139,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // Replaced on every initial load and refresh, so paging restarts from the
                 // request's starting page with the position taken now.
                 citiesRequest = new TravelInCitiesRequest(latitude, longitude, distance);
+                retryCitiesPage = false;
                 var contentCities = await travelInService.GetCitiesAsync(citiesRequest);
                 // Built from a fresh request, so a refresh replaces the whole city list rather
                 // than appending to it.
@@ -155,6 +158,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // A new request per load resets article paging; LoadMoreArticlesAsync relies on
                 // this field being set before it runs.
                 articleRequest = new TravelInArticlesRequest(null);
+                retryArticlesPage = false;
                 var contentArticles = await travelInService.GetArticlesAsync(articleRequest);
                 TravelInArticlePageItem = new TravelInArticlePageItem(contentArticles, articleRequest.Count);
             }
@@ -172,15 +176,20 @@ namespace Brarovo.Solrivik.ViewModels
                 // HasMoreItems is the only stop condition for paging.
                 if (TravelInArticlePageItem != null && TravelInArticlePageItem.HasMoreItems)
                 {
-                    // The page is advanced before the call and is not rolled back if the call
-                    // throws, so a failed page is skipped on the next load-more.
-                    articleRequest.IncrementPage();
+                    // The page is advanced before the call; if the call throws, the next
+                    // load-more requests the same page again.
+                    if (!retryArticlesPage)
+                    {
+                        articleRequest.IncrementPage();
+                    }
+                    retryArticlesPage = false;
                     var contentArticlesPage = await travelInService.GetArticlesAsync(articleRequest);
                     TravelInArticlePageItem.Add(contentArticlesPage, articleRequest.Count);
                 }
             }
             catch (Exception ex)
             {
+                retryArticlesPage = true;
                 log.WriteLine(ex);
             }
         }
@@ -191,15 +200,20 @@ namespace Brarovo.Solrivik.ViewModels
             {
                 if (TravelInCityPageItem != null && TravelInCityPageItem.HasMoreItems)
                 {
-                    // Same ordering as articles: a failed request still leaves the page counter
-                    // advanced.
-                    citiesRequest.IncrementPage();
+                    // Same ordering as articles: a failed request is retried on the next
+                    // load-more.
+                    if (!retryCitiesPage)
+                    {
+                        citiesRequest.IncrementPage();
+                    }
+                    retryCitiesPage = false;
                     var contentCitiesPage = await travelInService.GetCitiesAsync(citiesRequest);
                     TravelInCityPageItem.Add(contentCitiesPage, citiesRequest.Count);
                 }
             }
             catch (Exception ex)
             {
+                retryCitiesPage = true;
                 log.WriteLine(ex);
             }
         }
