@@ -92,8 +92,11 @@ namespace Brarovo.Solrivik.ViewModels
 
         private void SendCommandHandler()
         {
-            // Fire-and-forget: the command returns at once, so repeated taps can start more than
-            // one send while the first is running.
+            // Fire-and-forget: the command returns at once; taps while a send is running are ignored.
+            if (IsBusy)
+            {
+                return;
+            }
             ReportCommentAsync().ConfigureAwait(false);
         }
     }
