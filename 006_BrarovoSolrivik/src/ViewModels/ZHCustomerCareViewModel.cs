@@ -193,11 +193,16 @@ namespace Brarovo.Solrivik.ViewModels
             this.invalidateCache = true;
             this.IsRefreshing = true;
 
-            await this.InitializeAsync();
-
-            // This runs after InitializeAsync finishes; load failures are logged inside it, so the
-            // spinner is cleared whatever the load outcome.
-            this.IsRefreshing = false;
+            try
+            {
+                await this.InitializeAsync();
+            }
+            finally
+            {
+                // This runs after InitializeAsync finishes; load failures are logged inside it, so the
+                // spinner is cleared whatever the load outcome.
+                this.IsRefreshing = false;
+            }
         }
 
         private async Task NavigateToSectionAsync()
@@ -230,7 +235,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // The URL came back unchanged from the route lookup, so the article id segment is
                 // replaced by the article title. For example, "/zhtaqc/customercare/42" becomes
                 // "/zhtaqc/customercare/{title}".
-                if (defaultUrlAndName.Equals(currentFriendlyUrl))
+                if (defaultUrlAndName.Equals(currentFriendlyUrl) && !string.IsNullOrEmpty(ZHCustomerCareArticleItem?.IdZHCustomerCareArticle))
                 {
                     defaultUrlAndName = defaultUrlAndName.Replace(ZHCustomerCareArticleItem?.IdZHCustomerCareArticle, ZHCustomerCareArticleItem?.TitleContent);
                 }
