@@ -273,9 +273,10 @@ namespace Brarovo.Solrivik.ViewModels
             }
             finally
             {
-                // The page view is sent even if loading failed, so every visit is counted; the
-                // title is null-conditional because ZHArticleItem may still be unset here.
-                GoogleAnalyticsService.SetAnalyticsPageView(new PageTrack(GetTrackUrl(), ZHArticleItem?.TitleContent));
+                // The page view is sent even if loading failed, as long as an article is set,
+                // because GetTrackUrl reads ZHArticleItem and it may still be unset here.
+                if (ZHArticleItem != null)
+                    GoogleAnalyticsService.SetAnalyticsPageView(new PageTrack(GetTrackUrl(), ZHArticleItem?.TitleContent));
             }
         }
 
@@ -639,7 +640,7 @@ namespace Brarovo.Solrivik.ViewModels
                     // the id is swapped for the title to keep the URL readable. Example:
                     // "/zhtaqc/trends/detail/42" with title "Kitchens" becomes
                     // "/zhtaqc/trends/detail/Kitchens".
-                    if (friendlyUrl.Equals(url))
+                    if (friendlyUrl.Equals(url) && !string.IsNullOrEmpty(ZHArticleItem?.IdArticle))
                     {
                         friendlyUrl = friendlyUrl.Replace(ZHArticleItem?.IdArticle, ZHArticleItem?.TitleContent);
                     }
@@ -683,7 +684,7 @@ namespace Brarovo.Solrivik.ViewModels
                         var url = $"/zhtaqc/stays/{stayClean}/{ZHArticleItem?.IdArticle}";
                         var routes = new List<string> { "/zhtaqc/stays" };
                         var friendlyUrl = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(url, routes, ZHArticleItem?.TitleContent);
-                        if (friendlyUrl.Equals(url))
+                        if (friendlyUrl.Equals(url) && !string.IsNullOrEmpty(ZHArticleItem?.IdArticle))
                         {
                             friendlyUrl = friendlyUrl.Replace(ZHArticleItem?.IdArticle, ZHArticleItem?.TitleContent);
                         }
@@ -711,7 +712,7 @@ namespace Brarovo.Solrivik.ViewModels
                         var url = $"/zhtaqc/article/{ZHArticleItem?.IdArticle}";
                         var routes = new List<string> { "/zhtaqc" };
                         var friendlyUrl = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(url, routes, ZHArticleItem?.TitleContent);
-                        if (friendlyUrl.Equals(url))
+                        if (friendlyUrl.Equals(url) && !string.IsNullOrEmpty(ZHArticleItem?.IdArticle))
                         {
                             friendlyUrl = friendlyUrl.Replace(ZHArticleItem?.IdArticle, ZHArticleItem?.TitleContent);
                         }
