@@ -34,7 +34,7 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async System.Threading.Tasks.Task ReportCommentAsync()
         {
-            if (CanSendReportComment())
+            if (!IsBusy && CanSendReportComment())
             {
                 IsBusy = true;
 
