@@ -177,8 +177,14 @@ namespace Brarovo.Solrivik.ViewModels
                // A new request on every load resets paging to the first page for the current
                // category.
                stayArticlesRequest = new Brarovo.Solrivik.Service.Request.ZHArticlesRequest(initialStayCategorySectionId);             
-                var stayArticles = await zhService.GetArticlesAsync(stayArticlesRequest, invalidateCache);
-                ZHStayArticlePageItem = new ZHArticlePageItem(stayArticles, stayArticlesRequest.Count);
+                var request = stayArticlesRequest;
+                var stayArticles = await zhService.GetArticlesAsync(request, invalidateCache);
+                // A newer load has started meanwhile; its result takes precedence.
+                if (!ReferenceEquals(request, stayArticlesRequest))
+                {
+                    return;
+                }
+                ZHStayArticlePageItem = new ZHArticlePageItem(stayArticles, request.Count);
             }
             catch (Exception ex)
             {
