@@ -27,6 +27,7 @@ namespace Brarovo.Solrivik.ViewModels
         readonly IZHService zhService = DependencyService.Get<IZHService>();
         readonly IZHNavigationService zhNavigationService;
         bool invalidateCache;
+        bool isLoadingMore;
         Brarovo.Solrivik.Service.Request.ZHArticlesRequest articlesRequest;
            
         ZHHeaderItem zhHeaderItem;
@@ -134,6 +135,11 @@ namespace Brarovo.Solrivik.ViewModels
 
         private async Task LoadMoreArticlesAsync()
         {
+            if (isLoadingMore)
+            {
+                return;
+            }
+            isLoadingMore = true;
             try
             {
                 // Does nothing before the first page has loaded or after the last one.
@@ -151,6 +157,10 @@ namespace Brarovo.Solrivik.ViewModels
             }catch(Exception ex)
             {
                 log.WriteLine(ex);
+            }
+            finally
+            {
+                isLoadingMore = false;
             }
             
         }
