@@ -21,9 +21,9 @@ namespace PushManager
             {
                 JToken jToken = JObject.Load(reader);
 
-                // Throws if the object has no "notifications" array, because indexing a missing
+                // Skipped if the object has no "notifications" array, because indexing a missing
                 // key yields null.
-                foreach (var notifications in jToken["notifications"])
+                foreach (var notifications in jToken["notifications"] ?? new JArray())
                 {
                     if (notifications["content"]?.ToString() != "[]" && notifications["content"]?.ToString() != string.Empty)
                         continue;
