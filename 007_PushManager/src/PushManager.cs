@@ -19,8 +19,8 @@ namespace PushManager
         private bool disposed;
         private JsonClient client;
         /// <summary>
-        /// Shared by every GetPushManager call. The first call's environment is the one that
-        /// sticks.
+        /// Shared by every GetPushManager call. The environment of the call that built it is the
+        /// one that sticks.
         /// </summary>
         private static PushManager instance;
 
@@ -58,12 +58,13 @@ namespace PushManager
         }
 
         /// <summary>
-        /// Later calls return the existing instance and ignore env. The null check is not locked,
+        /// Later calls return the existing instance and ignore env, unless it has been disposed.
+        /// The null check is not locked,
         /// so two threads that start at the same time may each build an instance.
         /// </summary>
         public static PushManager GetPushManager(EnvironmentOfWork env)
         {
-            if (instance == null)
+            if (instance == null || instance.disposed)
             {
                 instance = new PushManager(env);
             }
@@ -253,7 +254,7 @@ namespace PushManager
 
         /// <summary>
         /// The reply goes through FixConverter, which looks for a "notifications" array at the top
-        /// level. A reply without one fails there.
+        /// level. A reply without one is read as it is.
         /// </summary>
         public async Task<Notification<T>> GetNotificationDetails<T>(string appKey, string deviceKey, string notificationKey, string version = "2") where T : new()
         {
