@@ -279,7 +279,7 @@ namespace Brarovo.Solrivik.Comun.ContentViews
             {
                 // On Android, only players whose Url differs from the sender's are stopped, so
                 // every player showing the same Url keeps playing. On iOS there is no Url check,
-                // so every subscribed player, the sender included, is asked to stop. Other
+                // so every subscribed player except the sender is asked to stop. Other
                 // platforms ignore the message.
                 if (Device.RuntimePlatform == Device.Android)
                 {
@@ -288,7 +288,7 @@ namespace Brarovo.Solrivik.Comun.ContentViews
                         StopVideo();
                     }
                 }
-                else if (Device.RuntimePlatform == Device.iOS)
+                else if (Device.RuntimePlatform == Device.iOS && sender != this)
                 {
                     StopVideo();
                 }
