@@ -428,6 +428,16 @@ namespace Brarovo.Solrivik.Comun.Controls
                     ItemsSource = new System.Collections.ObjectModel.ObservableCollection<object>(CustomItemsSource.Cast<object>());
                     InitializeAutoSwipe();
                 }
+                else
+                {
+                    CancelAutoSwipe();
+                    inmutableItemsSource = null;
+                    realItemSourceCount = 0;
+                    ItemsSource = new List<object>();
+                    CustomPosition = -1;
+                    Position = 0;
+                    DrawIndicators();
+                }
             }
         }
 
@@ -462,8 +472,10 @@ namespace Brarovo.Solrivik.Comun.Controls
         /// </summary>
         public void Dispose()
         {
-            // Only the token source is disposed. The Scrolled handler is removed in the finalizer.
+            // Only the token source is cancelled and disposed. The Scrolled handler is removed in the finalizer.
+            this.autoSwipeTokenSource?.Cancel();
             this.autoSwipeTokenSource?.Dispose();
+            this.autoSwipeTokenSource = null;
         }
 
         #endregion Custom Infinite circular scrollview
