@@ -48,6 +48,12 @@ namespace Brarovo.Solrivik.Comun.Controls
 		{
 			if (bindable is ExtendedMap extendedMap)
 			{
+				if (oldValue is IEnumerable<ExtendedPin> oldPins)
+					foreach (ExtendedPin oldPin in oldPins)
+						extendedMap.Pins.Remove(oldPin);
+				if (newValue is IEnumerable<ExtendedPin> newPins)
+					foreach (ExtendedPin newPin in newPins)
+						extendedMap.Pins.Add(newPin);
 				if (newValue is INotifyCollectionChanged newNotifyCollectionChanged)
 					extendedMap.SubscribeToCollectionChanged(newNotifyCollectionChanged);
 			}
