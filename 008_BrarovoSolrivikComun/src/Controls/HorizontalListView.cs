@@ -9,13 +9,13 @@ namespace Brarovo.Solrivik.Comun.Controls
     public class HorizontalListView : View
     {
         /// <summary>
-        /// Declared as IEnumerable but read as IList. Any other value is accepted by SetValue and
-        /// then throws InvalidCastException in the getter, including inside IsLastItem.
+        /// Declared as IEnumerable but read as IList. Any other sequence is accepted by SetValue and
+        /// then copied into a list by the getter, including inside IsLastItem.
         /// </summary>
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(IEnumerable), typeof(HorizontalListView), null);
         public IList ItemsSource
         {
-            get { return (IList)GetValue(ItemsSourceProperty); }
+            get { return GetValue(ItemsSourceProperty) as IList ?? (GetValue(ItemsSourceProperty) as IEnumerable)?.Cast<object>().ToList(); }
             set { SetValue(ItemsSourceProperty, value); }
         }
 
