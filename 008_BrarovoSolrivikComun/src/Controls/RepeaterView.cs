@@ -59,8 +59,10 @@ namespace Brarovo.Solrivik.Comun.Controls
 
         private void UpdateChildren()
         {
-            // With no items, no template or a column count below 1, this returns before clearing,
-            // so the children from the last build stay on screen.
+            // With no items, no template or a column count below 1, the grid is left empty.
+            this.Children.Clear();
+            this.RowDefinitions.Clear();
+            this.ColumnDefinitions.Clear();
             if (ItemsSource == null)
                 return;
 
