@@ -146,6 +146,16 @@ namespace Brarovo.Solrivik.Comun.Controls
             weaveformSliderInstance.ValueChanged?.Invoke(weaveformSliderInstance, new ValueChangedEventArgs(previousValue, newValueAsDouble));
         }
 
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            var progress = this.Value > 0 ? width * Math.Min(this.Value / this.Maximum, 1) : 0;
+            this.imageTop.Clip = new RectangleGeometry()
+            {
+                Rect = new Rect(0, 0, progress, height)
+            };
+        }
+
         public event EventHandler<ValueChangedEventArgs> ValueChanged;
 
         #endregion
