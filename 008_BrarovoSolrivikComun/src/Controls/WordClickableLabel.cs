@@ -14,7 +14,7 @@ namespace Brarovo.Solrivik.Comun.Controls
     public class WordClickableLabel : Label
     {
         /// <summary>
-        /// Every bindable property here defaults to OneWayToSource. A binding without an explicit
+        /// Every bindable property here except the commands and their parameter defaults to OneWayToSource. A binding without an explicit
         /// mode therefore pushes the control's value to the source.
         /// </summary>
         public static readonly BindableProperty ClickableWordsProperty = BindableProperty.Create(
@@ -64,21 +64,21 @@ namespace Brarovo.Solrivik.Comun.Controls
             typeof(ICommand),
             typeof(WordClickableLabel),
             default(ICommand),
-            BindingMode.OneWayToSource);
+            BindingMode.OneWay);
 
         public static readonly BindableProperty TextOverflowClickedCommandProperty = BindableProperty.Create(
             nameof(TextOverflowClickedCommand),
             typeof(ICommand),
             typeof(WordClickableLabel),
             default(ICommand),
-            BindingMode.OneWayToSource);
+            BindingMode.OneWay);
 
         public static readonly BindableProperty TextOverflowClickedCommandParameterProperty = BindableProperty.Create(
             nameof(TextOverflowClickedCommandParameter),
             typeof(object),
             typeof(WordClickableLabel),
             default(ICommand),
-            BindingMode.OneWayToSource);
+            BindingMode.OneWay);
 
         public IEnumerable<ClickableWord> ClickableWords
         {
