@@ -141,7 +141,7 @@ namespace Brarovo.Solrivik.Comun.Pages
         protected override bool OnBackgroundClicked()
         {
             Close();
-            return base.OnBackgroundClicked();
+            return false;
         }
 
         public new bool Focus()
