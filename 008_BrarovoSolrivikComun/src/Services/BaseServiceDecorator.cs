@@ -391,31 +391,28 @@ namespace Brarovo.Solrivik.Comun.Services
         {
             try
             {
-                // Every exit below must release exactly once, which is why the success path, the
-                // no-refresh path and each catch all call Release.
+                // Every exit below must release exactly once, which is why the success path and
+                // each catch all call Release.
                 await authenticateExceptionSemaphore.WaitAsync();
 
                 // A request that was waiting on the semaphore may find the token already refreshed
-                // by an earlier caller; in that case it returns default without retrying.
+                // by an earlier caller; in that case it retries without refreshing again.
                 if (openIdService.HasExpiredAccessToken())
                 {
                     await openIdService.UpdateAuthenticateRefreshToken();
-
-                    await BeforeExecution(configuration);
-
-                    // The operation is retried once only; an authentication failure here goes to
-                    // the catch below and is not refreshed again.
-                    TResult operationResult = await executeAction();
-
-                    await AfterExecution(configuration);
-
-                    authenticateExceptionSemaphore.Release();
-
-                    return operationResult;
                 }
 
+                await BeforeExecution(configuration);
+
+                // The operation is retried once only; an authentication failure here goes to
+                // the catch below and is not refreshed again.
+                TResult operationResult = await executeAction();
+
+                await AfterExecution(configuration);
+
                 authenticateExceptionSemaphore.Release();
-                return await Task.FromResult(default(TResult));
+
+                return operationResult;
             }
             catch (AuthenticationException authException)
             {
@@ -429,9 +426,9 @@ namespace Brarovo.Solrivik.Comun.Services
                 Tracker.TrackErrorInfo("BaseServiceDecorator", "ManageAuthenticationException",
                     otherException.Message, otherException);
                 authenticateExceptionSemaphore.Release();
-                // Awaiting the result of ?. on a null service throws a NullReferenceException, so
-                // the null check does not prevent a failure.
-                await loadingPopupService?.CloseIndicatorAsync();
+                // Handled like a failure of the first attempt: the indicator is closed and the
+                // configuration decides between a popup and a rethrow.
+                await ManageException(configuration, otherException);
                 return await Task.FromResult(default(TResult));
             }
         }
