@@ -35,8 +35,8 @@ namespace Brarovo.Solrivik.Comun.Services
             IGraphQLRequest request,
             ServiceConfiguration serviceConfiguration = null)
         {
-            // The query string is appended without escaping, so the query, operation name and
-            // variables JSON go into the URL as they are.
+            // The query string is appended with the query, operation name and variables JSON
+            // escaped as URL data.
             string urlPathQuery = urlPattern + '?' + GetQuery(request);
             return base.GetAsync<TResult>(urlPathQuery, serviceConfiguration);
         }
@@ -159,15 +159,15 @@ namespace Brarovo.Solrivik.Comun.Services
         private string GetQuery(IGraphQLRequest request)
         {
             // Example: Query "{a}", OperationName "Op" and no variables give
-            // "query={a}&operationName=Op".
-            var builder = new StringBuilder("query=" + request.Query);
+            // "query=%7Ba%7D&operationName=Op".
+            var builder = new StringBuilder("query=" + Uri.EscapeDataString(request.Query ?? string.Empty));
             if (!string.IsNullOrWhiteSpace(request.OperationName))
             {
-                builder.Append("&operationName=" + request.OperationName);
+                builder.Append("&operationName=" + Uri.EscapeDataString(request.OperationName));
             }
             if (request.Variables != null)
             {
-                builder.Append("&variables=" + JsonConvert.SerializeObject(request.Variables));
+                builder.Append("&variables=" + Uri.EscapeDataString(JsonConvert.SerializeObject(request.Variables)));
             }
             return builder.ToString();
         }
