@@ -227,8 +227,11 @@ namespace Brarovo.Solrivik.Comun.Services
                 // Storage is updated before the loop starts, so the pending query sees the job as
                 // active.
                 jobsStorage.Update(job);
-                // lanzamos la ejecución de jobs pendientes
-                ExecutePendingJobs().ConfigureAwait(false);
+                // lanzamos la ejecución de jobs pendientes si no hay otro bucle en marcha
+                if (!isRunning)
+                {
+                    ExecutePendingJobs().ConfigureAwait(false);
+                }
                 return false;
             }, cancellationTokenSource);
         }
