@@ -38,7 +38,7 @@ namespace Brarovo.Solrivik.Comun.Services
             // the local source or the caller cancels its token.
             await Task.WhenAny(Task.Delay(-1, cancellationTokenSource.Token), Task.Delay(-1, cancellationToken));
 
-            return !cancellationTokenSource.Token.IsCancellationRequested || !cancellationToken.IsCancellationRequested;
+            return cancellationTokenSource.Token.IsCancellationRequested && !cancellationToken.IsCancellationRequested;
         }
 
         public void CloseAllRetryViews()
