@@ -15,7 +15,14 @@ namespace Brarovo.Solrivik.Comun.Utils
                 nextTaskFunc = taskFunc;
             // Waiting for the running task lets a later caller replace nextTaskFunc before this
             // one starts.
-            await m_currentTask;
+            try
+            {
+                await m_currentTask;
+            }
+            catch
+            {
+                // The caller that started the earlier task observes its failure.
+            }
             if (nextTaskFunc != taskFunc)
                 return false;
 
