@@ -34,10 +34,10 @@ namespace Brarovo.Solrivik.Comun.Utils
             string[] parameters = url.Split('&');
             foreach (string param in parameters.SubArray(1, (parameters.Length - 1)))
             {
-                // A parameter without '=' yields one part, and the known keys would then throw on
-                // paramDetail[1].
+                // A parameter without '=' yields one part and is skipped, so the known keys never
+                // read a missing paramDetail[1].
                 string[] paramDetail = param.Split('=');
-                if (paramDetail.Length <= 0)
+                if (paramDetail.Length < 2)
                 {
                     continue;
                 }
