@@ -117,7 +117,7 @@ namespace Brarovo.Solrivik.Comun.Utils
 
             // GetAll walks the type and each base type, reading the properties declared at every
             // level, non-public and static ones included. A property declared again in a derived
-            // type (override or new) gives the same key twice, and Add throws. Indexers make
+            // type (override or new) gives the same key twice, and the most derived one is kept. Indexers make
             // GetValue throw.
             foreach (var property in GetAll<PropertyInfo>(source?.GetType().GetTypeInfo(), ti => ti.DeclaredProperties))
 
@@ -169,7 +169,7 @@ namespace Brarovo.Solrivik.Comun.Utils
             var currentKey = GetPropertyName(property);
 
             // An empty key means [JsonIgnore], and that property is left out.
-            if (!string.IsNullOrEmpty(currentKey))
+            if (!string.IsNullOrEmpty(currentKey) && !dictionary.ContainsKey(currentKey))
             {
                 dictionary.Add(currentKey, currentValue);
             }
@@ -182,7 +182,7 @@ namespace Brarovo.Solrivik.Comun.Utils
             // A [JsonProperty] name takes priority over [JsonIgnore] on the same property.
             if (TryGetAttribute(property, out JsonPropertyAttribute customAttribute))
             {
-                key = customAttribute.PropertyName;
+                key = customAttribute.PropertyName ?? char.ToLowerInvariant(property.Name[0]) + property.Name.Substring(1);
             }
             else
             {
