@@ -98,10 +98,10 @@ namespace Brarovo.Solrivik.Comun.Utils
         {
             // Two defaults are equal and a default never equals a non-default, so the projection
             // never sees null.
-            if (Equals(x, default(TSource)) && Equals(y, default(TSource)))
+            if (object.Equals(x, default(TSource)) && object.Equals(y, default(TSource)))
                 return true;
 
-            if (Equals(x, default(TSource)) || Equals(y, default(TSource)))
+            if (object.Equals(x, default(TSource)) || object.Equals(y, default(TSource)))
                 return false;
 
             return comparer.Equals(projection(x), projection(y));
@@ -116,7 +116,7 @@ namespace Brarovo.Solrivik.Comun.Utils
         {
             // Hashing a default value throws, so sets and dictionaries using this comparer cannot
             // hold null.
-            if (Equals(obj, default(TSource)))
+            if (object.Equals(obj, default(TSource)))
                 throw new ArgumentNullException("obj");
             return comparer.GetHashCode(projection(obj));
         }
