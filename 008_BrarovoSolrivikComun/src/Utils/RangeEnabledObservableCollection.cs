@@ -53,6 +53,20 @@ namespace Brarovo.Solrivik.Comun.Utils
             OnCollectionChanged(a);
         }
 
+        protected override void ClearItems()
+        {
+            CheckReentrancy();
+            foreach (T item in Items)
+            {
+                INotifyPropertyChanged currentItem = item as INotifyPropertyChanged;
+                if (currentItem != null)
+                {
+                    currentItem.PropertyChanged -= ItemPropertyChanged;
+                }
+            }
+            base.ClearItems();
+        }
+
         #region Methods
 
         public RangeEnabledObservableCollection() :
@@ -87,6 +101,14 @@ namespace Brarovo.Solrivik.Comun.Utils
             // new items.
             if (index == 0)
             {
+                foreach (var item in newItems)
+                {
+                    INotifyPropertyChanged currentItem = item as INotifyPropertyChanged;
+                    if (currentItem != null)
+                    {
+                        currentItem.PropertyChanged += ItemPropertyChanged;
+                    }
+                }
                 OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
             else
