@@ -36,7 +36,7 @@ namespace Brarovo.Solrivik.Comun.Utils
             // case-sensitive.
             return uri.Query.TrimStart('?')
                             .Split(new[] { '&', ';' }, StringSplitOptions.RemoveEmptyEntries)
-                            .Select(parameter => parameter.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries))
+                            .Select(parameter => parameter.Split(new[] { '=' }, 2))
                             .GroupBy(parts => parts[0],
                                      parts => parts.Length > 2 ? string.Join("=", parts, 1, parts.Length - 1) : (parts.Length > 1 ? parts[1] : ""))
                             .ToDictionary(grouping => grouping.Key,
