@@ -73,7 +73,7 @@ namespace Brarovo.Solrivik.Comun.Utils
             foreach (DictionaryEntry entry in dictionaryObj)
             {
                 // A single entry with a wrong key or value type makes the whole result null.
-                if (!(entry.Value is TValue))
+                if (!(entry.Value is TValue) && !(entry.Value == null && default(TValue) == null))
                 {
                     return (null);
                 }
