@@ -18,17 +18,17 @@ namespace Brarovo.Solrivik.Tablon.Service
             var urlTranslate = string.Empty;
             if(LocalizeService.IsBaiduApp())
             {
-                urlTranslate = ConfigurationFacade.Configuration.Tablon["translateUrlBaidu"].ToString() + textToTranslate;
+                urlTranslate = Uri.EscapeUriString(ConfigurationFacade.Configuration.Tablon["translateUrlBaidu"].ToString()) + Uri.EscapeDataString(textToTranslate);
             }
             else
             { 
                 var urlTranslateBase = ConfigurationFacade.Configuration.Tablon["translateUrlGoogle"].ToString();
-			    var uri = URL_TRANSLATE_FILTER.FormatWith(languageValue => destinationLanguage, textValue => textToTranslate);
-                urlTranslate = urlTranslateBase + uri;
+			    var uri = URL_TRANSLATE_FILTER.FormatWith(languageValue => Uri.EscapeDataString(destinationLanguage), textValue => Uri.EscapeDataString(textToTranslate));
+                urlTranslate = Uri.EscapeUriString(urlTranslateBase) + uri;
             }
-            // Escaped as a whole URI, so characters like "/" or "?" in the text keep their URI
+            // The text is escaped as data, so characters like "/" or "?" in it lose their URI
             // meaning.
-            return Uri.EscapeUriString(urlTranslate);
+            return urlTranslate;
         }
     }
 }
