@@ -3,13 +3,13 @@ using Android.Content.Res;
 public static class DPtoPixels
 {
     /// <summary>
-    /// Integer division drops the fraction, so a 240 dpi screen gives a multiplier of 1 and
-    /// anything under 160 dpi gives 0, which returns 0 for every input.
+    /// Floating-point division keeps the fraction, so a 240 dpi screen gives a multiplier of 1.5 and
+    /// a 120 dpi screen gives 0.75.
     /// </summary>
     public static int ConvertPxToDP(double px)
     {
         int densityDPI = (int)Resources.System.DisplayMetrics.DensityDpi;
-        int multi = densityDPI / 160;
+        double multi = densityDPI / 160.0;
         return (int)(px * multi);
     }
 
