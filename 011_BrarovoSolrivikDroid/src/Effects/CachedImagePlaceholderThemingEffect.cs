@@ -19,7 +19,7 @@ namespace Brarovo.Solrivik.Droid.Effects
 		private FFImageCache cachedImage;
 		protected override void OnAttached()
 		{
-			if(Element is FFImageCache cache && !cache.LoadingPlaceholder.IsEmpty)
+			if(Element is FFImageCache cache && cache.LoadingPlaceholder != null && !cache.LoadingPlaceholder.IsEmpty)
 			{
 				cachedImage = cache;
 
@@ -30,6 +30,8 @@ namespace Brarovo.Solrivik.Droid.Effects
 
 		protected override void OnDetached()
 		{
+			if(cachedImage == null)
+				return;
 			cachedImage.Success -= CachedImage_Success;
 			cachedImage.Error -= CachedImage_Error;
 		}
