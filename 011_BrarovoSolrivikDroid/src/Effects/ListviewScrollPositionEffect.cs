@@ -7,6 +7,7 @@ using Brarovo.Solrivik.Comun.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
+using ListView = Android.Widget.ListView;
 using static Android.Widget.AbsListView;
 using Java.Lang;
 
