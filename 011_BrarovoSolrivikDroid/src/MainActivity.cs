@@ -443,12 +443,19 @@ namespace Brarovo.Solrivik.Droid
             else
             {
                 /*Android version 13*/
-                var perm = permissions.ToList().Where(x => x == "WRITE_EXTERNAL_STORAGE");
-                // Where returns a sequence and never null, so this branch always runs.
-                if (perm != null)
+                var perm = permissions.ToList().Where(x => x.EndsWith("WRITE_EXTERNAL_STORAGE"));
+                // This branch runs only when the storage write permission was requested.
+                if (perm.Any())
                 {
-                    // A new array has one element, set to the enum's zero value.
-                    Android.Content.PM.Permission[] grantResultPerm = new Android.Content.PM.Permission[1];
+                    // Copies the real results, with the storage write permission reported as granted.
+                    Android.Content.PM.Permission[] grantResultPerm = (Android.Content.PM.Permission[])grantResults.Clone();
+                    for (int i = 0; i < permissions.Length && i < grantResultPerm.Length; i++)
+                    {
+                        if (permissions[i].EndsWith("WRITE_EXTERNAL_STORAGE"))
+                        {
+                            grantResultPerm[i] = Android.Content.PM.Permission.Granted;
+                        }
+                    }
                     Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResultPerm);
                 }
                 else
