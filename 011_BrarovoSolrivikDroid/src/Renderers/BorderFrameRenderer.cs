@@ -20,6 +20,11 @@ namespace Brarovo.Solrivik.Droid.Renderers
             {
                 base.Draw(canvas);
                 BorderFrame borderFrame = (BorderFrame)this.Element;
+                if (borderFrame.OutlineColor.IsDefault)
+                {
+                    return;
+                }
+
                 using (var paint = new Paint())
                 using (var rect = new RectF(0, 0, canvas.Width, canvas.Height))
                 {
