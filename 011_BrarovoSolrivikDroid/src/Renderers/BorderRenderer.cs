@@ -19,7 +19,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
         public static void UpdateBackground(Border border, global::Android.Views.View view)
         {
-            if (view != null)
+            if (view != null && border != null)
             {
 
                 var context = view.Context;
