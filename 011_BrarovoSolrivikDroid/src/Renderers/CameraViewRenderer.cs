@@ -75,9 +75,9 @@ namespace Brarovo.Solrivik.Droid.Renderers
         {
             // Every subscription is keyed to this renderer, so UnSuscribeToEvents must list the
             // same messages with the same generic arguments or some handlers stay attached.
-            MessagingCenter.Subscribe<CameraView, bool>(this, "TakePhotoEvent", (sender, applySquareCrop) => TakePhotoButtonTapped(sender, applySquareCrop));
-            MessagingCenter.Subscribe<CameraView>(this, "FlashEvent", sender => ToggleFlashButtonTapped(sender));
-            MessagingCenter.Subscribe<CameraView>(this, "ChangeCameraEvent", sender => SwitchCameraButtonTapped(sender));
+            MessagingCenter.Subscribe<CameraView, bool>(this, "TakePhotoEvent", (sender, applySquareCrop) => { if (sender == this.Element) TakePhotoButtonTapped(sender, applySquareCrop); });
+            MessagingCenter.Subscribe<CameraView>(this, "FlashEvent", sender => { if (sender == this.Element) ToggleFlashButtonTapped(sender); });
+            MessagingCenter.Subscribe<CameraView>(this, "ChangeCameraEvent", sender => { if (sender == this.Element) SwitchCameraButtonTapped(sender); });
             MessagingCenter.Subscribe<CameraView>(this, "ContinueLiveCameraEvent", camView =>
             {
                 // Preview pause and resume only react when the message comes from this renderer's
@@ -153,11 +153,13 @@ namespace Brarovo.Solrivik.Droid.Renderers
         }
 
         /// <summary>
-        /// Returning true lets the system release the SurfaceTexture, but the stored surfaceTexture
-        /// field keeps pointing at it for later restarts.
+        /// Returning true lets the system release the SurfaceTexture, so the camera is released and
+        /// the stored surfaceTexture field is cleared until a new surface is available.
         /// </summary>
         public bool OnSurfaceTextureDestroyed(SurfaceTexture surface)
         {
+            surfaceTexture = null;
+            CameraHandler.Instance().Dispose();
             return true;
         }
 
@@ -186,6 +188,10 @@ namespace Brarovo.Solrivik.Droid.Renderers
         {
             // Restarts on the camera that is already active, so a resume or restart keeps front or
             // back as it was.
+            if (surfaceTexture == null)
+            {
+                return;
+            }
             CameraFacing currentCamType = CameraHandler.Instance().CameraType;
             CameraHandler.Instance().StartCamera(surfaceTexture, currentCamType, PreviewCameraSize);
             UpdateSizeOfTextureView();
@@ -194,7 +200,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
         void DisposeEvent(CameraView cameraView = null)
         {
-            Dispose();
+            if (cameraView == this.Element)
+                Dispose();
         }
 
         protected virtual void SwitchCameraButtonTapped(CameraView obj)
@@ -226,7 +233,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
                     var screenHeight = TextureView.MeasuredHeight;
 
                     // To crop the final result
-                    var bitmapOriginal = applySquareCrop ? Android.Graphics.Bitmap.CreateBitmap(photoBitmap, 0, 0, photoBitmap.Width, obj.LastDeviceOrientation == DeviceRealOrientation.LandscapeLeft || obj.LastDeviceOrientation == DeviceRealOrientation.LandscapeRight ? photoBitmap.Width : photoBitmap.Height) : Android.Graphics.Bitmap.CreateBitmap(photoBitmap, 0, 0, screenWidth, screenHeight);
+                    var bitmapOriginal = applySquareCrop ? Android.Graphics.Bitmap.CreateBitmap(photoBitmap, 0, 0, photoBitmap.Width, obj.LastDeviceOrientation == DeviceRealOrientation.LandscapeLeft || obj.LastDeviceOrientation == DeviceRealOrientation.LandscapeRight ? photoBitmap.Width : Math.Min(photoBitmap.Width, photoBitmap.Height)) : Android.Graphics.Bitmap.CreateBitmap(photoBitmap, 0, 0, screenWidth, screenHeight);
 
                     // Portrait frames are turned 90 degrees and upside-down portrait frames -90
                     // degrees; landscape frames are saved as they are.
