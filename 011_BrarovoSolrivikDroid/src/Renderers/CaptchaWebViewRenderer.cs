@@ -48,8 +48,9 @@ namespace Brarovo.Solrivik.Droid.Renderers
             
             Device.BeginInvokeOnMainThread(() =>
             {
-                if (isDisposed)
+                if (isDisposed || Control == null)
                 {
+                    reset.Set();
                     return;
                 }
 
