@@ -48,6 +48,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
             {
                 /* se eleva comprobar porque dependiendo de Android a veces no cierra la vista*/
                 OnHideCustomView();
+                callback?.OnCustomViewHidden();
                 return;
             }
 
@@ -82,7 +83,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
             context.Window.DecorView.SystemUiVisibility = (StatusBarVisibility) originalSystemUiVisibility;
 
-            videoViewCallback.OnCustomViewHidden();
+            videoViewCallback?.OnCustomViewHidden();
             videoViewCallback = null;
         }
         
@@ -122,6 +123,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 var externalFilesDir = ((context as MainActivity)).GetExternalFilesDir(null);
 
                 Intent imageIntent = null, videoIntent = null;
+                cameraFileWebView = null;
+                cameraVideoWebView = null;
 
                 if (fileChooserParams.GetAcceptTypes().Any(t => t.Contains("image")))
                 {
@@ -170,7 +173,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 List<string> types = new List<string>();
                 foreach (var acceptType in fileChooserParams.GetAcceptTypes())
                 {
-                    var t = acceptType?.Split('/');
+                    var t = string.IsNullOrWhiteSpace(acceptType) ? null : acceptType.Split('/');
                     if (t != null)
                     {
                         var type = $"{t[0]}/*";
@@ -181,10 +184,14 @@ namespace Brarovo.Solrivik.Droid.Renderers
                     }
                 }
 
-                if (types.Count > 0)
+                if (types.Count == 1)
                 {
-                    var searchFor = String.Join("|", types);
-                    intent.SetType(searchFor);
+                    intent.SetType(types[0]);
+                }
+                else if (types.Count > 1)
+                {
+                    intent.SetType("*/*");
+                    intent.PutExtra(Android.Content.Intent.ExtraMimeTypes, types.ToArray());
                 }
                 var chooserIntent = Intent.CreateChooser(intent, fileChooserParams.Title);
                 
@@ -253,14 +260,14 @@ namespace Brarovo.Solrivik.Droid.Renderers
                     
                     if (selectedFile == null)
                     {
-                        if (this.cameraFileWebView != null)
+                        if (this.cameraFileWebView != null && this.cameraFileWebView.Length() > 0)
                         {
                             if (UriHelper.TryCreate(cameraFileWebView, out var output))
                             {
                                 selectedFile = new [] {output};
                             }
                         }
-                        else if (this.cameraVideoWebView != null)
+                        else if (this.cameraVideoWebView != null && this.cameraVideoWebView.Length() > 0)
                         {
                             if (UriHelper.TryCreate(cameraVideoWebView, out var output))
                             {
