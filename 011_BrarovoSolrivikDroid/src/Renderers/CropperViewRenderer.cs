@@ -84,12 +84,12 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
         private void SuscribeToEvents()
         {
-            // Messages are keyed by name and sender type only, so any CropperView sending them
-            // reaches every subscribed renderer.
-            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "AlternateCenterEvent", AlternateCenterHandler);
-            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "CropImageEvent", CropImageHandler);
-            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "FitToCenterEvent", FitToCenterHandler);
-            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "FillToCenterEvent", FillToCenterHandler);
+            // Messages are keyed by name and limited to this renderer's own CropperView as
+            // sender.
+            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "AlternateCenterEvent", AlternateCenterHandler, CropperView);
+            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "CropImageEvent", CropImageHandler, CropperView);
+            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "FitToCenterEvent", FitToCenterHandler, CropperView);
+            Xamarin.Forms.MessagingCenter.Subscribe<FormsView>(this, "FillToCenterEvent", FillToCenterHandler, CropperView);
         }
 
         private void UnSuscribeToEvents()
