@@ -169,7 +169,12 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 var bitmapSize = iconSize == 0 ? 128 : iconSize;
                 // The asset string is a drawable resource name without extension.
                 int resourceID = this.Context.Resources.GetIdentifier(asset, "drawable", this.Context.PackageName);
-                Bitmap bitmapInicial = (this.Context.GetDrawable(resourceID) as BitmapDrawable)?.Bitmap;
+                Bitmap bitmapInicial = resourceID == 0 ? null : (this.Context.GetDrawable(resourceID) as BitmapDrawable)?.Bitmap;
+                if (bitmapInicial == null)
+                {
+                    return null;
+                }
+
                 // Scaled to a square regardless of the source aspect ratio, without filtering.
                 var bitmap = Bitmap.CreateScaledBitmap(bitmapInicial, bitmapSize, bitmapSize, false);
                 return BitmapDescriptorFactory.FromBitmap(bitmap);
