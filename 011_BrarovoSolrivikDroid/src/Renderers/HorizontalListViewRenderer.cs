@@ -48,6 +48,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
                         rv.SetLayoutManager(new LinearLayoutManager(Context, LinearLayoutManager.Horizontal, false));
                         SetNativeControl(rv);
                     }
+                    Control.SetAdapter(new RecycleViewAdapter(Element, Control, Context));
                 }
             }
         }
