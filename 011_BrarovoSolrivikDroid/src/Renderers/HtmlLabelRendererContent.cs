@@ -197,11 +197,11 @@ namespace Brarovo.Solrivik.Droid.Renderers
             using (System.Net.WebClient webClient = new System.Net.WebClient())
             {
                 var headers = webClient.Headers;
-                if (Globals.IsOpenAMoAuth)
+                if (RouterUtils.IsGraphQLUrl(url) && Globals.IsOpenAMoAuth)
                 {
                     headers.Add(System.Net.HttpRequestHeader.Authorization.ToString(), CredentialsService.AuthenticationBearerHeaderValue?.ToString());
                 }
-                else
+                else if (RouterUtils.IsGraphQLUrl(url))
                 {
                     headers.Add(System.Net.HttpRequestHeader.Authorization.ToString(), CredentialsService.AuthenticationBasicHeaderValue?.ToString());
                 }
@@ -270,8 +270,9 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 {
                     end = 0;
                 }
-                string partial = tv.Text.Substring(0, end) + "...";
-                tv.Text = partial;
+                var partial = new SpannableStringBuilder(tv.TextFormatted.SubSequenceFormatted(0, end));
+                partial.Append("...");
+                tv.SetText(partial, TextView.BufferType.Spannable);
             }
         }
     }
