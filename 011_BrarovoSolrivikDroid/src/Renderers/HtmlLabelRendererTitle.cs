@@ -222,8 +222,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 if (lineEnd < 0)
                     lineEnd = 0;
 
-                var newText = textView.Text.Substring(0, lineEnd) + "...";
-                textView.Text = newText;
+                var newText = new SpannableStringBuilder(textView.TextFormatted.SubSequenceFormatted(0, lineEnd)).Append(new Java.Lang.String("..."));
+                textView.SetText(newText, TextView.BufferType.Spannable);
             }
         }
     }
