@@ -54,6 +54,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
                 if (e.NewElement != null)
                 {
+                    App.UpdateOSAppTheme -= App_UpdateOSAppTheme;
                     App.UpdateOSAppTheme += App_UpdateOSAppTheme;
                     _xwebView = e.NewElement as HtmlWebView;
                     _webView.SetBackgroundColor(_xwebView.BackgroundColor.ToAndroid());
@@ -162,6 +163,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
         {
             if (disposing)
             {
+                App.UpdateOSAppTheme -= App_UpdateOSAppTheme;
                 GC.Collect();
             }
             base.Dispose(disposing);
