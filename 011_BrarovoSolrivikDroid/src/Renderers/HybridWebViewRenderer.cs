@@ -436,7 +436,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
             
             renderer.UpdateCanGoBackForward();
 
-            return false;
+            return true;
         }
 
         public override void OnReceivedHttpAuthRequest(WebView view, HttpAuthHandler handler, string host,
