@@ -24,6 +24,11 @@ namespace Brarovo.Solrivik.Droid.Renderers
         /// </summary>
         readonly ITextMeter textMeter = DependencyService.Get<ITextMeter>();
 
+        /// <summary>
+        /// Touch handler currently attached to the native button.
+        /// </summary>
+        System.EventHandler<Android.Views.View.TouchEventArgs> touchHandler;
+
         #endregion
 
         #region Constructor
@@ -50,6 +55,11 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
             var customButton = e.NewElement as InStoriesButton;
             AndroidButton nativeButton = Control;
+            if (touchHandler != null && nativeButton != null)
+            {
+                nativeButton.Touch -= touchHandler;
+                touchHandler = null;
+            }
             if (customButton == null)
             {
                 return;
@@ -62,9 +72,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 Control.SetMaxLines(customButton.MaxLines);
             }
 
-            // The handler closes over this element; it is added on every element change and never
-            // removed.
-            nativeButton.Touch += (sender, args) =>
+            // The handler closes over this element; the previous one is removed on element change.
+            touchHandler = (sender, args) =>
             {
                 args.Handled = false;
 
@@ -114,6 +123,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
                     }
                 }
             };
+            nativeButton.Touch += touchHandler;
         }
 
         #endregion
@@ -149,6 +159,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
                     // element.
                     btn.SetDynamicResource(VisualElement.BackgroundColorProperty, "SecondaryColor");
                     btn.SetDynamicResource(Button.TextColorProperty, "PrimaryColor");
+                    Control.SetBackgroundColor(btn.BackgroundColor.ToAndroid());
+                    Control.SetTextColor(btn.TextColor.ToAndroid());
                 }
             }
 
