@@ -65,6 +65,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
                             if (this.actionableUriService.ContainsAppAction(parsedUri))
                             {
                                 this.actionableUriService.ExecuteAppAction(parsedUri);
+                                return true;
                             }
                             else
                             {
