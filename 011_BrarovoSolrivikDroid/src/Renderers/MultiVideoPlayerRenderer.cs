@@ -303,7 +303,10 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
             // Playback stops before release so the player is not left playing while its objects
             // are freed.
-            StopVideo();
+            if (player != null)
+            {
+                StopVideo();
+            }
             player?.Release();
             player?.Dispose();
             textureView?.Dispose();
@@ -314,6 +317,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
             defaultTrackSelector?.Dispose();
             loopingMediaSource?.Dispose();
 
+            player = null;
+            coverView = null;
             textureView = null;
             videoSource = null;
             loopingMediaSource = null;
