@@ -62,7 +62,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 var msh = MeasureSpec.MakeMeasureSpec(b - t, MeasureSpecMode.Exactly);
 
                 Control.Measure(msw, msh);
-                Control.Layout(0, 0, r, b);
+                Control.Layout(0, 0, r - l, b - t);
                 _contentNeedsLayout = false;
             }
         }
@@ -97,7 +97,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
             if (_currentPage == null)
             {
                 var view = new View(Context);
-                view.SetBackgroundColor(Element.BackgroundColor.ToAndroid());
+                if (Element != null)
+                    view.SetBackgroundColor(Element.BackgroundColor.ToAndroid());
                 SetNativeControl(view);
             }
         }
