@@ -56,10 +56,10 @@ namespace Brarovo.Solrivik.Droid.Renderers
             _webView.Settings.JavaScriptEnabled = true;
             _webView.Settings.DomStorageEnabled = true;
             _webView.Settings.UserAgentString = RouterUtils.GetUserAgent();
-            _webView.Settings.AllowUniversalAccessFromFileURLs = true;
+            _webView.Settings.AllowUniversalAccessFromFileURLs = false;
             _webView.Settings.AllowFileAccess = true;
             _webView.Settings.AllowContentAccess = true;
-            _webView.Settings.AllowFileAccessFromFileURLs = true;
+            _webView.Settings.AllowFileAccessFromFileURLs = false;
             _webView.Settings.LoadsImagesAutomatically = true;
             _webView.Settings.BuiltInZoomControls = false;
             _webView.Settings.SetSupportZoom(false);
