@@ -38,6 +38,7 @@ namespace Brarovo.Solrivik.Droid.Renderers.QuizMatchUpCustomRenderer
                 // The handler is attached to every new QuizMatchUpView and never detached, so it
                 // keeps firing while the element lives.
                 e.NewElement.PropertyChanged += QuizMatchView_PropertyChanged;               
+                QuizMatchView_PropertyChanged(e.NewElement, new PropertyChangedEventArgs(QuizMatchUpView.QuizMatchOptionsProperty.PropertyName));
             }
         }
 
