@@ -36,8 +36,8 @@ namespace Brarovo.Solrivik.Droid.Renderers.QuizMatchUpCustomRenderer
 
         private void Init()
         {
-            // The path is created once and reused. OnDraw adds to it on every draw and never
-            // resets it.
+            // The path is created once and reused. OnDraw resets it and adds the shape on every
+            // draw.
             path = new Path();
         }
 
@@ -49,6 +49,7 @@ namespace Brarovo.Solrivik.Droid.Renderers.QuizMatchUpCustomRenderer
             // radius is the radius in pixels of the rounded
             // corners of the rectangle shape
             int py = DPtoPixels.ConvertPxToDP(radius);
+            path.Reset();
             path.AddRoundRect(rect, radius, py, Direction.Cw);
             // Clipping before base.OnDraw keeps the image inside the rounded shape.
             canvas.ClipPath(path);
