@@ -39,6 +39,10 @@ namespace Brarovo.Solrivik.Droid.Renderers {
                 SetNativeControl(radButton);
             }
 
+            if (e.NewElement == null) {
+                return;
+            }
+
             Control.Text = e.NewElement.Text;
             Control.Checked = e.NewElement.Checked;
             // TextView.TextSize is in scaled pixels, so FontSize is used as an sp value.
