@@ -128,17 +128,31 @@ namespace Brarovo.Solrivik.Droid.Renderers
                         recyclerView.InvalidateItemDecorations();
                         break;
                     case NotifyCollectionChangedAction.Remove:
-                        // Move and Replace are not handled, so the copy in dataSource drifts from
-                        // the source for those actions.
                         OnItemRemoved(e.OldStartingIndex, e.OldItems.Count);
                         recyclerView.InvalidateItemDecorations();
                         break;
+                    case NotifyCollectionChangedAction.Move:
+                    case NotifyCollectionChangedAction.Replace:
+                        // Move and Replace are applied as a remove at the old index followed by an
+                        // insert at the new index.
+                        OnItemRemoved(e.OldStartingIndex, e.OldItems.Count);
+                        OnItemAdded(e.NewStartingIndex, e.NewItems);
+                        recyclerView.InvalidateItemDecorations();
+                        break;
                     case NotifyCollectionChangedAction.Reset:
-                        // Reset clears without reloading, so the list shows empty until a new
-                        // adapter is built.
-                        dataSource.Clear();
-                        NotifyDataSetChanged();
-                        recyclerView.GetRecycledViewPool().Clear();
+                        // Reset reloads the copy from the source, in order with the other posted
+                        // changes.
+                        var snapshot = view.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+                        using (var handler = new Handler(Looper.MainLooper))
+                        {
+                            handler.Post(() =>
+                            {
+                                dataSource.Clear();
+                                dataSource.AddRange(snapshot);
+                                NotifyDataSetChanged();
+                                recyclerView.GetRecycledViewPool().Clear();
+                            });
+                        }
                         break;
                 }
             }
