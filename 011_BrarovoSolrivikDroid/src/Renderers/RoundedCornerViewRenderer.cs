@@ -32,6 +32,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
             DisplayMetrics metrics = Resources.DisplayMetrics;
             radius = (int)(radius * metrics.Density);
+            int saveCount = canvas.SaveCount;
+            bool? drawnResult = null;
             try
             {
                 Path path = new Path();
@@ -39,17 +41,18 @@ namespace Brarovo.Solrivik.Droid.Renderers
                         new[] { (float)radius, (float)radius, (float)radius, (float)radius, (float)radius, (float)radius, (float)radius, (float)radius},
                         Path.Direction.Ccw);
             
-                canvas.Save();
-                canvas.ClipPath(path);
-                var result = base.DrawChild(canvas, child, drawingTime);
-                canvas.Restore();
-
                 var fillColor = new Paint();
                 fillColor.AntiAlias = true;
                 fillColor.SetStyle(global::Android.Graphics.Paint.Style.Fill);
                 fillColor.Color = view.FillColor.ToAndroid();
                 canvas.DrawPath(path, fillColor);
                 fillColor.Dispose();
+
+                canvas.Save();
+                canvas.ClipPath(path);
+                var result = base.DrawChild(canvas, child, drawingTime);
+                drawnResult = result;
+                canvas.Restore();
 
                 if (view.BorderWidth > 0)
                 {
@@ -74,8 +77,14 @@ namespace Brarovo.Solrivik.Droid.Renderers
                 path.Dispose();
                return result;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                canvas.RestoreToCount(saveCount);
+                Log.Warn(nameof(RoundedCornerViewRenderer), ex.ToString());
+                if (drawnResult.HasValue)
+                {
+                    return drawnResult.Value;
+                }
             }
 
             return base.DrawChild(canvas, child, drawingTime);
