@@ -116,13 +116,13 @@ namespace Brarovo.Solrivik.Droid.Renderers
                                 // ContentPage; deeper nesting never triggers the swipe and sets no
                                 // flag.
                                 var parent = Element.Parent;
-                                if (!(parent.Parent is Xamarin.Forms.ContentPage))
+                                if (!(parent?.Parent is Xamarin.Forms.ContentPage))
                                 {
-                                    var grandParent = parent.Parent;
-                                    if (!(grandParent.Parent is Xamarin.Forms.ContentPage))
+                                    var grandParent = parent?.Parent;
+                                    if (!(grandParent?.Parent is Xamarin.Forms.ContentPage))
                                     {
-                                        var greatGrandParent = grandParent.Parent;
-                                        if (greatGrandParent.Parent is Xamarin.Forms.ContentPage)
+                                        var greatGrandParent = grandParent?.Parent;
+                                        if (greatGrandParent?.Parent is Xamarin.Forms.ContentPage)
                                         {
                                             // Set before calling the behaviour so later Move
                                             // events in this gesture do not fire it again.
