@@ -79,18 +79,26 @@ namespace Brarovo.Solrivik.Droid.Renderers
     class FancyGestureListener : GestureDetector.SimpleOnGestureListener
     {
         private readonly SwipeGestureGrid element;
+        private bool swipeRaised;
 
         public FancyGestureListener(SwipeGestureGrid element)
         {
             this.element = element;
         }
 
+        public override bool OnDown(MotionEvent e)
+        {
+            swipeRaised = false;
+            return base.OnDown(e);
+        }
+
         public override bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY)
         {
             // Only mostly horizontal movement counts as a swipe. OnScroll fires many times per
-            // drag, so one drag can raise several swipe events.
-            if (Math.Abs(distanceX) > Math.Abs(distanceY))
+            // drag, so only the first horizontal step of a drag raises a swipe event.
+            if (!swipeRaised && Math.Abs(distanceX) > Math.Abs(distanceY))
             {
+                swipeRaised = true;
                 // distanceX is the previous X minus the current X, so a value of zero or less
                 // means the finger moved right.
                 if (distanceX <= 0)
