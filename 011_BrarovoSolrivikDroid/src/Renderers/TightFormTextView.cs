@@ -55,7 +55,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
                     // The widest line decides the width, e.g. lines of 180.4 and 212.6 px give
                     // 213.
-                    var tightWidth = (int)Math.Round(textWidth);
+                    var tightWidth = (int)Math.Ceiling(textWidth);
 
                     // Remeasuring at the tight width with Exactly keeps the same line breaks
                     // without the extra space.
