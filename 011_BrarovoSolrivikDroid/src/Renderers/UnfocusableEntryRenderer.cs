@@ -18,9 +18,10 @@ namespace Brarovo.Solrivik.Droid.Renderers {
         public bool IsUnfocusable => true;
 
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e) {
-            // Text changes skip the base handler. The text is copied and the caret is moved to the
+            // Text changes skip the base handler. When the text differs it is copied and the caret is moved to the
             // end while focused, so it does not jump when text is replaced during typing.
             if (e.PropertyName == Entry.TextProperty.PropertyName) {
+                if (Control.Text == Element.Text) return;
                 Control.Text = Element.Text;
                 if (Control.IsFocused) {
                     Control.SetSelection(Control.Text.Length);
