@@ -78,7 +78,9 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
             if (e.OldElement != null)
             {
-                Dispose();
+                player?.Stop();
+                isPrepared = false;
+                isPlaying = false;
             }
 
             if (e.NewElement != null)
@@ -356,7 +358,8 @@ namespace Brarovo.Solrivik.Droid.Renderers
             }
         }
         /// <summary>
-        /// Reloads the sources from the current Url, then prepares the looping source. Any preload
+        /// Reloads the sources from the current Url, then prepares the looping source, or the plain
+        /// source when Looping is off. Any preload
         /// prepared earlier is replaced and playback restarts from 0.
         /// </summary>
         private void PrepareVideo()
@@ -365,9 +368,16 @@ namespace Brarovo.Solrivik.Droid.Renderers
 
             LoadVideoUrl();
 
+            if (loopingMediaSource == null)
+            {
+                IsPreparing = false;
+                return;
+            }
+
             // The looping source always wraps the merged video and subtitles when they exist, so
             // subtitles repeat with every loop.
-            player.Prepare(loopingMediaSource, resetPosition: true, resetState: true);
+            IMediaSource source = Element.Looping ? (IMediaSource)loopingMediaSource : (videoWithSubtitlesSource != null ? (IMediaSource)videoWithSubtitlesSource : videoSource);
+            player.Prepare(source, resetPosition: true, resetState: true);
             isPrepared = true;
 
             IsPreparing = false;
@@ -381,6 +391,10 @@ namespace Brarovo.Solrivik.Droid.Renderers
             if (!isPrepared && !IsPreparing)
             {
                 PrepareVideo();
+                if (!isPrepared)
+                {
+                    return;
+                }
             }
 
             // Seeks only while the position is still 0, so a saved position is applied on a fresh
