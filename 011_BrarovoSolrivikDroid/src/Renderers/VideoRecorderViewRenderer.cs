@@ -184,6 +184,9 @@ namespace Brarovo.Solrivik.Droid.Renderers
             catch (Exception ex)
             {
                 log.WriteLine(ex);
+                mediaRecorder?.Reset();
+                CameraHandler.Instance().Camera?.Lock();
+                videoRecorderView.RecordVideoFailedEvent();
             }
             finally
             {
