@@ -113,11 +113,11 @@ namespace Brarovo.Solrivik.Droid.Renderers {
         /// </summary>
         /// <param name="e">Event args.</param>
         protected override  void OnElementChanged(ElementChangedEventArgs<VideoPlayerView> e) {
-            // When the old element is detached the whole renderer is disposed. That releases the
+            // When the old element is detached without a new one the whole renderer is disposed. That releases the
             // player and evicts the cached media of the last absolute video and subtitle URLs.
             base.OnElementChanged(e);
 
-            if (e.OldElement != null) {
+            if (e.OldElement != null && e.NewElement == null) {
                 Dispose();
             }
 
@@ -126,6 +126,9 @@ namespace Brarovo.Solrivik.Droid.Renderers {
                     // The native view is built only once. A renderer that already has a control
                     // keeps it when a new element is set.
                     SetNativeControl(CreateNativeControl());
+                }
+                else if (player != null) {
+                    LoadVideoUrl();
                 }
             }
         }
@@ -226,12 +229,15 @@ namespace Brarovo.Solrivik.Droid.Renderers {
                 Element.SubtitlesState = SubtitlesState.Enabled;
                 closedCaptionsImageView.Visibility = ViewStates.Visible;
                 closedCaptionsImageView.Clickable = true;
+                closedCaptionsImageView.Click -= ClosedCaptionsImageView_Click;
                 closedCaptionsImageView.Click += ClosedCaptionsImageView_Click;
             }
             else {
                 Element.SubtitlesState = SubtitlesState.NotAvailable;
                 closedCaptionsImageView.Visibility = ViewStates.Invisible;
                 closedCaptionsImageView.Clickable = false;
+                subtitlesSource = null;
+                videoWithSubtitlesSource = null;
             }
 
             // The merged source plays the video and the single subtitle sample side by side as one
