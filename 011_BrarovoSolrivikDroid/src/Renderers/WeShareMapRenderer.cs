@@ -137,7 +137,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
 				// El marker de fin de la ruta
 				MarkerOptions markerRutaFin = new MarkerOptions();
 				markerRutaFin.SetPosition(new LatLng(formsMap.RouteEndLocation.Latitude, formsMap.RouteEndLocation.Longitude));
-				markerRutaFin.SetSnippet(formsMap.RouteStartAddress);
+				markerRutaFin.SetSnippet(formsMap.RouteEndAddress);
 				var markerRutaFinNativo = _map.AddMarker(markerRutaFin);
 
 				_map.UiSettings.MapToolbarEnabled = false;
