@@ -121,7 +121,7 @@ namespace Brarovo.Solrivik.Droid.Services
                 ignoreNotificationUpdate = true;
                 PauseActive(false);
                 if (ActiveService?.disposeWhenDone == true)
-                    Dispose();
+                    ActiveService.Dispose();
                 ActiveService = null;
             }
             else if (intent?.Action == RequestFocus)
