@@ -114,13 +114,13 @@ namespace Brarovo.Solrivik.Droid.Services
         }
 
         /// <summary>
-        /// Returns null only through a NullReferenceException: if the source type has no handler,
-        /// GetBitmapAsync gives null and ToByteArray is called on it.
+        /// Returns null if the source type has no handler or the load gives no bitmap, since
+        /// GetBitmapAsync then gives null.
         /// </summary>
         public async Task<byte[]> GetBytesImageSource(ImageSource image)
         {
             Bitmap bitmap = await GetBitmapAsync(image);
-            return bitmap.ToByteArray(100, false);
+            return bitmap?.ToByteArray(100, false);
         }
 
         /// <summary>
