@@ -47,12 +47,17 @@ namespace Brarovo.Solrivik.Droid.Services
         private bool LoadVideos;
 
         /// <summary>
-        /// Loads both media tables. GetImagesAsync and the thumbnail methods then use the
-        /// date-keyed maps.
+        /// Loads both media tables. GetImagesAsync then uses the date-keyed maps when loadVideos
+        /// is true, and the id-keyed maps otherwise.
         /// </summary>
         public void Initialize(bool loadVideos)
         {
             this.LoadVideos = loadVideos;
+            if (!loadVideos)
+            {
+                this.thumbnailsImages = GetThumbnails();
+                this.originalImages = GetOriginalImages();
+            }
             this.thumbnailsImagesAndVideos = GetAllThumbnails();
             this.originalImagesAndVideos = GetOriginalVideosandImages();
         }
@@ -111,10 +116,11 @@ namespace Brarovo.Solrivik.Droid.Services
                 threadThumbnailCreation.Join();
             }
 
-            ctsThumbnailCreation = new CancellationTokenSource();
+            var cts = new CancellationTokenSource();
+            ctsThumbnailCreation = cts;
             // The loop checks this source once per item, so cancelling stops it between files,
             // never inside one.
-            threadThumbnailCreation = new Thread(() => { CreateNeedThumbnailsAsync(start, count, ctsThumbnailCreation).ConfigureAwait(false); });
+            threadThumbnailCreation = new Thread(() => { CreateNeedThumbnailsAsync(start, count, cts).GetAwaiter().GetResult(); });
             // Lowest priority keeps thumbnail work from competing with the UI thread.
             threadThumbnailCreation.Priority = ThreadPriority.Lowest;
             threadThumbnailCreation.Start();
@@ -131,8 +137,9 @@ namespace Brarovo.Solrivik.Droid.Services
                 threadThumbnailCreation.Join();
             }
 
-            ctsThumbnailCreation = new CancellationTokenSource();
-            threadThumbnailCreation = new Thread(() => { CreateNeedThumbnailsImagesAndVideosAsync(start, count, ctsThumbnailCreation).ConfigureAwait(false); });
+            var cts = new CancellationTokenSource();
+            ctsThumbnailCreation = cts;
+            threadThumbnailCreation = new Thread(() => { CreateNeedThumbnailsImagesAndVideosAsync(start, count, cts).GetAwaiter().GetResult(); });
             threadThumbnailCreation.Priority = ThreadPriority.Lowest;
             threadThumbnailCreation.Start();
         }
