@@ -53,6 +53,9 @@ namespace Brarovo.Solrivik.Droid.Services
         {
             base.OnUpdate(context, appWidgetManager, appWidgetIds);
 
+            // Keeps the broadcast alive until the awaited work below has finished.
+            var pendingResult = GoAsync();
+
             // DependencyService and TextResources are used below, and the receiver can run without
             // any Forms page having started.
             Forms.Init(context, null);
@@ -75,6 +78,8 @@ namespace Brarovo.Solrivik.Droid.Services
                     await UpdateQRWidgetAsync(false, context, appWidgetManager, appWidgetIds);
                     break;
             }
+
+            pendingResult.Finish();
         }
 
         public override void OnEnabled(Context context)
