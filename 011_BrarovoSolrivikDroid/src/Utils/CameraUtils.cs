@@ -6,7 +6,7 @@ namespace Brarovo.Solrivik.Droid.Utils
     public static class CameraUtils
     {
         /// <summary>
-        /// Returns the first camera whose lens facing equals 1 when Front is asked for and 0
+        /// Returns the first camera whose lens facing equals 0 when Front is asked for and 1
         /// otherwise, or null when none matches.
         /// </summary>
         public static CameraCharacteristics GetCameraCharacteristics(CameraManager manager, CameraFacing cameraType)
@@ -16,7 +16,7 @@ namespace Brarovo.Solrivik.Droid.Utils
                 var characteristics = manager.GetCameraCharacteristics(id);
                 var orientation = (int)characteristics.Get(CameraCharacteristics.LensFacing);
 
-                if (orientation == (cameraType == CameraFacing.Front ? 1 : 0))
+                if (orientation == (cameraType == CameraFacing.Front ? 0 : 1))
                 {
                     return characteristics;
                 }
