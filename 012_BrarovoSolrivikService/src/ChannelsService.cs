@@ -19,19 +19,19 @@ namespace Brarovo.Solrivik.Service
 
         private readonly string OWN_GECOUSER_NODE = "me";
 
-        public Task<GecoUser> GetSupplantableChannelsOwnUserAsync()
+        public async Task<GecoUser> GetSupplantableChannelsOwnUserAsync()
         {
-            // The try only catches exceptions thrown synchronously while starting the call; a
-            // failure of the returned task bypasses the fallback.
+            // The try catches exceptions thrown while starting the call as well as a
+            // failure of the awaited task, and both lead to the fallback.
             try
             {
-                return PostAsync<GecoUser>(new OwnGecoUserChannelsRequest(), OWN_GECOUSER_NODE, new ServiceConfiguration { RetryModal = false, RetryToast = false, AvoidPopupException = true, AvoidAuthenticationHandling = true });
+                return await PostAsync<GecoUser>(new OwnGecoUserChannelsRequest(), OWN_GECOUSER_NODE, new ServiceConfiguration { RetryModal = false, RetryToast = false, AvoidPopupException = true, AvoidAuthenticationHandling = true });
             }
             catch (Exception ex)
             {
                 Tracker.TrackError(new ErrorTrace(ex, new Dictionary<string, string> { { "Method Inetgeco ", "GetSupplantableChannelsUserAsync" }, { "Username ", CredentialsService.Username } }));
                 // Falls back to user data previously saved in secure storage.
-                return SecureStorageServiceUtil.GetGecoDataAsync("inet-geco-user-data");
+                return await SecureStorageServiceUtil.GetGecoDataAsync("inet-geco-user-data");
             }
         }
 
