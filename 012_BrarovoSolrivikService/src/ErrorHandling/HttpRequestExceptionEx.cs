@@ -24,9 +24,11 @@ namespace Brarovo.Solrivik.Service.ErrorHandling
             };
             var contentObject = responseResult.DeserializeContent<JsonError>();
             StatusCode = response.StatusCode;
-            // Reads only the first entry of the errors array. An empty array, or an entry without
-            // extensions, throws here instead of building this exception.
-            Code = contentObject.Errors[0].Extensions.ErrorCode;
+            // Reads only the first entry of the errors array. A missing or empty array, or an entry
+            // without extensions, leaves Code at 0.
+            Code = contentObject?.Errors != null && contentObject.Errors.Length > 0
+                ? contentObject.Errors[0]?.Extensions?.ErrorCode ?? 0
+                : 0;
         }
     }
     public class JsonError
