@@ -20,13 +20,13 @@ namespace Brarovo.Solrivik.Service
 
         #region Service Implementation
 
-        public Task<GecoUser> GetOwnGecoUserAsync()
+        public async Task<GecoUser> GetOwnGecoUserAsync()
         {
             try
             {
-                // PostAsync returns a task, so only exceptions thrown while building the request
-                // reach the catch below; a failing request comes back as a faulted task.
-                return PostAsync<GecoUser>(new OwnGecoUserRequest(), OWN_GECOUSER_NODE, new ServiceConfiguration { RetryModal = false, RetryToast = false, AvoidPopupException = true, AvoidAuthenticationHandling = true });
+                // The request is awaited, so a failing request as well as exceptions thrown while
+                // building it reach the catch below.
+                return await PostAsync<GecoUser>(new OwnGecoUserRequest(), OWN_GECOUSER_NODE, new ServiceConfiguration { RetryModal = false, RetryToast = false, AvoidPopupException = true, AvoidAuthenticationHandling = true });
             }
             catch (Exception ex)
             {
@@ -37,7 +37,7 @@ namespace Brarovo.Solrivik.Service
                 }));
                 // The failure is logged first, then the user data kept in secure storage under
                 // "inet-geco-user-data" is returned.
-                return SecureStorageServiceUtil.GetGecoDataAsync("inet-geco-user-data");
+                return await SecureStorageServiceUtil.GetGecoDataAsync("inet-geco-user-data");
             }
         }
 
