@@ -80,6 +80,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     observationItem.TranslatedDescription = translationItem?.TranslatedList?.FirstOrDefault();
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
+            }
             finally
             {
                 // The 500 ms pause also runs on the clear path, so a quick double tap can't clear
