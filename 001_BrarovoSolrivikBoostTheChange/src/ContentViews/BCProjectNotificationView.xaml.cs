@@ -85,6 +85,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                 if (responseItem?.TranslatedList != null)
                     project.TranslatedTitle = responseItem.TranslatedList.FirstOrDefault();
             }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
+            }
             finally
             {
                 // Runs after both the fetch and the clear path, keeping isTranslating set for
