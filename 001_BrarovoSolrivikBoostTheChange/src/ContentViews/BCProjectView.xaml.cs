@@ -66,6 +66,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                 if (translatedItem?.TranslatedList != null)
                     project.TranslatedTitle = translatedItem.TranslatedList.FirstOrDefault();
             }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
+            }
             finally
             {
                 // The short pause keeps taps that land just after a toggle from starting it again.
