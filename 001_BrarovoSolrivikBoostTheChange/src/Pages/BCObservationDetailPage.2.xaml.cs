@@ -173,6 +173,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					}
 				}
 			}
+			catch (Exception)
+			{
+				// A failed request leaves the text it could not load as it was.
+			}
 			finally
 			{
 				// Held before releasing the flag to swallow quick repeated taps.
@@ -205,6 +209,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 						observation.TranslatedDescription = translation;
 					}
 				}
+			}
+			catch (Exception)
+			{
+				// A failed request leaves the text it could not load as it was.
 			}
 			finally
 			{
@@ -253,6 +261,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 					// truncates the response again.
 					changedTranslateOfficialResponse = true;
 				}
+			}
+			catch (Exception)
+			{
+				// A failed request leaves the text it could not load as it was.
 			}
 			finally
 			{
