@@ -220,6 +220,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     BindingContext.ProjectItem.TranslatedTitle = translatedText.ToUpper();
                 }
 
+            } catch (Exception) {
+                // A failed request leaves the text it could not load as it was.
             } finally {
                 // Holds the busy flag for half a second after every toggle or request, so quick
                 // repeated taps are dropped instead of starting a second request or undoing the
@@ -256,6 +258,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     BindingContext.ParticipationItem.TranslatedDescription = translatedResponse.TranslatedFields.FirstOrDefault(tf => tf.Field == "description")?.TranslatedValue.Value;
                 }
 
+            } catch (Exception) {
+                // A failed request leaves the text it could not load as it was.
             } finally {
                 await Task.Delay(500);
                 isTranslatingParticipation = false;
@@ -287,6 +291,8 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     evidenceItem.TranslatedDescription = translatedResponse.TranslatedFields.FirstOrDefault(tf => tf.Field == "description")?.TranslatedValue.Value;
                 }
 
+            } catch (Exception) {
+                // A failed request leaves the text it could not load as it was.
             } finally {
                 await Task.Delay(500);
                 isTranslatingEvidence = false;
