@@ -444,6 +444,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     BindingContext.ProjectItem.TranslatedTitle = translation.ToUpper();
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
+            }
             finally
             {
                 // The 500 ms wait runs even on the early return that clears the translation. Taps
@@ -478,6 +482,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 {                    
                     BindingContext.ProjectItem.TranslatedDescription = translation;
                 }                
+            }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
             }
             finally
             {
