@@ -38,6 +38,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 // requested state, not what is actually on screen.
                 BindingContext.IsTranslated = !BindingContext.IsTranslated;
             }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
+            }
             finally
             {
                 // Keeps the guard set for half a second after finishing, which absorbs repeated
@@ -159,6 +163,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     ShowInspiredObservations();
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
+            }
             finally
             {
                 await Task.Delay(500);
@@ -196,6 +204,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     // entry leaves TranslatedTitle null, which reads as untranslated.
                     participationItem.TranslatedTitle = translations.TranslatedFields.FirstOrDefault(tf => tf.Field == "title")?.TranslatedValue.Value;
                 }
+            }
+            catch (Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
             }
             finally
             {
