@@ -103,6 +103,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                         BindingContext.Observation.TranslatedDescription = translation;
                 }
             }
+            catch (System.Exception)
+            {
+                // A failed request leaves the text it could not load as it was.
+            }
             finally
             {
                 // The delay runs even when translation fails, so rapid repeated taps are ignored
