@@ -27,9 +27,9 @@ namespace GarroRia.Plugin.PushNotification
             {
                 var obj = JObject.Load(reader);
 
-                // Throws if "notifications" is missing, because enumerating a null token fails.
+                // Skipped if "notifications" is missing, because indexing a missing key yields null.
                 // Each item must be an object for the "content" indexer to work.
-                foreach (var item in obj["notifications"])
+                foreach (var item in obj["notifications"] ?? new JArray())
                 {
                     // Both an empty JSON array and an empty string are turned into null, so T can
                     // use a typed content member without failing on these shapes.
