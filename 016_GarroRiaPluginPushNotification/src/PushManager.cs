@@ -83,12 +83,12 @@ namespace GarroRia.Plugin.PushNotification
         #region Methods
 
         /// <summary>
-        /// Only the env of the first call takes effect; later calls return that instance whatever
-        /// env they pass.
+        /// Only the env of the call that built the instance takes effect; later calls return that
+        /// instance whatever env they pass, unless it has been disposed.
         /// </summary>
         public static PushManager GetPushManager(EnvironmentOfWork env)
         {
-            return instance ?? (instance = new PushManager(env));
+            return instance != null && !instance.disposed ? instance : (instance = new PushManager(env));
         }
 
         #endregion Methods
