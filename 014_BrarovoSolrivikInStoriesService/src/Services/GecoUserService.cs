@@ -69,13 +69,13 @@ namespace Brarovo.Solrivik.InStories.Service.Services
             });
         }
 
-        public Task<GecoUser> GetSupplantableChannelsOwnUserAsync()
+        public async Task<GecoUser> GetSupplantableChannelsOwnUserAsync()
         {
             try
             {
                 // Authentication handling and popups are suppressed so that a failure here does
                 // not interrupt the user.
-                return PostAsync<GecoUser>(new OwnGecoUserChannelsRequest(), OWN_GECOUSER_NODE, new ServiceConfiguration
+                return await PostAsync<GecoUser>(new OwnGecoUserChannelsRequest(), OWN_GECOUSER_NODE, new ServiceConfiguration
                 {
                     RetryModal = false,
                     RetryToast = false,
@@ -87,7 +87,7 @@ namespace Brarovo.Solrivik.InStories.Service.Services
             {
                 // Falls back to the profile saved in secure storage under "instories-user-data".
                 // Saves must use this same key for the fallback to find data.
-                return SecureStorageServiceUtil.GetGecoDataAsync("instories-user-data");
+                return await SecureStorageServiceUtil.GetGecoDataAsync("instories-user-data");
             }
         }
     }
