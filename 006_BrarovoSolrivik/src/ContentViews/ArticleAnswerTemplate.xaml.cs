@@ -49,7 +49,7 @@ namespace Brarovo.Solrivik.ContentViews
             base.OnBindingContextChanged();
 
             AnswerItem answerItem = this.BindingContext as AnswerItem;
-            // With a null or empty message, nothing on MessageLabel is changed.
+            // With a null or empty message, MessageLabel is cleared.
             if (answerItem != null && !string.IsNullOrEmpty(answerItem.Message))
             {   
                 if(answerItem.IsExpanded)
@@ -70,6 +70,11 @@ namespace Brarovo.Solrivik.ContentViews
                         ContractAnswer(answerItem);
                     }
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
         }
 
