@@ -47,8 +47,7 @@ namespace Brarovo.Solrivik.ContentViews
         {
             base.OnBindingContextChanged();
 
-            // A null or empty message leaves MessageLabel untouched, so it keeps whatever text it
-            // already had.
+            // A null or empty message clears MessageLabel, so it keeps no earlier text.
             if (BindingContext is AnswerItem answerItem && !string.IsNullOrEmpty(answerItem.Message))
             {
                 // The expanded state is stored on the AnswerItem, so rebinding restores the toggle
@@ -61,6 +60,11 @@ namespace Brarovo.Solrivik.ContentViews
                 {
                     InitializeMessageLabelText(answerItem);
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
         }
 
