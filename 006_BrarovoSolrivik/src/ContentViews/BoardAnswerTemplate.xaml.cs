@@ -64,6 +64,11 @@ namespace Brarovo.Solrivik.ContentViews
                     }
                 }
             }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
+            }
         }
 
         private void ExpandAnswer(BoardAnswerItem answerItem)
