@@ -49,7 +49,7 @@ namespace Brarovo.Solrivik.ContentViews
 		{
 			base.OnBindingContextChanged();
 			BoardAnswerItem answerItem = BindingContext as BoardAnswerItem;
-			// An empty or missing message leaves the label's previous text unchanged.
+			// An empty or missing message clears the label's previous text.
 			if (answerItem != null && !string.IsNullOrEmpty(answerItem.Message))
 			{
 				if (answerItem.IsExpanded)
@@ -60,6 +60,11 @@ namespace Brarovo.Solrivik.ContentViews
 				{
 					InitializeMessageLabelText(answerItem);
 				}
+			}
+			else
+			{
+				MessageLabel.TextOverflow = null;
+				MessageLabel.Text = null;
 			}
 		}
 
