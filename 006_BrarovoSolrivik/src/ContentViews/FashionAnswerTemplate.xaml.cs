@@ -67,6 +67,11 @@ namespace Brarovo.Solrivik.ContentViews
                     }
                 }
             }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
+            }
         }
 
         private void ExpandAnswer(FashionAnswerItem answerItem)
