@@ -64,6 +64,9 @@ namespace Brarovo.Solrivik.ContentViews {
                 } else {
                     InitializeMessageLabelText (answerItem);
                 }
+            } else {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
 
         }
