@@ -41,7 +41,7 @@ namespace Brarovo.Solrivik.ContentViews
             base.OnBindingContextChanged();
             InquietoAnswerItem item = BindingContext as InquietoAnswerItem;
 
-            // With no item or an empty message, the label keeps whatever text it already had.
+            // With no item or an empty message, the label is cleared.
             if (item != null && !string.IsNullOrEmpty(item.Message))
             {
                 // Expanded items are shown in full without measuring their lines.
@@ -68,6 +68,11 @@ namespace Brarovo.Solrivik.ContentViews
                         ContractAnswer(item);
                     }
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
 
         }
