@@ -34,11 +34,14 @@ namespace Brarovo.Solrivik.ContentViews
             base.OnBindingContextChanged();
 
             // Cells are recycled, so the label is rebuilt from the item's own IsExpanded state
-            // each time. An item with an empty message returns early and leaves the previous
-            // item's text on the label.
+            // each time. An item with an empty message clears the label and returns early.
             var answerItem = BindingContext as InquietoAnswerItem;
             if (answerItem == null || string.IsNullOrEmpty(answerItem.Message))
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
                 return;
+            }
 
             if (answerItem.IsExpanded)
                 ExpandAnswer(answerItem);
