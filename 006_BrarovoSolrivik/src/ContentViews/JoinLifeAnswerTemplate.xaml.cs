@@ -57,8 +57,8 @@ namespace Brarovo.Solrivik.ContentViews
 
             JoinLifeAnswerItem answerItem = BindingContext as JoinLifeAnswerItem;
 
-            // Null context or empty message leaves MessageLabel as it was, so a reused cell can
-            // keep the previous reply's text and overflow link.
+            // Null context or empty message clears MessageLabel, so a reused cell does not keep
+            // the previous reply's text and overflow link.
             if (answerItem != null && !string.IsNullOrEmpty(answerItem.Message))
             {
                 // Toggle text contracted/expanded when click "see more"-"see less"
@@ -87,6 +87,11 @@ namespace Brarovo.Solrivik.ContentViews
                         ContractAnswer(answerItem);
                     }
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
         }
 
