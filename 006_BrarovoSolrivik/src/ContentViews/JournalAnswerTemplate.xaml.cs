@@ -86,6 +86,11 @@ namespace Brarovo.Solrivik.ContentViews
                         ContractAnswer(answerItem);
                 }
             }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
+            }
 
         }
         private void ExpandAnswer(JournalAnswerItem answerItem)
