@@ -39,7 +39,7 @@ namespace Brarovo.Solrivik.ContentViews
             base.OnBindingContextChanged();
 
             // Cells are recycled, so the label is rebuilt from the item's stored IsExpanded state
-            // each time a new answer is bound; empty messages leave the previous text untouched.
+            // each time a new answer is bound; empty messages clear the previous text.
             if (BindingContext as Model.JournalAnswerItem is Model.JournalAnswerItem answerItem && !string.IsNullOrEmpty(answerItem.Message))
             {
                 if (answerItem.IsExpanded)
@@ -50,6 +50,11 @@ namespace Brarovo.Solrivik.ContentViews
                 {
                     InitializeMessageLabelText(answerItem);
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
         }
 
