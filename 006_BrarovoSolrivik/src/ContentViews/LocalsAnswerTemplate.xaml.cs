@@ -75,6 +75,11 @@ namespace Brarovo.Solrivik.ContentViews
                     ContractAnswer(answerItem);
                 }
             }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
+            }
         }
 
         private void ExpandAnswer(LocalsAnswerItem answerItem)
