@@ -52,7 +52,7 @@ namespace Brarovo.Solrivik.ContentViews
             base.OnBindingContextChanged();
 
             // Cells are reused, so the label is rebuilt for each newly bound item; an item with no
-            // message leaves the label as it was.
+            // message clears the label.
             var answerItem = BindingContext as LocalsAnswerItem;
 
             if (answerItem != null && !string.IsNullOrEmpty(answerItem.Message))
@@ -65,6 +65,11 @@ namespace Brarovo.Solrivik.ContentViews
                 {
                     InitializeMessageLabelText(answerItem);
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
         }
 
