@@ -41,8 +41,8 @@ namespace Brarovo.Solrivik.ContentViews
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            // Nothing is set when the context is not a TravelInAnswerItem or the message is empty,
-            // so the label keeps its earlier text.
+            // The label is cleared when the context is not a TravelInAnswerItem or the message is
+            // empty, so it keeps no earlier text.
             var answerItem = BindingContext as TravelInAnswerItem;
             if (answerItem != null && !string.IsNullOrEmpty(answerItem.Message))
             {
@@ -75,6 +75,11 @@ namespace Brarovo.Solrivik.ContentViews
                         ContractAnswer(answerItem);
                     }
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
         }
 
