@@ -65,6 +65,11 @@ namespace Brarovo.Solrivik.ContentViews
                     InitializeMessageLabelText(answerItem);
                 }
             }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
+            }
         }
 
         private void InitializeMessageLabelText(TravelInAnswerItem answerItem)
