@@ -69,6 +69,11 @@ namespace Brarovo.Solrivik.ContentViews
                     ContractAnswer(item);
                 }
             }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
+            }
         }
 
         private void ExpandAnswer(ZHAnswerItem answerItem)
