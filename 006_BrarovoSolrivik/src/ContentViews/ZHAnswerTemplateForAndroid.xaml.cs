@@ -53,8 +53,8 @@ namespace Brarovo.Solrivik.ContentViews
 
             ZHAnswerItem comment = BindingContext as ZHAnswerItem;
 
-            // Replies with no message leave the label's text and overflow as they were, which a
-            // recycled cell may still hold.
+            // Replies with no message clear the label's text and overflow, which a recycled cell
+            // may still hold.
             if (comment != null && !string.IsNullOrEmpty(comment.Message))
             {
                 // IsExpanded lives on the item, so a reply stays expanded or collapsed when its
@@ -67,6 +67,11 @@ namespace Brarovo.Solrivik.ContentViews
                 {
                     InitializeMessageLabelText(comment);
                 }
+            }
+            else
+            {
+                MessageLabel.TextOverflow = null;
+                MessageLabel.Text = null;
             }
         }
 
