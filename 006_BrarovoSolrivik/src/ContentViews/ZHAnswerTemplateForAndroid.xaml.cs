@@ -12,10 +12,10 @@ namespace Brarovo.Solrivik.ContentViews
 	public partial class ZHAnswerTemplateForAndroid : Grid
     {
         /// <summary>
-        /// OneWayToSource: the cell pushes this value out to its binding source instead of reading
-        /// it in, so a width set from the list side is not pulled here through this binding.
+        /// OneWay: the cell reads this value in from its binding source, so a width set from the
+        /// list side is pulled here through this binding.
         /// </summary>
-        public static readonly BindableProperty ParentWidthProperty = BindableProperty.Create(nameof(ParentWidth), typeof(double), typeof(ZHAnswerTemplateForAndroid), 0.0, defaultBindingMode: BindingMode.OneWayToSource);
+        public static readonly BindableProperty ParentWidthProperty = BindableProperty.Create(nameof(ParentWidth), typeof(double), typeof(ZHAnswerTemplateForAndroid), 0.0, defaultBindingMode: BindingMode.OneWay);
 
         public double ParentWidth
         {
