@@ -151,6 +151,11 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async Task<ICommentRow> SendCommentAsync()
         {
+            if (isSubmitting)
+            {
+                return null;
+            }
+
             try
             {
                 // isSubmitting blocks a second send while one is in flight; it is reset in
@@ -194,6 +199,11 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async Task<ICommentRow> SendAnswerAsync(string commentId)
         {
+            if (isSubmitting)
+            {
+                return null;
+            }
+
             try
             {
                 // Needs a target comment id as well as non-blank text; an empty id returns null
