@@ -106,6 +106,9 @@ namespace Brarovo.Solrivik.ViewModels
 
     public async Task<ICommentRow> SendCommentAsync()
     {
+      if (isSubmitting)
+        return null;
+
       try
       {
         // Blank or whitespace-only text is never sent; the isSubmitting flag drops a second tap
@@ -145,6 +148,9 @@ namespace Brarovo.Solrivik.ViewModels
 
     public async Task<ICommentRow> SendAnswerAsync(string commentId)
     {
+      if (isSubmitting)
+        return null;
+
       try
       {
         // An answer needs a parent comment id; without one the call returns null and sends
