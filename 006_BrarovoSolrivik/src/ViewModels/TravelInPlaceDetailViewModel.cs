@@ -126,6 +126,9 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async Task<ICommentRow?> SendCommentAsync(string comment)
         {
+            if (isSubmitting)
+                return null;
+
             try
             {
                 // isSubmitting is shared with SendAnswerAsync, so a comment and an answer can't be
@@ -169,6 +172,9 @@ namespace Brarovo.Solrivik.ViewModels
 
         public async Task<ICommentRow?> SendAnswerAsync(string commentId, string comment)
         {
+            if (isSubmitting)
+                return null;
+
             try
             {
                 if (string.IsNullOrWhiteSpace(comment) || isSubmitting || string.IsNullOrEmpty(commentId))
