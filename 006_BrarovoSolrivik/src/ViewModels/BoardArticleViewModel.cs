@@ -597,7 +597,7 @@ namespace Brarovo.Solrivik.ViewModels
                 var routesException = new List<string> { "/boards" };
                 var friendlyUrl = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(prefix, routesException, BoardArticleItem?.TitleContent);
 
-                if (friendlyUrl.Equals(prefix))
+                if (friendlyUrl.Equals(prefix) && !string.IsNullOrEmpty(BoardArticleItem?.IdBoardsItem))
                 {
                     friendlyUrl = friendlyUrl.Replace(BoardArticleItem?.IdBoardsItem, BoardArticleItem?.TitleContent);
                 }
