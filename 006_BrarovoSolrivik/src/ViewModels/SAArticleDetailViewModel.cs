@@ -673,10 +673,8 @@ namespace Brarovo.Solrivik.ViewModels
                 var friendlyUrl = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(ruta, sourceRoute, SAArticleItem?.TitleContent);
                 // Throws if the facade returns null; callers catch and log it, except the page
                 // view continuation, which has no catch.
-                if (friendlyUrl.Equals(ruta))
+                if (friendlyUrl.Equals(ruta) && !String.IsNullOrEmpty(SAArticleItem?.IdArticle))
                 {
-                    // Replace throws if IdArticle is null or empty, which happens when no article
-                    // is loaded.
                     friendlyUrl = friendlyUrl.Replace(SAArticleItem?.IdArticle, SAArticleItem?.TitleContent);
                 }
                 return friendlyUrl;
