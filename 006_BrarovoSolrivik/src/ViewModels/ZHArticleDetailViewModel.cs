@@ -645,7 +645,7 @@ namespace Brarovo.Solrivik.ViewModels
                     // When the facade hands back the path unchanged, the id segment is swapped for
                     // the title. For example, "/zhtaqc/trends/detail/42" with title "Spring"
                     // becomes "/zhtaqc/trends/detail/Spring".
-                    if (url.Equals(path))
+                    if (url.Equals(path) && !string.IsNullOrEmpty(ZHArticleItem?.IdArticle))
                     {
                         url = url.Replace(ZHArticleItem?.IdArticle, ZHArticleItem?.TitleContent);
                     }
@@ -696,7 +696,7 @@ namespace Brarovo.Solrivik.ViewModels
 
                     var url = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(path, searchRoutes, this.ZHArticleItem?.TitleContent);
 
-                    if (url.Equals(path))
+                    if (url.Equals(path) && !string.IsNullOrEmpty(ZHArticleItem?.IdArticle))
                     {
                         url = url.Replace(ZHArticleItem?.IdArticle, ZHArticleItem?.TitleContent);
                     }
@@ -735,7 +735,7 @@ namespace Brarovo.Solrivik.ViewModels
 
                 var url = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(path, searchRoutes, this.ZHArticleItem?.TitleContent);
 
-                if (url.Equals(path))
+                if (url.Equals(path) && !string.IsNullOrEmpty(ZHArticleItem?.IdArticle))
                 {
                     url = url.Replace(ZHArticleItem?.IdArticle, ZHArticleItem?.TitleContent);
                 }
