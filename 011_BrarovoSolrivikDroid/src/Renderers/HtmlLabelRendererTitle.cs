@@ -173,11 +173,11 @@ namespace Brarovo.Solrivik.Droid.Renderers
             using (var webClient = new WebClient())
             {
                 var headers = webClient.Headers;
-                if (Globals.IsOpenAMoAuth)
+                if (RouterUtils.IsGraphQLUrl(url) && Globals.IsOpenAMoAuth)
                 {
                     headers.Add(HttpRequestHeader.Authorization.ToString(), CredentialsService.AuthenticationBearerHeaderValue?.ToString());
                 }
-                else
+                else if (RouterUtils.IsGraphQLUrl(url))
                 {
                     headers.Add(HttpRequestHeader.Authorization.ToString(), CredentialsService.AuthenticationBasicHeaderValue?.ToString());
                 }
