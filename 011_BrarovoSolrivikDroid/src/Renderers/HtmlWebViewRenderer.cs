@@ -249,10 +249,10 @@ namespace Brarovo.Solrivik.Droid.Renderers
                             var url = new Java.Net.URL(request.Url.ToString());
                             var urlConnection = url.OpenConnection();
 
-                            if (Globals.IsOpenAMoAuth)
+                            if (Comun.Utils.RouterUtils.IsGraphQLUrl(request.Url.ToString()) && Globals.IsOpenAMoAuth)
                                 urlConnection.SetRequestProperty(HttpRequestHeader.Authorization.ToString(),
                                 CredentialsService.AuthenticationBearerHeaderValue?.ToString());
-                            else
+                            else if (Comun.Utils.RouterUtils.IsGraphQLUrl(request.Url.ToString()))
                             urlConnection.SetRequestProperty(HttpRequestHeader.Authorization.ToString(),
                                 CredentialsService.AuthenticationBasicHeaderValue?.ToString());
 
