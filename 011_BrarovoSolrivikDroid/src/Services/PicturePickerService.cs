@@ -78,6 +78,7 @@ namespace Brarovo.Solrivik.Droid.Services
         public async Task<byte[]> GetByteArrayFromImageSourceAsync(ImageSource source)
         {
             Bitmap originalBitmap = await ImageUtils.GetBitmapFromImageSourceAsync(source, Android.App.Application.Context);
+            if (originalBitmap == null) return null;
             var bitmap = originalBitmap;
             var stream = new MemoryStream();
             // Always re-encodes as JPEG at quality 100.
