@@ -282,6 +282,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     return;
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the title untranslated.
+            }
             finally
             {
                 await Task.Delay(500);
@@ -315,6 +319,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     observationItem.TranslatedDescription = translatedDescription;
                     return;
                 }
+            }
+            catch (Exception)
+            {
+                // A failed request leaves the description untranslated.
             }
             finally
             {
