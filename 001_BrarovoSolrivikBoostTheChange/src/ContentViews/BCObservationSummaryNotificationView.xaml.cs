@@ -95,6 +95,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     observationItem.TranslatedTitle = translationItem.TranslatedList.FirstOrDefault();
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the card showing the text it already had.
+            }
             finally
             {
                 // Applies on every path, including toggle-off, so taps are accepted at most every
