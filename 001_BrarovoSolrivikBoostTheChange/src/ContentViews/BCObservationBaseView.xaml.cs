@@ -191,6 +191,10 @@ namespace Brarovo.Solrivik.BoostTheChange.ContentViews
                     observationItem.TranslatedObservation = translationItem.TranslatedList.LastOrDefault() == observationItem.Title ? null : translationItem.TranslatedList.LastOrDefault();
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the card showing the text it already had.
+            }
             finally
             {
                 // The finally block also runs on the toggle-off return, so every tap is followed
