@@ -353,6 +353,10 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                     BindingContext.ParticipationItem.TranslatedDescription = response.TranslatedFields.FirstOrDefault(tf => tf.Field == "description")?.TranslatedValue.Value;
                 }
             }
+            catch (Exception)
+            {
+                // A failed request leaves the text it already had.
+            }
             finally
             {
                 // The flag stays set for half a second after the request ends, absorbing quick
