@@ -228,7 +228,11 @@ namespace Brarovo.Solrivik.InStories.ContentViews
             typeof(bool),
             typeof(InStoriesNavigationBar),
             false,
-            BindingMode.TwoWay);
+            BindingMode.TwoWay,
+            propertyChanged: (bindableObject, oldValue, newValue) =>
+            {
+                ((InStoriesNavigationBar)bindableObject).WindowLimitsDroid = (bool)newValue;
+            });
 
         /// <summary>
         /// The left icon command.
