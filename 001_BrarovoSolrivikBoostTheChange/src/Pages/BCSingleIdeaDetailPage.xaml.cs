@@ -131,14 +131,14 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 // All eight answers are requested at the same time, and each lambda writes its
                 // result back to its own Translated property.
                 await Task.WhenAll(new List<Task> {
-                    Task.Run(async () => idea.TranslatedSolution  = await TranslateField(idea.TranslatedSolution, "solution")),
-                    Task.Run(async () => idea.TranslatedImpact  = await TranslateField(idea.TranslatedImpact, "impact")),
-                    Task.Run(async () => idea.TranslatedInspiration = await TranslateField(idea.TranslatedInspiration, "inspiration")),
-                    Task.Run(async () => idea.TranslatedNeeds = await TranslateField(idea.TranslatedNeeds, "needs")),
-                    Task.Run(async () => idea.TranslatedBudget = await TranslateField(idea.TranslatedBudget, "budget")),
-                    Task.Run(async () => idea.TranslatedWho = await TranslateField(idea.TranslatedWho, "who")),
-                    Task.Run(async () => idea.TranslatedTime = await TranslateField(idea.TranslatedTime, "time")),
-                    Task.Run(async () => idea.TranslatedRisks = await TranslateField(idea.TranslatedRisks, "risks"))
+                    new Func<Task>(async () => idea.TranslatedSolution  = await TranslateField(idea.TranslatedSolution, "solution"))(),
+                    new Func<Task>(async () => idea.TranslatedImpact  = await TranslateField(idea.TranslatedImpact, "impact"))(),
+                    new Func<Task>(async () => idea.TranslatedInspiration = await TranslateField(idea.TranslatedInspiration, "inspiration"))(),
+                    new Func<Task>(async () => idea.TranslatedNeeds = await TranslateField(idea.TranslatedNeeds, "needs"))(),
+                    new Func<Task>(async () => idea.TranslatedBudget = await TranslateField(idea.TranslatedBudget, "budget"))(),
+                    new Func<Task>(async () => idea.TranslatedWho = await TranslateField(idea.TranslatedWho, "who"))(),
+                    new Func<Task>(async () => idea.TranslatedTime = await TranslateField(idea.TranslatedTime, "time"))(),
+                    new Func<Task>(async () => idea.TranslatedRisks = await TranslateField(idea.TranslatedRisks, "risks"))()
                 });
             }
             catch (Exception)
