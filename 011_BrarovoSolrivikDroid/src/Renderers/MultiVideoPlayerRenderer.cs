@@ -64,13 +64,15 @@ namespace Brarovo.Solrivik.Droid.Renderers
             base.OnElementChanged(e);
 
             // A renderer being detached releases the player and every ExoPlayer object it built.
-            if (e.OldElement != null)
+            if (e.OldElement != null && e.NewElement == null)
             {
                 Dispose();
             }
 
             if (e.NewElement != null)
             {
+                // A new element loads its own video on its first height change.
+                workaroundHeightCounter = 0;
                 // The native view and player are built only once per renderer, even if the element
                 // is replaced.
                 if (Control == null)
