@@ -172,6 +172,11 @@ namespace Solrivik.Tests.Account
 
             session.Do("open inetapp://open?url=https://www.example.org/x&external=true");
             Assert.Contains("opened: https://www.example.org/x", session.ShowWhen("opened: "));
+
+            session.Do("open inetapp://open?url=/profile&external");
+            Assert.Contains("page ProfilePage", session.ShowWhen("page ProfilePage"));
+            session.Do("push {\"route\": \"/language&external\"}");
+            Assert.Contains("page LanguagePage", session.ShowWhen("page LanguagePage"));
         }
 
         [Fact]
