@@ -111,7 +111,7 @@ namespace Solrivik.Tests.Sections
             Assert.Equal(new[] { "demo" }, session.Server.Store.Locked(s => s.Find(Solrivik.Server.Sections2Area.Contents, "33911")["likes"].Select(l => (string)l).ToArray()));
         }
 
-        // M12: a facility with its contacts (call, mail) and content sections.
+        // M12: a facility with its contacts (call, mail) and content sections (one opened, and back: listed once).
         [Fact]
         public void M12()
         {
@@ -122,6 +122,11 @@ namespace Solrivik.Tests.Sections
             Assert.Contains("call +34981000100", session.ShowWhen("call +34981000100"));
             session.Do("tap ContactMailLabel");
             Assert.Contains("mail to reception@corporate.example", session.ShowWhen("mail to reception@corporate.example"));
+
+            session.Do("tap CANTEEN");
+            session.ShowWhen("page FacilitiesContentHtmlDetailPage");
+            session.Do("back");
+            Assert.Contains("19:00.</p>\nlabel: CANTEEN\nlabel: MEDICAL SERVICE\ntappable MenuButton", session.ShowWhen("page FacilitiesDetailPage"));
         }
 
         // M13: the offers of the list's class; mail, call and the conditions downloaded.
