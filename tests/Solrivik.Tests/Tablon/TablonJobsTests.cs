@@ -110,6 +110,7 @@ namespace Solrivik.Tests.Tablon
         public void T4_ad_detail_translate_contact_and_call()
         {
             using var session = Open();
+            session.Server.Store.Locked(s => s.Find("tablon-advertisements", "title", "Electric city car")["description"] = "Small electric car? yes & cheap #offer");
             Menu(session, "CARS");
             session.Do("tap Image#1");
             Assert.Contains("label TitleLabel: Electric city car", session.ShowWhen("page TBAdvertisementDetailsPage"));
@@ -117,6 +118,7 @@ namespace Solrivik.Tests.Tablon
 
             session.Do("tap TranslateButton");
             Assert.Contains("web: https://translate.google.com/#auto/en/Small%20electric%20car", session.ShowWhen("page TBTranslatorPage"));
+            Assert.Contains("car%3F%20yes%20%26%20cheap%20%23offer", session.Do("show"));
             session.Do("back");
             Assert.Contains("call +34600000000", session.Do("tap MakeCallButton") + session.Do("show"));
 
