@@ -199,6 +199,7 @@ namespace Solrivik.Tests.BoostTheChange
             session.Do("tap ButtonNext");
             session.ShowWhen("page BCUploadObservationPage");
             session.Do("tap ic_circle_bc_white");
+            Assert.Contains("OFFICES | image: ic_circle_filled_bc_white | label: The changing room has no mirror", session.Do("show"));
             session.Do("tap RightLabel");
             session.ShowWhen("page BCJoinObservationUploadingPage");
             session.Do("tap ButtonPublish");
