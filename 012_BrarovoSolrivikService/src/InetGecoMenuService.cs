@@ -201,6 +201,7 @@ namespace Brarovo.Solrivik.Service
 					refreshMenu = false;
 				}
 			}
+			menu = menu ?? new List<InetMenu>();
 			if (refreshMenu)
 			{
 				// Not awaited, so the route rewriting and the cache update run without blocking
