@@ -16,9 +16,9 @@ namespace Brarovo.Solrivik.Service.Model
 		[JsonProperty("comentario")]
 		public string Comment
 		{
-			// Each read turns double quotes into backslash-quote and stores that result back in
+			// Each read turns double quotes into backslash-quote without changing
 			// the field, so a"b reads as a\"b.
-			get { return comment = comment?.Replace("\"", "\\\""); }
+			get { return comment?.Replace("\"", "\\\""); }
 			// The setter is protected, so only deserialization or a subclass sets the comment.
 			protected set { comment = value; }
 		}
