@@ -291,7 +291,7 @@ namespace Brarovo.Solrivik.Service.Model
 				return true;
 			}
 
-			// Submenus match only when both are empty, or both are non-empty with equal entries in
+			// Submenus match only when both are empty or null, or both are non-empty with equal entries in
 			// the same order. This compares sub-entries recursively.
 			bool subMenuIsTheSame = false;
 			if (this.Submenu?.Count > 0)
@@ -301,9 +301,9 @@ namespace Brarovo.Solrivik.Service.Model
 					subMenuIsTheSame = this.Submenu.SequenceEqual(other.Submenu);
 				}
 			}
-			else if (this.Submenu?.Count == 0)
+			else if ((this.Submenu?.Count ?? 0) == 0)
 			{
-				if (other.Submenu?.Count == 0)
+				if ((other.Submenu?.Count ?? 0) == 0)
 				{
 					subMenuIsTheSame = true;
 				}
