@@ -83,6 +83,10 @@ namespace Brarovo.Solrivik.Service.Model
                     this.hashScreenName = user.hashScreenName;
                     return this.hashScreenName;
                 }
+                if (user == null)
+                {
+                    return null;
+                }
                 // The last fallback hashes the ScreenName of the stored login user, not this
                 // instance's own ScreenName.
                 this.hashScreenName = Comun.Utils.GenericUtils.HashSHA256(user.ScreenName);
