@@ -90,6 +90,9 @@ namespace Brarovo.Solrivik.Service.Model
                                         for (int i = 0; i < myInnerFields.Count(); i++)
                                         {
                                             var count = 0;
+                                            if (myInnerFields[i].Count() != otherInnerFields[i].Count())
+                                                return false;
+
                                             foreach(var field in myInnerFields[i])
                                             {
                                                 // Only the first entry of each field's Value and the
@@ -98,9 +101,11 @@ namespace Brarovo.Solrivik.Service.Model
                                                 if (field.Value?.FirstOrDefault() != otherInnerFields[i].ElementAt(count).Value?.FirstOrDefault())
                                                     return false;
 
-                                                if(field.Media?.Count() == otherInnerFields[i].ElementAt(count).Media?.Count())
-                                                    if (field.Media?.FirstOrDefault()?.Url != otherInnerFields[i].ElementAt(count).Media?.FirstOrDefault()?.Url)
-                                                        return false;
+                                                if(field.Media?.Count() != otherInnerFields[i].ElementAt(count).Media?.Count())
+                                                    return false;
+
+                                                if (field.Media?.FirstOrDefault()?.Url != otherInnerFields[i].ElementAt(count).Media?.FirstOrDefault()?.Url)
+                                                    return false;
 
                                                 count++;
 
