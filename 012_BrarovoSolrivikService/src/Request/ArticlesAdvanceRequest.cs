@@ -75,8 +75,8 @@ namespace Brarovo.Solrivik.Service.Request
         public ArticlesAdvanceRequest(string structureid, string articlesIds = null)
         {
             // Example: structureid "S1" and articlesIds "a OR b" give "structureId: 'S1' AND (a OR
-            // b)". If articlesIds is null, the text ends in "AND ()".
-            this.SubQuery = "structureId: '" + structureid + "' AND (" + articlesIds + ")";
+            // b)". If articlesIds is null or empty, the text is only "structureId: 'S1'".
+            this.SubQuery = "structureId: '" + structureid + "'" + (string.IsNullOrEmpty(articlesIds) ? "" : " AND (" + articlesIds + ")");
             // Count is the page size and also the step used by IncrementPage.
             Count = GenericUtils.GetPageSize();
             Offset = 0;
