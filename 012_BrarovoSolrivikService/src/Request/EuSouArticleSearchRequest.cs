@@ -85,9 +85,10 @@ namespace Brarovo.Solrivik.Service.Request
             // listed.
             if (searchInpunt.IsNotNullOrEmpty())
             {
-                // The input is inserted between single quotes without escaping, so a quote inside
-                // the search text changes the query string.
-                this.SubQuery += " AND " + $"terms: '{ searchInpunt }'";
+                // The input is inserted between single quotes with backslashes and quotes escaped,
+                // so the search text stays inside the quoted value.
+                string escapedInput = searchInpunt.Replace("\\", "\\\\").Replace("'", "\\'");
+                this.SubQuery += " AND " + $"terms: '{ escapedInput }'";
             }
 
             Count = GenericUtils.GetPageSize();
