@@ -126,7 +126,7 @@ namespace Brarovo.Solrivik.Service.Request
                                     Translatable = false,
                                     Value = new List<Boolean>()
                                     {
-                                        !this.IsVideoLibrary
+                                        this.IsVideoLibrary
                                     },
                                     InputType = InputType.TEXT.ToString()
                                 }
