@@ -108,8 +108,8 @@ namespace Brarovo.Solrivik.Service.Request
             if (searchInpunt?.IsNotNullOrEmpty() ?? false)
             {
                 // Example: input "news" extends the filter to "structureId: 'X' AND terms:
-                // 'news'". The input is inserted into the string as it is.
-                SubQuery += " AND terms: '" + searchInpunt + "'";
+                // 'news'". Backslashes and quotes in the input are escaped with a backslash.
+                SubQuery += " AND terms: '" + searchInpunt.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
             }
             // Every search starts at the first page. Building a new instance is the way to start
             // again.
