@@ -115,7 +115,7 @@ namespace Brarovo.Solrivik.Service.Request
             CategoryIds = new string[] { };
             Latitude = latitude;
             Longitude = longitude;
-            RadiusInKilometers = radiusInMeters;
+            RadiusInKilometers = radiusInMeters / 1000.0;
             StructureId = ConfigurationFacade.Configuration.TravelIn["placeStructureId"].ToString();
         }
 
