@@ -73,7 +73,6 @@ namespace Brarovo.Solrivik.ViewModels
         {
             try
             {
-                // Reset asks for the first 5 answers of each comment, which the new request does not.
                 commentsRequest.Reset();
                 var comments = await zchService.GetCommentsAsync(commentsRequest);
                 Comments.AddRange((comments ?? Enumerable.Empty<Service.Model.ArticleComment>()).Select(c => new ZCHCommentItem(c, currentUser)).ToList<IParentCommentRow>());

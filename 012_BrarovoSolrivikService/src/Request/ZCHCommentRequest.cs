@@ -95,10 +95,10 @@ namespace Brarovo.Solrivik.Service.Request
         }
 
         /// <summary>
-        /// Answers start at count 0 and offset 5, which differs from Reset (count 5, offset 0). So
-        /// the first load and a reset fetch different nested answers.
+        /// Answers start at count 5 and offset 0, the same as Reset (count 5, offset 0). So
+        /// the first load and a reset fetch the same nested answers.
         /// </summary>
-        public ZCHCommentRequest(string contentId) : this(GenericUtils.GetPageSize(), 0, contentId, 0, 5)
+        public ZCHCommentRequest(string contentId) : this(GenericUtils.GetPageSize(), 0, contentId, 5, 0)
         {
         }
         /// <summary>
