@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 
 using Brarovo.Solrivik.Comun.Model;
@@ -30,9 +31,10 @@ namespace Brarovo.Solrivik.Service.Services
 
         /// <summary>
         /// Holds the headers for the next request. Each public method replaces it with the site
-        /// passed in, so calls on one instance that overlap can send each other's site.
+        /// passed in, for its own asynchronous flow only, so calls on one instance that overlap
+        /// each send their own site.
         /// </summary>
-        private Dictionary<string, string> _dictionary;
+        private readonly AsyncLocal<Dictionary<string, string>> _dictionary = new AsyncLocal<Dictionary<string, string>>();
 
         /// <summary>
         /// GetCategories
@@ -43,7 +45,7 @@ namespace Brarovo.Solrivik.Service.Services
         {
             // Set before the post because header building reads this field. Calling the post
             // without setting it first would read a stale or null dictionary.
-            _dictionary = new Dictionary<string, string>
+            _dictionary.Value = new Dictionary<string, string>
             {
                 { Brarovo.Solrivik.Comun.Utils.SiteHeadersGlobals.Name, siteId }
             };
@@ -64,7 +66,7 @@ namespace Brarovo.Solrivik.Service.Services
 
         public async Task<CategoryFacet> GetSubCategories(CategoriesAdvanceRequest request, string siteId, string sectionCategoryId)
         {
-            _dictionary = new Dictionary<string, string>
+            _dictionary.Value = new Dictionary<string, string>
             {
                 { Brarovo.Solrivik.Comun.Utils.SiteHeadersGlobals.Name, siteId }
             };
@@ -89,7 +91,7 @@ namespace Brarovo.Solrivik.Service.Services
         /// <returns> Return a routine to recover the hierarchical structure of the website.</returns>
         public Task<Category> GetHomeCategory(CategoryRequest request, string siteId)
         {
-            _dictionary = new Dictionary<string, string>
+            _dictionary.Value = new Dictionary<string, string>
             {
                 { Brarovo.Solrivik.Comun.Utils.SiteHeadersGlobals.Name, siteId }
             };
@@ -105,15 +107,15 @@ namespace Brarovo.Solrivik.Service.Services
         /// <returns>The service headers.</returns>
         protected override IDictionary<string, string> GetServiceHeaders()
         {
-            // This adds to the shared dictionary rather than a new one. The public methods build a
+            // This adds to the call's dictionary rather than a new one. The public methods build a
             // fresh dictionary before each request, so the admin key is added once per request.
             var adminProfile = Brarovo.Solrivik.Comun.Utils.Facades.Get<IInetGecoUserService>().AdminProfile;
             if (adminProfile != null && adminProfile.IsEnabled)
             {
-                _dictionary.Add(Brarovo.Solrivik.Comun.Utils.SiteHeadersGlobals.AdminScope, "true");
+                _dictionary.Value.Add(Brarovo.Solrivik.Comun.Utils.SiteHeadersGlobals.AdminScope, "true");
             }
 
-            return _dictionary;
+            return _dictionary.Value;
         }
     }
 }
