@@ -71,8 +71,8 @@ namespace Brarovo.Solrivik.Service.Services
             catch
             {
                 // Any failure, including a failed comparison or cache write, falls back to the
-                // stored menu; this can be null when nothing was ever cached.
-                return PreferencesServiceFacade.GetKey<List<InetMenuItem>>(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_CACHE);
+                // stored menu, or an empty list when nothing was ever cached.
+                return PreferencesServiceFacade.GetKey<List<InetMenuItem>>(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_CACHE) ?? new List<InetMenuItem>();
             }
         }
 
