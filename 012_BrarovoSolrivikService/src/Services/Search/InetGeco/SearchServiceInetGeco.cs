@@ -26,15 +26,15 @@ namespace Brarovo.Solrivik.Service.Services.Search.InetGeco
         /// <summary>
         /// The search text is not used here; both totals come from count requests built without it.
         /// People are counted first, then stores, one after the other. A null response from either
-        /// count would throw when its total is read.
+        /// count gives a total of zero.
         /// </summary>
         public async Task<Model.SearchResult> GetSearchAsync(string searchText)
         {
             var result = new Model.SearchResult();
             var personCount = await PostAsync<CountSearchsInetGeco>(new SearchPersonsCountRequest(), string.Empty);
             var storesCount = await PostAsync<CountSearchsInetGeco>(new SearchStoresCountRequest(), string.Empty);
-            result.People = new Model.SearchData { Total = personCount.CountPersons };
-            result.Stores = new Model.SearchData { Total = storesCount.CountStore };
+            result.People = new Model.SearchData { Total = personCount?.CountPersons ?? 0 };
+            result.Stores = new Model.SearchData { Total = storesCount?.CountStore ?? 0 };
             return result;
         }
 
@@ -68,7 +68,7 @@ namespace Brarovo.Solrivik.Service.Services.Search.InetGeco
                 new ServiceConfiguration { RetryModal = false, RetryToast = true });
                 // News takes its total from the response's page info, while persons and stores
                 // take theirs from the request.
-                response = (T)(object)NewsMapper.FromInetGecoNews(result, result.PageInfo.TotalElements, baseSearchRequest.Offset);
+                response = (T)(object)NewsMapper.FromInetGecoNews(result, result?.PageInfo?.TotalElements ?? 0, baseSearchRequest.Offset);
             }
             return response;
         }
