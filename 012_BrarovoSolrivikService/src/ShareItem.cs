@@ -98,9 +98,9 @@ namespace Brarovo.Solrivik.Service
             // sharer URL is built, so no installed-app attempt is made.
             if (Device.RuntimePlatform == "Android")
             {
-                // The "u" value is inserted without re-encoding. If it contains its own query
-                // string, its parameters end up merged into the outer URL.
-                facebookItem.InstalledAppUri = new Uri($"fb://faceweb/f?href=https://m.facebook.com/sharer/sharer.php?u={facebookItem.Text}");
+                // The "u" value is kept as it came, still encoded, and the whole sharer URL is
+                // encoded as href, so the shared link's own query string stays inside it.
+                facebookItem.InstalledAppUri = new Uri($"fb://faceweb/f?href={Uri.EscapeDataString($"https://m.facebook.com/sharer/sharer.php?u={facebookItem.Text}")}");
                 facebookItem.BrowserUri = uri;
             }
             else
