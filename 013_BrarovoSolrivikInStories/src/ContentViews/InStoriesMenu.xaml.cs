@@ -25,8 +25,15 @@ namespace Brarovo.Solrivik.InStories.ContentViews
                 InStoriesMenu control = bindable as InStoriesMenu;
                 if (control != null)
                 {
-                    control.ProfileOptionCachedImageWhite.Source = "ic_impersonation_white";
-                    control.ProfileOptionCachedImage.Source = "ic_impersonation";
+                    if ((bool)newValue)
+                    {
+                        control.ProfileOptionCachedImageWhite.Source = "ic_impersonation_white";
+                        control.ProfileOptionCachedImage.Source = "ic_impersonation";
+                    }
+                    else
+                    {
+                        control.changePhoto();
+                    }
                 }
             });
 
@@ -138,7 +145,7 @@ namespace Brarovo.Solrivik.InStories.ContentViews
 
                         await InStoriesNavigationBar.GoToPublish(NavigationBar).ContinueWith(task =>
                         {
-                            ActionOnTapHomeOrIsNewPage();
+                            Device.BeginInvokeOnMainThread(() => ActionOnTapHomeOrIsNewPage());
                         });
                         break;
 
