@@ -321,7 +321,7 @@ namespace Brarovo.Solrivik.InStories.Model
 			// The first comment is reused and reloaded rather than replaced, so anything bound to
 			// it keeps the same instance.
 			FeedCommentItem feedCommentItem = feed.FeedComments != null && feed.FeedComments.Any() ? new FeedCommentItem(feed.FeedComments.FirstOrDefault()) : null;
-			if (FirstComment == null)
+			if (FirstComment == null || feedCommentItem == null)
 				FirstComment = feedCommentItem;
 			else
 				FirstComment.Reload(feed.FeedComments?.FirstOrDefault());
