@@ -25,8 +25,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         bool isSummited;
         /// <summary>
         /// When set, the next send posts an answer to this comment instead of a new comment.
-        /// Nothing in this page clears it after sending, so later sends keep answering the same
-        /// comment.
+        /// It is cleared once the answer has been sent.
         /// </summary>
         string commentIdToAnswer;
 
@@ -50,6 +49,8 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             SetGoogleAnalyticsParameters(BindingContext.FeedItem?.TitleContent);
             base.OnAppearing();
+            ISBaseViewModel.UpdateOSAppTheme -= App_UpdateOSAppTheme;
+            ISBaseViewModel.UpdateOSAppTheme += App_UpdateOSAppTheme;
             
             ZoomableView.ZoomTarget = ISRootPage.GetZoomedImage();
 
@@ -97,6 +98,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            ISBaseViewModel.UpdateOSAppTheme -= App_UpdateOSAppTheme;
             
             if (listviewScrollPositionEffect != null)
             {
@@ -145,6 +147,8 @@ namespace Brarovo.Solrivik.InStories.Pages
                 else
                 {
                     comment = await viewModel.SendAnswerAsync(commentIdToAnswer);
+                    if (comment != null)
+                        commentIdToAnswer = null;
                 }
                 // A null result means no comment was created, so the list stays where it is.
                 if (comment != null)
