@@ -32,8 +32,8 @@ namespace Brarovo.Solrivik.InStories.Pages
             // Both photos occupy the same cell; SetOnAppTheme in CreatePhoto makes exactly one
             // visible per theme, so the dark placeholder version never shows on a light theme and
             // vice versa.
-            grid.Children.Add(CreatePhoto("ic_profile_small.png", true), 0, 0);
-            grid.Children.Add(CreatePhoto("ic_profile_small_white.png", false), 0, 0);
+            grid.Children.Add(CreatePhoto("ic_profile_small.png", true), 0, 1, 0, 2);
+            grid.Children.Add(CreatePhoto("ic_profile_small_white.png", false), 0, 1, 0, 2);
 
             var nameLabel = new InStoriesLabelBold
             {
@@ -140,7 +140,7 @@ namespace Brarovo.Solrivik.InStories.Pages
                     }
                 }));
 
-            grid.Children.Add(buttonsGrid, 2, 0);
+            grid.Children.Add(buttonsGrid, 2, 3, 0, 2);
 
             return grid;
         }
