@@ -17,8 +17,8 @@ namespace Brarovo.Solrivik.InStories.Pages
             // Row height equals a third of the screen width so each of the three columns gets
             // square cells.
             FlowListView.RowHeight = (int)(Globals.ScreenWidth / 3);
-            // Static event subscription; it is never removed, so the page stays referenced after
-            // it closes.
+            // Static event subscription; it is removed while the page is not shown and restored
+            // when it appears again.
             ISBaseViewModel.UpdateOSAppTheme += App_UpdateOSAppTheme;
         }
 
@@ -30,6 +30,8 @@ namespace Brarovo.Solrivik.InStories.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            ISBaseViewModel.UpdateOSAppTheme -= App_UpdateOSAppTheme;
+            ISBaseViewModel.UpdateOSAppTheme += App_UpdateOSAppTheme;
             InStoriesNavigationBar.NavigationAction middleButtonAction = InStoriesNavigationBar.NavigationAction.None;
             InStoriesNavigationBar.NavigationAction rightButtonAction = InStoriesNavigationBar.NavigationAction.None;
             // Settings and new-post buttons appear only when IsOwnUser is true; a null context or
@@ -53,6 +55,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
         protected override void OnDisappearing()
         {
+            ISBaseViewModel.UpdateOSAppTheme -= App_UpdateOSAppTheme;
             FlowListView.OnDisappearing();
             base.OnDisappearing();
         }
