@@ -193,6 +193,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             {
                 this.VideoRecorderControl.TorchSwitchCommand.Execute(null);
             }
+            DeviceOrientationService.OrientationEvent -= OnOrientationChanged;
             DeviceOrientationService.Stop();
             base.OnDisappearing();
         }
