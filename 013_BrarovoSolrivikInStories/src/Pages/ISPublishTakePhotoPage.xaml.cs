@@ -215,6 +215,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 			// deliver each photo twice.
 			Camera.TakePhoto -= TakedPhoto;
 			Camera.Tapped = false;
+			DeviceOrientationService.OrientationEvent -= OnOrientationChanged;
 			DeviceOrientationService.Stop();
 			base.OnDisappearing();
 		}
