@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.InStories.Model;
 using Brarovo.Solrivik.InStories.Service;
 using Brarovo.Solrivik.InStories.Service.Model;
 using Brarovo.Solrivik.InStories.Service.Request;
+using Brarovo.Solrivik.InStories.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.InStories.ViewModels
@@ -86,6 +89,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 
 		public async Task FeedItemEditAsync()
         {
+			bool failed = false;
 			try
 			{
 				if (feedItem.HasGallery)
@@ -129,13 +133,15 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 			catch (Exception e)
             {
 				log.WriteLine(e);
+				failed = true;
+				await PopupUtils.ShowMessage(Navigation, TextResources.popup_title_error, TextResources.popup_description_error_backend_connection, TypePopupEnum.ERROR);
             }
 
 			finally
 			{
-				// The finally block closes the screen after success or a logged failure, but only
+				// The finally block closes the screen after success, but only
 				// when something is on the navigation stack.
-				if(Navigation.NavigationStack.Any())
+				if(!failed && Navigation.NavigationStack.Any())
                 {
 					await Navigation.PopAsync(false);
 				}
