@@ -234,14 +234,21 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 
             Device.BeginInvokeOnMainThread(async () =>
             {
-                // Runs on the main thread; the user id comes from OwnUser, read before the call is
-                // dispatched.
-                GecoUser gecoUser = await gecoUserService.GetGecoUserAsync(new GecoUserRequest(args.GecoUser.Id), invalidateCache);
-                GecoUserItem = new GecoUserItem(gecoUser);
-                MenuGecoUserItem = new GecoUserItem(gecoUser);
-                // The menu copy uses a fixed icon in place of the user photo, chosen by the
-                // current light or dark theme, so it is set after the copy is built.
-                MenuGecoUserItem.Photo = (Application.Current.RequestedTheme == OSAppTheme.Light) ? "ic_profile_full.png" : "ic_profile_full_white.png";
+                try
+                {
+                    // Runs on the main thread; the user id comes from OwnUser, read before the call is
+                    // dispatched.
+                    GecoUser gecoUser = await gecoUserService.GetGecoUserAsync(new GecoUserRequest(args.GecoUser.Id), invalidateCache);
+                    GecoUserItem = new GecoUserItem(gecoUser);
+                    MenuGecoUserItem = new GecoUserItem(gecoUser);
+                    // The menu copy uses a fixed icon in place of the user photo, chosen by the
+                    // current light or dark theme, so it is set after the copy is built.
+                    MenuGecoUserItem.Photo = (Application.Current.RequestedTheme == OSAppTheme.Light) ? "ic_profile_full.png" : "ic_profile_full_white.png";
+                }
+                catch (Exception e)
+                {
+                    log.WriteLine(e);
+                }
             });
         }
 
