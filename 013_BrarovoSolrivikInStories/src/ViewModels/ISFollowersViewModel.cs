@@ -25,6 +25,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         ISProfilePage profilePage;
         readonly GecoUserItem gecoUserItem;
         readonly FollowersRequest followersRequest;
+        int pageIncrements;
         bool hasBeenInitialized;
         /// <summary>
         /// Unfiltered source for search. Null until the first load returns a result, so a search
@@ -93,6 +94,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 // Resetting first lets a refresh reload from the first page instead of continuing
                 // the paging.
                 followersRequest.Reset();
+                pageIncrements = 0;
                 var result = await followService.GetFollowersAsync(followersRequest);
                 if (result != null)
                 {
@@ -117,9 +119,20 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 if (Followers != null && Followers.Count < gecoUserItem.FollowersCount)
                 {
                     followersRequest.IncrementPage();
+                    pageIncrements++;
                     var result = await followService.GetFollowersAsync(followersRequest);
-                    // A null result makes foreach throw; the catch logs it, but the page number
-                    // stays advanced.
+                    // A null result returns the request to the previous page so a later
+                    // load-more asks for the same page again.
+                    if (result == null)
+                    {
+                        pageIncrements--;
+                        followersRequest.Reset();
+                        for (int i = 0; i < pageIncrements; i++)
+                        {
+                            followersRequest.IncrementPage();
+                        }
+                        return;
+                    }
                     foreach (var item in result?.Select(f => new GecoUserItem(f.UserOrigin)))
                     {
                         // New items go into both lists, so while a filter is active, unmatched
