@@ -22,6 +22,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         FeedsFromTextRequest feedsFromHashtagRequest;
         HashTagRequest hashTagRequest;
         bool invalidateCache;
+        bool isLoadingMore;
 
         TagItem tagItem;
         public TagItem TagItem { get => tagItem; set => SetProperty(ref tagItem, value); }
@@ -88,8 +89,12 @@ namespace Brarovo.Solrivik.InStories.ViewModels
             ShowAppearances = false;
             await LoadHashtagDetailsAsync();
             // Built only after the details load because a tag opened by name has no IdTag until
-            // GetTagAsync returns; if that call failed, TagItem is still null here and this line
-            // throws.
+            // GetTagAsync returns; if that call failed, TagItem is still null here and the feed
+            // is left for a later refresh.
+            if (null == this.TagItem)
+            {
+                return;
+            }
             this.feedsFromHashtagRequest = new FeedsFromTextRequest(this.TagItem.IdTag);
             // Not awaited, so InitializeAsync completes before the feed arrives; failures are
             // logged inside LoadHashtagFeedAsync.
@@ -144,6 +149,11 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         
         private async Task LoadMoreHashtagFeedAsync()
         {
+            if (isLoadingMore)
+            {
+                return;
+            }
+            isLoadingMore = true;
             try
             {
                 // Does nothing when no page has loaded yet or the last page reported no next page.
@@ -162,6 +172,10 @@ namespace Brarovo.Solrivik.InStories.ViewModels
             {
                 log.WriteLine(exp);
             }
+            finally
+            {
+                isLoadingMore = false;
+            }
         }
 
         private async Task RefreshAsync()
@@ -173,7 +187,14 @@ namespace Brarovo.Solrivik.InStories.ViewModels
             ShowAppearances = false;
             // IsRefreshing is only cleared after both loads finish; each load catches its own
             // exceptions, so this await does not throw from them.
-            await Task.WhenAll(LoadHashtagDetailsAsync(), LoadHashtagFeedAsync());
+            if (null == this.feedsFromHashtagRequest)
+            {
+                await InitializeAsync();
+            }
+            else
+            {
+                await Task.WhenAll(LoadHashtagDetailsAsync(), LoadHashtagFeedAsync());
+            }
             IsRefreshing = false;
         }
 
@@ -237,17 +258,17 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         {
             this.LoadMoreHashtagFeedAsync().ConfigureAwait(false);
         }
-        private void FollowButtonCommandHandler()
+        private async void FollowButtonCommandHandler()
         {
-            this.FollowHashtagAsync().ConfigureAwait(false);
-            // Sent right after the follow call starts, without waiting for it, so listeners may
-            // refresh before the server has applied the change.
+            await this.FollowHashtagAsync();
+            // Sent once the follow call has finished, so listeners refresh after the server
+            // has handled the change.
             MessagingCenter.Instance.Send<string>(string.Empty, "FEED_REFRESH");
         }
 
-        private void UnFollowButtonCommandHandler()
+        private async void UnFollowButtonCommandHandler()
         {
-            this.UnFollowHashtagAsync().ConfigureAwait(false);
+            await this.UnFollowHashtagAsync();
             MessagingCenter.Instance.Send<string>(string.Empty, "FEED_REFRESH");
         }
     }
