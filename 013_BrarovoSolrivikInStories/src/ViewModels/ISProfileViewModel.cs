@@ -75,6 +75,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         private bool userHasBeenLoaded = false;
 
         private bool feedsMustBeReloaded = false;
+        private bool isLoadingMoreFeeds = false;
 
         private GecoUserItem gecoUserItem;
         private ColumnsFeedPageItem feedPageItem;
@@ -223,19 +224,22 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         {
             try
             {
-                // Paging stops when no page has been loaded yet or the last page reported no next
-                // page.
-                if (FeedPageItem != null && FeedPageItem.HasNextPage)
+                // Paging stops when no page has been loaded yet, a page is still loading or the
+                // last page reported no next page.
+                if (!isLoadingMoreFeeds && FeedPageItem != null && FeedPageItem.HasNextPage)
                 {
+                    isLoadingMoreFeeds = true;
                     // The request advances with the cursor returned by the previous page; it is
                     // reset only by LoadGecoUserFeedAsync.
                     feedsFromGecoUserRequest.NextPage(FeedPageItem.NextCursor);
 
                     FeedPageItem.Add(await feedService.GetFeedPageAsync(feedsFromGecoUserRequest, invalidateCache));
+                    isLoadingMoreFeeds = false;
                 }
             }
             catch (Exception ex)
             {
+                isLoadingMoreFeeds = false;
                 log.WriteLine(ex);
             }
         }
