@@ -106,9 +106,9 @@ namespace Brarovo.Solrivik.InStories.Service.Model
         {
             if (ContentFields != null && ContentFields.Any(c => c is ContentFieldMedia && c.Path.Equals("media")))
             {
-                // Checks the first media field, which may not be the "media" one when several
+                // Checks the "media" field itself, even when several
                 // media fields exist.
-                var contentFieldMedia = (ContentFieldMedia)ContentFields.FirstOrDefault(c => c is ContentFieldMedia);
+                var contentFieldMedia = (ContentFieldMedia)ContentFields.FirstOrDefault(c => c is ContentFieldMedia && c.Path.Equals("media"));
                 var medias = contentFieldMedia.Medias;
 
                 return medias?.Any(m => m is Image) ?? false;
@@ -121,8 +121,8 @@ namespace Brarovo.Solrivik.InStories.Service.Model
         {
             if (ContentFields != null && ContentFields.Any(c => c is ContentFieldMedia && c.Path.Equals("gallery")))
             {
-                // Also takes the first media field rather than the "gallery" one.
-                var contentFieldMedia = (ContentFieldMedia)ContentFields.FirstOrDefault(c => c is ContentFieldMedia);
+                // Takes the "gallery" field itself rather than the first media field.
+                var contentFieldMedia = (ContentFieldMedia)ContentFields.FirstOrDefault(c => c is ContentFieldMedia && c.Path.Equals("gallery"));
                 var medias = contentFieldMedia.Medias;
 
                 return medias?.Any(m => m is Image) ?? false;
