@@ -91,6 +91,8 @@ namespace GarroRia.Plugin.Pkpass.Services
                 }
                 if (!ascending)
                     result = result.OrderByDescending(i => i.Title).ToList();
+                else
+                    result = result.OrderBy(i => i.Title).ToList();
             }
             catch (Exception e)
             {
