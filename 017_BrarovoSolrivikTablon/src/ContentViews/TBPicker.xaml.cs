@@ -38,18 +38,22 @@ namespace Brarovo.Solrivik.Tablon.ContentViews
 
         /// <summary>
         /// The default is a placeholder item whose Id and Title are both the localized "select an
-        /// option" text. It is never shown, because only the setter fills the label.
+        /// option" text. It is never shown, because the label is filled only when the value changes.
         /// </summary>
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(TBPicker),
-            new TBPickerItem { Id = TextResources.tda_generic_select_an_option, Title = TextResources.tda_generic_select_an_option }, BindingMode.TwoWay);
+            new TBPickerItem { Id = TextResources.tda_generic_select_an_option, Title = TextResources.tda_generic_select_an_option }, BindingMode.TwoWay, propertyChanged: OnSelectedItemPropertyChanged);
+
+        private static void OnSelectedItemPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (newValue != null) ((TBPicker)bindable).UpdateSelectedItemText();
+        }
 
         public new Object SelectedItem
         {
             get { return GetValue(SelectedItemProperty); }
             // Null is ignored, so a cleared inner picker keeps the last selection. The label is
-            // refreshed only through this setter, so a direct SetValue on SelectedItemProperty
-            // leaves the shown text stale.
-            set { if (value != null) { SetValue(SelectedItemProperty, value); UpdateSelectedItemText(); } }
+            // refreshed by the property-changed callback, including for a direct SetValue.
+            set { if (value != null) { SetValue(SelectedItemProperty, value); } }
         }
 
         public string HelpTitle { get; set; }
