@@ -73,7 +73,7 @@ namespace Brarovo.Solrivik.Tablon.Factory
             {
                 int next = i + 1;
 
-                if (next < characteristics.Count)
+                if (next < characteristics.Count && characteristics[i] != null && characteristics[next] != null)
                 {
                     CharacteristicItemBase nextCharacteristic = characteristics[next];
 
