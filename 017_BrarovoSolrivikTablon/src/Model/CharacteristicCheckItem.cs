@@ -11,6 +11,10 @@ namespace Brarovo.Solrivik.Tablon.Model
         public CharacteristicCheckItem(Characteristic characteristic,
                                        string categoryId) : base(characteristic, categoryId)
         {
+            if (characteristic == null)
+            {
+                return;
+            }
             bool.TryParse(characteristic.Data, out bool isTrue);
             Data = isTrue ? TextResources.tda_pantalla_advertisement_details_yes
                           : TextResources.tda_pantalla_advertisement_details_no;
