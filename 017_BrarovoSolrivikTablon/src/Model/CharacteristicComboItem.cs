@@ -12,7 +12,7 @@ namespace Brarovo.Solrivik.Tablon.Model
         public CharacteristicComboItem(Characteristic characteristic,
                                        string categoryId) : base(characteristic, categoryId)
         {
-            if (characteristic.Options != null && characteristic.Options.Any())
+            if (characteristic != null && characteristic.Options != null && characteristic.Options.Any())
             {
                 Data = characteristic.Options.FirstOrDefault().Name.ToString();
             }
