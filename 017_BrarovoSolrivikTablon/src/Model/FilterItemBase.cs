@@ -57,7 +57,7 @@ namespace Brarovo.Solrivik.Tablon.Model
 
         /// <summary>
         /// Deep-copies the options so a cloned filter's option list is separate. SelectedOption
-        /// still refers to the original object.
+        /// is copied by the base Clone, so the clone's text can change without touching this one.
         /// </summary>
         public override ObservableObject Clone()
         {
