@@ -38,13 +38,15 @@ namespace Brarovo.Solrivik.Tablon.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            this.CurrentPageChanged -= LoadAdvertisementItem;
+            this.CurrentPageChanged += LoadAdvertisementItem;
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // Unsubscribing here means pages shown again after disappearing no longer load
-            // neighbours or track views.
+            // Unsubscribing here stops neighbour loads and view tracking while hidden;
+            // OnAppearing subscribes again.
             this.CurrentPageChanged -= LoadAdvertisementItem;
         }
 
