@@ -110,6 +110,8 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
 
         private IList<AdvertisementItem> advertisementsBasicLoad;
 
+        private bool isLoadingMoreAdvertisements;
+
         private TBAdvertisementDetailsViewModel()
         {
             BackwardCommand = new Command(Backward);
@@ -164,8 +166,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                 if (AdvertisementItems.LastOrDefault() == currentAdvertisement)
                 {
                     // Not awaited, so the next page loads while the current item is filled in. A
-                    // second swipe to the end before it completes could request the same page
-                    // twice.
+                    // second swipe to the end before it completes does not start another load.
                     LoadMoreAdvertisementsAsync();
                 }
                 if(!currentAdvertisement.FullLoaded)
@@ -203,8 +204,9 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
             {
                 // Stops once the last loaded page reports LastPage. A null LastPage counts as
                 // false, so loading continues.
-                if (AdvertisementItems != null && currentAdvertisementPage != null && !currentAdvertisementPage.LastPage.GetValueOrDefault())
+                if (!isLoadingMoreAdvertisements && AdvertisementItems != null && currentAdvertisementPage != null && !currentAdvertisementPage.LastPage.GetValueOrDefault())
                 {
+                    isLoadingMoreAdvertisements = true;
                     currentAdvertisementPage = await advertisementService.GetAdvertisementsAsync(advertisementsPaging);
                     // The page number only moves forward after a successful fetch, so a failed
                     // request retries the same page next time.
@@ -213,10 +215,12 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                     {
                         AdvertisementItems.Add(new AdvertisementItem(advertisement));
                     }
+                    isLoadingMoreAdvertisements = false;
                 }
             }
             catch (Exception ex)
             {
+                isLoadingMoreAdvertisements = false;
                 log.WriteLine(ex);
             }
         }
