@@ -358,10 +358,11 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                 // The earliest selectable expiry date is tomorrow; today cannot be picked.
                 MinExpiryDate = DateTime.Today.AddDays(1);
                 var maxExpiryMonth = 12;
-                // If MaxExpiryTime cannot be parsed, TryParse writes 0 to maxExpiryMonth instead
-                // of keeping 12, so MaxExpiryDate becomes today, which is earlier than
-                // MinExpiryDate.
-                int.TryParse(AdvertisementForm.Category.MaxExpiryTime, out maxExpiryMonth);
+                // If MaxExpiryTime cannot be parsed, the default of 12 months is kept.
+                if (!int.TryParse(AdvertisementForm.Category.MaxExpiryTime, out maxExpiryMonth))
+                {
+                    maxExpiryMonth = 12;
+                }
                 MaxExpiryDate = DateTime.Today.AddMonths(maxExpiryMonth);
                 // Expiry is cleared for new ads, so the user has to choose a date, and is only
                 // refilled when editing.
@@ -383,7 +384,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                     EditMode = true;
                     ExpiryDateColumnSpan = 1;
                     SubmitButtonText = TextResources.tda_action_submit.ToUpperCase();
-                    if (Advertisement.Location.IsValid)
+                    if (Advertisement.Location != null && Advertisement.Location.IsValid)
                     {
                         Longitude = (double)Advertisement.Location.Longitude;
                         Latitude = (double)Advertisement.Location.Latitude;
