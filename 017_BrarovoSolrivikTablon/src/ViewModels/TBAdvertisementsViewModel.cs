@@ -57,6 +57,8 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
         private TBFilterAdvertisementsPage filterAdvertisementsPage;
         private TBFilterAdvertisementsViewModel filterAdvertisementsViewModel;
 
+        private volatile bool isLoadingMoreAdvertisements;
+
         #endregion
         #region Propiedades.
 
@@ -161,16 +163,16 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
         #region Metodos privados.
 
         /// <summary>
-        /// Needs ListCountries to be loaded first. An ad whose country Id matches no country makes
-        /// country null, and the next line then throws.
+        /// Needs ListCountries to be loaded first to fill in names. An ad whose country Id matches
+        /// no country, or any ad while ListCountries is not loaded, gets no country name.
         /// </summary>
         private IEnumerable<AdvertisementItem> SetCountryForAdvertisements(IEnumerable<AdvertisementItem> rows)
         {
             IList<AdvertisementItem> adVerItemToReturn = new List<AdvertisementItem>();
             foreach (var adItem in rows)
             {
-                var country = listCountries.FirstOrDefault(x => x.Id.Equals(adItem.CountryId));
-                adItem.CountryName = country.DescriptionTranslate;
+                var country = listCountries?.FirstOrDefault(x => x.Id.Equals(adItem.CountryId));
+                adItem.CountryName = country?.DescriptionTranslate;
                 adVerItemToReturn.Add(adItem);
 
             }
@@ -235,12 +237,12 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
 
 		public async Task LoadMoreResultsAdvertisementsAsync()
 		{
-            // The page number is raised here as well as inside the fetch, so one page is skipped.
-            // The result replaces the list instead of being added to it.
+            // The fetch raises the page number itself, and the new rows are added to the list.
             if (!this.CurrentAdvertisementPage.LastPage.GetValueOrDefault())
             {
-                this.AdvertisementsPaging.PageRequest.IncrementPage();
-                await SetAdvertisementsAsync();
+                IEnumerable<AdvertisementItem> newItems = await GetNextAdvertisementsPageAsync();
+                if (newItems != null)
+                    this.AdvertisementItems.AddRange(newItems);
             }
 		}
 
@@ -303,11 +305,11 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
 		}
 
 		/// <summary>
-		/// Runs off the UI thread, so the icon property is set from a background thread.
+		/// Runs on the UI thread, because the icon property and the collection are bound to the view.
 		/// </summary>
 		private void Favorite(string id)
 		{
-			Task.Run(() =>
+			Device.BeginInvokeOnMainThread(() =>
 			{
 				UpdateFavoriteStatus(id, true);
 			});
@@ -315,7 +317,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
 
 		private void UnFavorite(string id)
 		{
-			Task.Run(() =>
+			Device.BeginInvokeOnMainThread(() =>
 			{
 				UpdateFavoriteStatus(id, false);
 			});
@@ -327,6 +329,9 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
         /// </summary>
         private void LoadMoreAdvertisements()
         {
+            if (this.isLoadingMoreAdvertisements)
+                return;
+            this.isLoadingMoreAdvertisements = true;
             Task.Run(async () =>
             {
                 // CurrentAdvertisementPage is still null before the first load, or while the list
@@ -340,7 +345,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
                             this.AdvertisementItems.AddRange(newItems);
                         });
                 }
-            });
+            }).ContinueWith(t => this.isLoadingMoreAdvertisements = false);
         }
         
 
