@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Brarovo.Solrivik.Comun.Services;
@@ -31,6 +32,7 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
         private string welcomeImage;
         private int columnsCount;
         private bool isRefreshing;
+        private int pullingAdvertisements;
 
         #endregion
         #region Public properties
@@ -240,6 +242,9 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
 
         private async Task PullAdvertisementsAsync()
         {
+            if (Interlocked.CompareExchange(ref pullingAdvertisements, 1, 0) != 0)
+                return;
+
             try
             {
                 var newItems = await GetNextAdvertisementsPageAsync();
@@ -257,6 +262,10 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
             catch (Exception e)
             {
                 log.WriteLine(e);
+            }
+            finally
+            {
+                Interlocked.Exchange(ref pullingAdvertisements, 0);
             }
         }
 
