@@ -37,14 +37,14 @@ namespace Brarovo.Solrivik.WeShare.ContentViews
 
         public string Tab1Count
         {
-            get { return (string)GetValue(Tab1CountProperty); }
-            set { SetValue(Tab1CountProperty, value); }
+            get { return ((int)GetValue(Tab1CountProperty)).ToString(); }
+            set { SetValue(Tab1CountProperty, int.TryParse(value, out var count) ? count : 0); }
         }
 
         public string Tab2Count
         {
-            get { return (string)GetValue(Tab2CountProperty); }
-            set { SetValue(Tab2CountProperty, value); }
+            get { return ((int)GetValue(Tab2CountProperty)).ToString(); }
+            set { SetValue(Tab2CountProperty, int.TryParse(value, out var count) ? count : 0); }
         }
 
         public int SelectedTabIndex
