@@ -119,15 +119,22 @@ namespace Brarovo.Solrivik.WeShare.ContentViews
                 returnType: typeof(string),
                 declaringType: typeof(WeShareNavigationBar),
                 defaultValue: string.Empty,
-                defaultBindingMode: BindingMode.TwoWay);
+                defaultBindingMode: BindingMode.TwoWay,
+                propertyChanged: (bindableObject, oldValue, newValue) =>
+                {
+                    if (oldValue == null && newValue != null)
+                    {
+                        ((WeShareNavigationBar)bindableObject).ShowLogo = false;
+                    }
+                });
 
         public string Title
         {
             get
             {
                 // Reading a null Title has a side effect: it sets ShowLogo to true, and the
-                // inverse converter in the XAML then hides TitleLabel. Nothing in this class sets
-                // ShowLogo back to false.
+                // inverse converter in the XAML then hides TitleLabel. ShowLogo goes back to false
+                // when Title changes from null to a value.
                 if (GetValue(TitleProperty) == null)
                 {
                     ShowLogo = true;
