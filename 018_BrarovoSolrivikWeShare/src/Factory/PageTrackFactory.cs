@@ -96,7 +96,7 @@ namespace Brarovo.Solrivik.WeShare.Factory
                 // Each parameter is appended as its own path segment, in order:
                 // "/weshare/car/search" with ("a", "b") becomes "/weshare/car/search/a/b". An
                 // empty array leaves the url unchanged.
-                pageTrak.Url = parameters.Aggregate(pageTrak.Url, (a, b) => a + "/" + b);
+                pageTrak.Url = parameters.Aggregate(pageTrak.Url, (a, b) => (a.EndsWith("/") ? a : a + "/") + b);
             }
 
             // Pages whose path or title depends on their state cannot sit in the dictionary, so
