@@ -574,8 +574,8 @@ namespace Brarovo.Solrivik.WeShare.Model
                         }
                     }
                     // This removes the trailing comma. If no entry has a known code, weekDays is
-                    // empty here and Remove(-1) throws; an empty collection takes this path too.
-                    weekDays = weekDays.Remove(weekDays.Length - 1);
+                    // left empty; an empty collection takes this path too.
+                    if (weekDays.Length > 0) weekDays = weekDays.Remove(weekDays.Length - 1);
                   }
                     // This runs even when RecurrenceDates is null, in which case the weekday text
                     // is empty. When the start and end format the same, the range collapses to a
@@ -595,7 +595,7 @@ namespace Brarovo.Solrivik.WeShare.Model
 
         /// <summary>
         /// Joins the option names with ", " and stores the options in LangOptions as a side effect.
-        /// For example, names A and B give "A, B". An empty sequence makes Remove(-2) throw.
+        /// For example, names A and B give "A, B". An empty sequence gives an empty string.
         /// </summary>
         public string GenerateStringLanguages(IEnumerable<Option> options)
         {
@@ -604,7 +604,7 @@ namespace Brarovo.Solrivik.WeShare.Model
             {
                 stringLanguages = stringLanguages + opt.Name.ToString() + ", ";
             }
-            stringLanguages = stringLanguages.Remove(stringLanguages.Length - 2);
+            if (stringLanguages.Length >= 2) stringLanguages = stringLanguages.Remove(stringLanguages.Length - 2);
             LangOptions = options;
             return stringLanguages;
         }
