@@ -187,8 +187,8 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     RecurrentDaysHeightRequest = RecurrentDaysRowHeight * ActivityItem.RecurrenceDates.Count();
                 }
                 // Constructors cannot await, so the load runs without waiting. It must run before
-                // anything that reads user, because GetRequestAndOthers is where user is first
-                // assigned.
+                // anything that reads user, because GetRequestAndOthers is where user is usually
+                // first assigned.
                 GetRequestAndOthers(ActivityItem.AdvertisementId).ConfigureAwait(false);
                 TrackAdvertisement(ActivityItem.AdvertisementId);
             }
@@ -242,6 +242,10 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
         private async Task LoadAdvertisement(string advertisementId)
         {
+            if (user == null)
+            {
+                user = new WeshareUserItem(await configurationService.GetUserDataAsync(null));
+            }
             var result = await activityService.GetAdvertisementAsync(advertisementId, new ServiceConfiguration());
             ActivityItem = new ActivityItem(result, null);
             // This is not awaited. The request and state may arrive after the fields below are
@@ -535,8 +539,8 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                         await Reload();
                     }
 
+                    IsBusy = false;
                 }
-                IsBusy = false;
             }
             catch (Exception e)
             {
