@@ -219,11 +219,10 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     {
                         pos = await locator.GetLastKnownLocationAsync();
                     }
-                    // Reverse geocoding runs on a background task that is not awaited, so the
-                    // method returns before the place is set. Exceptions inside the task are not
-                    // caught by the surrounding catch, and the place properties are set from a
-                    // non-UI thread.
-                    Task.Run(async () =>
+                    // Reverse geocoding runs on a background task that is awaited, so exceptions
+                    // inside the task reach the surrounding catch. The place properties are set
+                    // on the UI thread.
+                    await Task.Run(async () =>
                     {
                         var addresses = await locator.GetAddressesForPositionAsync(pos);
 
@@ -266,18 +265,21 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                         // result could read "Main St, Town, Country", or "Town, Country" when
                         // there is no street.
                         address_fields.Add(str.CountryName);
-                        IsSetCurrentLocation = true;
-                        // Any value other than "Origin" fills the destination.
-                        if (typeLocation == "Origin")
+                        Device.BeginInvokeOnMainThread(() =>
                         {
-                            OriginPlace = new Place(JObject.FromObject(s));
-                            OriginSearchText = MapUtils.ReplaceSpecialAddress(String.Join(", ", address_fields));
-                        }
-                        else
-                        {
-                            DestinyPlace = new Place(JObject.FromObject(s));
-                            DestinySearchText = MapUtils.ReplaceSpecialAddress(String.Join(", ", address_fields));
-                        }
+                            IsSetCurrentLocation = true;
+                            // Any value other than "Origin" fills the destination.
+                            if (typeLocation == "Origin")
+                            {
+                                OriginPlace = new Place(JObject.FromObject(s));
+                                OriginSearchText = MapUtils.ReplaceSpecialAddress(String.Join(", ", address_fields));
+                            }
+                            else
+                            {
+                                DestinyPlace = new Place(JObject.FromObject(s));
+                                DestinySearchText = MapUtils.ReplaceSpecialAddress(String.Join(", ", address_fields));
+                            }
+                        });
                     });
                 }
             }
