@@ -249,6 +249,8 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         /// </summary>
         private async Task ApproveRequest(MyAreaRequestItem item)
 		{
+			if (IsBusy)
+				return;
 			try
 			{
 				if (!IsBusy)
@@ -317,8 +319,8 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 			}
 			finally
 			{
-				// This runs on every exit, including when the guards skipped the work, so IsBusy
-				// always ends up false.
+				// This runs on every exit after the busy check, including when the other guards
+				// skipped the work, so IsBusy always ends up false.
 				IsBusy = false;
 			}
 		}
@@ -329,6 +331,8 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 		/// </summary>
 		private async Task RejectRequest(MyAreaRequestItem item)
 		{
+			if (IsBusy)
+				return;
 			try
 			{
 				if (!IsBusy)
@@ -343,14 +347,18 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
 						if (item.IsPending)
 						{
+							var consumedPlaces = item.IsApproved || item.IsConfirmed;
 							result = await advertisementService.SendRejectRequest(item.AdvertisementId, config);
 							if (result != null)
 							{
 								UpdateRequestData(item, new MyAreaRequestItem(result));
-								// On success the request's people are added back to the free
-								// places and removed from the attendee count.
-								selectedActivityItem.AvailableVacancies += item.NumberOfPeople;
-								selectedActivityItem.Assistants -= item.NumberOfPeople;
+								// On success, if the request had taken places, its people are added
+								// back to the free places and removed from the attendee count.
+								if (consumedPlaces)
+								{
+									selectedActivityItem.AvailableVacancies += item.NumberOfPeople;
+									selectedActivityItem.Assistants -= item.NumberOfPeople;
+								}
 							}
 							else
 							{
