@@ -162,8 +162,8 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             this.ActivityResults = new RangeEnabledObservableCollection<MyAreaRequestItem>();
             this.PublishedActivitiesRefresh = false;
             // Started without awaiting, so the constructor returns before user data and the first
-            // page arrive. The paging objects stay null until InitAsync sets them, so refresh or
-            // tab changes before then would dereference null.
+            // page arrive. The requested paging object stays null until InitAsync sets it, and is
+            // skipped by refresh, tab changes and paging while null.
             _ = this.InitAsync().ConfigureAwait(false);
         }
 
@@ -174,17 +174,25 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
         private async Task InitAsync()
         {
-            var user = await this.configurationService.GetUserDataAsync();
-            this.user = new WeshareUserItem(user);
+            try
+            {
+                this.advertisementsPublishedPaging = AdvertisementsPaging.CreatePublishedFilterPage("activityCategoryId");
 
-            this.advertisementsPublishedPaging = AdvertisementsPaging.CreatePublishedFilterPage("activityCategoryId");
-            this.advertisementsRequestedPaging = AdvertisementsRequestPaging.CreateRequestedFilterPage(this.user.IdWeshareUser, "activityCategoryId");
-            // The published list and the requested count load in parallel. The requested count
-            // feeds the tab badge before that tab is ever opened.
-            await Task.WhenAll(
-                LoadActivitiesAsync(invalidateCache: true),
-                this.SetTotalRequestedCountAsync()
-            );
+                var user = await this.configurationService.GetUserDataAsync();
+                this.user = new WeshareUserItem(user);
+
+                this.advertisementsRequestedPaging = AdvertisementsRequestPaging.CreateRequestedFilterPage(this.user.IdWeshareUser, "activityCategoryId");
+                // The published list and the requested count load in parallel. The requested count
+                // feeds the tab badge before that tab is ever opened.
+                await Task.WhenAll(
+                    LoadActivitiesAsync(invalidateCache: true),
+                    this.SetTotalRequestedCountAsync()
+                );
+            }
+            catch (Exception ex)
+            {
+                this.log.WriteLine(ex);
+            }
         }
 
         public async Task LoadActivitiesAsync(int index = 0, bool invalidateCache = false)
@@ -519,7 +527,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             }
             else if (tabTapped == 1)
             {
-                this.advertisementsRequestedPaging.ResetPaging();
+                this.advertisementsRequestedPaging?.ResetPaging();
             }
 
             // A refresh always bypasses the cache for the current tab.
@@ -543,7 +551,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             }
             else if (index == 1)
             {
-                this.advertisementsRequestedPaging.ResetPaging();
+                this.advertisementsRequestedPaging?.ResetPaging();
                 await this.LoadActivitiesAsync(index, this.requestedActivitiesHasBeenModified);
                 this.requestedActivitiesHasBeenModified = false;
             }
@@ -557,7 +565,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             }
             else if (tabTapped == 1)
             {
-                this.advertisementsRequestedPaging.NextPage();
+                this.advertisementsRequestedPaging?.NextPage();
             }
 
             // Later pages always skip the cache.
