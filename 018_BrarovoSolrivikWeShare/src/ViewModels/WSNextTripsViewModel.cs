@@ -157,14 +157,21 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         /// </summary>
         private async Task InitAsync()
         {
-            var weshareUser = await configurationService.GetUserDataAsync();
-            user = new WeshareUserItem(weshareUser);
-            advertisementsPublishedPaging = AdvertisementsPaging.CreatePublishedFilterPage("carpoolingCategoryId");
-            advertisementsRequestedPaging = AdvertisementsRequestPaging.CreateRequestedFilterPage(user.IdWeshareUser, "carpoolingCategoryId");
+            try
+            {
+                var weshareUser = await configurationService.GetUserDataAsync();
+                user = new WeshareUserItem(weshareUser);
+                advertisementsPublishedPaging = AdvertisementsPaging.CreatePublishedFilterPage("carpoolingCategoryId");
+                advertisementsRequestedPaging = AdvertisementsRequestPaging.CreateRequestedFilterPage(user.IdWeshareUser, "carpoolingCategoryId");
 
-            // Both calls run together; the count request uses its own paging object so it does not
-            // advance or reset the list paging.
-            await Task.WhenAll(LoadTripsAsync(0, invalidateCache: true), SetTotalRequestedCountAsync());
+                // Both calls run together; the count request uses its own paging object so it does not
+                // advance or reset the list paging.
+                await Task.WhenAll(LoadTripsAsync(0, invalidateCache: true), SetTotalRequestedCountAsync());
+            }
+            catch (Exception ex)
+            {
+                log.WriteLine(ex);
+            }
         }
 
         #endregion Constructors
@@ -493,9 +500,10 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
                     if (confirmed != null)
                     {
-                        // Clears before reloading because the load appends; paging is not reset
-                        // here, so the reload uses the current page.
+                        // Clears before reloading because the load appends; paging is reset
+                        // here, so the reload starts from the first page.
                         TripsResults.Clear();
+                        advertisementsRequestedPaging.ResetPaging();
                         await LoadRequestedTripsAsync(invalidateCache: true);
                     }
                     else
@@ -554,6 +562,12 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         /// </summary>
         private async Task RefreshAsync()
         {
+            if (advertisementsPublishedPaging == null || advertisementsRequestedPaging == null)
+            {
+                IsRefreshing = false;
+                return;
+            }
+
             IsRefreshing = true;
             TripsResults?.Clear();
 
@@ -579,6 +593,12 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         private async Task TabIndexChangedAsync(int index)
         {
             tabTapped = index;
+
+            if (advertisementsPublishedPaging == null || advertisementsRequestedPaging == null)
+            {
+                return;
+            }
+
             TripsResults?.Clear();
 
             if (index == 0)
