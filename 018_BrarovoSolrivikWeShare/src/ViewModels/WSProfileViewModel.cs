@@ -72,7 +72,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             ProfileMenuItemTappedCommand = new Command<ProfileMenuItem>(ProfileMenuItemTappedCommandHandler);
 
             // Fire-and-forget; User and ProfileMenuItems stay null until loading completes, and
-            // EditProfileCommand dereferences User.
+            // EditProfileCommand opens the popup without a photo while User is null.
             InitAsync().ConfigureAwait(false);
         }
 
@@ -149,7 +149,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             {
                 imageProfilePopupViewModel = new ImageProfilePopupViewModel
                 {
-                    Image = User.Photo
+                    Image = User?.Photo
                 };
 
                 imageProfilePopupViewModel.AccessInetProfile += AccessInetProfile;
@@ -161,7 +161,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             }
             else
             {
-                imageProfilePopupViewModel.Image = User.Photo;
+                imageProfilePopupViewModel.Image = User?.Photo;
 
                 imageProfilePopupPage.BindingContext = imageProfilePopupViewModel;
             }
