@@ -307,6 +307,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             // An empty or unknown key leaves all the weekday flags unchanged.
             if (item.WeekDayKey.IsNotNullOrEmpty())
             {
+                DaySelected = Days.FirstOrDefault(d => d.Id == item.WeekDayKey);
                 switch (item.WeekDayKey)
                 {
                     case "L":
@@ -385,7 +386,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         /// <summary>
         /// Returns true when an entry already in RecurrenceDates has the same weekday key as
         /// DaySelected. It reads DaySelected.Id, so it relies on a day having been picked through
-        /// DaySelectedCommand.
+        /// DaySelectedCommand or restored from the recurrence passed in.
         /// </summary>
         private bool DayIsRepeated()
         {
