@@ -614,10 +614,10 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             {
                 foreach (var lang in LangOptions)
                 {
-                    // First() throws if a stored language key is missing from the service list,
-                    // and the exception escapes this fire-and-forget task, so the Languages list
-                    // is never assigned.
-                    languageList.Where(x => x.Key == lang.Key).First().IsChecked = true;
+                    // A stored language key that is missing from the service list is skipped.
+                    var language = languageList.FirstOrDefault(x => x.Key == lang.Key);
+                    if (language != null)
+                        language.IsChecked = true;
                 }
             }
 
@@ -1093,7 +1093,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                                 ExpiryDate = GenericUtils.GetDateTimeMiliseconds(endDate),
                                 Id = this.ActivityItemOrigin?.AdvertisementId,
                             
-                                AvailablesVacancies = this.ActivityItemOrigin?.Vacancies - this.ActivityItemOrigin?.Assistants,
+                                AvailablesVacancies = int.Parse(EventAttendees) - this.ActivityItemOrigin?.Assistants,
                                 OccupiedVacancies = this.ActivityItemOrigin?.Assistants
                             };
 
@@ -1408,8 +1408,9 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         {
             try 
             { 
-                // Characteristics lives for the life of the view model and is appended to on each
-                // call, so a second publish attempt sends the entries from the first one as well.
+                // Characteristics is rebuilt on each call, so a second publish attempt sends only
+                // its own entries.
+                Characteristics = new List<Characteristic>();
                 Characteristics.Add(CreateCharacteristic("online", "CHECK", IsOnline)); 
                 if (!IsOnline) 
                 { 
@@ -1446,6 +1447,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             } 
             catch (Exception) 
             {
+                throw;
             }
 
             return Characteristics;
