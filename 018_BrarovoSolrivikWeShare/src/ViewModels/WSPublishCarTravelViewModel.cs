@@ -884,7 +884,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                             Description = "Viaje " + OriginSearchText + " - " + DestinySearchText,
                             ExpiryDate = GenericUtils.GetDateTimeMiliseconds(endDateTime),
                             Id = ShareCarItemOrigin?.AdvertisementId,
-                            AvailablesVacancies = ShareCarItemOrigin?.Vacancies - ShareCarItemOrigin?.OccupiedVacancies,
+                            AvailablesVacancies = int.Parse(Seats) - ShareCarItemOrigin?.OccupiedVacancies,
                             OccupiedVacancies = ShareCarItemOrigin?.OccupiedVacancies
                         };
 
@@ -945,9 +945,9 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                 {
                     pos = await locator.GetLastKnownLocationAsync();
                 }
-                // Geocoding runs in the background, and the handler returns before the fields are
-                // set.
-                Task.Run(async () =>
+                // Geocoding runs in the background and is awaited, so its exceptions reach the
+                // catch below; the fields are set on the UI thread.
+                await Task.Run(async () =>
                 {
                     var addressList = await locator.GetAddressesForPositionAsync(pos);
 
@@ -988,17 +988,20 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     }
                     label.Add(address.CountryName);
 
-                    IsSetCurrentLocation = true;
-                    if (typeLocation == "Origin")
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        OriginPlace = new Place(Newtonsoft.Json.Linq.JObject.FromObject(geojson));
-                        OriginSearchText = MapUtils.ReplaceSpecialAddress(string.Join(", ", label));
-                    }
-                    else
-                    {
-                        DestinyPlace = new Place(Newtonsoft.Json.Linq.JObject.FromObject(geojson));
-                        DestinySearchText = MapUtils.ReplaceSpecialAddress(string.Join(", ", label));
-                    }
+                        IsSetCurrentLocation = true;
+                        if (typeLocation == "Origin")
+                        {
+                            OriginPlace = new Place(Newtonsoft.Json.Linq.JObject.FromObject(geojson));
+                            OriginSearchText = MapUtils.ReplaceSpecialAddress(string.Join(", ", label));
+                        }
+                        else
+                        {
+                            DestinyPlace = new Place(Newtonsoft.Json.Linq.JObject.FromObject(geojson));
+                            DestinySearchText = MapUtils.ReplaceSpecialAddress(string.Join(", ", label));
+                        }
+                    });
                 });
             }
             catch (Exception e)
