@@ -94,7 +94,7 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             // IsSummited is set before validation so the view can start showing field errors after
             // the first attempt, even when validation fails.
             IsSummited = true;
-            // IsBusy is set to true here but never set back to false in this method, on success,
+            // IsBusy is set to true here and set back to false when this method finishes, on success,
             // failure or exception.
             IsBusy = true;
 
@@ -109,6 +109,10 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             catch (WeShareException ex)
             {
                 log.WriteLine(ex);
+            }
+            finally
+            {
+                IsBusy = false;
             }
         }
 
