@@ -183,11 +183,12 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             // request.
             AdvertisementsPaging paging = new AdvertisementsPaging(new[] { new AdvertisementSorting("creationDate", "DESC") }) { Filter = filter, PageRequest = new AdvertisementPageRequest() };
             var result = await this.advertisementService.GetRequestedAdvertisementsAsync(paging, new ServiceConfiguration());
+            this.Request = null;
 
             if (result != null && result.Results != null && result.Results.Count() > 0)
             {
                 // Express requests are dropped, so only a standard request can fill Request and
-                // RequestVacancies. If every result is express, Request keeps its earlier value.
+                // RequestVacancies. If every result is express, Request stays null.
                 var requestsResult = result.Results.Select(f => new NextTripRequestItem(f)).Where(f => !f.IsExpressRequest);
                 if (requestsResult.Count() > 0)
                 {
@@ -345,10 +346,9 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                         await Reload();
                     }
 
+                    // This runs only for the call that started the send.
+                    IsBusy = false;
                 }
-                // This runs even when the busy check skipped the send. A tap during a send
-                // therefore clears IsBusy before the first send ends.
-                IsBusy = false;
             }
             catch (Exception ex)
             {
@@ -371,8 +371,18 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
         private async Task Reload()
         {
             this.IsRefreshing = true;
-            await LoadAdvertisement(this.ShareCarItem.AdvertisementId);
-            this.IsRefreshing = false;
+            try
+            {
+                await LoadAdvertisement(this.ShareCarItem.AdvertisementId);
+            }
+            catch (Exception ex)
+            {
+                log.WriteLine(ex);
+            }
+            finally
+            {
+                this.IsRefreshing = false;
+            }
         }
 
         private void PhoneTappedHandler(string _phone)
