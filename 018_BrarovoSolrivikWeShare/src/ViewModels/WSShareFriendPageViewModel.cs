@@ -132,6 +132,10 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             {
                 log.WriteLine(ex);
             }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         private void OnDissmissClickCommandHandler()
