@@ -173,7 +173,7 @@ namespace Brarovo.Solrivik.Service
             }
             catch (Exception)
             {
-                return PreferencesServiceFacade.GetKey<List<InetMenu>>(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_CACHE);
+                return PreferencesServiceFacade.GetKey<List<InetMenu>>(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_CACHE) ?? new List<InetMenu>();
             }                 
 		}
 
