@@ -39,6 +39,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 
         //INTERNAL USE
         private bool invalidateCache;
+        private bool isLoadingMore;
         public const string SCROLL_TOP = "SCROLL_TOP";
 
         #region Properties
@@ -203,6 +204,11 @@ namespace Brarovo.Solrivik.InStories.ViewModels
 
         private async Task LoadMoreFeedsAsync()
         {
+            if (isLoadingMore)
+            {
+                return;
+            }
+            isLoadingMore = true;
             try
             {
                 if (FeedPageItem != null && FeedPageItem.HasNextPage)
@@ -221,6 +227,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
             }
             finally
             {
+                isLoadingMore = false;
                 IsFeedPageItemEmpty = FeedPageItem == null || FeedPageItem.FeedItems == null || FeedPageItem.FeedItems.Count == 0;
             }
         }
