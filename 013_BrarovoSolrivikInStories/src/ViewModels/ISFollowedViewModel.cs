@@ -25,6 +25,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
         ISProfilePage profilePage;
         readonly GecoUserItem gecoUserItem;
         readonly FollowedRequest followedRequest;
+        int pageIncrements;
         bool hasBeenInitialized;
         /// <summary>
         /// Unfiltered list that search filters from; Followed may hold only a filtered subset.
@@ -97,6 +98,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 // Resetting before the call makes both the first load and a refresh start again
                 // from the first page.
                 followedRequest.Reset();
+                pageIncrements = 0;
                 var result = await followService.GetFollowedAsync(followedRequest);
                 if (result != null)
                 {
@@ -124,10 +126,20 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 if (Followed != null && Followed.Count < gecoUserItem.FollowsCount)
                 {
                     followedRequest.IncrementPage();
+                    pageIncrements++;
                     var result = await followService.GetFollowedAsync(followedRequest);
-                    // If the service returns null, the null-conditional yields null and foreach
-                    // throws; the catch logs it and no items are added, though the page number has
-                    // already been advanced.
+                    // A null result returns the request to the previous page so a later
+                    // load-more asks for the same page again.
+                    if (result == null)
+                    {
+                        pageIncrements--;
+                        followedRequest.Reset();
+                        for (int i = 0; i < pageIncrements; i++)
+                        {
+                            followedRequest.IncrementPage();
+                        }
+                        return;
+                    }
                     foreach (var item in result?.Select(f => new GecoUserItem(f.UserDestination)))
                     {
                         Followed.Add(item);
