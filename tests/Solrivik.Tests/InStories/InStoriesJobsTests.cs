@@ -89,6 +89,17 @@ namespace Solrivik.Tests.InStories
             See(session, "label: #coffee");
             session.Do("tap ImageLeft");
             Assert.Contains("AuthorLabel: laura_g", See(session, "CaptionLabel: Friday #coffee"));
+            session.Do("type EditorComment Happy Friday");
+            session.Do("tap SendLabel");
+            See(session, "CommentsLabel: 1");
+            session.Do("tap Reply");
+            session.Do("type EditorComment @laura_g same here");
+            session.Do("tap SendLabel");
+            See(session, "label: @laura_g same here");
+            // Once the answer is sent, the next text is a new comment of the post, not a second answer.
+            session.Do("type EditorComment Nice colours");
+            session.Do("tap SendLabel");
+            See(session, "CommentsLabel: 2");
         }
 
         // The rule I3/I6 rest on: a text with a forbidden word is refused with its code (1200), nothing is added.
