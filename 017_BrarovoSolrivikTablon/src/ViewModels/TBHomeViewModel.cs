@@ -222,13 +222,13 @@ namespace Brarovo.Solrivik.Tablon.ViewModels
 
         private void Favorite(string id)
         {
-            // Runs off the UI thread, so the icon property is set from a background thread.
-            Task.Run(() => UpdateFavoriteStatus(id, true));
+            // Runs on the UI thread, because the icon property and the collection are bound to the view.
+            Device.BeginInvokeOnMainThread(() => UpdateFavoriteStatus(id, true));
         }
 
         private void UnFavorite(string id)
         {
-            Task.Run(() => UpdateFavoriteStatus(id, false));
+            Device.BeginInvokeOnMainThread(() => UpdateFavoriteStatus(id, false));
         }
 
         #endregion
