@@ -164,9 +164,11 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
         /// Lanza servicio para aprobar una petición de viaje
         /// </summary>
         private async System.Threading.Tasks.Task ApproveRequest(NextTripRequestItem item) {
+            if (IsBusy)
+                return;
             try {
                 // IsBusy keeps a second tap from starting another approval while one is still
-                // running. The finally block clears it on every path.
+                // running. The finally block clears it on every path past the check above.
                 if (!IsBusy && !item.IsApproved && !item.IsConfirmed) {
                     IsBusy = true;
                     // The request must fit in the remaining seats. With 3 seats free, a party of 3
@@ -219,6 +221,8 @@ namespace Brarovo.Solrivik.WeShare.ViewModels {
         }
 
         private async System.Threading.Tasks.Task RejectRequest(NextTripRequestItem item) {
+            if (IsBusy)
+                return;
             try {
                 // An item that is already rejected is ignored. A non-pending item that is neither
                 // approved nor confirmed falls through every branch without a server call.
