@@ -565,9 +565,19 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
             // IsRefreshing drops back as soon as the advertisement loads. The rest keeps loading
             // in the background.
             IsRefreshing = true;
-            await LoadAdvertisement(ActivityItem.AdvertisementId);
-            GetRequestAndOthers(ActivityItem.AdvertisementId).ConfigureAwait(false);
-            IsRefreshing = false;
+            try
+            {
+                await LoadAdvertisement(ActivityItem.AdvertisementId);
+                GetRequestAndOthers(ActivityItem.AdvertisementId).ConfigureAwait(false);
+            }
+            catch (Exception e)
+            {
+                log.WriteLine(e);
+            }
+            finally
+            {
+                IsRefreshing = false;
+            }
         }
         #endregion
 
