@@ -78,8 +78,15 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
         private async Task InitAsync()
         {
-            var weshareUser = await configurationService.GetUserDataAsync();
-            User = new WeshareUserItem(weshareUser);
+            try
+            {
+                var weshareUser = await configurationService.GetUserDataAsync();
+                User = new WeshareUserItem(weshareUser);
+            }
+            catch (Exception ex)
+            {
+                log.WriteLine(ex);
+            }
             await GetProfileMenu();
         }
         #endregion Constructors
