@@ -148,6 +148,10 @@ namespace Solrivik.Tests.WeShare
             session.Do("tap SEND");
 
             Assert.Contains("label: This field is required", session.Do("show"));
+            session.Do("tap ic_close");
+            session.Do("open inetapp://open?url=/weshare/shareactivity/detail/6");
+
+            Assert.Contains("DeleteRequestButton", session.ShowWhen("DeleteRequestButton"));
         }
 
         [Fact]
