@@ -209,6 +209,13 @@ namespace Solrivik.Tests.WeShare
         public void W8_remove_my_request_on_an_activity()
         {
             using var session = Open("/weshare/shareactivity/myarea", "WSMyAreaPage");
+            session.Do("tap Beach clean-up");
+            session.ShowWhen("Ana Garcia");
+            session.Do("tap ic_request_trip_denied_pending");
+            session.Do("wait");
+            session.Do("tap ic_close");
+            Assert.Contains("0/15 attendees", session.ShowWhen("attendees"));
+            Assert.Equal("REJECTED", (string)Book(session, "3")["state"]);
             session.Do("tap Tab2ButtonView");
             session.ShowWhen("Running group at Riazor");
             session.Do("tap ic_close_white");
