@@ -204,10 +204,6 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     this.ShareCarItem.State = new State(result.Results.Where(a => a.Type == "STANDAR").First()?.State);
                 }
             }
-            else
-            {
-                this.Request = null;
-            }
         }
 
         public async Task AddMap(Grid gridMap)
