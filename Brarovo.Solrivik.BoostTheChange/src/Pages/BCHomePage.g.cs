@@ -13,13 +13,13 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
     
     public partial class BCHomePage : BCHomePageXaml {
         
-        private sealed class gd {
+        private sealed class ProjectItemTemplate {
             
             internal object[] parentValues;
             
             internal BCHomePage root;
 
-            public gd() {
+            public ProjectItemTemplate() {
             }
 
             internal object LoadDataTemplate() {

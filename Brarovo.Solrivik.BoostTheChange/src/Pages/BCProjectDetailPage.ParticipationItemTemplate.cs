@@ -9,11 +9,11 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
 		/// <summary>
 		/// The participation row of the status groups, built by the row template below.
 		/// </summary>
-		public DataTemplate ParticipationItemTemplate => new DataTemplate(new jq.jr { root = this }.LoadDataTemplate);
+		public DataTemplate ParticipationItemTemplate => new DataTemplate(new ParticipationTemplates.ParticipationRowTemplate { root = this }.LoadDataTemplate);
 
-		private sealed partial class jq
+		private sealed partial class ParticipationTemplates
 		{
-			internal sealed partial class jr
+			internal sealed partial class ParticipationRowTemplate
 			{
 				internal BCProjectDetailPage root;
 
