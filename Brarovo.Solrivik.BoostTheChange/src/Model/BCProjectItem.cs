@@ -190,7 +190,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Model
                 // Picks the first configured category whose parent SubCategoryId equals any of the
                 // item's category ids. It stays null if the global category page has not been
                 // loaded.
-                this.SelectedCategory = BCGlobals.CategoryPageItem?.CategoryItems?.Where(obj1 => item.Categories.Any(obj2 => obj1.CategoryParent?.SubCategoryId == obj2.CategoryId)).FirstOrDefault();
+                this.SelectedCategory = BCGlobals.CategoryPageItem?.CategoryItems?.Where(category => item.Categories.Any(c => category.CategoryParent?.SubCategoryId == c.CategoryId)).FirstOrDefault();
                 // An existing notification title is kept; only an empty one is built from the
                 // category title.
                 if (Notification != null && SelectedCategory != null && Notification.Title.IsNullOrEmpty())
@@ -369,7 +369,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Model
             {
                 // Uses the same selection rule as the other constructor, but matches on ParentId
                 // of the service categories.
-                SelectedCategory = BCGlobals.CategoryPageItem?.CategoryItems?.Where(obj1 => project.Categories.Any(obj2 => obj1.CategoryParent?.SubCategoryId == obj2.CategoryId)).FirstOrDefault();
+                SelectedCategory = BCGlobals.CategoryPageItem?.CategoryItems?.Where(category => project.Categories.Any(c => category.CategoryParent?.SubCategoryId == c.CategoryId)).FirstOrDefault();
                 foreach (Category category in project.Categories)
                 {
                     if (category.ParentId == SelectedCategory?.CategoryParent.SubCategoryId)

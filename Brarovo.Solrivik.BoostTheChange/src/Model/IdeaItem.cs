@@ -280,7 +280,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Model
                 // when BCGlobals has no category page.
                 SelectedCategory = BCGlobals.CategoryPageItem
                    ?.CategoryItems
-                   ?.Where(obj1 => idea.Categories.Any(obj2 => obj1.CategoryParent?.SubCategoryId == obj2.CategoryId))
+                   ?.Where(category => idea.Categories.Any(c => category.CategoryParent?.SubCategoryId == c.CategoryId))
                    .FirstOrDefault();
             }
 

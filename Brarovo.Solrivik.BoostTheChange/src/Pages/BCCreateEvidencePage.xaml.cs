@@ -238,20 +238,20 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             FrameTextCamera.BorderColor = (Color)Application.Current.Resources["ColorWhiteBoostTheChange"];
         }
 
-        private void OnPhotoTaken(byte[] obj)
+        private void OnPhotoTaken(byte[] photoBytes)
         {
             // Each factory call opens a new MemoryStream over the same byte array, so the image
             // can be read more than once without a consumed stream.
             StreamImageSource source = (StreamImageSource)ImageSource.FromStream(() =>
             {
-                return new System.IO.MemoryStream(obj);
+                return new System.IO.MemoryStream(photoBytes);
             });
             SelectedImage.Source = source;
 
             // The bytes are stored alongside the ImageSource because the source alone cannot be
             // read back into bytes.
-            BindingContext.ImageBytes = obj;
-            BindingContext.Image = ImageSource.FromStream(() => { return new System.IO.MemoryStream(obj); });
+            BindingContext.ImageBytes = photoBytes;
+            BindingContext.Image = ImageSource.FromStream(() => { return new System.IO.MemoryStream(photoBytes); });
 
             FrameImage.IsVisible = true;
             FrameTextCamera.IsVisible = false;
@@ -259,12 +259,12 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             MessagingCenter.Instance.UnsubscribeOnThreadSafe<byte[]>(this, "MESSAGING_CENTER_BOOST_THE_CHANGE_SEND_PHOTO");
         }
 
-        private void OnPhotoSelected(ImageSource obj)
+        private void OnPhotoSelected(ImageSource photo)
         {
-            BindingContext.Image = obj;
+            BindingContext.Image = photo;
             // Gallery results arrive as an ImageSource, so bytes are extracted here to keep
             // ImageBytes and Image in step.
-            BindingContext.ImageBytes = ImageSourceUtils.ImageSourceToBytes(obj);
+            BindingContext.ImageBytes = ImageSourceUtils.ImageSourceToBytes(photo);
 
             FrameImage.IsVisible = true;
             FrameTextCamera.IsVisible = false;

@@ -331,22 +331,22 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             FrameTextCamera.BorderColor = (Color)Application.Current.Resources["ColorWhiteBoostTheChange"];
         }
 
-        private void OnPhotoTaken(byte[] obj)
+        private void OnPhotoTaken(byte[] photoBytes)
         {
             // The factory creates a new MemoryStream on each call. This lets the image be decoded
             // more than once from the same byte array without reading an exhausted stream.
-            StreamImageSource uriImageSource = (StreamImageSource)ImageSource.FromStream(() =>
+            StreamImageSource photoSource = (StreamImageSource)ImageSource.FromStream(() =>
             {
-                return new MemoryStream(obj);
+                return new MemoryStream(photoBytes);
             });
 
-            SelectedImage.Source = uriImageSource;
-            BindingContext.ImageBytes = obj;
+            SelectedImage.Source = photoSource;
+            BindingContext.ImageBytes = photoBytes;
             // This is a separate source over the same bytes, so the view model and the on-screen
             // preview do not share one stream.
             BindingContext.Image = ImageSource.FromStream(() =>
             {
-                return new MemoryStream(obj);
+                return new MemoryStream(photoBytes);
             });
             FrameImage.IsVisible = true;
             FrameTextCamera.IsVisible = false;
@@ -354,12 +354,12 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             MessagingCenter.Instance.UnsubscribeOnThreadSafe<byte[]>(this, Constants.Messages.BOOST_THE_CHANGE_SEND_PHOTO);
         }
 
-        private void OnPhotoSelected(ImageSource obj)
+        private void OnPhotoSelected(ImageSource photo)
         {
             // The gallery page delivers an ImageSource, so bytes are derived here to keep
             // ImageBytes in step with Image.
-            BindingContext.Image = obj;
-            BindingContext.ImageBytes = ImageSourceUtils.ImageSourceToBytes(obj);
+            BindingContext.Image = photo;
+            BindingContext.ImageBytes = ImageSourceUtils.ImageSourceToBytes(photo);
             FrameImage.IsVisible = true;
             FrameTextCamera.IsVisible = false;
 
