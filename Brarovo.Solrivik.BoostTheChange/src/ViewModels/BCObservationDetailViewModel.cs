@@ -694,12 +694,12 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                     LoadObservations(MainObservation != null ? MainObservation.Uuid : ObservationSummary.Uuid);
 
                     //COMPROBAMOS EL NUM DE OBSERVACIONES EN EL GRUPO
-                    int num = 0;
+                    int observationsCount = 0;
                     // A count that is missing or not a number is read as 0 and is left as it is;
                     // it never goes below 0.
-                    Int32.TryParse(observation.GroupTag.ObservationsCount, out num);
-                    if (num > 0)
-                        observation.GroupTag.ObservationsCount = (num - 1).ToString();
+                    Int32.TryParse(observation.GroupTag.ObservationsCount, out observationsCount);
+                    if (observationsCount > 0)
+                        observation.GroupTag.ObservationsCount = (observationsCount - 1).ToString();
 
                     //COMPROBAMOS SI TENIA TAG
                     if (observation?.Tags != null)

@@ -413,8 +413,8 @@ namespace Brarovo.Solrivik.BoostTheChange.ViewModels
                     // empty, so here every group starts collapsed.
                     if (participationGroups.Any(x => x.CategoryId == projectStatusId))
                     {
-                        var tmpParticipationArray = participationGroups.First(x => x.CategoryId == projectStatusId);
-                        tmpParticipationPage.IsExpanded = tmpParticipationArray.IsExpanded;
+                        var existingGroup = participationGroups.First(x => x.CategoryId == projectStatusId);
+                        tmpParticipationPage.IsExpanded = existingGroup.IsExpanded;
                     }
                     else
                     {
