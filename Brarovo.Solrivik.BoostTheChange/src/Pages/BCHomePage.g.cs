@@ -34,7 +34,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages {
                 NameScope nameScope = new NameScope();
                 NameScope.SetNameScope(grid, nameScope);
                 projectView.SetValue(Xamarin.Forms.VisualElement.WidthRequestProperty, (Double)257);
-                projectView.SetValue(Xamarin.Forms.View.MarginProperty, new Thickness(((Double)8), ((Double)0), ((Double)8), ((Double)1)));
+                projectView.SetValue(Xamarin.Forms.View.MarginProperty, new Thickness(8, 0, 8, 1));
                 grid.Children.Add(projectView);
                 return grid;
             }
