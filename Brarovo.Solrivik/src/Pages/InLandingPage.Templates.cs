@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace Brarovo.Solrivik.Pages
 {
     /// <summary>
-    /// The constructor of InLandingPage (its view is built in code, InLandingPage.2.xaml.cs) and
+    /// The constructor of InLandingPage (its view is built in code, InLandingPage.Layout.cs) and
     /// the item loaders the header, pill and footer templates of InLandingPage create: each one
     /// builds its item from the page's own template (video, image, link, shortcut pill).
     /// </summary>
