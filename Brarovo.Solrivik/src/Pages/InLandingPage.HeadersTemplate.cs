@@ -67,7 +67,7 @@ namespace Brarovo.Solrivik.Pages
                 Grid.SetRow(images, 2);
                 images.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("Images"));
                 images.SetBinding(VisualElement.IsVisibleProperty, new Binding("HasHeaderImages"));
-                var imagesTemplateLoader = new anf { root = root };
+                var imagesTemplateLoader = new HeaderImageTemplateLoader { root = root };
                 var imagesTemplate = new DataTemplate(imagesTemplateLoader.LoadDataTemplate);
                 imagesTemplateLoader.parentValues = WithParents(imagesTemplate, images, grid);
                 images.SetValue(BindableStackLayout.ItemTemplateProperty, imagesTemplate);
@@ -78,7 +78,7 @@ namespace Brarovo.Solrivik.Pages
                 Grid.SetRow(links, 3);
                 links.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("Links"));
                 links.SetBinding(VisualElement.IsVisibleProperty, new Binding("HasHeaderLinks"));
-                var linksTemplateLoader = new ang { root = root };
+                var linksTemplateLoader = new HeaderLinkTemplateLoader { root = root };
                 var linksTemplate = new DataTemplate(linksTemplateLoader.LoadDataTemplate);
                 linksTemplateLoader.parentValues = WithParents(linksTemplate, links, grid);
                 links.SetValue(BindableStackLayout.ItemTemplateProperty, linksTemplate);

@@ -17,9 +17,9 @@ namespace Brarovo.Solrivik.Pages
 		private void InitializeComponent()
 		{
 			var upperCaseConverter = new UpperCaseConverter();
-			var __resource0 = new ResourceDictionary();
+			var resources = new ResourceDictionary();
 			var navigationBar = new InetNavigationBar();
-			var __listHeader0 = new Grid();
+			var listHeader = new Grid();
 			var list = new FlowListView();
 			var content = new Grid();
 
@@ -38,11 +38,11 @@ namespace Brarovo.Solrivik.Pages
 			thisInLandingPage = this;
 			NavigationBar = navigationBar;
 
-			this.Resources = __resource0;
-			__resource0.Add("UpperCaseConverter", upperCaseConverter);
+			this.Resources = resources;
+			resources.Add("UpperCaseConverter", upperCaseConverter);
 			SetValue(NavigationPage.HasNavigationBarProperty, false);
 			SetValue(VisualElement.BackgroundColorProperty, Color.White);
-			Resources = __resource0;
+			Resources = resources;
 
 			content.RowSpacing = 0d;
 			CompressedLayout.SetIsHeadless(content, true);
@@ -66,66 +66,66 @@ namespace Brarovo.Solrivik.Pages
 			list.SetBinding(ListView.RefreshCommandProperty, new Binding("RefreshCommand"));
 			list.SetBinding(ListView.IsRefreshingProperty, new Binding("IsRefreshing"));
 
-			__listHeader0.Padding = new Thickness(10, 0, 10, 20);
-			__listHeader0.RowSpacing = 0d;
-			__listHeader0.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-			__listHeader0.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-			__listHeader0.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-			__listHeader0.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+			listHeader.Padding = new Thickness(10, 0, 10, 20);
+			listHeader.RowSpacing = 0d;
+			listHeader.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+			listHeader.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+			listHeader.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+			listHeader.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-			var __label0 = new InetLabel();
-			Grid.SetRow(__label0, 0);
-			__label0.HorizontalOptions = LayoutOptions.Center;
-			__label0.HorizontalTextAlignment = TextAlignment.Center;
-			__label0.SetBinding(Label.TextProperty, new Binding("PageData.LandingData.Title"));
-			__label0.Style = (Style)Application.Current.Resources["SolrivikTitleBoldStyle"];
-			__label0.FontSize = 18;
-			__label0.Margin = new Thickness(0d, 15d);
-			__listHeader0.Children.Add(__label0);
+			var titleLabel = new InetLabel();
+			Grid.SetRow(titleLabel, 0);
+			titleLabel.HorizontalOptions = LayoutOptions.Center;
+			titleLabel.HorizontalTextAlignment = TextAlignment.Center;
+			titleLabel.SetBinding(Label.TextProperty, new Binding("PageData.LandingData.Title"));
+			titleLabel.Style = (Style)Application.Current.Resources["SolrivikTitleBoldStyle"];
+			titleLabel.FontSize = 18;
+			titleLabel.Margin = new Thickness(0d, 15d);
+			listHeader.Children.Add(titleLabel);
 
-			var __bindablestacklayout0 = new BindableStackLayout();
-			Grid.SetRow(__bindablestacklayout0, 1);
-			__bindablestacklayout0.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("PageData.LandingData.Headers"));
-			__bindablestacklayout0.Margin = new Thickness(0, 0, 0, 15);
-			var __datatemplate0 = new DataTemplate();
+			var headersLayout = new BindableStackLayout();
+			Grid.SetRow(headersLayout, 1);
+			headersLayout.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("PageData.LandingData.Headers"));
+			headersLayout.Margin = new Thickness(0, 0, 0, 15);
+			var headersDataTemplate = new DataTemplate();
 			var headersTemplate = new HeadersTemplate
 			{
-				parentValues = new object[] { __datatemplate0, __bindablestacklayout0, __listHeader0, list, content, this },
+				parentValues = new object[] { headersDataTemplate, headersLayout, listHeader, list, content, this },
 				root = this
 			};
-			((IDataTemplate)__datatemplate0).LoadTemplate = headersTemplate.LoadDataTemplate;
-			__bindablestacklayout0.SetValue(BindableStackLayout.ItemTemplateProperty, __datatemplate0);
-			__listHeader0.Children.Add(__bindablestacklayout0);
+			((IDataTemplate)headersDataTemplate).LoadTemplate = headersTemplate.LoadDataTemplate;
+			headersLayout.SetValue(BindableStackLayout.ItemTemplateProperty, headersDataTemplate);
+			listHeader.Children.Add(headersLayout);
 
-			var __bindablestacklayout1 = new BindableStackLayout();
-			Grid.SetRow(__bindablestacklayout1, 2);
-			__bindablestacklayout1.Spacing = 0d;
-			__bindablestacklayout1.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("PageData.Pills"));
-			var __datatemplate1 = new DataTemplate();
+			var pillsLayout = new BindableStackLayout();
+			Grid.SetRow(pillsLayout, 2);
+			pillsLayout.Spacing = 0d;
+			pillsLayout.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("PageData.Pills"));
+			var pillsDataTemplate = new DataTemplate();
 			var pillsTemplate = new PillsTemplate
 			{
-				parentValues = new object[] { __datatemplate1, __bindablestacklayout1, __listHeader0, list, content, this },
+				parentValues = new object[] { pillsDataTemplate, pillsLayout, listHeader, list, content, this },
 				root = this
 			};
-			((IDataTemplate)__datatemplate1).LoadTemplate = pillsTemplate.LoadDataTemplate;
-			__bindablestacklayout1.SetValue(BindableStackLayout.ItemTemplateProperty, __datatemplate1);
-			__listHeader0.Children.Add(__bindablestacklayout1);
+			((IDataTemplate)pillsDataTemplate).LoadTemplate = pillsTemplate.LoadDataTemplate;
+			pillsLayout.SetValue(BindableStackLayout.ItemTemplateProperty, pillsDataTemplate);
+			listHeader.Children.Add(pillsLayout);
 
-			var __bindablestacklayout2 = new BindableStackLayout();
-			Grid.SetRow(__bindablestacklayout2, 3);
-			__bindablestacklayout2.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("PageData.LandingData.Footers"));
-			__bindablestacklayout2.Margin = new Thickness(0, 20, 0, 0);
-			var __datatemplate2 = new DataTemplate();
+			var footersLayout = new BindableStackLayout();
+			Grid.SetRow(footersLayout, 3);
+			footersLayout.SetBinding(BindableStackLayout.ItemsSourceProperty, new Binding("PageData.LandingData.Footers"));
+			footersLayout.Margin = new Thickness(0, 20, 0, 0);
+			var footersDataTemplate = new DataTemplate();
 			var footersTemplate = new FootersTemplate
 			{
-				parentValues = new object[] { __datatemplate2, __bindablestacklayout2, __listHeader0, list, content, this },
+				parentValues = new object[] { footersDataTemplate, footersLayout, listHeader, list, content, this },
 				root = this
 			};
-			((IDataTemplate)__datatemplate2).LoadTemplate = footersTemplate.LoadDataTemplate;
-			__bindablestacklayout2.SetValue(BindableStackLayout.ItemTemplateProperty, __datatemplate2);
-			__listHeader0.Children.Add(__bindablestacklayout2);
+			((IDataTemplate)footersDataTemplate).LoadTemplate = footersTemplate.LoadDataTemplate;
+			footersLayout.SetValue(BindableStackLayout.ItemTemplateProperty, footersDataTemplate);
+			listHeader.Children.Add(footersLayout);
 
-			list.Header = __listHeader0;
+			list.Header = listHeader;
 			content.Children.Add(list);
 			SetValue(ContentPage.ContentProperty, content);
 		}

@@ -58,7 +58,7 @@ namespace Brarovo.Solrivik.Pages
         /// <summary>
         /// Image of a header.
         /// </summary>
-        private sealed class anf
+        private sealed class HeaderImageTemplateLoader
         {
             internal object[] parentValues;
             internal InLandingPage root;
@@ -69,7 +69,7 @@ namespace Brarovo.Solrivik.Pages
         /// <summary>
         /// Link of a header.
         /// </summary>
-        private sealed class ang
+        private sealed class HeaderLinkTemplateLoader
         {
             internal object[] parentValues;
             internal InLandingPage root;
@@ -80,7 +80,7 @@ namespace Brarovo.Solrivik.Pages
         /// <summary>
         /// Shortcut of a pill.
         /// </summary>
-        private sealed class ani
+        private sealed class ShortcutPillTemplateLoader
         {
             internal object[] parentValues;
             internal InLandingPage root;

@@ -97,7 +97,7 @@ namespace Brarovo.Solrivik.Pages {
                 shortcutsList.SetBinding(VisualElement.IsVisibleProperty, "HasShortcut");
                 shortcutsList.VerticalOptions = LayoutOptions.Start;
 
-                var shortcutLoader = new ani();
+                var shortcutLoader = new ShortcutPillTemplateLoader();
                 var shortcutTemplate = new DataTemplate(shortcutLoader.LoadDataTemplate);
                 var shortcutParents = new object[parentValues.Length + 3];
                 Array.Copy(parentValues, 0, shortcutParents, 3, parentValues.Length);
