@@ -267,9 +267,9 @@ namespace Brarovo.Solrivik.Pages
                     if (childHorizontal.Content is Grid gridContainer)
                     {
                         int index = 0;
-                        foreach (var child2 in gridContainer.Children.ToList())
+                        foreach (var indicatorChild in gridContainer.Children.ToList())
                         {
-                            if (child2 is FFImageLoading.Forms.CachedImage image)
+                            if (indicatorChild is FFImageLoading.Forms.CachedImage image)
                             {
                                 // The dot's colour follows its grid column, not its place in the
                                 // child list; index advances only on images, so it stays in step

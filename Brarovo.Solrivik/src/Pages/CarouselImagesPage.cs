@@ -32,14 +32,14 @@ namespace Brarovo.Solrivik.Pages
 			DeviceOrientationService.LockOrientation();
 		}
 
-		void OnScaleChanged(object sender, double e)
+		void OnScaleChanged(object sender, double scale)
 		{
-			var c = sender as Comun.Controls.ZoomScrollView;
-			if (c != null)
+			var zoomView = sender as Comun.Controls.ZoomScrollView;
+			if (zoomView != null)
 			{
 				// Swipe stays on only while the scale exactly equals the minimum zoom (1 in the
 				// XAML), so panning a zoomed image never changes page.
-				CarouselViewControl.IsSwipeEnabled = c.MinimumZoom.Equals(e);
+				CarouselViewControl.IsSwipeEnabled = zoomView.MinimumZoom.Equals(scale);
 			}
 		}
 

@@ -38,13 +38,13 @@ namespace Brarovo.Solrivik.Pages
                 // Subtracts 20 from each button's width to leave room for the button's padding.
                 // With a width of 100, the text is measured against 80.
                 var button_width_reduction = 20;
-                int l1 = textMeter.GetLineCount(ActButton.Text, ActButton.Width - button_width_reduction, ActButton.FontSize, ActButton.FontFamily);
-                int l2 = textMeter.GetLineCount(SecondActButton.Text, SecondActButton.Width - button_width_reduction, SecondActButton.FontSize, SecondActButton.FontFamily);
-                int l3 = textMeter.GetLineCount(CnlButton.Text, CnlButton.Width - button_width_reduction, CnlButton.FontSize, CnlButton.FontFamily);
+                int actionLineCount = textMeter.GetLineCount(ActButton.Text, ActButton.Width - button_width_reduction, ActButton.FontSize, ActButton.FontFamily);
+                int secondActionLineCount = textMeter.GetLineCount(SecondActButton.Text, SecondActButton.Width - button_width_reduction, SecondActButton.FontSize, SecondActButton.FontFamily);
+                int cancelLineCount = textMeter.GetLineCount(CnlButton.Text, CnlButton.Width - button_width_reduction, CnlButton.FontSize, CnlButton.FontFamily);
                 // Switches to the stacked layout if any text wraps to two or more lines, or if any
                 // text is longer than 11 characters. A null button text would throw at the Length
                 // check.
-                if (l1 >= 2 || l2 >= 2 || l3 >= 2 || 
+                if (actionLineCount >= 2 || secondActionLineCount >= 2 || cancelLineCount >= 2 || 
                     ActButton.Text.Length > 11 || SecondActButton.Text.Length > 11 || CnlButton.Text.Length > 11 )
                 {
                     // The stacked grid holds a second set of buttons bound to the same texts.

@@ -55,8 +55,8 @@ namespace Brarovo.Solrivik.Pages
 
         private void BindingContext_OnSelectedElement(object sender, EventArgs e)
         {
-            double x = 0;
-            double z = 0;
+            double sectionIndex = 0;
+            double collectionSectionIndex = 0;
 
             if (this.BindingContext?.SAHeaderItem != null)
             {
@@ -70,10 +70,10 @@ namespace Brarovo.Solrivik.Pages
                 {
                     if (item.IsSelected)
                     {
-                        this.SAHeaderView.ScrollTo(separationSectionX * x);
+                        this.SAHeaderView.ScrollTo(separationSectionX * sectionIndex);
                     }
 
-                    x++;
+                    sectionIndex++;
                 }
 
                 if (this.BindingContext.SAIsCollectionPage && this.BindingContext.SACollectionSectionItems != null)
@@ -84,10 +84,10 @@ namespace Brarovo.Solrivik.Pages
                     {
                         if (collectionItem.IsSelected)
                         {
-                            this.SACollectionSectionView.ScrollTo(separationSectionCollectionX * z);
+                            this.SACollectionSectionView.ScrollTo(separationSectionCollectionX * collectionSectionIndex);
                         }
 
-                        z++;
+                        collectionSectionIndex++;
                     }
                 }
             }

@@ -79,7 +79,7 @@ namespace Brarovo.Solrivik.Pages
 
                 // Declares four auto rows but only rows 0 to 2 are filled, so the fourth takes no
                 // height.
-                var grid2 = new Grid
+                var textGrid = new Grid
                 {
                     Padding = new Thickness(12, 10),
                     BackgroundColor = Color.White,
@@ -103,7 +103,7 @@ namespace Brarovo.Solrivik.Pages
                     Margin=new Thickness(10,4,10,0)
                 };
                 date.SetBinding(Label.TextProperty, "CreateDate");
-                grid2.Children.Add(date, 0, 0);
+                textGrid.Children.Add(date, 0, 0);
 
                 var title = new InetLabel
                 {
@@ -117,7 +117,7 @@ namespace Brarovo.Solrivik.Pages
                 // Set as a dynamic resource after the style so the font follows later changes to
                 // SerifBoldFontFamilyName.
                 title.SetDynamicResource(Label.FontFamilyProperty, "SerifBoldFontFamilyName");
-                grid2.Children.Add(title, 0, 1);
+                textGrid.Children.Add(title, 0, 1);
 
                 // Tail truncation cuts a long summary at the end with an ellipsis.
                 var inlet = new InetLabel
@@ -129,9 +129,9 @@ namespace Brarovo.Solrivik.Pages
                     Margin=new Thickness(10,5)
                 };
                 inlet.SetBinding(Label.TextProperty, "DecodedSummary");
-                grid2.Children.Add(inlet, 0, 2);
+                textGrid.Children.Add(inlet, 0, 2);
 
-                grid.Children.Add(grid2, 0, 1);
+                grid.Children.Add(textGrid, 0, 1);
 
                 return grid;});
         }
