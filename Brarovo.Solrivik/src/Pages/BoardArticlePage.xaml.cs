@@ -79,7 +79,7 @@ namespace Brarovo.Solrivik.Pages
             }
             // Android may report only a resize on close, so that status also ends answer mode
             // there; the next send then posts a plain comment.
-            if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == (string)Device.Android && keyboardStatus == KeyboardStatus.Closed))
+            if (keyboardStatus == KeyboardStatus.Closing || (Device.RuntimePlatform == Device.Android && keyboardStatus == KeyboardStatus.Closed))
             {
                 commentIdToAnswer = null;
             }
@@ -161,7 +161,7 @@ namespace Brarovo.Solrivik.Pages
         {
             if (!ExpandableEditor.IsFocused)
             {
-                if (Device.RuntimePlatform == (string)Device.Android)
+                if (Device.RuntimePlatform == Device.Android)
                 {
                     // On Android, focusing right away can fail to raise the keyboard; the short
                     // delay lets the tap finish first.
