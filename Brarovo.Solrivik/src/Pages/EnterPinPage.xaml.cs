@@ -1,6 +1,7 @@
 using CarouselView.FormsPlugin.Abstractions;
 using FFImageLoading.Transformations;
 using Brarovo.Solrivik.Comun.Localization;
+using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.Utils.Globals;
 using Brarovo.Solrivik.ContentViews;
 using Xamarin.Forms;
@@ -63,7 +64,7 @@ namespace Brarovo.Solrivik.Pages
             BindingContext.HiddenText = "";
             // Clearing the typed PIN and restoring five attempts here means every later showing
             // starts fresh instead of keeping a partial PIN or spent tries.
-            BindingContext.Tries = 5;
+            BindingContext.Tries = Constants.REMAINS_PIN;
         }
     }
 }
