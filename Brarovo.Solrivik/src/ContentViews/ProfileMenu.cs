@@ -136,8 +136,7 @@ namespace Brarovo.Solrivik.ContentViews
 
         private View CreateSeparatorView()
         {
-            var separatorView = new BoxView() { BackgroundColor = Color.Black, HorizontalOptions = LayoutOptions.FillAndExpand, HeightRequest = 1 };
-            return separatorView;
+            return new BoxView() { BackgroundColor = Color.Black, HorizontalOptions = LayoutOptions.FillAndExpand, HeightRequest = 1 };
         }
 
         private void OnTapProfileMenuItem(ProfileMenuItem profileMenuItem)

@@ -143,7 +143,7 @@ namespace Brarovo.Solrivik.ViewModels
             // it.
             SolidarityItem item = this.SolidaritiesItem.FirstOrDefault(a => a.Id == _articleId);
 
-            object obj = await solidarityService.SendLikeSolidarityAsync(_articleId, !item.HasVoted);
+            await solidarityService.SendLikeSolidarityAsync(_articleId, !item.HasVoted);
 
             item.HasVoted = !item.HasVoted;
             item.ImgLike = item.HasVoted ? "ic_like_on.png" : "ic_like_off.png";

@@ -171,7 +171,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             SolidarityItem _solidarityItem = this.SolidaritiesItem.FirstOrDefault(x => x.Id == _solidarityId);
 
-            object obj = await solidarityService.SendLikeSolidarityAsync(_solidarityId, !_solidarityItem.HasVoted);
+            await solidarityService.SendLikeSolidarityAsync(_solidarityId, !_solidarityItem.HasVoted);
 
             _solidarityItem.HasVoted = !_solidarityItem.HasVoted;
             _solidarityItem.ImgLike = _solidarityItem.HasVoted ? "ic_like_on.png" : "ic_like_off.png";

@@ -91,8 +91,7 @@ namespace Brarovo.Solrivik.ViewModels
         {
             var urlFriendly = "/zarachallenge/video";
             var routes = new System.Collections.Generic.List<string>() { "/zarachallenge" };
-            var result = FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(urlFriendly, routes, null);
-            return result;
+            return FriendlyUrlsGoogleAnalyticsFacade.GetFriendUrlByRoutes(urlFriendly, routes, null);
         }
 
         public event EventHandler StopVideoRequested;
