@@ -9,7 +9,7 @@ namespace Brarovo.Solrivik.ContentViews {
         /// </summary>
         public object ParentBindingContext {
             get {
-                return ((object)(this.GetValue(ZCHCommentTemplate.ParentBindingContextProperty)));
+                return this.GetValue(ZCHCommentTemplate.ParentBindingContextProperty);
             }
             set {
                 this.SetValue(ZCHCommentTemplate.ParentBindingContextProperty, value);

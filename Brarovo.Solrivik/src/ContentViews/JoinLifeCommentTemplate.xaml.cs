@@ -9,7 +9,7 @@ namespace Brarovo.Solrivik.ContentViews {
         /// </summary>
         public object ParentBindingContext {
             get {
-                return ((object)(this.GetValue(JoinLifeCommentTemplate.ParentBindingContextProperty)));
+                return this.GetValue(JoinLifeCommentTemplate.ParentBindingContextProperty);
             }
             set {
                 this.SetValue(JoinLifeCommentTemplate.ParentBindingContextProperty, value);

@@ -9,7 +9,7 @@ namespace Brarovo.Solrivik.ContentViews {
         /// </summary>
         public object ParentBindingContext {
             get {
-                return ((object)(this.GetValue(ZDTCommentTemplate.ParentBindingContextProperty)));
+                return this.GetValue(ZDTCommentTemplate.ParentBindingContextProperty);
             }
             set {
                 this.SetValue(ZDTCommentTemplate.ParentBindingContextProperty, value);
