@@ -42,10 +42,10 @@ namespace Brarovo.Solrivik.Utils
             }
             if (data != null)
             {
-                dynamic obj = JObject.Parse(data.ToString());
+                dynamic json = JObject.Parse(data.ToString());
                 try
                 {
-                    var mail = (obj as JObject).GetValue("mail");
+                    var mail = (json as JObject).GetValue("mail");
                     if (mail != null) 
                     {
                         email = new string[(mail as JContainer).Count];
@@ -59,8 +59,8 @@ namespace Brarovo.Solrivik.Utils
                 {
                     email[0] = string.Empty;
                 }
-                subject = obj.subject;
-                body = obj.body;
+                subject = json.subject;
+                body = json.body;
             }
             PlatformService.SendEmail(email, subject, body);
         }

@@ -30,9 +30,9 @@ namespace Brarovo.Solrivik.Utils
         {
             if (data != null)
             {
-                dynamic obj = JObject.Parse(data.ToString());
-                geolocation = obj.geolocation;
-                query = obj.query;
+                dynamic json = JObject.Parse(data.ToString());
+                geolocation = json.geolocation;
+                query = json.query;
             }
             PlatformService.OpenMap(geolocation, query);
         }

@@ -30,9 +30,9 @@ namespace Brarovo.Solrivik.Utils
         {
             if (data != null)
             {
-                dynamic obj = JObject.Parse(data.ToString());
-                number = obj.number;
-                body = obj.body;
+                dynamic json = JObject.Parse(data.ToString());
+                number = json.number;
+                body = json.body;
             }
             PlatformService.SendSms(number, body);
         }

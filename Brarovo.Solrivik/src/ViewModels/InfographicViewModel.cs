@@ -173,7 +173,7 @@ namespace Brarovo.Solrivik.ViewModels
 			InitializeAsync().ConfigureAwait(false);
 		}
 
-		private void DocumentsExpandedCommandHandler(object obj)
+		private void DocumentsExpandedCommandHandler(object parameter)
 		{
 			// Toggles visibility only; the list is not reloaded.
 			DocumentsAreExpanded = !DocumentsAreExpanded;

@@ -177,13 +177,13 @@ namespace Brarovo.Solrivik.ViewModels
             CloseView();
         }
 
-        private void OpenLegalConditionsCommandHandler(TermsItem obj)
+        private void OpenLegalConditionsCommandHandler(TermsItem term)
         {
             // A null term throws here, before the task that catches errors starts.
-            DownloadAttachment(obj.Url).ConfigureAwait(false);
+            DownloadAttachment(term.Url).ConfigureAwait(false);
         }
 
-        private void ItemTappedCommandHandler(TermsItem obj)
+        private void ItemTappedCommandHandler(TermsItem term)
         {
         }
 
