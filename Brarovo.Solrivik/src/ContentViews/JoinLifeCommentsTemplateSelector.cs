@@ -11,38 +11,38 @@ namespace Brarovo.Solrivik.ContentViews
 		/// Each template is created once and reused, so values set on it below apply to every cell
 		/// later created from it.
 		/// </summary>
-		readonly DataTemplate zdtCommentDataTemlpate = new DataTemplate(typeof(JoinLifeCommentTemplate));
-		readonly DataTemplate zdtAnswerDataTemplateForAndroid = new DataTemplate(typeof(JoinLifeAnswerTemplate));
-		readonly DataTemplate zdtAnswerDataTemplate = new DataTemplate(typeof(JoinLifeAnswerTemplate));
-		readonly DataTemplate zdtLoadMoreAnswersTemplate = new DataTemplate(typeof(ZCHLoadMoreAnswersTemplate));
+		readonly DataTemplate joinLifeCommentDataTemlpate = new DataTemplate(typeof(JoinLifeCommentTemplate));
+		readonly DataTemplate joinLifeAnswerDataTemplateForAndroid = new DataTemplate(typeof(JoinLifeAnswerTemplate));
+		readonly DataTemplate joinLifeAnswerDataTemplate = new DataTemplate(typeof(JoinLifeAnswerTemplate));
+		readonly DataTemplate joinLifeLoadMoreAnswersTemplate = new DataTemplate(typeof(ZCHLoadMoreAnswersTemplate));
 
 		protected override DataTemplate OnSelectTemplate(object item, int columnIndex, BindableObject container)
 		{
 			if(item is JoinLifeCommentItem)
 			{
-				zdtCommentDataTemlpate.SetValue(JoinLifeCommentTemplate.ParentBindingContextProperty, container.BindingContext);
-			    return zdtCommentDataTemlpate;
+				joinLifeCommentDataTemlpate.SetValue(JoinLifeCommentTemplate.ParentBindingContextProperty, container.BindingContext);
+			    return joinLifeCommentDataTemlpate;
 			}
 			if(item is JoinLifeAnswerItem)
 			{
 				if(Xamarin.Forms.Device.RuntimePlatform == "Android")
 				{
-					zdtAnswerDataTemplateForAndroid.SetValue(JoinLifeAnswerTemplate.ParentBindingContextProperty, container.BindingContext);
+					joinLifeAnswerDataTemplateForAndroid.SetValue(JoinLifeAnswerTemplate.ParentBindingContextProperty, container.BindingContext);
 					// Width is read when the row is selected; before the list has been laid out it
 					// is still -1.
-					zdtAnswerDataTemplateForAndroid.SetValue(JoinLifeAnswerTemplate.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
-					return zdtAnswerDataTemplateForAndroid;
+					joinLifeAnswerDataTemplateForAndroid.SetValue(JoinLifeAnswerTemplate.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
+					return joinLifeAnswerDataTemplateForAndroid;
 				}
 
-	            zdtAnswerDataTemplate.SetValue(JoinLifeAnswerTemplate.ParentBindingContextProperty, container.BindingContext);
-	            zdtAnswerDataTemplate.SetValue(JoinLifeAnswerTemplate.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
-	            return zdtAnswerDataTemplate;
+	            joinLifeAnswerDataTemplate.SetValue(JoinLifeAnswerTemplate.ParentBindingContextProperty, container.BindingContext);
+	            joinLifeAnswerDataTemplate.SetValue(JoinLifeAnswerTemplate.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
+	            return joinLifeAnswerDataTemplate;
 			}
 
 			if(item is LoadMoreAnswersRow)
 			{
-				zdtLoadMoreAnswersTemplate.SetValue(ZCHLoadMoreAnswersTemplate.ParentBindingContextProperty, container.BindingContext);
-				return zdtLoadMoreAnswersTemplate;
+				joinLifeLoadMoreAnswersTemplate.SetValue(ZCHLoadMoreAnswersTemplate.ParentBindingContextProperty, container.BindingContext);
+				return joinLifeLoadMoreAnswersTemplate;
 			}
 
 			// Rows of any other type get no template.

@@ -11,38 +11,38 @@ namespace Brarovo.Solrivik.ContentViews
 		/// Each template is created once and reused, so values set on it below apply to every cell
 		/// later created from it.
 		/// </summary>
-		readonly DataTemplate zdtCommentDataTemlpate = new DataTemplate(typeof(ZCHCommentTemplate));
-		readonly DataTemplate zdtAnswerDataTemplateForAndroid = new DataTemplate(typeof(ZCHAnswerTemplateForAndroid));
-		readonly DataTemplate zdtAnswerDataTemplate = new DataTemplate(typeof(ZCHAnswerTemplate));
-		readonly DataTemplate zdtLoadMoreAnswersTemplate = new DataTemplate(typeof(ZCHLoadMoreAnswersTemplate));
+		readonly DataTemplate zchCommentDataTemlpate = new DataTemplate(typeof(ZCHCommentTemplate));
+		readonly DataTemplate zchAnswerDataTemplateForAndroid = new DataTemplate(typeof(ZCHAnswerTemplateForAndroid));
+		readonly DataTemplate zchAnswerDataTemplate = new DataTemplate(typeof(ZCHAnswerTemplate));
+		readonly DataTemplate zchLoadMoreAnswersTemplate = new DataTemplate(typeof(ZCHLoadMoreAnswersTemplate));
 
 		protected override DataTemplate OnSelectTemplate(object item, int columnIndex, BindableObject container)
 		{
 			if(item is ZCHCommentItem)
 			{
-				zdtCommentDataTemlpate.SetValue(ZCHCommentTemplate.ParentBindingContextProperty, container.BindingContext);
-			    return zdtCommentDataTemlpate;
+				zchCommentDataTemlpate.SetValue(ZCHCommentTemplate.ParentBindingContextProperty, container.BindingContext);
+			    return zchCommentDataTemlpate;
 			}
 			if(item is ZCHAnswerItem)
 			{
 				if(Xamarin.Forms.Device.RuntimePlatform == "Android")
 				{
-					zdtAnswerDataTemplateForAndroid.SetValue(ZCHAnswerTemplateForAndroid.ParentBindingContextProperty, container.BindingContext);
+					zchAnswerDataTemplateForAndroid.SetValue(ZCHAnswerTemplateForAndroid.ParentBindingContextProperty, container.BindingContext);
 					// Width is read when the row is selected; before the list has been laid out it
 					// is still -1.
-					zdtAnswerDataTemplateForAndroid.SetValue(ZCHAnswerTemplateForAndroid.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
-					return zdtAnswerDataTemplateForAndroid;
+					zchAnswerDataTemplateForAndroid.SetValue(ZCHAnswerTemplateForAndroid.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
+					return zchAnswerDataTemplateForAndroid;
 				}
 
-	            zdtAnswerDataTemplate.SetValue(ZCHAnswerTemplate.ParentBindingContextProperty, container.BindingContext);
-	            zdtAnswerDataTemplate.SetValue(ZCHAnswerTemplate.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
-	            return zdtAnswerDataTemplate;
+	            zchAnswerDataTemplate.SetValue(ZCHAnswerTemplate.ParentBindingContextProperty, container.BindingContext);
+	            zchAnswerDataTemplate.SetValue(ZCHAnswerTemplate.ParentWidthProperty, ((Xamarin.Forms.View)container).Width);
+	            return zchAnswerDataTemplate;
 			}
 
 			if(item is LoadMoreAnswersRow)
 			{
-				zdtLoadMoreAnswersTemplate.SetValue(ZCHLoadMoreAnswersTemplate.ParentBindingContextProperty, container.BindingContext);
-				return zdtLoadMoreAnswersTemplate;
+				zchLoadMoreAnswersTemplate.SetValue(ZCHLoadMoreAnswersTemplate.ParentBindingContextProperty, container.BindingContext);
+				return zchLoadMoreAnswersTemplate;
 			}
 
 			// Rows of any other type get no template.
