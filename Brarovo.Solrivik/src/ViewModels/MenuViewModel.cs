@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Brarovo.Solrivik.Comun.Controls;
 using Brarovo.Solrivik.Comun.Services;
 using Brarovo.Solrivik.Comun.Utils;
 using Brarovo.Solrivik.Comun.ViewModels;
@@ -75,7 +76,7 @@ namespace Brarovo.Solrivik.ViewModels
                 }
 
                 //Comprobar si existen favoritos
-                IList<long> listaFav = new long[4];
+                IList<long> listaFav = new long[InetMenuConstants.TOTAL_FAVORITES];
                 if (PreferencesServiceFacade.ContainsKey(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_USER_FAVORITES))
                 {
                     listaFav = PreferencesServiceFacade.GetKey<IList<long>>(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_USER_FAVORITES);
@@ -119,7 +120,7 @@ namespace Brarovo.Solrivik.ViewModels
 
             // Position n is stored at index n - 1 of a fixed array with four slots; for example,
             // position 3 goes to index 2.
-            IList<long> listaFav = new long[4];
+            IList<long> listaFav = new long[InetMenuConstants.TOTAL_FAVORITES];
             if (PreferencesServiceFacade.ContainsKey(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_USER_FAVORITES))
             {
                 listaFav = PreferencesServiceFacade.GetKey<IList<long>>(PreferencesServiceFacade.Enviroment, PreferencesKeys.MENU_USER_FAVORITES);

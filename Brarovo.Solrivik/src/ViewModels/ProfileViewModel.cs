@@ -328,7 +328,7 @@ namespace Brarovo.Solrivik.ViewModels
                 // 1004.
                 await PopupUtils.ShowMessage(
                         Navigation,
-                        string.Format(TextResources.popup_title_error_code, 1004),
+                        string.Format(TextResources.popup_title_error_code, CodeError.CHANGE_IMAGE_PROFILE_ERROR),
                         TextResources.inet_profile_popup_error_backend_description,
                         TypePopupEnum.INFO);
             }
