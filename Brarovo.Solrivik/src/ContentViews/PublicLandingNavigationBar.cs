@@ -1,4 +1,5 @@
 using Brarovo.Solrivik.Comun.Controls;
+using Brarovo.Solrivik.Comun.Utils;
 using Xamarin.Forms;
 
 namespace Brarovo.Solrivik.ContentViews
@@ -17,7 +18,7 @@ namespace Brarovo.Solrivik.ContentViews
         public PublicLandingNavigationBar()
         {
             BackgroundColor = Color.White;
-            HeightRequest = 50;
+            HeightRequest = Constants.NAVIGATIONBAR_HEIGHT;
             ColumnDefinitions.Add(new ColumnDefinition { Width = 50 });
             ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             ColumnDefinitions.Add(new ColumnDefinition { Width = 50 });
