@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Brarovo.Solrivik.Comun.Localization;
@@ -11,8 +12,6 @@ using Brarovo.Solrivik.Service;
 using Brarovo.Solrivik.Service.Request;
 using Xamarin.Forms;
 
-using cts = System.Threading.CancellationTokenSource;
-
 namespace Brarovo.Solrivik.ViewModels
 {
   public class BoardsViewModel : BaseViewModel, Comun.ViewModels.IFriendlyUrl, IDisposable
@@ -20,7 +19,7 @@ namespace Brarovo.Solrivik.ViewModels
     #region Properties
     private IBoardsService boardsService = DependencyService.Get<IBoardsService>();
     private BoardsRequest boardsRequest;
-    private cts cts;
+    private CancellationTokenSource cts;
     private bool isRefreshing;
     private string searchFilter = string.Empty;
 
@@ -107,7 +106,7 @@ namespace Brarovo.Solrivik.ViewModels
         // Cancelling the previous token drops a search still in flight, so an older result cannot
         // overwrite a newer filter.
         cts?.Cancel();
-        cts = new cts();
+        cts = new CancellationTokenSource();
         var categorySelectedId = SelectedCategory?.CategoryId ?? string.Empty;
         // Each search builds a fresh request, which resets paging to the first page for the new
         // category and text.
