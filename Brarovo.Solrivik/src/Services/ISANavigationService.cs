@@ -6,9 +6,6 @@ namespace Brarovo.Solrivik.Services
 {
 	public interface ISANavigationService
 	{
-		/// <summary>
-		/// The parameter is named zhHeaderItem, but its type is SAHeaderItem.
-		/// </summary>
-		Task NavigateAsync(INavigation navigation, SAHeaderItem zhHeaderItem, string title, string friendlyUrl);
+		Task NavigateAsync(INavigation navigation, SAHeaderItem saHeaderItem, string title, string friendlyUrl);
 	}
 }

@@ -493,14 +493,14 @@ namespace Brarovo.Solrivik.ViewModels
                     // is started with ConfigureAwait(false) and may resume off it.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        // Despite its name, this handler is passed where the confirm action goes,
-                        // so deletion runs when the user accepts the dialog.
-                        EventHandler cancelHandler = (sender, e) =>
+                        // This handler is passed as the dialog's action, so deletion runs when the
+                        // user accepts the dialog.
+                        EventHandler deleteCommentHandler = (sender, e) =>
                         {
                             RemoveCommentAsync(zhArticleCommentItem).ConfigureAwait(false);
                         };
 
-                        await PopupUtils.ShowDialog(Navigation, TextResources.delete, TextResources.inet_articleComments_deleteInfo, TextResources.confirm_yes, TextResources.confirm_no, cancelHandler, null, TypePopupEnum.WARNING);
+                        await PopupUtils.ShowDialog(Navigation, TextResources.delete, TextResources.inet_articleComments_deleteInfo, TextResources.confirm_yes, TextResources.confirm_no, deleteCommentHandler, null, TypePopupEnum.WARNING);
                     });
                 }
 
