@@ -54,10 +54,10 @@ namespace Brarovo.Solrivik.ContentViews
 			if (JoinLifePodcastItem == null) { return; }
 
 			// Every other podcast view under the same parent is reset to the play icon and paused.
-			thisJoinLifePodcastView.Parent.Descendants().Where((Element d) => d is JoinLifePodcastView).Cast<JoinLifePodcastView>().ForEach((JoinLifePodcastView a) =>
+			thisJoinLifePodcastView.Parent.Descendants().Where((Element d) => d is JoinLifePodcastView).Cast<JoinLifePodcastView>().ForEach((JoinLifePodcastView podcastView) =>
 			{
-				var icon = a.IconPlay;
-				if (a.AudioPlayerService == AudioPlayerService)
+				var icon = podcastView.IconPlay;
+				if (podcastView.AudioPlayerService == AudioPlayerService)
 				{
 					icon.Source = AudioPlayerService.IsPlaying ? "ic_play_square_opaque" : "ic_pause_square_opaque";
 					if (fromBackground)
@@ -68,9 +68,9 @@ namespace Brarovo.Solrivik.ContentViews
 				else
 				{
 					icon.Source = "ic_play_square_opaque";
-					a.AudioPlayerService.Pause();
+					podcastView.AudioPlayerService.Pause();
 				}
-				a.IconPlay = icon;
+				podcastView.IconPlay = icon;
 			});
 		}
 
