@@ -152,17 +152,17 @@ namespace Brarovo.Solrivik.Model
         /// </summary>
         public void Reload(IEnumerable<ContentField> zdtContent)
         {
-            foreach (var r in zdtContent)
+            foreach (var field in zdtContent)
             {
                 // A null entry gives a null path, which matches no case and is skipped.
-                switch (r?.Path)
+                switch (field?.Path)
                 {
                     case TITLE__GROUP_PATH:
-                        string title = r?.Value?.FirstOrDefault();
+                        string title = field?.Value?.FirstOrDefault();
                         Name = title;
                         break;
                     case ORDER_GROUP_PATH:
-                        var orderString = r?.Value?.FirstOrDefault();
+                        var orderString = field?.Value?.FirstOrDefault();
                         if (!string.IsNullOrWhiteSpace(orderString) && int.TryParse(orderString, out int outInt))
                         {
                             Order = outInt;
@@ -175,30 +175,30 @@ namespace Brarovo.Solrivik.Model
                         }
                         break;
                     case ICON_GROUP_PATH:
-                        var media = r?.Media?.FirstOrDefault();
+                        var media = field?.Media?.FirstOrDefault();
                         // If the icon group has no media, the item is built with a null URL and
                         // id.
                         imageMediaItem = new ZDTMediaItem(media?.Url, media?.Id, false, false);
                         urlImage = imageMediaItem.ImageUrl;
                         break;
                     case CHANNELS_PATH:
-                        if (r.ContentFields != null)
+                        if (field.ContentFields != null)
                         {
                             // Replaces any earlier list rather than appending to it. Only
                             // "channel_id" entries count, and an entry with no value adds a null
                             // id.
                             channels_Id = new List<string>();
-                            foreach (var c in r.ContentFields)
+                            foreach (var channelGroup in field.ContentFields)
                             {
-                                foreach (var channel_c in c)
+                                foreach (var channelField in channelGroup)
                                 {
-                                    var channelTipe = channel_c?.Path;
+                                    var channelTipe = channelField?.Path;
                                     if (channelTipe != null)
                                     {
                                         switch (channelTipe)
                                         {
                                             case CHANNELS_ID_PATH:
-                                                channels_Id.Add(channel_c?.Value?.FirstOrDefault());
+                                                channels_Id.Add(channelField?.Value?.FirstOrDefault());
                                                 break;
                                         }
                                     }
@@ -209,7 +209,7 @@ namespace Brarovo.Solrivik.Model
                     case CHANNELS_ID_GROUP_PATH:
                         // Replaces the whole list with a single id, which may be null if the field
                         // has no value.
-                        channels_Id = new List<string> { r?.Value?.FirstOrDefault() };
+                        channels_Id = new List<string> { field?.Value?.FirstOrDefault() };
                         break;
                 }
             }
