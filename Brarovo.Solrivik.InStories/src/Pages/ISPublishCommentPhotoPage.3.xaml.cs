@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace Brarovo.Solrivik.InStories.Pages
-{
-	public partial class ISPublishCommentPhotoPage : ISPublishCommentPhotoPageXaml
-    {
-    }
-}
