@@ -32,7 +32,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
         private object LoadNotificationTemplate()
         {
-            return new hv { root = this }.LoadDataTemplate();
+            return new NotificationRowTemplate { root = this }.LoadDataTemplate();
         }
 
         private void OnTabTapped(object sender, EventArgs e)
@@ -70,7 +70,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             }
         }
 
-        private sealed partial class hv
+        private sealed partial class NotificationRowTemplate
         {
             internal ISNotificationPage root;
         }

@@ -8,7 +8,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 	/// </summary>    
 	public partial class ISNotificationPage : ISNotificationPageXaml
 	{
-		private sealed partial class hv
+		private sealed partial class NotificationRowTemplate
 		{
 			/// <summary>
 			/// Builds one notification row in code, in place of the XAML template. Every control is

@@ -10,7 +10,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 {
     /// <summary>
     /// Named elements of the search page built by InitializeComponent, and the loaders of its two
-    /// list rows: hashtags (jd) and people (je).
+    /// list rows: hashtags (HashtagRowTemplate) and people (PersonRowTemplate).
     /// </summary>
     public partial class ISSearchPage : ISSearchPageXaml, IDisposable
     {
@@ -31,7 +31,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         /// <summary>
         /// Hashtag row: the hashtag and how many publications carry it.
         /// </summary>
-        private sealed class jd
+        private sealed class HashtagRowTemplate
         {
             internal object[] parentValues;
             internal ISSearchPage root;
@@ -105,7 +105,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         /// <summary>
         /// Person row, built by the page's LoadDataTemplate.
         /// </summary>
-        private sealed class je
+        private sealed class PersonRowTemplate
         {
             internal object[] parentValues;
             internal ISSearchPage root;

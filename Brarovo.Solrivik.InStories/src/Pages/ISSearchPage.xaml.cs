@@ -104,7 +104,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             FlowListViewHashtag.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
             FlowListViewHashtag.SetBinding(VisualElement.IsVisibleProperty, "ListHashtagsVisible");
             var hashtagTemplate = new DataTemplate();
-            ((IDataTemplate)hashtagTemplate).LoadTemplate = new jd
+            ((IDataTemplate)hashtagTemplate).LoadTemplate = new HashtagRowTemplate
             {
                 parentValues = new object[] { hashtagTemplate, FlowListViewHashtag, MainGrid, rootGrid, this },
                 root = this
@@ -126,7 +126,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             FlowListView.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
             FlowListView.SetBinding(VisualElement.IsVisibleProperty, "ListPeopleVisible");
             var peopleTemplate = new DataTemplate();
-            ((IDataTemplate)peopleTemplate).LoadTemplate = new je
+            ((IDataTemplate)peopleTemplate).LoadTemplate = new PersonRowTemplate
             {
                 parentValues = new object[] { peopleTemplate, FlowListView, MainGrid, rootGrid, this },
                 root = this
