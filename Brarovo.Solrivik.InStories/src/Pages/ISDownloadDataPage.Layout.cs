@@ -232,7 +232,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         /// <summary>

@@ -161,7 +161,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         /// </summary>
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

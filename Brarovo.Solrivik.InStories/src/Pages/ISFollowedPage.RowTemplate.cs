@@ -184,7 +184,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             button.IsVisible = false;
             // Passing null as the service provider, so the translation must not depend on one; the
             // text is fixed at creation and does not follow a later language change.
-            button.Text = (string)((IMarkupExtension)new TranslateExtension { Text = textKey }).ProvideValue(null);
+            button.Text = (string)new TranslateExtension { Text = textKey }.ProvideValue(null);
             button.SetValue(ButtonBase.MinHeightProperty, 40);
             button.SetValue(ButtonBase.MaxLinesProperty, 3);
             button.SetBinding(Button.CommandParameterProperty, ".");

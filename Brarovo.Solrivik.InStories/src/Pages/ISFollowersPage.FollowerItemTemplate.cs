@@ -190,7 +190,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             {
                 // ProvideValue is called with a null service provider, so TranslateExtension must
                 // not depend on one; a non-string result gives null text.
-                return ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null) as string;
+                return new TranslateExtension { Text = key }.ProvideValue(null) as string;
             }
 
             /// <summary>

@@ -257,7 +257,7 @@ namespace Brarovo.Solrivik.InStories.Pages
 			private static object Translate(string text)
 			{
 				var translation = new Brarovo.Solrivik.Comun.Localization.TranslateExtension { Text = text };
-				return ((Xamarin.Forms.Xaml.IMarkupExtension)translation).ProvideValue(null);
+				return translation.ProvideValue(null);
 			}
 		}
 	}

@@ -67,7 +67,7 @@ namespace Brarovo.Solrivik.InStories.Pages
                 TextColor = Color.Black
             };
             SearchEntry.SetBinding(Entry.TextProperty, "SearchText", BindingMode.TwoWay);
-            SearchEntry.Placeholder = (string)((IMarkupExtension)new TranslateExtension { Text = "inet_search_inputHint" }).ProvideValue(null);
+            SearchEntry.Placeholder = (string)new TranslateExtension { Text = "inet_search_inputHint" }.ProvideValue(null);
             SearchEntry.SetDynamicResource(Entry.FontSizeProperty, "16MonumentGroteskSize");
             SearchEntry.SetDynamicResource(Entry.FontFamilyProperty, "ABCMonumentGroteskMedium");
             SearchEntry.Effects.Add(new RemovePaddingEffect());
@@ -84,7 +84,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             Grid.SetRow(NoResultsLabel, 1);
             Grid.SetColumn(NoResultsLabel, 1);
             NoResultsLabel.SetDynamicResource(Label.TextColorProperty, "SecondaryColor");
-            NoResultsLabel.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "is_search_description" }).ProvideValue(null);
+            NoResultsLabel.Text = (string)new TranslateExtension { Text = "is_search_description" }.ProvideValue(null);
             NoResultsLabel.SetDynamicResource(Label.FontFamilyProperty, "ABCMonumentGroteskLight");
             NoResultsLabel.SetDynamicResource(Label.FontSizeProperty, "14MonumentGroteskSize");
             NoResultsLabel.SetBinding(VisualElement.IsVisibleProperty, "InfoVisible");
