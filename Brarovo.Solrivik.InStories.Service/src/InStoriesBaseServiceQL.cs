@@ -105,14 +105,12 @@ namespace Brarovo.Solrivik.InStories.Service
                 properties.Add("username", CredentialsService.Username);
             }
 
-            AuthenticationException exception = new AuthenticationException
+            return new AuthenticationException
             {
                 CodeError = CodeError.GECO_AUTH_ERROR,
                 ResponseData = error,
                 TraceProperties = properties
             };
-
-            return exception;
         }
 
         private GraphQLException CreateGraphQLException(

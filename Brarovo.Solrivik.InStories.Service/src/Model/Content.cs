@@ -92,9 +92,7 @@ namespace Brarovo.Solrivik.InStories.Service.Model
             if (ContainsComment())
             {
                 var contentFieldText = (ContentFieldText)ContentFields.FirstOrDefault(c => c is ContentFieldText);
-                var comment = contentFieldText.Values.FirstOrDefault();
-
-                return comment;
+                return contentFieldText.Values.FirstOrDefault();
             }
             else
             {
