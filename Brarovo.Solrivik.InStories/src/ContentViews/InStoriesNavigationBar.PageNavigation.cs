@@ -67,18 +67,18 @@ namespace Brarovo.Solrivik.InStories.ContentViews
         {
             try
             {
-                ISDownloadDataViewModelBase ISDownloadDataViewModelBase;
+                ISDownloadDataViewModelBase downloadDataViewModel;
                 // iOS needs its own download model; every other platform gets the shared one.
                 if (Device.RuntimePlatform == Device.iOS)
                 {
-                    ISDownloadDataViewModelBase = new ISDownloadDataViewModelForiOS();
+                    downloadDataViewModel = new ISDownloadDataViewModelForiOS();
                 }
                 else
                 {
-                    ISDownloadDataViewModelBase = new ISDownloadDataViewModel();
+                    downloadDataViewModel = new ISDownloadDataViewModel();
                 }
                 // A null navigation throws here and ends up logged rather than propagating.
-                await navigation.PushAsync(new ISDownloadDataPage() { BindingContext = ISDownloadDataViewModelBase });
+                await navigation.PushAsync(new ISDownloadDataPage() { BindingContext = downloadDataViewModel });
             }
             catch (Exception ex)
             {
