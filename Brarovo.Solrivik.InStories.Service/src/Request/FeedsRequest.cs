@@ -121,7 +121,7 @@ namespace Brarovo.Solrivik.InStories.Service.Request
             after = After,
             searchTerms = new
             {
-                siteId = ((Dictionary<string, object>)ConfigurationFacade.Configuration.InStories)["structureId"].ToString()
+                siteId = ConfigurationFacade.Configuration.InStories["structureId"].ToString()
             }
         };
 

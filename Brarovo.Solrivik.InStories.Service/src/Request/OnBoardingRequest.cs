@@ -92,7 +92,7 @@ namespace Brarovo.Solrivik.InStories.Service.Request
         {
             Count = 10;
             Offset = 0;
-            StructureId = ((Dictionary<string, object>)ConfigurationFacade.Configuration.InStories)["onboardingStructureId"].ToString();
+            StructureId = ConfigurationFacade.Configuration.InStories["onboardingStructureId"].ToString();
         }
 
         private OnBoardingRequest(int count, int offset, string structureId)

@@ -41,7 +41,7 @@ namespace Brarovo.Solrivik.InStories.Service.Request
         {
             // Throws if the InStories configuration is not a Dictionary<string, object> or lacks
             // "treeId", so configuration must be loaded before this runs.
-            TreeId = ((Dictionary<string, object>)ConfigurationFacade.Configuration.InStories)["treeId"].ToString();
+            TreeId = ConfigurationFacade.Configuration.InStories["treeId"].ToString();
         }
         #endregion
     }

@@ -88,8 +88,8 @@ namespace Brarovo.Solrivik.InStories.ContentViews
                 VerticalOptions = LayoutOptions.Center
             });
             mediaGrid.Children.Add(likeHeartGrid);
-            ((INameScope)NameScope.GetNameScope(mediaGrid)).RegisterName("GridLikeHeart", likeHeartGrid);
-            ((INameScope)NameScope.GetNameScope(mediaGrid)).RegisterName("GridLikeHeartVideo", likeHeartGrid);
+            NameScope.GetNameScope(mediaGrid).RegisterName("GridLikeHeart", likeHeartGrid);
+            NameScope.GetNameScope(mediaGrid).RegisterName("GridLikeHeartVideo", likeHeartGrid);
             mainGrid.Children.Add(mediaGrid, 0, 1);
 
             // Likes and comments.

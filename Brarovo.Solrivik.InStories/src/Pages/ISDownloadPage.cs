@@ -22,7 +22,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             CancelButton.Clicked += OnCancelClicked;
             ReturnButton.Clicked += OnCancelClicked;
 
-            (BindingContext as ISDownloadViewModel).OnDocumentOpened += CloseView;
+            BindingContext.OnDocumentOpened += CloseView;
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             CancelButton.Clicked -= OnCancelClicked;
             ReturnButton.Clicked -= OnCancelClicked;
 
-            (BindingContext as ISDownloadViewModel).OnDocumentOpened -= CloseView;
+            BindingContext.OnDocumentOpened -= CloseView;
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Brarovo.Solrivik.InStories.Pages
         {
             base.OnFirstAppearing();
 
-            (BindingContext as ISDownloadViewModel).InitializeAsync(AcquireCancellationTokenForRequest()).ConfigureAwait(false);
+            BindingContext.InitializeAsync(AcquireCancellationTokenForRequest()).ConfigureAwait(false);
         }
 
         public void CancelClicked()

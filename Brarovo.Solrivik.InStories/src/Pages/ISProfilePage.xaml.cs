@@ -16,7 +16,7 @@ namespace Brarovo.Solrivik.InStories.Pages
             InitializeComponent();
             // Row height equals a third of the screen width so each of the three columns gets
             // square cells.
-            FlowListView.RowHeight = (int)(Globals.ScreenWidth / 3);
+            FlowListView.RowHeight = Globals.ScreenWidth / 3;
             // Static event subscription; it is removed while the page is not shown and restored
             // when it appears again.
             ISBaseViewModel.UpdateOSAppTheme += App_UpdateOSAppTheme;

@@ -32,9 +32,9 @@ namespace Brarovo.Solrivik.InStories.Pages
             // parent gives 344.
             this.RelativeLayout.Children.Add(this.FlowListView,
             Constraint.Constant(16),
-            Constraint.RelativeToParent((parent) => { return ((RelativeLayout)parent).Width + 1; }),
-            Constraint.RelativeToParent((parent) => { return ((RelativeLayout)parent).Width - 16 - 15; }),
-            Constraint.RelativeToParent((parent) => { return ((RelativeLayout)parent).Height - ((RelativeLayout)parent).Width - 1; }));
+            Constraint.RelativeToParent((parent) => { return parent.Width + 1; }),
+            Constraint.RelativeToParent((parent) => { return parent.Width - 16 - 15; }),
+            Constraint.RelativeToParent((parent) => { return parent.Height - parent.Width - 1; }));
         }
 
         protected override void OnAppearing()

@@ -234,7 +234,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 {
                     parent.ChildrenCount++;
                 }
-                CommentsItems.Add((IChildCommentRow)row);
+                CommentsItems.Add(row);
                 ClearComment();
                 return row;
             }

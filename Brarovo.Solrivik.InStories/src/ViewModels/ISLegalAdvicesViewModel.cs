@@ -70,8 +70,8 @@ namespace Brarovo.Solrivik.InStories.ViewModels
                 // Country "728" reads a separate legal-content id key; both keys must exist in the
                 // InStories configuration or the lookup throws and is logged below.
                 string legalId = actualCountry == "728"
-                    ? ((Dictionary<string, object>)Comun.Services.ConfigurationFacade.Configuration.InStories)["newonboardingLegalContentIdKor"].ToString()
-                    : ((Dictionary<string, object>)Comun.Services.ConfigurationFacade.Configuration.InStories)["newonboardingLegalContentId"].ToString();
+                    ? Comun.Services.ConfigurationFacade.Configuration.InStories["newonboardingLegalContentIdKor"].ToString()
+                    : Comun.Services.ConfigurationFacade.Configuration.InStories["newonboardingLegalContentId"].ToString();
                 BoardingLegalContent boardingLegalContent = await DependencyService.Get<InetGecoLegalService>().GetBoardingLegalContent(legalId);
                 ISOnBoardingDetailItem legalPage= new ISOnBoardingDetailItem(boardingLegalContent);
 

@@ -111,7 +111,7 @@ namespace Brarovo.Solrivik.InStories.ViewModels
             this.feedsFromGecoUserRequest = new FeedsFromGecoUserRequest(gecoUser.IdGecoUser);
             // The count request reads structureId from the InStories configuration, which must be
             // a string-keyed dictionary holding that key, or this constructor throws.
-            this.feedCountFromGeccoUserRequest = new UserFeedCountRequest(((Dictionary<string, object>)ConfigurationFacade.Configuration.InStories)["structureId"].ToString(), gecoUser.IdGecoUser);
+            this.feedCountFromGeccoUserRequest = new UserFeedCountRequest(ConfigurationFacade.Configuration.InStories["structureId"].ToString(), gecoUser.IdGecoUser);
 
             if (attachToFeedEvents)
             {
