@@ -495,17 +495,17 @@ namespace Brarovo.Solrivik.WeShare.Model
             // show one date, and multi-day events show each date next to its own time.
             if (IsPunctualActivity)
             {
-                var dateTimeFormat1 = StartDate.ToString("ddd dd MMM").ToTileCase();
-                var dateTimeFormat2 = EndDate.ToString("ddd dd MMM").ToTileCase();
-                if (string.Equals(dateTimeFormat1, dateTimeFormat2))
+                var startDateText = StartDate.ToString("ddd dd MMM").ToTileCase();
+                var endDateText = EndDate.ToString("ddd dd MMM").ToTileCase();
+                if (string.Equals(startDateText, endDateText))
                 {
-                    TimeFormattedResultsPage = string.Format("{0}", dateTimeFormat1);
-                    TimeFormatted = string.Format("{0}, {1} - {2}", dateTimeFormat1, timeFormattedStart, timeFormattedEnd);
+                    TimeFormattedResultsPage = string.Format("{0}", startDateText);
+                    TimeFormatted = string.Format("{0}, {1} - {2}", startDateText, timeFormattedStart, timeFormattedEnd);
                 }
                 else
                 {
-                    TimeFormattedResultsPage = string.Format("{0} - {1}", dateTimeFormat1, dateTimeFormat2);
-                    TimeFormatted = string.Format("{0}, {1} - {2}, {3}", dateTimeFormat1, timeFormattedStart, dateTimeFormat2, timeFormattedEnd);
+                    TimeFormattedResultsPage = string.Format("{0} - {1}", startDateText, endDateText);
+                    TimeFormatted = string.Format("{0}, {1} - {2}, {3}", startDateText, timeFormattedStart, endDateText, timeFormattedEnd);
                 }
             }
             else if (IsRecurrent)
@@ -513,8 +513,8 @@ namespace Brarovo.Solrivik.WeShare.Model
                 // Recurrent dates omit the weekday. The days come instead from RecurrenceDates,
                 // shown in full form when there is one entry and in short form joined by commas
                 // when there are several.
-                var dateTimeFormat1 = StartDate.ToString("dd MMM").ToTileCase();
-                var dateTimeFormat2 = EndDate.ToString("dd MMM").ToTileCase();
+                var startDateText = StartDate.ToString("dd MMM").ToTileCase();
+                var endDateText = EndDate.ToString("dd MMM").ToTileCase();
                 var weekDays = "";
                 if(RecurrenceDates != null) {
                   if(RecurrenceDates.Count() == 1) {
@@ -580,12 +580,12 @@ namespace Brarovo.Solrivik.WeShare.Model
                     // This runs even when RecurrenceDates is null, in which case the weekday text
                     // is empty. When the start and end format the same, the range collapses to a
                     // single date.
-                    TimeFormattedResultsPage = string.Format("{0} {1} - {2}", weekDays, dateTimeFormat1, dateTimeFormat2);
-                    TimeFormatted = string.Format("{0} - {1}", dateTimeFormat1, dateTimeFormat2);
-                    if (string.Equals(dateTimeFormat1, dateTimeFormat2))
+                    TimeFormattedResultsPage = string.Format("{0} {1} - {2}", weekDays, startDateText, endDateText);
+                    TimeFormatted = string.Format("{0} - {1}", startDateText, endDateText);
+                    if (string.Equals(startDateText, endDateText))
                     {
-                        TimeFormattedResultsPage = string.Format("{0} {1}", weekDays, dateTimeFormat1);
-                        TimeFormatted = string.Format("{0}", dateTimeFormat1);
+                        TimeFormattedResultsPage = string.Format("{0} {1}", weekDays, startDateText);
+                        TimeFormatted = string.Format("{0}", startDateText);
                     }
                 }
             }

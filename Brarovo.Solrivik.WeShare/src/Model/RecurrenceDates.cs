@@ -34,10 +34,10 @@ namespace Brarovo.Solrivik.WeShare.Model
         {
             get
             {
-                DateTime sdTime = GenericUtils.MillisecondsToDateTime(long.Parse(StartDateTime));
-                DateTime edTime = GenericUtils.MillisecondsToDateTime(long.Parse(EndDateTime));
-                string hsd = WeShareUtils.GetHourFormattedFromDateTime(sdTime);
-                string hed = WeShareUtils.GetHourFormattedFromDateTime(edTime);
+                DateTime start = GenericUtils.MillisecondsToDateTime(long.Parse(StartDateTime));
+                DateTime end = GenericUtils.MillisecondsToDateTime(long.Parse(EndDateTime));
+                string startHour = WeShareUtils.GetHourFormattedFromDateTime(start);
+                string endHour = WeShareUtils.GetHourFormattedFromDateTime(end);
                 var day = "";
                 switch (Weekday)
                 {
@@ -63,7 +63,7 @@ namespace Brarovo.Solrivik.WeShare.Model
                         day += TextResources.sunday_abbreviation_recurrence;
                         break;
                 }
-                return string.Format("{0} {1} - {2}", day, hsd, hed);
+                return string.Format("{0} {1} - {2}", day, startHour, endHour);
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Brarovo.Solrivik.WeShare.Pages
             // Must repeat the subscription's types and key, or the handler stays registered.
             MessagingCenter.Unsubscribe<WSExpressTripPopupViewModel, ShareCarItem>(this, "trip_selected");
         }
-        private void OnCheckItem(WSExpressTripPopupViewModel arg1, ShareCarItem item)
+        private void OnCheckItem(WSExpressTripPopupViewModel sender, ShareCarItem item)
         {
             BindingContext.OnItemChecked(item);
         }

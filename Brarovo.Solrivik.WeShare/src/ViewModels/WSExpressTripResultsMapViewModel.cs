@@ -243,9 +243,9 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
 
         #region EventHandlers
 
-        private void PlaceItemTappedCommandHandler(ExtendedPin<ShareCarItem> obj)
+        private void PlaceItemTappedCommandHandler(ExtendedPin<ShareCarItem> pin)
         {
-            ShowInfoPopup(obj.Data).ConfigureAwait(false);
+            ShowInfoPopup(pin.Data).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -822,15 +822,15 @@ namespace Brarovo.Solrivik.WeShare.ViewModels
                     // The first address is kept unless a later one has a street name, which is
                     // preferred. If the list is empty, First() throws, and the catch below turns
                     // that into a log entry.
-                    var adrrs = await locator.GetAddressesForPositionAsync(pos, null);
-                    addressData = adrrs.First();
-                    foreach (var adr in adrrs)
+                    var addresses = await locator.GetAddressesForPositionAsync(pos, null);
+                    addressData = addresses.First();
+                    foreach (var candidate in addresses)
                     {
                         //Elimina de la lista direcciones que salgan con la calle vacía
-                        if (string.IsNullOrEmpty(adr.Thoroughfare))
+                        if (string.IsNullOrEmpty(candidate.Thoroughfare))
                             continue;
 
-                        addressData = adr;
+                        addressData = candidate;
                         break;
                     }
 
