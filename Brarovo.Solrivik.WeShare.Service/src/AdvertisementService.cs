@@ -119,8 +119,7 @@ namespace Brarovo.Solrivik.WeShare.Service
                 categoryIdValue => categoryId,
                 advertisementIdValue => advertisementId,
                 imageIdValue => imageId);
-            string urlImage = PrepareUrl(endpoint);
-            return urlImage;
+            return PrepareUrl(endpoint);
         }
 
         public Task<Advertisement> GetAdvertisementAsync(string advertisementId, ServiceConfiguration serviceConfiguration = null)
@@ -177,8 +176,7 @@ namespace Brarovo.Solrivik.WeShare.Service
         /// </summary>
         protected override System.Collections.Generic.IDictionary<string, string> GetServiceHeaders()
         {
-            var tmpHeaders = base.GetServiceHeaders();
-            return tmpHeaders;
+            return base.GetServiceHeaders();
         }
 
         /// <summary>

@@ -38,16 +38,14 @@ namespace Brarovo.Solrivik.WeShare.Service
         {
             var endpoint = CATEGORY_IMAGE.FormatWith(categoryIdValue => categoryId,
                 imageIdValue => imageId);
-            string urlImage = PrepareUrl(endpoint);
-            return urlImage;
+            return PrepareUrl(endpoint);
         }
 
         public string GetFieldImageURL(string categoryId, string imageId)
         {
             var endpoint = FIELD_IMAGE.FormatWith(categoryIdValue => categoryId,
                 imageIdValue => imageId);
-            string urlImage = PrepareUrl(endpoint);
-            return urlImage;
+            return PrepareUrl(endpoint);
         }
 
 
@@ -76,8 +74,7 @@ namespace Brarovo.Solrivik.WeShare.Service
         {
             var endpoint = SUBCATEGORY_IMAGE.FormatWith(categoryIdValue => categoryId,
 imageIdValue => imageId);
-            string urlImage = PrepareUrl(endpoint);
-            return urlImage;
+            return PrepareUrl(endpoint);
         }
     }
 }
