@@ -331,8 +331,8 @@ namespace Brarovo.Solrivik.Tablon.Model
                 {
                     // A missing coordinate becomes 0. When Location itself is null, the previous
                     // coordinates are kept.
-                    Latitude = advertisement.Location.Latitude.HasValue ? (double)advertisement.Location.Latitude.Value : 0;
-                    Longitude = advertisement.Location.Longitude.HasValue ? (double)advertisement.Location.Longitude.Value : 0;
+                    Latitude = advertisement.Location.Latitude.HasValue ? advertisement.Location.Latitude.Value : 0;
+                    Longitude = advertisement.Location.Longitude.HasValue ? advertisement.Location.Longitude.Value : 0;
                 }
                 CountryId = advertisement.Country.Id;
                 Contact = advertisement.ContactPerson;
