@@ -3,9 +3,9 @@
 // (AccountArea: onboarding, legal contents...), so only the Inquietos calls are taken, told apart by what they ask:
 // contents of an Inquietos structure (inquietos.structureId 32301), the content, comments, answers, likes and
 // reports of an Inquietos content or comment. Every other call goes on to what was registered before (BCJ's chain).
-// Inquietos calls are answered by Sections2Area's content resolvers (same store format): the seeds
-// data/inquietos-contents.json and -comments.json join Sections2Area's collections at start with siteId "inet", and
-// while an Inquietos call runs the site inet is one of Sections2Area.Sites (the server runs one request at a time).
+// Inquietos calls are answered by SectionContentsArea's content resolvers (same store format): the seeds
+// data/inquietos-contents.json and -comments.json join SectionContentsArea's collections at start with siteId "inet", and
+// while an Inquietos call runs the site inet is one of SectionContentsArea.Sites (the server runs one request at a time).
 // Content field paths (006 Model/InquietosDetailItem.cs): title, name, workplace, principalImage, headline,
 // description, video, gallery, interview [{question, answer}].
 
@@ -36,7 +36,7 @@ namespace Solrivik.Server
         public void Endpoints(IEndpointRouteBuilder app)
         {
             var store = app.ServiceProvider.GetRequiredService<Store>();
-            foreach (var (mine, theirs) in new[] { ("inquietos-contents", Sections2Area.Contents), ("inquietos-comments", Sections2Area.Comments) })
+            foreach (var (mine, theirs) in new[] { ("inquietos-contents", SectionContentsArea.Contents), ("inquietos-comments", SectionContentsArea.Comments) })
             {
                 foreach (var item in store.Collection(mine).OfType<JObject>().ToList())
                 {
@@ -47,38 +47,38 @@ namespace Solrivik.Server
             }
         }
 
-        static IEnumerable<JObject> Contents(Store store) => Own(store, Sections2Area.Contents);
+        static IEnumerable<JObject> Contents(Store store) => Own(store, SectionContentsArea.Contents);
 
         static IEnumerable<JObject> Own(Store store, string collection) =>
             store.Collection(collection).OfType<JObject>().Where(o => Json.Str(o["siteId"]) == Site);
 
         static bool IsContent(Store store, string id) => id != null && Contents(store).Any(c => Json.Str(c["id"]) == id);
 
-        static bool IsComment(Store store, string id) => id != null && Own(store, Sections2Area.Comments).Any(c => Json.Str(c["id"]) == id);
+        static bool IsComment(Store store, string id) => id != null && Own(store, SectionContentsArea.Comments).Any(c => Json.Str(c["id"]) == id);
 
         static void Query(Schema schema, string name, Func<Call, Store, bool> mine) => Chain(schema, schema.Queries, name, mine, schema.Query);
 
         static void Mutation(Schema schema, string name, Func<Call, Store, bool> mine) => Chain(schema, schema.Mutations, name, mine, schema.Mutation);
 
-        // An Inquietos call of site inet goes to the field's whole chain (Sections2Area answers it with inet among its
+        // An Inquietos call of site inet goes to the field's whole chain (SectionContentsArea answers it with inet among its
         // sites); any other call to the resolver registered before this one.
         static void Chain(Schema schema, Dictionary<string, Resolver> registered, string name, Func<Call, Store, bool> mine, Func<string, Resolver, Schema> register)
         {
             registered.TryGetValue(name, out var next);
             register(name, call =>
             {
-                if (call.Caller.Http?.Request.Headers["siteId"].ToString() != Site || Sections2Area.Sites.Contains(Site) || !mine(call, call.Store))
+                if (call.Caller.Http?.Request.Headers["siteId"].ToString() != Site || SectionContentsArea.Sites.Contains(Site) || !mine(call, call.Store))
                 {
                     return next != null ? next(call) : call.Default();
                 }
-                Sections2Area.Sites.Add(Site);
+                SectionContentsArea.Sites.Add(Site);
                 try
                 {
                     return registered[name](call);
                 }
                 finally
                 {
-                    Sections2Area.Sites.Remove(Site);
+                    SectionContentsArea.Sites.Remove(Site);
                 }
             });
         }

@@ -25,7 +25,7 @@
 //   buscar-todos: the first page of each.
 // - /documents/sections/{name}: the documents of data/sections-documents.json (downloads of Moreless, documents);
 //   the GraphQL sites' media address (/inetgeco/1/media/documents/sections/{name}) is BoostTheChangeArea's route.
-// GraphQL: the content sites boards and journal are answered by Sections2Area (see Resolvers below).
+// GraphQL: the content sites boards and journal are answered by SectionContentsArea (see Resolvers below).
 
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -42,15 +42,15 @@ namespace Solrivik.Server
         private const string Finder = LiferayArea.Base + "/inet-apimobile-web-portlet.brarovobuscador";
         private const string Comments = "sections-comments";
 
-        // The content GraphQL sites of these sections (header siteId) are answered by Sections2Area's content resolvers:
+        // The content GraphQL sites of these sections (header siteId) are answered by SectionContentsArea's content resolvers:
         // their contents, categories and comments are seeded in data/sections-contents.json, -categories.json and
-        // -gql-comments.json and join Sections2Area's collections at start. Boards also asks the site's category tree
+        // -gql-comments.json and join SectionContentsArea's collections at start. Boards also asks the site's category tree
         // (categories with their subcategories).
         public static readonly string[] ContentSites = { "boards", "journal" };
 
         public void Resolvers(Schema schema)
         {
-            Sections2Area.Sites.UnionWith(ContentSites);
+            SectionContentsArea.Sites.UnionWith(ContentSites);
             schema.Queries.TryGetValue("categories", out var next);
             schema.Query("categories", call =>
             {
@@ -59,7 +59,7 @@ namespace Solrivik.Server
                 {
                     return next != null ? next(call) : call.Default();
                 }
-                var own = call.Store.Collection(Sections2Area.Categories).OfType<JObject>().Where(c => Json.Str(c["siteId"]) == site).ToList();
+                var own = call.Store.Collection(SectionContentsArea.Categories).OfType<JObject>().Where(c => Json.Str(c["siteId"]) == site).ToList();
                 return call.List(own.Where(c => Json.IsNull(c["parentId"])).Select(c =>
                 {
                     var copy = (JObject)c.DeepClone();
@@ -93,7 +93,7 @@ namespace Solrivik.Server
         public void Endpoints(IEndpointRouteBuilder app)
         {
             var seed = app.ServiceProvider.GetRequiredService<Store>();
-            foreach (var (mine, theirs) in new[] { ("sections-articles", "articles"), ("sections-contents", Sections2Area.Contents), ("sections-categories", Sections2Area.Categories), ("sections-gql-comments", Sections2Area.Comments) })
+            foreach (var (mine, theirs) in new[] { ("sections-articles", "articles"), ("sections-contents", SectionContentsArea.Contents), ("sections-categories", SectionContentsArea.Categories), ("sections-gql-comments", SectionContentsArea.Comments) })
             {
                 foreach (var item in seed.Collection(mine).ToList())
                 {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Solrivik.Tests.Sections
 {
     // Issue 5's sections (JOBS.md M1, M2, M5, M12-M18, M21), each as a user runs it on the phone against the server
-    // (stubs/Server/Rest/SectionsArea.cs; Boards and Journal through Resolvers/Sections2Area.cs; seeds data/sections-*.json).
+    // (stubs/Server/Rest/SectionsArea.cs; Boards and Journal through Resolvers/SectionContentsArea.cs; seeds data/sections-*.json).
     public class M1M2M5M12toM18M21JobsTests
     {
         static PhoneSession SignedIn(string route)
@@ -82,7 +82,7 @@ namespace Solrivik.Tests.Sections
             session.Do("type ExpandableEditor Where do motorbikes go?");
             session.Do("tap ic_send_circle.png");
             Assert.Contains("label: Demo User | image: ic_reply", session.ShowWhen("label: Where do motorbikes go?"));
-            Assert.Equal("Where do motorbikes go?", session.Server.Store.Locked(s => (string)s.Find(Solrivik.Server.Sections2Area.Comments, "contentId", "34101")["value"]));
+            Assert.Equal("Where do motorbikes go?", session.Server.Store.Locked(s => (string)s.Find(Solrivik.Server.SectionContentsArea.Comments, "contentId", "34101")["value"]));
             session.Do("back");
             session.Do("tap Spring concert");
             Assert.Contains("label: Auditorium", session.ShowWhen("page BoardEventPage"));
@@ -108,7 +108,7 @@ namespace Solrivik.Tests.Sections
             session.ShowWhen("Do you want to delete this comment?");
             session.Do("tap ActionButton");
             Assert.DoesNotContain("Impressive roofs", session.ShowWhen("list: 0 rows"));
-            Assert.Equal(new[] { "demo" }, session.Server.Store.Locked(s => s.Find(Solrivik.Server.Sections2Area.Contents, "33911")["likes"].Select(l => (string)l).ToArray()));
+            Assert.Equal(new[] { "demo" }, session.Server.Store.Locked(s => s.Find(Solrivik.Server.SectionContentsArea.Contents, "33911")["likes"].Select(l => (string)l).ToArray()));
         }
 
         // M12: a facility with its contacts (call, mail) and content sections (one opened, and back: listed once).

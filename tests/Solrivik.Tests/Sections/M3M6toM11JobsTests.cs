@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Solrivik.Tests.Sections
 {
-    // Jobs M3, M6-M11 (006 sections against the server's Sections2Area), each run from the home as a user would.
+    // Jobs M3, M6-M11 (006 sections against the server's SectionContentsArea), each run from the home as a user would.
     public class M3M6toM11JobsTests
     {
         static PhoneSession SignedIn()
@@ -30,9 +30,9 @@ namespace Solrivik.Tests.Sections
         }
 
         static JObject[] Comments(PhoneSession session, string contentId) => session.Server.Store.Locked(store =>
-            store.Collection(Sections2Area.Comments).OfType<JObject>().Where(c => (string)c["contentId"] == contentId).ToArray());
+            store.Collection(SectionContentsArea.Comments).OfType<JObject>().Where(c => (string)c["contentId"] == contentId).ToArray());
 
-        static JObject Content(PhoneSession session, string id) => session.Server.Store.Locked(store => store.Find(Sections2Area.Contents, id));
+        static JObject Content(PhoneSession session, string id) => session.Server.Store.Locked(store => store.Find(SectionContentsArea.Contents, id));
 
         [Fact]
         public void M3_FashionWorld_sections_detail_like_and_comment()
@@ -186,8 +186,8 @@ namespace Solrivik.Tests.Sections
             Tap(session, "ReportButton", "page ZCHCommentsPage");
             Assert.Equal(new[] { "Day 3 and going strong@", "Same here, no bottles at my desk@90601", "Refill stations on every floor@", "Good luck with day 4@90601" },
                 Comments(session, "33710").Select(c => (string)c["value"] + "@" + (string)c["parentId"]));
-            var stored = session.Server.Store.Locked(s => (s.Find(Sections2Area.Comments, "90601")["likes"].Select(l => (string)l).ToList(),
-                s.Collection(Sections2Area.Reports).Select(r => (string)r["siteId"] + "@" + (string)r["entityId"] + "@" + (string)r["text"]).ToList()));
+            var stored = session.Server.Store.Locked(s => (s.Find(SectionContentsArea.Comments, "90601")["likes"].Select(l => (string)l).ToList(),
+                s.Collection(SectionContentsArea.Reports).Select(r => (string)r["siteId"] + "@" + (string)r["entityId"] + "@" + (string)r["text"]).ToList()));
             Assert.Equal(new[] { "demo" }, stored.Item1);
             Assert.Equal(new[] { "zch@90601@Not about the challenge" }, stored.Item2);
 
@@ -210,7 +210,7 @@ namespace Solrivik.Tests.Sections
             session.Do("back");
             Open(session, "/changemaker/challenge3/34013", "ChallengeThreeLandingPage");
             Assert.Contains("/web/changemaker/form3", Tap(session, "ChallengeButton", "/web/changemaker/form3"));
-            var terms = session.Server.Store.Locked(store => store.Collection(Sections2Area.Contents).OfType<JObject>().Single(c => (string)c["structureId"] == "34004"));
+            var terms = session.Server.Store.Locked(store => store.Collection(SectionContentsArea.Contents).OfType<JObject>().Single(c => (string)c["structureId"] == "34004"));
             Assert.Matches(@"-\d{14}$", (string)terms["title"]);
             Assert.Equal("true", (string)terms["fields"]["accepted"][0]);
         }

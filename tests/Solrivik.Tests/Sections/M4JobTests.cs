@@ -42,9 +42,9 @@ namespace Solrivik.Tests.Sections
             session.Do("tap ReportButton");
             session.ShowWhen("page InquietosDetailPage");
             var stored = session.Server.Store.Locked(s => (
-                s.Find(Sections2Area.Contents, "32311")["likes"].Select(l => (string)l).ToList(),
-                s.Collection(Sections2Area.Comments).Count(c => (string)c["siteId"] == "inet"),
-                s.Collection(Sections2Area.Reports).Select(r => (string)r["siteId"] + "@" + (string)r["entityId"] + "@" + (string)r["text"]).ToList()));
+                s.Find(SectionContentsArea.Contents, "32311")["likes"].Select(l => (string)l).ToList(),
+                s.Collection(SectionContentsArea.Comments).Count(c => (string)c["siteId"] == "inet"),
+                s.Collection(SectionContentsArea.Reports).Select(r => (string)r["siteId"] + "@" + (string)r["entityId"] + "@" + (string)r["text"]).ToList()));
             Assert.Equal(new[] { "ana", "demo" }, stored.Item1);
             Assert.Equal(2, stored.Item2);
             Assert.Equal(new[] { "inet@32391@Not about the article" }, stored.Item3);

@@ -19,7 +19,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Solrivik.Server
 {
-    public sealed class Sections2Area : IArea
+    public sealed class SectionContentsArea : IArea
     {
         public static readonly HashSet<string> Sites = new HashSet<string>(StringComparer.Ordinal)
         {
