@@ -4,7 +4,7 @@ using Xunit;
 namespace Solrivik.Tests.Account
 {
     // M20: a dynamic form from its structure, sent empty (required-field messages), filled and sent (kept on the server).
-    public class M20FormTests
+    public class FormTests
     {
         [Fact]
         public void M20_a_form_sent_empty_shows_the_required_fields_and_filled_is_stored()

@@ -6,7 +6,7 @@ namespace Solrivik.Tests.Sections
 {
     // Issue 5's Inquietos (JOBS.md M4) on the phone against the server: the site inet calls of Inquietos
     // (stubs/Server/Resolvers/InquietosArea.cs, seeds data/inquietos-*.json) next to ACC's own calls on that site.
-    public class M4JobTests
+    public class InquietosTests
     {
         // M4: list, detail, like, an empty comment not sent, comment, delete it, report another's (empty report not sent).
         [Fact]

@@ -6,7 +6,7 @@ namespace Solrivik.Tests.Sections
 {
     // Issue 5's sections (JOBS.md M1, M2, M5, M12-M18, M21), each as a user runs it on the phone against the server
     // (stubs/Server/Rest/SectionsArea.cs; Boards and Journal through Resolvers/SectionContentsArea.cs; seeds data/sections-*.json).
-    public class M1M2M5M12toM18M21JobsTests
+    public class SectionsTests
     {
         static PhoneSession SignedIn(string route)
         {
