@@ -1,6 +1,6 @@
 // `swipe left|right <text|x:Name|kind#n>`: a finger slid sideways over the row showing that view, as the Android head's
 // SwipeGestureGridRenderer reports it: Comun SwipeGestureGrid.OnSwipeLeft/OnSwipeRight on the nearest swipe grid
-// around the view (InStories notifications show their delete button on a left swipe). Written by ISJ2 for I9. On a
+// around the view (InStories notifications show their delete button on a left swipe). On a
 // carousel around the view it pages as Android's pagers do: left to the next item, right to the previous one
 // (CarouselView.FormsPlugin's CarouselViewControl, Forms' CarouselView), or a view's SwipeGestureRecognizers of that
 // direction get it (PanCardView's CarouselCardsView and CoverFlowView: SendSwiped).

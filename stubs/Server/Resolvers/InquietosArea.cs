@@ -2,7 +2,7 @@
 // /inetgeco/1/graphql with header siteId "inet" that ask for them. The site inet is also asked for other things
 // (AccountArea: onboarding, legal contents...), so only the Inquietos calls are taken, told apart by what they ask:
 // contents of an Inquietos structure (inquietos.structureId 32301), the content, comments, answers, likes and
-// reports of an Inquietos content or comment. Every other call goes on to what was registered before (BCJ's chain).
+// reports of an Inquietos content or comment. Every other call goes on to what was registered before (see Chain below).
 // Inquietos calls are answered by SectionContentsArea's content resolvers (same store format): the seeds
 // data/inquietos-contents.json and -comments.json join SectionContentsArea's collections at start with siteId "inet", and
 // while an Inquietos call runs the site inet is one of SectionContentsArea.Sites (the server runs one request at a time).

@@ -1,4 +1,4 @@
-// Stand-in for the app's back-ends: the content GraphQL back-end of the INET sections of issue 6 (Fashion World,
+// Stand-in for the app's back-ends: the content GraphQL back-end of the INET sections (Fashion World,
 // JoinLife, Locals, Stayawake, TravelIn, ZH, Changemaker, ZCH, ZDT), the calls on /inetgeco/1/graphql whose header
 // siteId is one of Sites (other sites' calls go on to whatever answered them before).
 // Store (seeded from data/sections2-*.json):

@@ -1,4 +1,4 @@
-// Stand-in for the app's back-ends: the account side of INET (issue 7: password recovery, candidates, first run,
+// Stand-in for the app's back-ends: the account side of INET (password recovery, candidates, first run,
 // legal terms, profile photo, push inbox, public area). Seeds: data/account-*.json.
 // - OIM user services (012 UserService, INET host): GET /api/user/{user} (the user's OIM data), POST form
 //   /api/user/{user}/sendPIN deliveryType=EMAIL|SMS (a new PIN is kept in account-pins and "sent": the server

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Solrivik.Tests.Account
 {
-    // Issue 7's jobs as a user runs them: password recovery and candidates (S3), first run (S4), profile and the
+    // The account side as a user runs it: password recovery and candidates (S3), first run (S4), profile and the
     // notifications inbox (S7, L1), the public area (M22).
     public class AccountJobsTests
     {

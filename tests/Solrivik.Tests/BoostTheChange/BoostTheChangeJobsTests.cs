@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Solrivik.Tests.BoostTheChange
 {
-    // Jobs B1-B10 (JOBS.md) as Demo runs them on the phone against the server's seeds (data/boostthechange-*.json:
+    // BoostTheChange as Demo runs it on the phone against the server's seeds (data/boostthechange-*.json:
     // the rest-area group with its summary, official response and idea; Demo's lockers observation; three projects).
     public class BoostTheChangeJobsTests
     {

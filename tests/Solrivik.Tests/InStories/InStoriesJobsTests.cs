@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Solrivik.Tests.InStories
 {
-    // The InStories jobs (I1-I10) on the phone against the server's instories-* seeds, as a user does them.
+    // InStories on the phone against the server's instories-* seeds, as a user does them.
     public class InStoriesJobsTests : System.IDisposable
     {
         // ISRootPage puts the site header of every later GraphQL call to "instories"; a new process starts without it.

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Solrivik.Tests.Sections
 {
-    // Issue 5's Inquietos (JOBS.md M4) on the phone against the server: the site inet calls of Inquietos
-    // (stubs/Server/Resolvers/InquietosArea.cs, seeds data/inquietos-*.json) next to ACC's own calls on that site.
+    // Inquietos on the phone against the server: the site inet calls of Inquietos
+    // (stubs/Server/Resolvers/InquietosArea.cs, seeds data/inquietos-*.json) next to AccountArea's own calls on that site.
     public class InquietosTests
     {
         // M4: list, detail, like, an empty comment not sent, comment, delete it, report another's (empty report not sent).

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Solrivik.Tests.Sections
 {
-    // Jobs M3, M6-M11 (006 sections against the server's SectionContentsArea), each run from the home as a user would.
+    // The 006 sections against the server's SectionContentsArea, each run from the home as a user would.
     public class SectionContentSitesTests
     {
         static PhoneSession SignedIn()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Solrivik.Tests.Sections
 {
-    // Issue 5's sections (JOBS.md M1, M2, M5, M12-M18, M21), each as a user runs it on the phone against the server
+    // The sections, each as a user runs it on the phone against the server
     // (stubs/Server/Rest/SectionsArea.cs; Boards and Journal through Resolvers/SectionContentsArea.cs; seeds data/sections-*.json).
     public class SectionsTests
     {

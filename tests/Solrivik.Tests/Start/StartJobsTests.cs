@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Solrivik.Tests.Start
 {
-    // Jobs S1, S2 and S5 (JOBS.md), each as a user runs it on the phone against the server.
+    // The start, sign-in and home, each as a user runs it on the phone against the server.
     public class StartJobsTests
     {
         // S1: the app merges the server's configuration, checks its status and shows the login (its legal conditions

@@ -4,9 +4,9 @@ using Xunit;
 
 namespace Solrivik.Tests.Tablon
 {
-    // Jobs T1-T8 (JOBS.md) as a user runs them on the phone against the server (seeds data/tablon-*.json: 15 ads,
+    // Tablon as a user runs it on the phone against the server (seeds data/tablon-*.json: 15 ads,
     // 14 of them published, Demo's "Desk and chair" and "Headphones", Demo's favourite "Flat to rent near the office",
-    // his subscription to Portugal), then the rules they rest on.
+    // his subscription to Portugal), then the rules it rests on.
     public class TablonJobsTests
     {
         // Signed in as demo, on the Tablon home (/classifieds).

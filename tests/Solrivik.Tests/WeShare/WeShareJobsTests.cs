@@ -4,9 +4,9 @@ using Xunit;
 
 namespace Solrivik.Tests.WeShare
 {
-    // Jobs W1-W10 (JOBS.md) as a user runs them on the phone against the server (seeds data/weshare-*.json: Ana's
+    // WeShare as a user runs it on the phone against the server (seeds data/weshare-*.json: Ana's
     // trips A Coruna -> Arteixo, Demo's trip Arteixo -> Santiago with Luis' pending request, activities around
-    // A Coruna), then the rules they rest on.
+    // A Coruna), then the rules it rests on.
     public class WeShareJobsTests
     {
         // Signed in as user (demo, ana or luis of users.json), on the page of a WeShare route.
