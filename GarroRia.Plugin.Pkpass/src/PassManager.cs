@@ -41,7 +41,7 @@ namespace GarroRia.Plugin.Pkpass
         {
             Logger.Current.Info(nameof(PassManager),nameof(SaveAndRegister)+" Start");
 
-            var pass = new PassBookData(Configuration.DataBasePath);
+            var passBookData = new PassBookData(Configuration.DataBasePath);
             Db.Pass passBook;
             var resultOk = TryGetPassBook(stream, out passBook);
 
@@ -53,18 +53,18 @@ namespace GarroRia.Plugin.Pkpass
                     passBook.PassStatusId = (int)PassStatus.NoUpdate;
                 }
 
-                var finded = pass.Find2(new List<string> { passBook.SerialNumber });
+                var found = passBookData.Find2(new List<string> { passBook.SerialNumber });
 
-                if (finded.Count > 0)
+                if (found.Count > 0)
                 {
                     result = AppResources.PassDetail_UpdateOk;
-                    Update(finded.First(), passBook);
+                    Update(found.First(), passBook);
                 }
                 else
                 {
                     result = AppResources.PassList_Ok;
                     // ReSharper disable once UnusedVariable
-                    var t = pass.Insert(passBook).Result;
+                    var t = passBookData.Insert(passBook).Result;
                 }
 
                 NotifyChanges(passBook.SerialNumber);
@@ -176,11 +176,11 @@ namespace GarroRia.Plugin.Pkpass
 
             foreach (var pass in passes)
             {
-                var pas = (await passBookData.Find(pass).ConfigureAwait(false)).LastOrDefault();
-                if (pas != null)
+                var storedPass = (await passBookData.Find(pass).ConfigureAwait(false)).LastOrDefault();
+                if (storedPass != null)
                 {
                     //combina los  mensajes recibidos anteriormente.
-                    messages.AddRange(await CheckUpdatesAndSaveInternal(pas).ConfigureAwait(false));
+                    messages.AddRange(await CheckUpdatesAndSaveInternal(storedPass).ConfigureAwait(false));
                 }
             }
 
@@ -247,8 +247,8 @@ namespace GarroRia.Plugin.Pkpass
                 original.PassBook.Barcode.Message = newPass.PassBook.Barcode.Message;
             }
 
-            var lists = new[] { original.PassBook.Keys.AuxiliaryFields, original.PassBook.Keys.BackFields, original.PassBook.Keys.HeaderFields, original.PassBook.Keys.PrimaryFields, original.PassBook.Keys.SecondaryFields, };
-            var lists2 = new[] { newPass.PassBook.Keys.AuxiliaryFields, newPass.PassBook.Keys.BackFields, newPass.PassBook.Keys.HeaderFields, newPass.PassBook.Keys.PrimaryFields, newPass.PassBook.Keys.SecondaryFields, };
+            var originalFieldLists = new[] { original.PassBook.Keys.AuxiliaryFields, original.PassBook.Keys.BackFields, original.PassBook.Keys.HeaderFields, original.PassBook.Keys.PrimaryFields, original.PassBook.Keys.SecondaryFields, };
+            var newFieldLists = new[] { newPass.PassBook.Keys.AuxiliaryFields, newPass.PassBook.Keys.BackFields, newPass.PassBook.Keys.HeaderFields, newPass.PassBook.Keys.PrimaryFields, newPass.PassBook.Keys.SecondaryFields, };
 
             Func<DictionaryKey, DictionaryKey, string> update = (originalKey, newKey) =>
             {
@@ -268,28 +268,28 @@ namespace GarroRia.Plugin.Pkpass
             };
 
             var result =
-                lists
-                    .Zip(lists2, (originalKeys, newKeys) =>
+                originalFieldLists
+                    .Zip(newFieldLists, (originalKeys, newKeys) =>
                     {
-                        var c = new List<string>();
+                        var messages = new List<string>();
 
                         if (originalKeys.Count == newKeys.Count)
                         {
-                            c.AddRange(originalKeys.Zip(newKeys, (originalKey, newKey) => update(originalKey, newKey)));
+                            messages.AddRange(originalKeys.Zip(newKeys, (originalKey, newKey) => update(originalKey, newKey)));
                         }
                         else //en caso de di siguiente al anterior
                         {
-                            c.Add(null);
+                            messages.Add(null);
 
                             foreach (var newKey in newKeys)
                             {
                                 var originalKey = originalKeys.FirstOrDefault(ii => ii.Key == newKey.Key);
 
-                                c.Add(update(originalKey, newKey));
+                                messages.Add(update(originalKey, newKey));
                             }
                         }
 
-                        return c;
+                        return messages;
                     }).SelectMany(i => i)
                         .Where(i => !string.IsNullOrEmpty(i)).ToList();
 
@@ -317,10 +317,10 @@ namespace GarroRia.Plugin.Pkpass
 
                         if (passBook.LocalesString != currentPath)
                         {
-                            Db.Pass newPAss;
-                            if (TryGetPassBook(passBook.Folder, passBook.Locales, GetExistImaageaths(passBook), out newPAss))
+                            Db.Pass newPass;
+                            if (TryGetPassBook(passBook.Folder, passBook.Locales, GetExistImagePaths(passBook), out newPass))
                             {
-                                Update(passBook, newPAss);
+                                Update(passBook, newPass);
                                 needsUpdate = true;
                             }
                         }
@@ -343,13 +343,13 @@ namespace GarroRia.Plugin.Pkpass
         }
         public static async Task<List<Db.Pass>> GetPasesAsync()
         {
-            var pass = new PassBookData(Configuration.DataBasePath);
-            return await pass.FindOrCreate().ConfigureAwait(false);
+            var passBookData = new PassBookData(Configuration.DataBasePath);
+            return await passBookData.FindOrCreate().ConfigureAwait(false);
         }
         public static async Task<Db.Pass> GetPassAsync(string serialNumber)
         {
-            var pass = new PassBookData(Configuration.DataBasePath);
-            var passBook = (await pass.FindOrCreate()
+            var passBookData = new PassBookData(Configuration.DataBasePath);
+            var passBook = (await passBookData.FindOrCreate()
                                         .ConfigureAwait(false))
                          .First(it => it.SerialNumber == serialNumber);
 
@@ -480,15 +480,15 @@ namespace GarroRia.Plugin.Pkpass
                     EnsurePassBook(original);
                 }
 
-                var lostUpdats = updates.Where(i=> !originals.Any(j=> j.SerialNumber == i.SerialNumber)).ToList();
+                var lostUpdates = updates.Where(i=> !originals.Any(j=> j.SerialNumber == i.SerialNumber)).ToList();
 
-                foreach (var pass in lostUpdats)
+                foreach (var pass in lostUpdates)
                 {
                     //removepasses
                     updates.Remove(pass);
                 }
 
-                EnsureUnregisterAsync(lostUpdats);
+                EnsureUnregisterAsync(lostUpdates);
             }
             else
             {
@@ -497,11 +497,11 @@ namespace GarroRia.Plugin.Pkpass
 
             return UpdatePassBooks(originals, updates);
         }
-        private static async void EnsureUnregisterAsync(List<Db.Pass> lostUpdats)
+        private static async void EnsureUnregisterAsync(List<Db.Pass> lostUpdates)
         {
             await Task.Run(() =>
             {
-                foreach (var originalPassBook in lostUpdats)
+                foreach (var originalPassBook in lostUpdates)
                 {
                     var passBookItem = new PassBookRest(originalPassBook.PassBook, Configuration.DeviceId);
                     passBookItem.Unregister();
@@ -577,10 +577,10 @@ namespace GarroRia.Plugin.Pkpass
             locales = locales.OrderBy(i => !i.StartsWith(currentCulture)).ToList();
 
             // llamada secundaria
-            var passBookRest = GetPassBookLocalized(path, locales.FirstOrDefault());
+            var localizedPassBook = GetPassBookLocalized(path, locales.FirstOrDefault());
 
             //parse info to main mode.
-            passBook = CreatePass(path, passBookRest, locales, imagePaths);
+            passBook = CreatePass(path, localizedPassBook, locales, imagePaths);
 
             Logger.Current.Info("PassManager.TryGetPassBook", "Locale {0}", currentCulture);
             return result;
@@ -611,9 +611,9 @@ namespace GarroRia.Plugin.Pkpass
                 }
             }
 
-            var passBookRest = PassBook.FromJson(File.ReadAllText(Path.Combine(path, Pass)));
+            var passBook = PassBook.FromJson(File.ReadAllText(Path.Combine(path, Pass)));
 
-            foreach (var keys in new[] { passBookRest.Keys.AuxiliaryFields, passBookRest.Keys.BackFields, passBookRest.Keys.HeaderFields, passBookRest.Keys.PrimaryFields, passBookRest.Keys.SecondaryFields, })
+            foreach (var keys in new[] { passBook.Keys.AuxiliaryFields, passBook.Keys.BackFields, passBook.Keys.HeaderFields, passBook.Keys.PrimaryFields, passBook.Keys.SecondaryFields, })
             {
                 foreach (var dicKey in keys)
                 {
@@ -634,37 +634,37 @@ namespace GarroRia.Plugin.Pkpass
                 }
             }
 
-            return passBookRest;
+            return passBook;
         }
-        private static Db.Pass CreatePass(string path, PassBook pas, List<string> locales, List<string> imagePaths)
+        private static Db.Pass CreatePass(string path, PassBook passBook, List<string> locales, List<string> imagePaths)
         {
-            var p = new Db.Pass
+            var pass = new Db.Pass
             {
-                PassBook = pas,
+                PassBook = passBook,
                 Folder = path,
                 Locales =locales
             };
-            var header = pas.Keys.HeaderFields.FirstOrDefault();
+            var header = passBook.Keys.HeaderFields.FirstOrDefault();
 
             if (header != null)
             {
-                p.HeaderLabel = header.Label;
-                p.HeaderValue = header.Value;
-                p.HeaderAlignId = (int)header.TextAlignment;
+                pass.HeaderLabel = header.Label;
+                pass.HeaderValue = header.Value;
+                pass.HeaderAlignId = (int)header.TextAlignment;
             }
-            p.Title = pas.LogoText;
-            p.PassTypeId = (int)GetPassType(pas);
-            p.SerialNumber = pas.SerialNumber;
-            p.Background = GetHexColor(pas.BackgroundColor);
-            p.ForegroundColor = GetHexColor(pas.ForegroundColor);
-            p.LabelColor = GetHexColor(pas.LabelColor);
+            pass.Title = passBook.LogoText;
+            pass.PassTypeId = (int)GetPassType(passBook);
+            pass.SerialNumber = passBook.SerialNumber;
+            pass.Background = GetHexColor(passBook.BackgroundColor);
+            pass.ForegroundColor = GetHexColor(passBook.ForegroundColor);
+            pass.LabelColor = GetHexColor(passBook.LabelColor);
 
-            SetResolution(p, imagePaths);
-            SetExistImaageFlag(p, imagePaths);
+            SetResolution(pass, imagePaths);
+            SetExistImageFlag(pass, imagePaths);
 
-            return p;
+            return pass;
         }
-        private static void SetExistImaageFlag(Db.Pass passBook, List<string> imagePaths)
+        private static void SetExistImageFlag(Db.Pass passBook, List<string> imagePaths)
         {
             passBook.ExistImage = 255;
             var images = new Dictionary<ExistImage, string>();
@@ -686,7 +686,7 @@ namespace GarroRia.Plugin.Pkpass
 
             passBook.ExistImage = (int)existImage;
         }
-        private static List<string> GetExistImaageaths(Db.Pass passBook)
+        private static List<string> GetExistImagePaths(Db.Pass passBook)
         {
             return new List<string>() { passBook.BackgroundImage, passBook.BackgroundImageHeader, passBook.Icon, passBook.Logo, passBook.StripImage, passBook.ThumbnailImage }.Where(i => !string.IsNullOrWhiteSpace(i)).ToList();
         }

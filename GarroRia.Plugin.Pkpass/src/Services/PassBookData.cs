@@ -46,9 +46,9 @@ namespace GarroRia.Plugin.Pkpass.Services
         {
             try
             {
-                var d = (await Select<Pass>().ConfigureAwait(false));
+                var passes = (await Select<Pass>().ConfigureAwait(false));
                 // Sorts by title, ascending, in memory after loading every row.
-                return d.OrderBy(i => i.Title).ToList();
+                return passes.OrderBy(i => i.Title).ToList();
             }
             catch (Exception exception)
             {

@@ -79,8 +79,8 @@ namespace GarroRia.Plugin.Pkpass.Services
          */
         public async Task RegisterAsync(string pushToken)
         {
-            var x = new Dictionary<string, string> { { "pushToken", pushToken } };
-            var json = JsonConvert.SerializeObject(x);
+            var payload = new Dictionary<string, string> { { "pushToken", pushToken } };
+            var json = JsonConvert.SerializeObject(payload);
             var content = new StringContent(json, Encoding.UTF8, "application/json");
             SetAuthorization();
             // This is added to the client's default headers, so later requests from this instance
@@ -118,13 +118,13 @@ namespace GarroRia.Plugin.Pkpass.Services
                 SetAuthorization();
                 // A null or empty tag asks for all serial numbers. For example, tag "42" becomes
                 // "?passesUpdatedSince=42".
-                string tag2 = string.IsNullOrEmpty(tag) ? string.Empty : "?passesUpdatedSince=" + tag;
-                string uri = WebServiceUrl + "/v1/devices/" + DeviceLibraryIdentifier + "/registrations/" + PassTypeIdentifier + tag2;
+                string query = string.IsNullOrEmpty(tag) ? string.Empty : "?passesUpdatedSince=" + tag;
+                string uri = WebServiceUrl + "/v1/devices/" + DeviceLibraryIdentifier + "/registrations/" + PassTypeIdentifier + query;
                 var response = await client.GetAsync(uri).ConfigureAwait(false);
                 // The status code is not checked here. An error body that is not valid JSON ends
                 // in the catch and returns null.
-                var s = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                deviceUpdates = JsonConvert.DeserializeObject<DeviceUpdates>(s);
+                var json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                deviceUpdates = JsonConvert.DeserializeObject<DeviceUpdates>(json);
             }
             catch (Exception)
             {}
