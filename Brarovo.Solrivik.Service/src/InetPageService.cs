@@ -37,8 +37,7 @@ namespace Brarovo.Solrivik.Service
         /// </summary>
         public IDictionary<string, string> GetHeaders()
         {
-            var headers = GetServiceHeaders();
-            return headers;
+            return GetServiceHeaders();
         }
         protected override IDictionary<string, string> GetServiceHeaders()
         {

@@ -44,19 +44,17 @@ namespace Brarovo.Solrivik.Service
             }
             // The multipart upload is sent under the ISPublishUpload- prefix with the caller's
             // configuration.
-            ContentPublishResponse result = new ContentPublishResponse(await PostAsync<PostContent>(request, CONTENT_NODE, mediaParts, NAME_PUBLISH, serviceConfiguration));
-            return result;
+            return new ContentPublishResponse(await PostAsync<PostContent>(request, CONTENT_NODE, mediaParts, NAME_PUBLISH, serviceConfiguration));
         }
 
         public async Task<ContentPublishResponse> EditPublishContentAsync(EditContentRequest request)
         {
             // Backend error handling is skipped, so edit errors go to the caller.
-            ContentPublishResponse result = new ContentPublishResponse(await PostGraphQLAsync<PostContent>(request,
+            return new ContentPublishResponse(await PostGraphQLAsync<PostContent>(request,
                 CONTENT_NODE, new ServiceConfiguration
                 {
                     AvoidBackendExceptionHandling = true
                 }));
-            return result;
         }
 
         public Task<bool> RemoveContentAsync(RemoveContentRequest request)

@@ -28,8 +28,7 @@ namespace Brarovo.Solrivik.Service
 			// The file is bound to the single variable photoMedia.id.
 			mediaParts.Add(new MediaPart(NAME_VAR_MEDIAPART, mediaFileName, imageAsBytes, mediaTypeHeaderValue));
 			// Only the Data part of the response is returned.
-			UpdateUserPhoto result = (await PostAsync<UpdateUserPhoto>(request, UPDATE_USER_PHOTO_NODE, mediaParts, NAME_PUBLISH, serviceConfiguration)).Data;
-			return result;
+			return (await PostAsync<UpdateUserPhoto>(request, UPDATE_USER_PHOTO_NODE, mediaParts, NAME_PUBLISH, serviceConfiguration)).Data;
 		}
 
 		protected override IDictionary<string, string> GetServiceHeaders()

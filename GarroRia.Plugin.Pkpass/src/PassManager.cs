@@ -712,8 +712,7 @@ namespace GarroRia.Plugin.Pkpass
         }
         private static string GetHexColor(string rgbColor)
         {
-            var result = rgbColor;
-            return result;
+            return rgbColor;
         }
         private static bool CheckManifest(string path, out List<string> imagePaths)
         {

@@ -94,8 +94,7 @@ namespace PushManager
                     throw exceptionFactory.GetFactory();
                 }
             }
-            var customResult = JsonConvert.DeserializeObject<T>(result, new FixConverter<T>());
-            return customResult;
+            return JsonConvert.DeserializeObject<T>(result, new FixConverter<T>());
         }
 
         /// <summary>

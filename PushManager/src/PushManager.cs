@@ -85,8 +85,7 @@ namespace PushManager
             Utils.ValidateNull(input);
 
             var url = ResourceManager.GetResourceMessagingGetStatusPushServer(version: version);
-            var result = await client.GetAsync<object>(resource: url);
-            return result;
+            return await client.GetAsync<object>(resource: url);
         }
 
         public async virtual Task<Device> GetDevice(string appKey, string deviceKey, string version = "2")
@@ -147,8 +146,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingPostDevice(version: version, appKey: appKey);
 
-            var result = await client.PostAsync<DeviceKey>(resource: url, dto: device);
-            return result;
+            return await client.PostAsync<DeviceKey>(resource: url, dto: device);
         }
 
         public async Task<bool> DeleteDevice(string appKey, string deviceKey, string version = "2")
@@ -194,8 +192,7 @@ namespace PushManager
         /// </summary>
         public async Task<Inbox<object>> GetNotificationList(string appKey, string deviceKey, int max, string page, string version = "2")
         {
-            var result = await GetNotificationList<object>(appKey, deviceKey, max, page, null, version);
-            return result;
+            return await GetNotificationList<object>(appKey, deviceKey, max, page, null, version);
         }
 
         /// <summary>
@@ -204,8 +201,7 @@ namespace PushManager
         /// </summary>
         public async Task<Inbox<object>> GetNotificationList(string appKey, string deviceKey, string version = "2")
         {
-            var result = await GetNotificationList<object>(appKey, deviceKey, null, version);
-            return result;
+            return await GetNotificationList<object>(appKey, deviceKey, null, version);
         }
 
         /// <summary>
@@ -248,8 +244,7 @@ namespace PushManager
 
         public async Task<Notification<object>> GetNotificationDetails(string appKey, string deviceKey, string notificationKey, string version = "2")
         {
-            var result = await GetNotificationDetails<object>(appKey, deviceKey, notificationKey, version);
-            return result;
+            return await GetNotificationDetails<object>(appKey, deviceKey, notificationKey, version);
         }
 
         /// <summary>
@@ -270,8 +265,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingGetNotificationDetails(version: version, appKey: appKey, deviceKey: deviceKey, notificationKey: notificationKey);
 
-            var result = await client.GetCustomAsync<Notification<T>>(resource: url);
-            return result;
+            return await client.GetCustomAsync<Notification<T>>(resource: url);
         }
 
         /// <summary>

@@ -106,8 +106,7 @@ namespace Brarovo.Solrivik.Comun.Services
         {
             // Wrapped like the other operations, so a failure returns default(TResult) unless the
             // configuration asks for the exception to be rethrown.
-            Task<TResult> requestTask = InternalExecuteOperationAsync(url, () => base.GetUrlAsync<TResult>(url, serviceConfiguration), serviceConfiguration);
-            return requestTask;
+            return InternalExecuteOperationAsync(url, () => base.GetUrlAsync<TResult>(url, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -120,8 +119,7 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <typeparam name="TResult">The 1st type parameter.</typeparam>
         protected Task<TResult> PostAsync<TResult>(string urlPattern, Dictionary<string, string> parameters, ServiceConfiguration serviceConfiguration = null)
         {
-            Task<TResult> requestTask = InternalExecuteOperationAsync(urlPattern, () => base.PostAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.PostAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -133,8 +131,7 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <param name="serviceConfiguration">Service configuration.</param>
         protected Task<CookieSession> PostStringWithCookiesAsync(string urlPattern, Dictionary<string, string> parameters, ServiceConfiguration serviceConfiguration = null)
         {
-            Task<CookieSession> requestTask = InternalExecuteOperationAsync(urlPattern, () => base.PostStringWithCookiesAsync(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.PostStringWithCookiesAsync(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -148,8 +145,7 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <typeparam name="TResult">The 1st type parameter.</typeparam>
         protected Task<TResult> PostJsonAsync<TResult>(string urlPattern, Object payload, Dictionary<string, string> urlParameters = null, ServiceConfiguration serviceConfiguration = null)
         {
-            Task<TResult> requestTask = InternalExecuteOperationAsync(urlPattern, () => base.PostJsonAsync<TResult>(urlPattern, payload, urlParameters, serviceConfiguration), serviceConfiguration);
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.PostJsonAsync<TResult>(urlPattern, payload, urlParameters, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -165,8 +161,7 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <typeparam name="TResult">The 1st type parameter.</typeparam>
         protected Task<TResult> PostJsonWithMediaPartAsync<TResult>(string urlPattern, Object payload, IEnumerable<MediaPart> mediaParts, string namePublish, Dictionary<string, string> urlParameters = null, ServiceConfiguration serviceConfiguration = null)
         {
-            Task<TResult> requestTask = InternalExecuteOperationAsync(urlPattern, () => base.PostJsonWithMediaPartAsync<TResult>(urlPattern, payload, mediaParts, namePublish, urlParameters, serviceConfiguration), serviceConfiguration);
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.PostJsonWithMediaPartAsync<TResult>(urlPattern, payload, mediaParts, namePublish, urlParameters, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>

@@ -15,8 +15,7 @@ namespace Brarovo.Solrivik.Comun.Services
         public async Task<ImageData> DownloadImage(string url)
         {
             // No request is made; the result carries only the url, and its Data is null.
-            var data = new ImageData(url, null);
-            return data;
+            return new ImageData(url, null);
         }
     }
 }

@@ -15,8 +15,7 @@ namespace Brarovo.Solrivik.Comun.Utils
             var blue = (int)(color.B * 255);
             var alpha = (int)(color.A * 255);
 
-            var hex = $"#{alpha:X2}{red:X2}{green:X2}{blue:X2}";
-            return hex;
+            return $"#{alpha:X2}{red:X2}{green:X2}{blue:X2}";
         }
     }
 }

@@ -85,8 +85,7 @@ namespace Brarovo.Solrivik.Comun.Utils
                 {
                     try
                     {
-                        object o = jToken.ToObject(type);
-                        return o;
+                        return jToken.ToObject(type);
                     }
                     catch (Exception)
                     {

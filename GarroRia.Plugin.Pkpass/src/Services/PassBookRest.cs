@@ -157,8 +157,7 @@ namespace GarroRia.Plugin.Pkpass.Services
             var content =
                 await client.GetByteArrayAsync(WebServiceUrl + "/v1/passes/" + PassTypeIdentifier + "/" + serialNumber).ConfigureAwait(false);
             // The stream starts at position 0, ready for the caller to read.
-            var file = new MemoryStream(content);
-            return file;
+            return new MemoryStream(content);
         }
 
         public void Unregister()
