@@ -8,32 +8,32 @@ namespace GarroRia.Plugin.PushNotification
     {
         /// <summary>
         /// Maps an environment to the service's base address. The first three values include an
-        /// explicit port. An enum value with no case leaves v empty, and new Uri then throws
+        /// explicit port. An enum value with no case leaves baseAddress empty, and new Uri then throws
         /// UriFormatException.
         /// </summary>
         internal static Uri GetBaseAddress(EnvironmentOfWork env)
         {
-            string v = string.Empty;
+            string baseAddress = string.Empty;
             switch (env)
             {
                 case EnvironmentOfWork.DES:
-                    v = "https://push-des.internal.example:22195";
+                    baseAddress = "https://push-des.internal.example:22195";
                     break;
                 case EnvironmentOfWork.PRE:
-                    v = "https://push-pre.internal.example:22195";
+                    baseAddress = "https://push-pre.internal.example:22195";
                     break;
                 case EnvironmentOfWork.PRO:
-                    v = "https://push-pro.internal.example:22195";
+                    baseAddress = "https://push-pro.internal.example:22195";
                     break;
                 case EnvironmentOfWork.PREX:
-                    v = "https://push-pre.example";
+                    baseAddress = "https://push-pre.example";
                     break;
                 case EnvironmentOfWork.PROX:
-                    v = "https://push.example";
+                    baseAddress = "https://push.example";
                     break;
             }
 
-            return new Uri($"{v}");
+            return new Uri($"{baseAddress}");
         }
 
         /// <summary>

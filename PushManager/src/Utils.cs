@@ -13,26 +13,26 @@ namespace PushManager
         {
             // Any enum value not listed keeps the empty string, and new Uri("") throws
             // UriFormatException.
-            string val = string.Empty;
+            string baseAddress = string.Empty;
             switch (env)
             {
                 case EnvironmentOfWork.DES:
-                    val = "https://push-dev.corp.example:22195"; //TEST
+                    baseAddress = "https://push-dev.corp.example:22195"; //TEST
                     break;
                 case EnvironmentOfWork.PRE:
-                    val = "https://push-pre.corp.example:22195";
+                    baseAddress = "https://push-pre.corp.example:22195";
                     break;
                 case EnvironmentOfWork.PRO:
-                    val = "https://push-pro.corp.example:22195";
+                    baseAddress = "https://push-pro.corp.example:22195";
                     break;
                 case EnvironmentOfWork.PREX:
-                    val = "https://push-pre.public.example";
+                    baseAddress = "https://push-pre.public.example";
                     break;
                 case EnvironmentOfWork.PROX:
-                    val = "https://push.public.example";
+                    baseAddress = "https://push.public.example";
                     break;
             }
-            return new Uri(string.Format("{0}", val));
+            return new Uri(string.Format("{0}", baseAddress));
         }
 
         /// <summary>

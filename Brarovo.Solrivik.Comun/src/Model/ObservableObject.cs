@@ -161,7 +161,7 @@ namespace Brarovo.Solrivik.Comun.Model
         public virtual ObservableObject Clone()
         {
             Type type = GetType();
-            ObservableObject obj = (ObservableObject)Activator.CreateInstance(type);
+            ObservableObject clone = (ObservableObject)Activator.CreateInstance(type);
             var simpleProperties = type.GetRuntimeProperties().Where(
                 t => (t.PropertyType.GetTypeInfo().IsValueType || t.PropertyType == typeof(String)) && t.CanWrite).ToList();
             var complexProperties = type.GetRuntimeProperties().Where(
@@ -170,22 +170,22 @@ namespace Brarovo.Solrivik.Comun.Model
                 && t.GetCustomAttribute<NotCloned>() == null).ToList();
             foreach (PropertyInfo p in simpleProperties)
             {
-                object val = p.GetValue(this, null);
-                p.SetValue(obj, val, null);
+                object value = p.GetValue(this, null);
+                p.SetValue(clone, value, null);
             }
             foreach (PropertyInfo p in complexProperties)
             {
                 // A child the new instance's constructor already created is kept. Only a null slot
                 // is filled from the source.
-                if (p.GetValue(obj, null) == null)
+                if (p.GetValue(clone, null) == null)
                 {
-                    ObservableObject objClone = (ObservableObject)p.GetValue(this, null);
+                    ObservableObject sourceChild = (ObservableObject)p.GetValue(this, null);
                     // A null child in the source stays null in the copy.
-                    if (objClone != null)
-                        p.SetValue(obj, objClone.Clone(), null);
+                    if (sourceChild != null)
+                        p.SetValue(clone, sourceChild.Clone(), null);
                 }
             }
-            return obj;
+            return clone;
         }
 
         /// <summary>
