@@ -113,9 +113,9 @@ namespace Brarovo.Solrivik.Service
                 // is set on both the exception and its response data.
                 exception = new GenericException(response.StatusCode.ToString(), response.RequestMessage?.RequestUri?.AbsolutePath)
                 {
-                    CodeError = 1015
+                    CodeError = CodeError.CANDIDTATES_NO_CONNECTION_ERROR
                 };
-                exception.ResponseData.Code = 1015.ToString();
+                exception.ResponseData.Code = CodeError.CANDIDTATES_NO_CONNECTION_ERROR.ToString();
                 exception.ResponseData.Message = TextResources.popup_description_error_backend_connection;
             }
 

@@ -45,9 +45,9 @@ namespace Brarovo.Solrivik.Service
                 // Fallback with the fixed code 1001 and the generic back-end connection text.
                 exception = new OimException(response.StatusCode.ToString(), null, null, response.RequestMessage?.RequestUri?.AbsolutePath)
                 {
-                    CodeError = 1001
+                    CodeError = CodeError.OIM_NO_CONNECTION_ERROR
                 };
-                exception.ResponseData.Code = 1001.ToString();
+                exception.ResponseData.Code = CodeError.OIM_NO_CONNECTION_ERROR.ToString();
                 exception.ResponseData.Message = TextResources.popup_description_error_backend_connection;
             }
 

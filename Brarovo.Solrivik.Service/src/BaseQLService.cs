@@ -74,7 +74,7 @@ namespace Brarovo.Solrivik.Service
                 // connection error with code 1011.
                 error = new ResponseError {
                     Error = TextResources.popup_description_error_backend_connection,
-                    Code  = 1011.ToString()
+                    Code  = CodeError.GECO_CONNECTION_ERROR.ToString()
                 };
             }
 
@@ -92,7 +92,7 @@ namespace Brarovo.Solrivik.Service
         {
             var error = new ResponseError {
                 Error = TextResources.popup_description_noAuthError,
-                Code  = 1010.ToString()
+                Code  = CodeError.GECO_AUTH_ERROR.ToString()
             };
 
             var properties = new Dictionary<string, string>
@@ -112,7 +112,7 @@ namespace Brarovo.Solrivik.Service
             }
 
             return new AuthenticationException {
-                CodeError      = 1010, ResponseData = error, TraceProperties = properties
+                CodeError      = CodeError.GECO_AUTH_ERROR, ResponseData = error, TraceProperties = properties
             };
         }
 

@@ -107,7 +107,7 @@ namespace Brarovo.Solrivik.Service
             {
                 var responseError = new ResponseError()
                 {
-                    Error = Comun.Localization.TextResources.popup_description_error_backend_connection, Code = 1011.ToString()
+                    Error = Comun.Localization.TextResources.popup_description_error_backend_connection, Code = CodeError.GECO_CONNECTION_ERROR.ToString()
                 };
                 throw CreateGraphQLException(response, responseError, url, payload);
             }

@@ -35,7 +35,7 @@ namespace Brarovo.Solrivik.Comun.Exceptions
             // none, 1014 is used. A null responseData throws here.
             var code = responseData.ErrorCodes.IsNotNullOrEmpty()
                 ? string.Join(",", responseData.ErrorCodes)
-                : 1014.ToString();
+                : Utils.CodeError.OPENID_ERROR.ToString();
 
 			ResponseData = new ResponseError()
 			{

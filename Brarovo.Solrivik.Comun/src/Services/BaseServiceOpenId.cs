@@ -82,11 +82,11 @@ namespace Brarovo.Solrivik.Comun.Services
                 // Used when the body is not an OpenID error payload; it reports code 1014 with the
                 // generic backend connection message.
                 exception = new OpenIdException(response.StatusCode.ToString(),
-                    1014.ToString(),
+                    CodeError.OPENID_ERROR.ToString(),
                     TextResources.popup_description_error_backend_connection,
                     response.RequestMessage?.RequestUri?.AbsolutePath)
                 {
-                    CodeError = 1014
+                    CodeError = CodeError.OPENID_ERROR
                 };
             }
 

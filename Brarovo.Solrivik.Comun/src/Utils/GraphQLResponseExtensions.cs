@@ -66,7 +66,7 @@ namespace Brarovo.Solrivik.Comun.Utils
             var errorResponse = new ResponseGraphQLError(false)
             {
                 Error = error.Message, 
-                Code = 1011.ToString()
+                Code = CodeError.GECO_CONNECTION_ERROR.ToString()
             };
 
             // E.g. "(404) Not found" splits into "(404" and " Not found", giving code "404" and
