@@ -77,7 +77,7 @@ namespace Brarovo.Solrivik.Service
                 error = new ResponseError()
                 {
                     Error = TextResources.popup_description_error_backend_connection,
-                    Code = 1011.ToString()
+                    Code = CodeError.GECO_CONNECTION_ERROR.ToString()
                 };
             }
 
@@ -96,7 +96,7 @@ namespace Brarovo.Solrivik.Service
             var error = new ResponseError()
             {
                 Error = TextResources.popup_description_noAuthError,
-                Code = 1010.ToString()
+                Code = CodeError.GECO_AUTH_ERROR.ToString()
             };
 
             var properties = new Dictionary<string, string>()
@@ -115,7 +115,7 @@ namespace Brarovo.Solrivik.Service
 
             return new AuthenticationException()
             {
-                CodeError = 1010,
+                CodeError = CodeError.GECO_AUTH_ERROR,
                 ResponseData = error,
                 TraceProperties = properties
             };

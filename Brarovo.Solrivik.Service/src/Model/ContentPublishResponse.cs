@@ -48,7 +48,7 @@ namespace Brarovo.Solrivik.Service.Model
                 // Only a coded error with code "1200" marks the content as containing forbidden
                 // words; other errors leave the flag false.
                 ContainsForbiddenWords = response.ExtractErrors()
-                    .Any(e => e.IsCodedError && e.Code == 1200.ToString());
+                    .Any(e => e.IsCodedError && e.Code == CodeError.GECO_FORBIDDEN_WORD_ERROR.ToString());
             }
         }
 
@@ -63,7 +63,7 @@ namespace Brarovo.Solrivik.Service.Model
             Success = false;
             // A null exception or null response data yields false rather than throwing; only code
             // "1200" sets the flag.
-            ContainsForbiddenWords = backendException?.ResponseData?.Code == 1200.ToString();
+            ContainsForbiddenWords = backendException?.ResponseData?.Code == CodeError.GECO_FORBIDDEN_WORD_ERROR.ToString();
         }
 
         /// <summary>
