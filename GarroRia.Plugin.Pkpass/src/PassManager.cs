@@ -591,16 +591,16 @@ namespace GarroRia.Plugin.Pkpass
 
             if (!string.IsNullOrWhiteSpace(localePath))
             {
-                foreach (var s in File.ReadAllText(Path.Combine(path, localePath))
+                foreach (var line in File.ReadAllText(Path.Combine(path, localePath))
                                         .Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     try
                     {
-                        if (!string.IsNullOrWhiteSpace(s) && s.Contains("="))
+                        if (!string.IsNullOrWhiteSpace(line) && line.Contains("="))
                         {
-                            var index = s.IndexOf("=", StringComparison.Ordinal);
-                            var key = s.Substring(0, index - 1).Trim().Replace("\"", string.Empty);
-                            var value = s.Substring(index + 1).Trim().Replace("\"", string.Empty).TrimEnd(';');
+                            var index = line.IndexOf("=", StringComparison.Ordinal);
+                            var key = line.Substring(0, index - 1).Trim().Replace("\"", string.Empty);
+                            var value = line.Substring(index + 1).Trim().Replace("\"", string.Empty).TrimEnd(';');
                             localeStrings.Add(key, value);
                         }
                     }

@@ -88,9 +88,9 @@ namespace Brarovo.Solrivik.Comun.ContentViews
 		{
 			if (cancelationTokenRegistrations != null)
 			{
-				foreach (var c in cancelationTokenRegistrations)
+				foreach (var registration in cancelationTokenRegistrations)
 				{
-					c.Dispose();
+					registration.Dispose();
 				}
 			}
 

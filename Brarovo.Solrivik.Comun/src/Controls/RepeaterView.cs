@@ -95,11 +95,11 @@ namespace Brarovo.Solrivik.Comun.Controls
 
             foreach (var item in ItemsSource)
             {
-                var c = CreateView(item);
-                Grid.SetRow(c, currRow);
-                Grid.SetColumn(c, currCol);
+                var view = CreateView(item);
+                Grid.SetRow(view, currRow);
+                Grid.SetColumn(view, currCol);
 
-                Children.Add(c);
+                Children.Add(view);
 
                 //...siguiente X
                 currCol++;

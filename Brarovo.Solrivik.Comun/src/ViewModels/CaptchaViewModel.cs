@@ -146,11 +146,11 @@ namespace Brarovo.Solrivik.Comun.ViewModels
             ReCaptchaIFrameSource = (String)ConfigurationFacade.Configuration.Captcha["urlIframeCaptcha"];
 
             // Polling blocks its thread, so it runs on a separate task instead of the caller's.
-            Task<CaptchaSolution> t = Task<CaptchaSolution>.Factory.StartNew(WaitForReCaptchaResponse);
+            Task<CaptchaSolution> captchaTask = Task<CaptchaSolution>.Factory.StartNew(WaitForReCaptchaResponse);
 
-            await t;
+            await captchaTask;
 
-            onReCaptchaResult.Invoke(t.Result);
+            onReCaptchaResult.Invoke(captchaTask.Result);
         }
 
         CaptchaSolution WaitForReCaptchaResponse()
