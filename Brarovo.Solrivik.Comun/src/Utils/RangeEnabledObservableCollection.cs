@@ -49,8 +49,7 @@ namespace Brarovo.Solrivik.Comun.Utils
         {
             // The item is both the old and the new value, so listeners refresh it in place. If it
             // appears more than once, only its first index is reported.
-            NotifyCollectionChangedEventArgs a = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, sender, sender, this.IndexOf((T)sender));
-            OnCollectionChanged(a);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, sender, sender, this.IndexOf((T)sender)));
         }
 
         protected override void ClearItems()
