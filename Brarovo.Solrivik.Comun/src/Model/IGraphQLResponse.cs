@@ -12,8 +12,8 @@ namespace Brarovo.Solrivik.Comun.Model
 
         GraphQLError[] Errors { get; set; }
 
-        Type GetDataField<Type>();
+        T GetDataField<T>();
 
-        Type GetDataFieldAs<Type>(string fieldName);
+        T GetDataFieldAs<T>(string fieldName);
     }
 }
