@@ -107,10 +107,8 @@ namespace GarroRia.Plugin.PushNotification
                 }
             }
 
-            var result = JsonConvert.DeserializeObject<T>(content,
+            return JsonConvert.DeserializeObject<T>(content,
                 new JsonConverter[] { new FixConverter<T>() });
-
-            return result;
         }
 
         internal async Task<T> GetAsync<T>(string resource) where T : new()
@@ -138,9 +136,7 @@ namespace GarroRia.Plugin.PushNotification
                 }
             }
 
-            var result = JsonConvert.DeserializeObject<T>(content);
-
-            return result;
+            return JsonConvert.DeserializeObject<T>(content);
         }
 
         /// <summary>
@@ -205,9 +201,7 @@ namespace GarroRia.Plugin.PushNotification
                     throw new BadRequestException();
                 }
 
-                var result = JsonConvert.DeserializeObject<T>(content);
-
-                return result;
+                return JsonConvert.DeserializeObject<T>(content);
             }
         }
 

@@ -100,9 +100,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingGetDevice(version: version, appKey: appKey, deviceKey: deviceKey);
 
-            var result = await client.GetAsync<Device>(resource: url);
-
-            return result;
+            return await client.GetAsync<Device>(resource: url);
         }
 
         public async Task<DeviceList> GetDeviceList(string appKey, string deviceAlias, string version = "2")
@@ -118,9 +116,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingGetDeviceList(version: version, appKey: appKey, deviceAlias: deviceAlias);
 
-            var result = await client.GetAsync<DeviceList>(resource: url);
-
-            return result;
+            return await client.GetAsync<DeviceList>(resource: url);
         }
 
         /// <summary>
@@ -162,9 +158,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingDeleteDevice(version: version, appKey: appKey, deviceKey: deviceKey);
 
-            var result = await client.DeleteAsync(resource: url);
-
-           return result;
+            return await client.DeleteAsync(resource: url);
         }
 
         /// <summary>
@@ -182,9 +176,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingPutDevice(version: version, appKey: appKey, deviceKey: deviceKey);
 
-            var result = await client.PutAsync(resource: url);
-
-            return result;
+            return await client.PutAsync(resource: url);
         }
 
         /// <summary>
@@ -220,9 +212,7 @@ namespace PushManager
             var url = ResourceManager.GetResourceMessagingGetNotificationList(version: version, appKey: appKey, deviceKey: deviceKey, max: max, page: page, isRead: isRead);
 
             // GetCustomAsync is used so that an empty "content" on any notification reads as null.
-            var result = await client.GetCustomAsync<Inbox<T>>(resource: url);
-
-            return result;
+            return await client.GetCustomAsync<Inbox<T>>(resource: url);
         }
 
         public async Task<Inbox<T>> GetNotificationList<T>(string appKey, string deviceKey,  bool? isRead, string version = "2") where T : new()
@@ -237,9 +227,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingGetNotificationList(version: version, appKey: appKey, deviceKey: deviceKey,isRead:isRead);
 
-            var result = await client.GetCustomAsync<Inbox<T>>(resource: url);
-
-            return result;
+            return await client.GetCustomAsync<Inbox<T>>(resource: url);
         }
 
         public async Task<Notification<object>> GetNotificationDetails(string appKey, string deviceKey, string notificationKey, string version = "2")
@@ -284,9 +272,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingPutNotifications(version: version, appKey: appKey, deviceKey: deviceKey, notificationKey: notificationKey);
 
-            var result = await client.PutAsync(resource: url);
-
-            return result;
+            return await client.PutAsync(resource: url);
         }
 
         /// <summary>
@@ -307,9 +293,7 @@ namespace PushManager
             var url = ResourceManager.GetResourceMessagingDeleteNotifications(version: version, appKey: appKey, deviceKey: deviceKey, notificationKeys: notificationKeys);
 
             // Returns true on 200 or 204. Any other status gives false, not an exception.
-            var result = await client.DeleteAsync(resource: url);
-
-            return result;
+            return await client.DeleteAsync(resource: url);
         }
 
         public async Task<bool> DeleteNotifications(string appKey, string deviceKey, string notificationKey, string version = "2")
@@ -326,9 +310,7 @@ namespace PushManager
 
             var url = ResourceManager.GetResourceMessagingDeleteNotification(version: version, appKey: appKey, deviceKey: deviceKey, notificationKey: notificationKey);
 
-            var result = await client.DeleteAsync(resource: url);
-
-            return result;
+            return await client.DeleteAsync(resource: url);
         }
     }
 }

@@ -133,9 +133,7 @@ namespace Brarovo.Solrivik.Comun.Controls
             if (template is FlowTemplateSelector ft)
                 template = ft.SelectTemplate(item, 0, container);
 
-            var content = template?.CreateContent();
-
-            return content;
+            return template?.CreateContent();
         }
     }
 }

@@ -60,9 +60,7 @@ namespace Brarovo.Solrivik.Comun.Services
         {
             // The lambda defers the base call so the wrapper can show the indicator first and
             // rerun the same request after a token refresh.
-            Task<TResult> requestTask = InternalExecuteOperationAsync(urlPattern, () => base.GetAsync<TResult>(urlPattern, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.GetAsync<TResult>(urlPattern, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -75,9 +73,7 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <typeparam name="TResult">The 1st type parameter.</typeparam>
         protected Task<TResult> GetAsync<TResult>(string urlPattern, Dictionary<string, string> parameters, ServiceConfiguration serviceConfiguration = null)
         {
-            Task<TResult> requestTask = InternalExecuteOperationAsync(urlPattern, () => base.GetAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.GetAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -90,9 +86,7 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <typeparam name="TResult">The 1st type parameter.</typeparam>
         protected Task<TResult> GetAsync<TResult>(string urlPattern, object payload, ServiceConfiguration serviceConfiguration = null)
         {
-            Task<TResult> requestTask = InternalExecuteOperationAsync(urlPattern, () => base.GetAsync<TResult>(urlPattern, payload, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.GetAsync<TResult>(urlPattern, payload, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -193,16 +187,12 @@ namespace Brarovo.Solrivik.Comun.Services
 
         protected Task<Byte[]> GetImageAsync(string urlPattern, Dictionary<string, string> parameters = null, ServiceConfiguration serviceConfiguration = null)
         {
-            var requestTask = InternalExecuteOperationAsync(urlPattern, () => base.GetImageAsync(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.GetImageAsync(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
         }
 
         protected Task<Byte[]> GetImageUrlAsync(string url, ServiceConfiguration serviceConfiguration = null)
         {
-            var requestTask = InternalExecuteOperationAsync(url, () => base.GetImageUrlAsync(url, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(url, () => base.GetImageUrlAsync(url, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -215,9 +205,7 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <typeparam name="TResult">The 1st type parameter.</typeparam>
         protected Task<TResult> DeleteAsync<TResult>(string urlPattern, Dictionary<string, string> parameters = null, ServiceConfiguration serviceConfiguration = null)
         {
-            var requestTask = InternalExecuteOperationAsync(urlPattern, () => base.DeleteAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.DeleteAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
         }
 
         /// <summary>
@@ -230,25 +218,19 @@ namespace Brarovo.Solrivik.Comun.Services
         /// <typeparam name="TResult">The 1st type parameter.</typeparam>
         protected Task<TResult> PutAsync<TResult>(string urlPattern, Dictionary<string, string> parameters = null, ServiceConfiguration serviceConfiguration = null)
         {
-            var requestTask = InternalExecuteOperationAsync(urlPattern, () => base.PutAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.PutAsync<TResult>(urlPattern, parameters, serviceConfiguration), serviceConfiguration);
         }
 
         protected Task<TResult> PutJsonAsync<TResult>(string urlPattern, Object payload, Dictionary<string, string> urlParameters = null, ServiceConfiguration serviceConfiguration = null)
         {
-            var requestTask = InternalExecuteOperationAsync(urlPattern, () => base.PutJsonAsync<TResult>(urlPattern, payload, urlParameters, serviceConfiguration), serviceConfiguration);
-
-            return requestTask;
+            return InternalExecuteOperationAsync(urlPattern, () => base.PutJsonAsync<TResult>(urlPattern, payload, urlParameters, serviceConfiguration), serviceConfiguration);
         }
 
         protected Task<HttpResponseMessage> HeadAsync(string url)
         {
             // No configuration is passed, so the default configuration always applies to HEAD
             // requests.
-            var requestTask = InternalExecuteOperationAsync(url, () => base.HeadAsync(url));
-
-            return requestTask;
+            return InternalExecuteOperationAsync(url, () => base.HeadAsync(url));
         }
 
         /// <summary>
