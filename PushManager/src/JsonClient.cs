@@ -67,19 +67,19 @@ namespace PushManager
                 response.EnsureSuccessStatusCode();
             }
 
-            var result = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+            var content = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
             // An empty body becomes {"value":true} on 200 and {"value":false} on any other status.
             // T must be able to take a "value" field.
-            if (string.IsNullOrEmpty(result))
+            if (string.IsNullOrEmpty(content))
             {
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    result = "{\"value\":true}";
+                    content = "{\"value\":true}";
                 }
                 else
                 {
-                    result = "{\"value\":false}";
+                    content = "{\"value\":false}";
                 }
             }
             else
@@ -87,14 +87,14 @@ namespace PushManager
                 // Every non-empty body is first parsed as an Error. A datatype of "error" or
                 // "response" is turned into an exception from the code and description, whatever
                 // the HTTP status was.
-                var errorJson = JsonConvert.DeserializeObject<Error>(result);
+                var errorJson = JsonConvert.DeserializeObject<Error>(content);
                 if ("error".Equals(errorJson.datatype) || "response".Equals(errorJson.datatype))
                 {
                     var exceptionFactory = new ExceptionFactory(errorJson.code, errorJson.description);
                     throw exceptionFactory.GetFactory();
                 }
             }
-            return JsonConvert.DeserializeObject<T>(result, new FixConverter<T>());
+            return JsonConvert.DeserializeObject<T>(content, new FixConverter<T>());
         }
 
         /// <summary>
@@ -109,29 +109,29 @@ namespace PushManager
                 response.EnsureSuccessStatusCode();
             }
 
-            var result = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+            var content = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
-            if (string.IsNullOrEmpty(result))
+            if (string.IsNullOrEmpty(content))
             {
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    result = "{\"value\":true}";
+                    content = "{\"value\":true}";
                 }
                 else
                 {
-                    result = "{\"value\":false}";
+                    content = "{\"value\":false}";
                 }
             }
             else
             {
-                var errorJson = JsonConvert.DeserializeObject<Error>(result);
+                var errorJson = JsonConvert.DeserializeObject<Error>(content);
                 if ("error".Equals(errorJson.datatype) || "response".Equals(errorJson.datatype))
                 {
                     var exceptionFactory = new ExceptionFactory(errorJson.code, errorJson.description);
                     throw exceptionFactory.GetFactory();
                 }
             }
-            return JsonConvert.DeserializeObject<T>(result);
+            return JsonConvert.DeserializeObject<T>(content);
         }
 
         internal async Task<bool> PutAsync(string resource)
@@ -170,11 +170,11 @@ namespace PushManager
         /// </summary>
         internal async Task<T> PostAsync<T>(string resource, object dto) where T : new()
         {
-            JsonSerializerSettings _jsonSettings = new JsonSerializerSettings
+            JsonSerializerSettings jsonSettings = new JsonSerializerSettings
             {
                 NullValueHandling = NullValueHandling.Ignore
             };
-            var dtoString = JsonConvert.SerializeObject(dto, Formatting.None, _jsonSettings);
+            var dtoString = JsonConvert.SerializeObject(dto, Formatting.None, jsonSettings);
 
             using (HttpContent httpContent = new StringContent(dtoString, Encoding.UTF8, "application/json"))
             {
@@ -186,7 +186,7 @@ namespace PushManager
                     response.EnsureSuccessStatusCode();
                 }
 
-                var result = await response.Content.ReadAsStringAsync();
+                var content = await response.Content.ReadAsStringAsync();
 
                 // Only 400 throws. Any other status falls through, and its body is deserialized as
                 // T.
@@ -200,7 +200,7 @@ namespace PushManager
                         throw new BadRequestException();
                 }
                 
-                return JsonConvert.DeserializeObject<T>(result);
+                return JsonConvert.DeserializeObject<T>(content);
             }
         }
 
