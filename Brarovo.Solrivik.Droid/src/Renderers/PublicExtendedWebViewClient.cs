@@ -60,7 +60,11 @@ namespace Brarovo.Solrivik.Droid.Renderers
             String username = CredentialsService.Username;
             String password = CredentialsService.Password;
             
-            handler.Proceed(username, password);
+            if (string.Equals(host, new System.Uri(RouterUtils.GetBaseUrl()).Host, StringComparison.OrdinalIgnoreCase))
+            {
+                handler.Proceed(username, password);
+            }
+
             base.OnReceivedHttpAuthRequest(view, handler, host, realm);
         }
 
