@@ -408,9 +408,13 @@ namespace Brarovo.Solrivik.ViewModels {
         /// </summary>
         /// <returns>Comment added</returns>
         public async Task<ICommentRow> SendCommentAsync() {
+            if (isSummited) {
+                return null;
+            }
+
             try {
-                // isSummited stops a second send while one is in flight; it is always reset in
-                // finally, including on the early return here.
+                // isSummited stops a second send while one is in flight; it is reset in finally,
+                // so a thrown request does not leave sending locked.
                 if (string.IsNullOrWhiteSpace(CommentText) || isSummited) {
                     return null;
                 }
