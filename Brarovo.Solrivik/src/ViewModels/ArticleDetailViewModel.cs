@@ -455,6 +455,10 @@ namespace Brarovo.Solrivik.ViewModels {
         /// </summary>
         /// <returns>Answer added</returns>
         public async Task<ICommentRow> SendAnswerAsync(string commentId) {
+            if (isSummited) {
+                return null;
+            }
+
             try {
                 if (string.IsNullOrWhiteSpace(CommentText) || isSummited) {
                     return null;
