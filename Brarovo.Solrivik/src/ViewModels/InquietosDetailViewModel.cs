@@ -270,6 +270,11 @@ namespace Brarovo.Solrivik.ViewModels
         /// </summary>
         public async Task<ICommentRow> SendCommentAsync()
         {
+            if (isSummited)
+            {
+                return null;
+            }
+
             try
             {
                 // isSummited stops a second tap from sending the same comment while the first call
