@@ -316,6 +316,11 @@ namespace Brarovo.Solrivik.ViewModels
         /// </summary>
         public async Task<ICommentRow> SendAnswerAsync(string commentId)
         {
+            if (isSummited)
+            {
+                return null;
+            }
+
             try
             {
                 if (String.IsNullOrWhiteSpace(CommentText) || isSummited || string.IsNullOrEmpty(commentId))
