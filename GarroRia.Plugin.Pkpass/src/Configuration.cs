@@ -13,7 +13,6 @@ namespace GarroRia.Plugin.Pkpass
             // Pass type identifiers are checked unless a host turns this off.
             ValidatePassTypeId = true;
             Logger.Current = new LoggerEvents();
-            Logger.Current = new LoggerCross();
         }
 
         /// <summary>

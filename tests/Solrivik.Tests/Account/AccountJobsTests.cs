@@ -245,6 +245,10 @@ namespace Solrivik.Tests.Account
         [Fact]
         public void M19_L2_the_QR_card_downloads_the_signed_pass_of_the_user_registers_it_and_its_refresh_brings_a_changed_pass()
         {
+            // A host's subscription to the pass manager's log messages receives them.
+            var logged = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            new GarroRia.Plugin.Pkpass.Configuration().OnLogInfo += (sender, message) => logged.Enqueue(message);
+
             using var session = SignedIn();
             session.Do("open inetapp://open?url=/qr");
             Assert.Contains("Show this code at the entrance of any office of the group.", session.ShowWhen("page QRInformativePage"));
@@ -253,6 +257,7 @@ namespace Solrivik.Tests.Account
             Assert.Contains("barcode QRCode: E0001 (QR_CODE)", session.ShowWhen("barcode QRCode"));
             session.Do("wait");
             Assert.Equal("E0001-2026", session.Server.Store.Locked(s => (string)s.Collection("account-pass-registrations").Single()["serialNumber"]));
+            Assert.Contains("SaveAndRegister Start", logged);
 
             // The pass changes on the server: the page's refresh brings it.
             session.Server.Store.Locked(s => s.Collection("account-passes")[0]["pass"]["barcode"]["message"] = "E0001-B");
