@@ -359,10 +359,10 @@ namespace Brarovo.Solrivik.ViewModels
             // Markets and prefixes do not depend on any selection, so they are loaded once at
             // start. Regions, provinces and cities load on demand.
             CandidatesRegisterItem current = await candidateService.GetMarketsCandidate();
-            MarketItems = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data.ToList());
+            MarketItems = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data ?? Enumerable.Empty<CandidatesRegisterDataItem>());
 
             current = await candidateService.GetPrefijosCandidate();
-            PrefixItems = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data.ToList());
+            PrefixItems = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data ?? Enumerable.Empty<CandidatesRegisterDataItem>());
         }
 
         private async Task loadRegiones()

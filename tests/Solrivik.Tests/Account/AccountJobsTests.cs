@@ -105,6 +105,15 @@ namespace Solrivik.Tests.Account
             session.Do("tap CloseButton");
             var candidate = session.Server.Store.Locked(s => s.Find("account-candidates", "email", "luis@mail.example"));
             Assert.Equal("C01", (string)candidate["ciudadId"]);
+
+            // A market list the app cannot read gives no markets, and the prefixes still load.
+            session.Server.Store.Locked(s => s.Collection("account-candidates-places").OfType<JObject>().First(p => (string)p["codigo"] == "FR")["codigo"] = new JObject());
+            session.Do("back");
+            session.ShowWhen("page LoginCandidatesPage");
+            session.Do("tap RegisterLink");
+            var screen = session.ShowWhen("picker PrefixPicker: (Prefix) [+34, +33]");
+            Assert.Contains("picker PrefixPicker: (Prefix) [+34, +33]", screen);
+            Assert.Contains("picker MarketPicker: (Country) []", screen);
         }
 
         [Fact]
