@@ -372,7 +372,7 @@ namespace Brarovo.Solrivik.ViewModels
             if (SelectedMarket != null && SelectedMarket.ItemId != null)
             {
                 CandidatesRegisterItem current = await candidateService.GetRegionsMarketCandidate(SelectedMarket.ItemId);
-                ObservableCollection<CandidatesRegisterDataItem> oC = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data.ToList());
+                ObservableCollection<CandidatesRegisterDataItem> oC = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data ?? Enumerable.Empty<CandidatesRegisterDataItem>());
                 RegionItems = new ObservableCollection<CandidatesRegisterDataItem>(oC);
                 // This writes the field, not the property, so the placeholder region does not fire
                 // the setter and start another province load.
@@ -391,7 +391,7 @@ namespace Brarovo.Solrivik.ViewModels
             if (SelectedRegion != null && SelectedRegion.ItemId != null)
             {
                 CandidatesRegisterItem current = await candidateService.GetProvinciasCandidate(SelectedRegion.ItemId);
-                ObservableCollection<CandidatesRegisterDataItem> oC = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data.ToList());
+                ObservableCollection<CandidatesRegisterDataItem> oC = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data ?? Enumerable.Empty<CandidatesRegisterDataItem>());
                 ProvinciasItems = new ObservableCollection<CandidatesRegisterDataItem>(oC);
                 SelectedProvincia = new CandidatesRegisterDataItem();
                 SelectedCity = new CandidatesRegisterDataItem();
@@ -403,7 +403,7 @@ namespace Brarovo.Solrivik.ViewModels
             if (SelectedProvincia != null && SelectedProvincia.ItemId != null)
             {
                 CandidatesRegisterItem current = await candidateService.GetCitiesCandidate(SelectedProvincia.ItemId);
-                ObservableCollection<CandidatesRegisterDataItem> oC = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data.ToList());
+                ObservableCollection<CandidatesRegisterDataItem> oC = new ObservableCollection<CandidatesRegisterDataItem>(current?.Data ?? Enumerable.Empty<CandidatesRegisterDataItem>());
                 CityItems = new ObservableCollection<CandidatesRegisterDataItem>(oC);
                 SelectedCity = new CandidatesRegisterDataItem();
             }                      

@@ -106,6 +106,17 @@ namespace Solrivik.Tests.Account
             var candidate = session.Server.Store.Locked(s => s.Find("account-candidates", "email", "luis@mail.example"));
             Assert.Equal("C01", (string)candidate["ciudadId"]);
 
+            // A region list the app cannot read leaves no region to pick, not the last market's.
+            session.Server.Store.Locked(s => s.Collection("account-candidates-places").OfType<JObject>().First(p => (string)p["codigo"] == "IDF")["codigo"] = new JObject());
+            session.Do("back");
+            session.ShowWhen("page LoginCandidatesPage");
+            session.Do("tap RegisterLink");
+            session.ShowWhen("[Spain, France]");
+            session.Do("type MarketPicker Spain");
+            session.ShowWhen("picker RegionPicker: (Region) [Galicia, Madrid]");
+            session.Do("type MarketPicker France");
+            Assert.Contains("picker RegionPicker: (Region) []", session.ShowWhen("picker RegionPicker: (Region) []"));
+
             // A market list the app cannot read gives no markets, and the prefixes still load.
             session.Server.Store.Locked(s => s.Collection("account-candidates-places").OfType<JObject>().First(p => (string)p["codigo"] == "FR")["codigo"] = new JObject());
             session.Do("back");
