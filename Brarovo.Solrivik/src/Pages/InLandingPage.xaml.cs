@@ -333,10 +333,6 @@ namespace Brarovo.Solrivik.Pages
 
             DeviceInfoService.GetUID(async guid =>
             {
-                // Clears the preference before the request, so the next GetPreferences call finds
-                // it empty and shows the slider again.
-                Preferences.Set(BBInetInit.BBInetAppServiceProxy.PromotionService.PromotionPreferenceKey, "");
-
                 var url = WsUrlConstants.StoriesDevice.Replace("{UUID}", guid);
 
                 // A URL with a root id placeholder first updates the user for the stored path; the
