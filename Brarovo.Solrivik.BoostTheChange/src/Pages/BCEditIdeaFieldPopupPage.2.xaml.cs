@@ -205,6 +205,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
             SaveButton.SetBinding(Button.TextProperty, new Binding(".", converter: upperCaseConverter, converterParameter: ((IMarkupExtension)new TranslateExtension { Text = "save" }).ProvideValue(null)));
             SaveButton.SetDynamicResource(Button.FontFamilyProperty, "NeueHelveticaforZenritorRoman");
             SaveButton.SetDynamicResource(Button.FontSizeProperty, "11HelveticaSize");
+            SaveButton.Clicked += OnSaveField;
 
             var buttonGrid = new Grid
             {
