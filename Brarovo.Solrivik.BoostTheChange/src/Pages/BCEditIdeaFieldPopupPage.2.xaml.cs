@@ -93,6 +93,7 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 WidthRequest = 17,
                 Source = "ic_close_bc_white"
             };
+            CloseButton.Clicked += OnClose;
 
             var header = new StackLayout
             {
