@@ -265,10 +265,10 @@ namespace Brarovo.Solrivik.WeShare.Pages
                 WSExpressTripSearchViewModel viewModel = (sender as ListView).BindingContext as WSExpressTripSearchViewModel;
                 if (viewModel != null)
                 {
+                    destinySelected = true;
                     viewModel.DestinyPlace = place;
                     viewModel.DestinySearchText = prediction.FullAddress;
                     destinyGrid.IsVisible = false;
-                    destinySelected = true;
                 }
             }
         }

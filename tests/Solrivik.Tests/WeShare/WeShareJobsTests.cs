@@ -100,7 +100,8 @@ namespace Solrivik.Tests.WeShare
             Place(session, "originPlaceBar", "coru", "A Coruña, Spain");
             Place(session, "destinyPlaceBar", "arteixo", "Arteixo, A Coruña, Spain");
             session.Do("tap SEARCH");
-            session.ShowWhen("Ana Garcia");
+            // The chosen destination is kept for the search, which shows it.
+            Assert.Contains("Arteixo, A Coruña, Spain", session.ShowWhen("Ana Garcia"));
             session.Do("tap REQUEST ALL");
 
             Assert.Contains("Your request has been sent.", session.ShowWhen("Your request has been sent."));
