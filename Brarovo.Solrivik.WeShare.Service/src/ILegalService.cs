@@ -11,9 +11,9 @@ namespace Brarovo.Solrivik.WeShare.Service
     public interface ILegalService
     {
         /// <summary>
-        /// isAccepted chooses between already accepted and pending documents.
+        /// onlyNotAccepted true gives only the pending documents, false all of them.
         /// </summary>
-        Task<List<LegalDocument>> GetLegalDocuments(bool isAccepted);
+        Task<List<LegalDocument>> GetLegalDocuments(bool onlyNotAccepted);
 
         /// <summary>
         /// Ids are passed as a single string, not a list.
