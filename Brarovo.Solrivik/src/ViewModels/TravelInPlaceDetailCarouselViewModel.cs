@@ -145,7 +145,7 @@ namespace Brarovo.Solrivik.ViewModels
                 {
                     var request = this.travelInPlacePageItem.TravelInPlacesRequest;
                     // Moves the shared request to the next page before fetching. If the fetch
-                    // fails, the page number has already advanced.
+                    // fails, it is moved back, so the same page is asked for next time.
                     request.IncrementPage();
 
                     var travelInPlacePage = await this.travelInService.GetPlacesAsync(request);
@@ -157,6 +157,10 @@ namespace Brarovo.Solrivik.ViewModels
                         this.travelInPlacePageItem
                             .Add(travelInPlacePage, request.Count)
                             .ForEach(p => TravelInPlaceDetails.Add(new TravelInPlaceDetailViewModel(p) { FriendlyUrl = FriendlyUrl }));
+                    }
+                    else
+                    {
+                        request.DecrementPage();
                     }
                 }
             }
