@@ -103,5 +103,13 @@ namespace Brarovo.Solrivik.Service.Request
         {
             Offset += Count;
         }
+
+        /// <summary>
+        /// Back one page, after a page that did not arrive.
+        /// </summary>
+        public void DecrementPage()
+        {
+            Offset -= Count;
+        }
     }
 }

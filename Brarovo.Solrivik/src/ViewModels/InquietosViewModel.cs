@@ -100,13 +100,17 @@ namespace Brarovo.Solrivik.ViewModels
 				// false.
 				if (InquietosDataPageItem != null && InquietosDataPageItem.HasMoreItems)
 				{
-					// The page number advances before the call, so a failed or empty response
-					// still moves it on.
+					// The page number advances before the call; an empty response still moves it
+					// on, a failed one moves it back.
 					inquietosListRequest.IncrementPage();
 					ArticleContentPage inquietosResponse = await this.inquietosService.GetInquietosListAsync(inquietosListRequest, invalidateCache);
 					if (inquietosResponse != null)
 					{
 						InquietosDataPageItem.Add(inquietosResponse);
+					}
+					else
+					{
+						inquietosListRequest.DecrementPage();
 					}
 				}
 			}
