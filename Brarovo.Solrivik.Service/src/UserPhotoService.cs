@@ -33,8 +33,7 @@ namespace Brarovo.Solrivik.Service
 
 		protected override IDictionary<string, string> GetServiceHeaders()
 		{
-			// The Inet value is used here as both the header name and the header value.
-			var headers = new Dictionary<string, string>() { { SiteHeadersGlobals.InetValue, SiteHeadersGlobals.InetValue } };
+			var headers = new Dictionary<string, string>() { { SiteHeadersGlobals.Name, SiteHeadersGlobals.InetValue } };
 
 			if (!string.IsNullOrEmpty(Impersonate))
 				headers.Add("X-Impersonation-Id", Impersonate);

@@ -212,6 +212,8 @@ namespace Solrivik.Tests.Account
             session.Do("pick " + photo);
             session.Do("tap AcceptButton");
             Assert.Contains("/media/profile/upload-", session.ShowWhen("/media/profile/upload-"));
+            // The photo is uploaded to the INET site (header siteId: inet).
+            Assert.EndsWith(".inet", session.Server.Store.Locked(s => (string)Users.Find(s, "demo")["photoMedia"]["url"]));
 
             session.Do("tap Notifications");
             Assert.Contains("3 rows", session.ShowWhen("Your payslip for January is available."));
