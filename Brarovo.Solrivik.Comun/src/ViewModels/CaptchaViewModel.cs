@@ -124,10 +124,12 @@ namespace Brarovo.Solrivik.Comun.ViewModels
             // Clear the old answer first so it is not submitted with the new challenge's Uid.
             JCaptchaResponse = string.Empty;
             JCaptchaChallenge challenge = await captchaService.GetJCaptchaChallenge();
-            JCatpchaUid = challenge.Uid;
+            // A failed call gives null (the service has handled the error): the old challenge's
+            // Uid and image are cleared, not kept for the new answer.
+            JCatpchaUid = challenge?.Uid;
             // The image arrives base64-encoded. The factory decodes it into a fresh stream each
             // time the source is read.
-            JCaptchaImageSource = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(challenge.Image)));
+            JCaptchaImageSource = challenge == null ? null : ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(challenge.Image)));
         }
 
         public JCaptchaSolution GetJCaptchaSolution()
