@@ -56,12 +56,9 @@ namespace Brarovo.Solrivik.ViewModels
             _ = InitializePageAsync().ConfigureAwait(false);
         }
 
-        /// <summary>
-        /// This overload never sets saNavigationService, so SectionChangedCommand fails here;
-        /// NavigateToSectionAsync logs the exception.
-        /// </summary>
         public SAHomeViewModel(string categorySectionId) : this(false)
         {
+            saNavigationService = DependencyService.Get<ISANavigationService>(DependencyFetchTarget.NewInstance);
             initialCollectionCategorySectionId = categorySectionId;
             _ = InitializePageAsync().ConfigureAwait(false);
         }
