@@ -354,10 +354,16 @@ namespace Brarovo.Solrivik.BoostTheChange.Pages
                 return;
             }
 
-           // The service result lands in success, but the local field is updated and the popup
-           // closed either way.
+           // A failed save leaves the local field as it was and the popup open.
            success = _currentEditFieldType.Equals(FieldModelType.File)? await _ideaDetailService.UploadFileIdeaField(_currentIdeaId, IdeaFieldItem.EditField.FieldId, IdeaFieldItem.isEditingProfile, (FormFile)IdeaFieldItem.EditField.Value)
                                             : await _ideaDetailService.SaveIdeaField(_currentIdeaId, IdeaFieldItem.EditField.FieldId, Placeholder.Text, IdeaFieldItem.isEditingProfile);
+            if (!success)
+            {
+                core.Event.Fire(Event.LOADING_POPUP, new object[] { false });
+                await core.Dialog.Message("ideadetail", "CommingSoon").ToTask();
+                SaveButton.IsEnabled = true;
+                return;
+            }
 
             // The locally typed value is built from the normalized URL when the text was a URL,
             // while SaveIdeaField is sent the raw editor text.
