@@ -35,7 +35,8 @@ namespace Brarovo.Solrivik.Droid.Services
         /// </summary>
         private Dictionary<long, string> thumbnailsImages = null;
         /// <summary>
-        /// In image-and-video mode both maps are keyed by date_modified instead of an id.
+        /// In image-and-video mode both maps are keyed by date_modified * 1000000000 + _id instead,
+        /// so they sort newest first and files modified in the same second keep an entry each.
         /// </summary>
         private Dictionary<long, string> thumbnailsImagesAndVideos;
 
@@ -180,12 +181,13 @@ namespace Brarovo.Solrivik.Droid.Services
         {
             var result = new Dictionary<long, string>();
 
-            string[] imgColumns = { "_data", "date_modified" };
+            string[] imgColumns = { "_data", "date_modified", "_id" };
 
             using (var imgcursor = context.ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, imgColumns, null, null, null))
             {
                 var dataIndex = imgcursor.GetColumnIndexOrThrow("_data");
                 var ModifiedIndex = imgcursor.GetColumnIndexOrThrow("date_modified");
+                var idIndex = imgcursor.GetColumnIndexOrThrow("_id");
 
                 while (imgcursor.MoveToNext())
                 {
@@ -193,17 +195,18 @@ namespace Brarovo.Solrivik.Droid.Services
                     var ModifiedDate = imgcursor.GetLong(ModifiedIndex);
                     if (!string.IsNullOrWhiteSpace(thumbnailPath))
                     {
-                        result.TryAdd(ModifiedDate, thumbnailPath);
+                        result.TryAdd(ModifiedDate * 1000000000 + imgcursor.GetLong(idIndex), thumbnailPath);
                     }
                 }
             }
 
-            string[] videoColumns = { "_data", "date_modified" };
+            string[] videoColumns = { "_data", "date_modified", "_id" };
 
             using (var imgcursor = context.ContentResolver.Query(MediaStore.Video.Media.ExternalContentUri, videoColumns, null, null, null))
             {
                 var dataIndex = imgcursor.GetColumnIndexOrThrow("_data");
                 var ModifiedIndex = imgcursor.GetColumnIndexOrThrow("date_modified");
+                var idIndex = imgcursor.GetColumnIndexOrThrow("_id");
 
                 while (imgcursor.MoveToNext())
                 {
@@ -211,7 +214,7 @@ namespace Brarovo.Solrivik.Droid.Services
                     var ModifiedDate = imgcursor.GetLong(ModifiedIndex);
                     if (!string.IsNullOrWhiteSpace(thumbnailPath))
                     {
-                        result.TryAdd(ModifiedDate, thumbnailPath);
+                        result.TryAdd(ModifiedDate * 1000000000 + imgcursor.GetLong(idIndex), thumbnailPath);
                     }
                 }
             }
@@ -253,12 +256,13 @@ namespace Brarovo.Solrivik.Droid.Services
         {
             var result = new Dictionary<long, string>();
 
-            string[] orgImgColumns = { "_data", "date_modified" };
+            string[] orgImgColumns = { "_data", "date_modified", "_id" };
             string orgImgSort = "date_modified DESC";
             using (var orgimgcursor = context.ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, orgImgColumns, null, null, orgImgSort))
             {
                 var orgImagePathIndex = orgimgcursor.GetColumnIndexOrThrow("_data");
                 var orgImageIdIndex = orgimgcursor.GetColumnIndexOrThrow("date_modified");
+                var orgImageRowIdIndex = orgimgcursor.GetColumnIndexOrThrow("_id");
 
                 while (orgimgcursor.MoveToNext())
                 {
@@ -266,19 +270,18 @@ namespace Brarovo.Solrivik.Droid.Services
                     long orgImageId = orgimgcursor.GetLong(orgImageIdIndex);
                     if (!string.IsNullOrWhiteSpace(orgImgagePath))
                     {
-                        // Keyed by date_modified, so files modified in the same second collapse to
-                        // one entry. TryAdd keeps the first and drops the rest, videos included.
-                        result.TryAdd(orgImageId, orgImgagePath);
+                        result.TryAdd(orgImageId * 1000000000 + orgimgcursor.GetLong(orgImageRowIdIndex), orgImgagePath);
                     }
                 }
             }
 
-            string[] orgVideoColumns = { "_data", "date_modified" };
+            string[] orgVideoColumns = { "_data", "date_modified", "_id" };
             orgImgSort = "date_modified DESC";
             using (var orgimgcursor = context.ContentResolver.Query(MediaStore.Video.Media.ExternalContentUri, orgVideoColumns, null, null, orgImgSort))
             {
                 var orgImagePathIndex = orgimgcursor.GetColumnIndexOrThrow("_data");
                 var orgImageIdIndex = orgimgcursor.GetColumnIndexOrThrow("date_modified");
+                var orgImageRowIdIndex = orgimgcursor.GetColumnIndexOrThrow("_id");
 
                 while (orgimgcursor.MoveToNext())
                 {
@@ -286,7 +289,7 @@ namespace Brarovo.Solrivik.Droid.Services
                     long orgImageId = orgimgcursor.GetLong(orgImageIdIndex);
                     if (!string.IsNullOrWhiteSpace(orgImgagePath))
                     {
-                        result.TryAdd(orgImageId, orgImgagePath);
+                        result.TryAdd(orgImageId * 1000000000 + orgimgcursor.GetLong(orgImageRowIdIndex), orgImgagePath);
                     }
                 }
             }
