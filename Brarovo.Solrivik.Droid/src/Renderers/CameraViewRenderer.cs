@@ -278,7 +278,7 @@ namespace Brarovo.Solrivik.Droid.Renderers
             }
             catch (Exception)
             {
-
+                (Element as CameraView)?.OnTakePhoto(null);
             }
 
             // Runs even when capture or saving failed, so the preview never stays paused.
